@@ -1,0 +1,7 @@
+namespace DORLATIX.Controls.DevX
+{
+    /// <summary>
+    /// Lets a subscriber decide through the arguments which channels a list keeps.
+    /// </summary>
+    public delegate void FilterChannelHandler(object sender, FilterChannelEventArgs e);
+}

@@ -1,0 +1,6 @@
+namespace DORLATIX.Controls.DevX
+{
+	public partial class PythonEditorControl : DevExpress.XtraEditors.XtraUserControl
+	{
+	}
+}

@@ -1,0 +1,3 @@
+namespace DORLATIX.Suite.Shared
+{
+}
