@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using DORLATIX.Devices.DynoRT.CPU.Commands;
 
 namespace DORLATIX.LoadControl
 {

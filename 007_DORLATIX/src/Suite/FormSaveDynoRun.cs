@@ -13,6 +13,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DORLATIX.Diagnostics;
+using Pendant = DORLATIX.Devices.DynoRT.Pendant;
 
 namespace DORLATIX.Suite
 { // begin namespace
@@ -1307,7 +1308,7 @@ namespace DORLATIX.Suite
 		/// Return saves straight away unless Cancel or the notes box has focus, so Enter inside the
 		/// notes still inserts a new line and Enter on Cancel still cancels.
 		/// </summary>
-		protected override bool ProcessMeldevoKey(ref Message msg, Keys keyData)
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
 			if (keyData == Keys.Return && this.simpleButtonOK.Enabled && !this.simpleButtonCancel.ContainsFocus && !this.memoEditNotes.ContainsFocus)
 			{
@@ -1315,7 +1316,7 @@ namespace DORLATIX.Suite
 				return true;
 			}
 
-			return base.ProcessMeldevoKey(ref msg, keyData);
+			return base.ProcessCmdKey(ref msg, keyData);
 		}
 
     private void FormSaveDynoRun_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)

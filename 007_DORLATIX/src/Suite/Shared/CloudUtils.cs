@@ -14,7 +14,7 @@ namespace DORLATIX.Suite.Shared
         /// Keeps showing the login dialog until authentication succeeds or the user cancels. Any
         /// failure puts its message on the next dialog.
         /// </summary>
-        public async static System.Threading.Tasks.Task<bool> SetupLoginCredentialsAsync(Form parent, string previousErrorMessage)
+        public async static System.Threading.Tasks.Task<bool> SetupLoginCredentialsAsync(Form parent, string previousErrorMessage = null)
         {
             Logger.Info("CloudUtils: Setup Loggin.", "");
 

@@ -1,0 +1,38 @@
+using System;
+using DORLATIX.Channels.Units;
+
+namespace DORLATIX.Channels
+{
+    /// <summary>
+    /// One reading of a channel: the value in the channel's own unit and its time stamp. The unit
+    /// is set from the channel's info when the sample is added to the channel manager.
+    /// </summary>
+    public class Sample
+    {
+        public Sample(double value, DateTime time)
+        {
+            UnconvertedValue = value;
+            Time = time;
+        }
+
+        public DateTime Time { get; }
+
+        /// <summary>The value in the channel's own unit.</summary>
+        public double UnconvertedValue { get; }
+
+        public UnitID UnitId { get; internal set; }
+
+        /// <summary>The value in the user's selected unit.</summary>
+        public double Value => UnitsManager.ConvertToSelected(UnitId, UnconvertedValue);
+
+        public bool IsValid()
+        {
+            return !double.IsNaN(UnconvertedValue) && !double.IsInfinity(UnconvertedValue);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("{0} @ {1:HH:mm:ss.fff}", UnconvertedValue, Time);
+        }
+    }
+}

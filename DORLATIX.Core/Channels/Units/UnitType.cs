@@ -1,0 +1,18 @@
+namespace DORLATIX.Channels.Units
+{
+    /// <summary>
+    /// The group (physical quantity) of a unit; units convert only within their group.
+    /// </summary>
+    public enum UnitType : byte
+    {
+        /// <summary>No unit: values pass unconverted.</summary>
+        None = 0,
+        Speed = 1,
+        EngineSpeed = 2,
+        Accel = 3,
+        Torque = 4,
+        Force = 5,
+        Time = 6,
+        AirFuelRatio = 7,
+    }
+}

@@ -1,0 +1,25 @@
+using System.Threading;
+
+namespace DORLATIX.Utils
+{
+    /// <summary>
+    /// A flag that threads can change atomically.
+    /// </summary>
+    public class AtomicBool
+    {
+        int value;
+
+        public AtomicBool(bool initial)
+        {
+            value = initial ? 1 : 0;
+        }
+
+        /// <summary>
+        /// Sets the flag to true; returns true only for the one caller that changed it from false.
+        /// </summary>
+        public bool TryToggleTrue()
+        {
+            return Interlocked.CompareExchange(ref value, 1, 0) == 0;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stands in for the dyno CPU unit library (DORLATIX.Devices.DynoRT), which cannot be had here.
+using System.ComponentModel;
+
+namespace DORLATIX.Devices.DynoRT.CPU.Configs
+{
+    [DisplayName("Drum 2")]
+    public class Drum2Config : DrumConfig
+    {
+    }
+}

@@ -1,0 +1,11 @@
+// Stands in for the dyno CPU unit library (DORLATIX.Devices.DynoRT), which cannot be had here.
+using System.ComponentModel;
+using DORLATIX.Devices.Configs;
+
+namespace DORLATIX.Devices.DynoRT.CPU.Configs
+{
+    [DisplayName("Configuration Version")]
+    public class VersionConfig : Configuration
+    {
+    }
+}

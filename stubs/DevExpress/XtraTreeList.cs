@@ -1,0 +1,136 @@
+// Stand-in for the DevExpress UI library (not served here): DevExpress.XtraTreeList list on the Windows Forms DataGridView, columns bound by FieldName.
+using System.Windows.Forms;
+
+namespace DevExpress.XtraTreeList
+{
+    public class TreeList : DataGridView
+    {
+        public TreeList()
+        {
+            AutoGenerateColumns = false;
+            AllowUserToAddRows = false;
+            RowHeadersVisible = false;
+            AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            OptionsView = new TreeListOptionsView(this);
+            OptionsBehavior = new TreeListOptionsBehavior(this);
+        }
+
+        public TreeListOptionsBehavior OptionsBehavior { get; }
+        public TreeListOptionsFind OptionsFind { get; } = new TreeListOptionsFind();
+        public TreeListOptionsMenu OptionsMenu { get; } = new TreeListOptionsMenu();
+        public TreeListOptionsView OptionsView { get; }
+
+        public void BestFitColumns()
+        {
+            AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+        }
+
+        public void BeginUpdate()
+        {
+            SuspendLayout();
+        }
+
+        public void EndUpdate()
+        {
+            ResumeLayout();
+        }
+
+        public void ClearNodes()
+        {
+            if (DataSource == null)
+                Rows.Clear();
+        }
+    }
+
+    public class TreeListOptionsBehavior
+    {
+        private readonly TreeList owner;
+
+        internal TreeListOptionsBehavior(TreeList owner)
+        {
+            this.owner = owner;
+        }
+
+        public bool PopulateServiceColumns { get; set; }
+
+        public bool Editable
+        {
+            get { return !owner.ReadOnly; }
+            set { owner.ReadOnly = !value; }
+        }
+    }
+
+    public class TreeListOptionsFind
+    {
+        public int FindDelay { get; set; }
+        public bool ShowCloseButton { get; set; }
+    }
+
+    public class TreeListOptionsMenu
+    {
+        public bool EnableColumnMenu { get; set; }
+    }
+
+    /// <summary>AutoWidth fits the columns to the list's width; off, each column keeps its own width.</summary>
+    public class TreeListOptionsView
+    {
+        private readonly TreeList owner;
+
+        internal TreeListOptionsView(TreeList owner)
+        {
+            this.owner = owner;
+        }
+
+        public bool AutoWidth
+        {
+            get { return owner.AutoSizeColumnsMode == DataGridViewAutoSizeColumnsMode.Fill; }
+            set { owner.AutoSizeColumnsMode = value ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None; }
+        }
+    }
+}
+
+namespace DevExpress.XtraTreeList.Columns
+{
+    /// <summary>Caption is the header, FieldName the bound property.</summary>
+    public class TreeListColumn : DataGridViewTextBoxColumn
+    {
+        public string Caption
+        {
+            get { return HeaderText; }
+            set { HeaderText = value; }
+        }
+
+        public string FieldName
+        {
+            get { return DataPropertyName; }
+            set { DataPropertyName = value; }
+        }
+
+        public int VisibleIndex { get; set; }
+
+        public TreeListColumn()
+        {
+            OptionsColumn = new TreeListOptionsColumn(this);
+        }
+
+        public TreeListOptionsColumn OptionsColumn { get; }
+    }
+
+    public class TreeListOptionsColumn
+    {
+        private readonly TreeListColumn column;
+
+        internal TreeListOptionsColumn(TreeListColumn column)
+        {
+            this.column = column;
+        }
+
+        public bool AllowEdit { get; set; } = true;
+
+        public bool ReadOnly
+        {
+            get { return column.ReadOnly; }
+            set { column.ReadOnly = value; }
+        }
+    }
+}
