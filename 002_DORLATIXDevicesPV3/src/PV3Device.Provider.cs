@@ -141,7 +141,7 @@ namespace DORLATIX.Devices.PV3
                     try
                     {
                         result = driver.Connect();
-                        if (result == PV3CommandResult.SUCCESS)
+                        if (result == PV3CommandResult.OK)
                         {
                             Guid guid = Guid.Empty;
                             int tries = 0;
@@ -168,7 +168,7 @@ namespace DORLATIX.Devices.PV3
 
                             // This tests the connect result, not whether the GUID read succeeded,
                             // so after four timeouts the device is still added with Guid.Empty.
-                            if (result == PV3CommandResult.SUCCESS)
+                            if (result == PV3CommandResult.OK)
                             {
                                 device.DeviceGuid = guid;
 
@@ -212,7 +212,7 @@ namespace DORLATIX.Devices.PV3
                         // The driver is disposed only when Connect failed. An exception thrown
                         // after a successful connect leaves the driver undisposed and the device
                         // not added.
-                        if (result != PV3CommandResult.SUCCESS)
+                        if (result != PV3CommandResult.OK)
                         {
                             driver.Dispose();
                             Logger.Log("Failed to install PV3 driver");

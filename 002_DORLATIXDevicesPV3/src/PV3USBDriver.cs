@@ -1,4 +1,4 @@
-using ZENTELIX.Devices.USB;
+using DZX.Devices.USB;
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using DORLATIX.Diagnostics;
 using DORLATIX.Design;
-using ZENTELIX.Devices.Watchers;
+using DZX.Devices.Watchers;
 using DORLATIX.Channels;
 using DORLATIX.Channels.Units;
 using DORLATIX.Utils;
@@ -219,7 +219,7 @@ namespace DORLATIX.Devices.PV3
                             var capres = await LightDriver.ReadChannelInfoData();
                             switch ((PV3CommandResult)capres.Result)
                             {
-                                case PV3CommandResult.Success:
+                                case PV3CommandResult.OK:
                                     AddChannels(capres.Data);
                                     break;
                                 default:
@@ -471,7 +471,7 @@ namespace DORLATIX.Devices.PV3
                         // The fixed 0 and 255 arguments are identical for every channel, so the
                         // device channel number and unit type are the only parts that vary.
                         ChannelID id = new ChannelID(SourceTypeID.PV, 0, info.channelID, UnitsManager.GetChannelTypeID((UnitType)info.genericUnitType), 255);
-                        UnitID unit = null;
+                        UnitID unit = default(UnitID);
                         // A value of 255 in either unit byte means no unit is set, so the channel
                         // is created with a null UnitID.
                         if (info.genericUnitType != 255 && info.specificUnitType != 255)
@@ -486,7 +486,7 @@ namespace DORLATIX.Devices.PV3
                             ci.FromFile = false;
                             // A unit already known to the library is kept; the device unit only
                             // fills in a missing one.
-                            if (ci.UnitId == null && unit != null)
+                            if (ci.UnitId == default(UnitID) && unit != default(UnitID))
                             {
                                 ci.UnitId = unit;
                             }

@@ -15,7 +15,6 @@ using DORLATIX.Devices.PC5.Configs.DataFiles;
 using DORLATIX.Devices.PC5.Configs.UserConfigs;
 using DORLATIX.Devices.PC5.Devices;
 using DORLATIX.Devices.PC5.Drivers;
-using DORLATIX.Devices.PC5.Loaders;
 using DORLATIX.Devices.PC5.Maps;
 using DORLATIX.Devices.PC5.Solutions;
 using DORLATIX.Devices.Providers;
@@ -1016,7 +1015,7 @@ namespace DORLATIX.Devices.PC5
             }
         }
 
-        public byte[] ReadMemory(uint address, uint count, ProgressDelegate progressDelegate)
+        public byte[] ReadMemory(uint address, uint count, ProgressDelegate progressDelegate = null)
         {
             Drivers.BaseDriver drv = GetDriver() as Drivers.BaseDriver;
 

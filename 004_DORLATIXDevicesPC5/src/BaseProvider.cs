@@ -53,7 +53,7 @@ namespace DORLATIX.Devices.PC5
 			private set;
 		}
 
-        public BaseProvider(ProductID productID, CanID canID, BoardID[] boardIDarray)
+        public BaseProvider(ProductID productID, CanID canID, params BoardID[] boardIDarray)
         {
             this.ProductID = productID;
             this.CanID = canID;
@@ -226,7 +226,7 @@ namespace DORLATIX.Devices.PC5
 			{
 				Logger.Warning(e.Message, Logger.GetString(e));
 				// Tells the rest of the application that the USB unit is already in use elsewhere.
-				DeviceService.PostDeviceAlreadyConnectedEvent(Channels.SourceTypeID.USB, false);
+				DeviceService.PostDeviceAlreadyConnectedEvent(DORLATIX.Channels.SourceTypeID.USB, false);
 			}
 			catch (DriverException e)
 			{

@@ -51,6 +51,12 @@ namespace DORLATIX.Devices.PC5
         HC6 = 0x6F,
         CDIPolaris6 = 0x70,
         Invalid = 0xFF,
+        // Brand names some code uses for the boards above.
+        Welvavia = Rhinehart,
+        SelviTro = FuelMoto,
+        SelviTro6 = FuelMoto6,
+        CDIObleVia = CDIArcticCat,
+        CDIRensaren = CDIPolaris,
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ namespace DORLATIX.Channels
     {
         internal readonly List<Sample> LoggedSamples = new List<Sample>();
 
-        internal Channel(ChannelID id, ChannelInfo info)
+        public Channel(ChannelID id, ChannelInfo info)
         {
             ID = id;
             Info = info;

@@ -21,6 +21,12 @@ namespace DORLATIX.Channels
         {
         }
 
+        /// <summary>A live scalar channel.</summary>
+        public ChannelID(SourceTypeID sourceType, byte sourceIndex, uint sourceChannel)
+            : this(sourceType, sourceIndex, sourceChannel, ChannelTypeID.Scalar, LiveFileIndex)
+        {
+        }
+
         public ChannelID(SourceTypeID sourceType, byte sourceIndex, uint sourceChannel, ChannelTypeID channelType, byte fileIndex)
         {
             SourceType = sourceType;

@@ -15,6 +15,7 @@ namespace DORLATIX.Channels
     {
         private static readonly object sync = new object();
         private static readonly Dictionary<ChannelID, Channel> available = new Dictionary<ChannelID, Channel>();
+        private static readonly Dictionary<ChannelID, Channel> supported = new Dictionary<ChannelID, Channel>();
         private static readonly Dictionary<ChannelID, ChannelChangedEvent> changedHandlers = new Dictionary<ChannelID, ChannelChangedEvent>();
         private static readonly Dictionary<Guid, Lease> leases = new Dictionary<Guid, Lease>();
         private static readonly HashSet<string> tuneCompatsSeen = new HashSet<string>();
@@ -102,6 +103,57 @@ namespace DORLATIX.Channels
         {
             lock (sync)
                 return id != null && available.TryGetValue(id, out Channel channel) ? channel : null;
+        }
+
+        /// <summary>Makes these channels available, each with its own info.</summary>
+        public static void AddAvailableChannels(IEnumerable<Channel> channels)
+        {
+            foreach (Channel channel in channels)
+                AddAvailableChannel(channel.ID, channel.Info);
+        }
+
+        /// <summary>Makes supported channels available again; IDs that are not supported are skipped.</summary>
+        public static void AddAvailable(params ChannelID[] ids)
+        {
+            lock (sync)
+            {
+                foreach (ChannelID id in ids)
+                {
+                    if (!available.ContainsKey(id) && supported.TryGetValue(id, out Channel channel))
+                        available[Copy(id)] = new Channel(Copy(id), channel.Info);
+                }
+            }
+        }
+
+        /// <summary>Adds channels that a source can provide (whether available now or not); known ones are kept.</summary>
+        public static void AddSupported(Channel[] channels)
+        {
+            lock (sync)
+            {
+                foreach (Channel channel in channels)
+                {
+                    if (!supported.ContainsKey(channel.ID))
+                        supported[Copy(channel.ID)] = new Channel(Copy(channel.ID), channel.Info);
+                }
+            }
+        }
+
+        public static bool IsSupported(ChannelID id)
+        {
+            lock (sync)
+                return id != null && supported.ContainsKey(id);
+        }
+
+        /// <summary>The info of a supported channel, else of an available one.</summary>
+        public static bool TryGetChannelInfo(ChannelID id, out ChannelInfo info)
+        {
+            info = null;
+            lock (sync)
+            {
+                if (id != null && (supported.TryGetValue(id, out Channel channel) || available.TryGetValue(id, out channel)))
+                    info = channel.Info;
+            }
+            return info != null;
         }
 
         #endregion
@@ -223,6 +275,13 @@ namespace DORLATIX.Channels
             }
         }
 
+        /// <summary>The channels some lease has activated (each once).</summary>
+        public static ChannelID[] GetActivatedChannels()
+        {
+            lock (sync)
+                return leases.Values.SelectMany(l => l.Channels).Distinct().Select(Copy).ToArray();
+        }
+
         #endregion
 
         #region Logging
@@ -232,6 +291,13 @@ namespace DORLATIX.Channels
         {
             lock (sync)
                 return tuneCompatsSeen.ToArray();
+        }
+
+        /// <summary>Records the tune compatibility of a vehicle seen (DefinitionManager calls it when an ECU connects).</summary>
+        internal static void AddTuneCompatSeen(string tuneCompat)
+        {
+            lock (sync)
+                tuneCompatsSeen.Add(tuneCompat);
         }
 
         /// <summary>

@@ -12,5 +12,19 @@ namespace DORLATIX.Channels
         Device = Dyno,
         /// <summary>The dyno's hand pendant.</summary>
         Pendant = 66,
+        /// <summary>PC5-family units (their device type numbers).</summary>
+        PC5 = 1,
+        SFM = 2,
+        IM5 = 3,
+        /// <summary>The MELDEVO Marine unit.</summary>
+        CMDM = 7,
+        /// <summary>The Freedom FPE unit.</summary>
+        Freedom = 0x320,
+        /// <summary>PC5 units made for particular vehicles, with no device class in this suite.</summary>
+        Voyager = 0x330,
+        MT = 0x331,
+        SnowMobile = 0x332,
+        /// <summary>A unit on USB whose kind is not yet known.</summary>
+        USB = 0xFFF0,
     }
 }

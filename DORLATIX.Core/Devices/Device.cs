@@ -1,15 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using DORLATIX.Devices.Drivers;
 
 namespace DORLATIX.Devices
 {
     /// <summary>
-    /// Base of all devices. The device type comes from the class's DeviceTypeID attribute.
-    /// Installing a driver connects the device; uninstalling it disconnects it.
+    /// Base of all devices. The device type comes from the class's DeviceTypeID attribute, its
+    /// names from DeviceDisplayName and DeviceDescription. A device may have several drivers (e.g.
+    /// one per link it is seen on); the last installed one still in place is used. Installing the
+    /// first driver connects the device; removing the last disconnects it.
     /// </summary>
-    public abstract class Device : IDevice
+    public abstract class Device : IDevice, IDisposable
     {
-        private IDeviceDriver driver;
+        private readonly List<IDeviceDriver> drivers = new List<IDeviceDriver>();
+        private bool attached;
 
         protected Device(byte index)
         {
@@ -19,28 +27,150 @@ namespace DORLATIX.Devices
 
         public DeviceID ID { get; }
 
+        public string DisplayName => GetType().GetCustomAttribute<DeviceDisplayNameAttribute>()?.DisplayName ?? GetType().Name;
+
+        public string DisplayAbbr => GetType().GetCustomAttribute<DeviceDisplayNameAttribute>()?.DisplayAbbr ?? GetType().Name;
+
+        public string Name => DisplayName;
+
+        /// <summary>The device's picture; guarded by ImageLock.</summary>
+        protected Image DisplayImage { get; set; }
+
+        protected readonly object ImageLock = new object();
+
+        /// <summary>Setting it makes the device known to the device service as seen.</summary>
+        public bool Attached
+        {
+            get { return attached; }
+            protected set
+            {
+                attached = value;
+                if (value)
+                    Attach();
+            }
+        }
+
+        public bool Connected
+        {
+            get { lock (drivers) return drivers.Count > 0; }
+        }
+
+        public int GetTypeID()
+        {
+            return ID.Type;
+        }
+
         public virtual IDeviceInfo GetInfo()
         {
-            return new DeviceInfo();
+            var info = new DeviceInfo();
+            GetDeviceInfo(info);
+            return info;
+        }
+
+        /// <summary>Fills in what every device reports: its names, description, picture and drivers.</summary>
+        protected void GetDeviceInfo(DeviceInfo info)
+        {
+            info.DisplayName = DisplayName;
+            info.DisplayAbbr = DisplayAbbr;
+            info.Description = GetDescription(this);
+            lock (ImageLock)
+                info.Image = DisplayImage;
+            IDeviceDriver active = GetDriver();
+            info.DriverInfo = GetDrivers().Select(d => new DeviceDriverInfo
+            {
+                Active = d == active,
+                CommunicationName = d.GetType().GetCustomAttribute<DisplayNameAttribute>()?.DisplayName ?? d.GetType().Name,
+            }).ToArray();
+        }
+
+        /// <summary>The description of the device's class.</summary>
+        public virtual string GetDescription(IDevice device)
+        {
+            return device.GetType().GetCustomAttribute<DeviceDescriptionAttribute>()?.Description ?? "";
         }
 
         public IDeviceDriver GetDriver()
         {
-            return driver;
+            lock (drivers)
+                return drivers.LastOrDefault();
+        }
+
+        public IDeviceDriver[] GetDrivers()
+        {
+            lock (drivers)
+                return drivers.ToArray();
+        }
+
+        /// <summary>Makes the device known as attached (seen, not yet connected).</summary>
+        protected void Attach()
+        {
+            DeviceService.OnAttached(this);
         }
 
         public virtual void InstallDriver(IDeviceDriver driver)
         {
-            this.driver = driver;
-            DeviceService.OnConnected(this);
+            bool first;
+            lock (drivers)
+            {
+                drivers.Add(driver);
+                first = drivers.Count == 1;
+            }
+            if (first)
+            {
+                OnConnectedChanged();
+                DeviceService.OnConnected(this);
+            }
         }
 
+        /// <summary>Removes every driver: the device is disconnected.</summary>
         public virtual void UninstallDriver()
         {
-            if (driver == null)
-                return;
-            driver = null;
-            DeviceService.OnDisconnected(this);
+            Uninstall(d => true);
+        }
+
+        public void UninstallDriver(string path)
+        {
+            Uninstall(d => PathOf(d) == path);
+        }
+
+        private static string PathOf(IDeviceDriver driver)
+        {
+            return (driver as ExpiringDeviceDriver)?.Path;
+        }
+
+        private void Uninstall(Func<IDeviceDriver, bool> match)
+        {
+            IDeviceDriver[] removed;
+            bool last;
+            lock (drivers)
+            {
+                removed = drivers.Where(match).ToArray();
+                drivers.RemoveAll(d => removed.Contains(d));
+                last = removed.Length > 0 && drivers.Count == 0;
+            }
+            if (last)
+            {
+                OnConnectedChanged();
+                DeviceService.OnDisconnected(this);
+            }
+            foreach (var driver in removed.OfType<IDisposable>())
+                driver.Dispose();
+        }
+
+        /// <summary>Called when the device gets its first driver or loses its last one.</summary>
+        protected virtual void OnConnectedChanged()
+        {
+        }
+
+        /// <summary>Removes the drivers and releases what the device holds.</summary>
+        public void Dispose()
+        {
+            Uninstall(d => true);
+            OnDisposingManaged();
+        }
+
+        protected virtual void OnDisposingManaged()
+        {
         }
     }
 }

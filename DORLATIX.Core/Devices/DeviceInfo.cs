@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 
 namespace DORLATIX.Devices
 {
@@ -12,5 +13,19 @@ namespace DORLATIX.Devices
         public Version FirmwareVersion { get; set; }
 
         public string SerialNumber { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string DisplayAbbr { get; set; }
+
+        public string Description { get; set; }
+
+        public Image Image { get; set; }
+
+        /// <summary>The model (part number) of the unit.</summary>
+        public string Model { get; set; }
+
+        /// <summary>The device's drivers, the one in use marked Active.</summary>
+        public DeviceDriverInfo[] DriverInfo { get; set; } = new DeviceDriverInfo[0];
     }
 }

@@ -1,3 +1,5 @@
+using DORLATIX.Devices.Drivers;
+
 namespace DORLATIX.Devices
 {
     /// <summary>
@@ -8,5 +10,13 @@ namespace DORLATIX.Devices
         DeviceID ID { get; }
 
         IDeviceInfo GetInfo();
+
+        /// <summary>The driver in use: the last installed driver still in place.</summary>
+        IDeviceDriver GetDriver();
+
+        IDeviceDriver[] GetDrivers();
+
+        /// <summary>Removes the drivers reached through the path.</summary>
+        void UninstallDriver(string path);
     }
 }

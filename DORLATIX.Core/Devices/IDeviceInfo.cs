@@ -1,3 +1,5 @@
+using System.Drawing;
+
 namespace DORLATIX.Devices
 {
     /// <summary>
@@ -5,5 +7,12 @@ namespace DORLATIX.Devices
     /// </summary>
     public interface IDeviceInfo
     {
+        string DisplayName { get; }
+
+        string DisplayAbbr { get; }
+
+        string Description { get; }
+
+        Image Image { get; }
     }
 }

@@ -55,6 +55,11 @@ namespace DORLATIX.Diagnostics
             Write("ERROR", message, ex?.ToString());
         }
 
+        public static void Log(string message, string details)
+        {
+            Write("LOG", message, details);
+        }
+
         public static void Log(Exception ex, string message)
         {
             Write("LOG", message, ex?.ToString());

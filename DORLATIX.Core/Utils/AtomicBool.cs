@@ -21,5 +21,13 @@ namespace DORLATIX.Utils
         {
             return Interlocked.CompareExchange(ref value, 1, 0) == 0;
         }
+
+        /// <summary>
+        /// Sets the flag to false; returns true only for the one caller that changed it from true.
+        /// </summary>
+        public bool TryToggleFalse()
+        {
+            return Interlocked.CompareExchange(ref value, 0, 1) == 1;
+        }
     }
 }

@@ -5,7 +5,7 @@ using DORLATIX.Devices.Drivers;
 using DORLATIX.Diagnostics;
 using DORLATIX.Design;
 using DORLATIX.Utils;
-using ZENTELIX.Devices.USB;
+using DZX.Devices.USB;
 
 
 namespace DORLATIX.Devices.PV3.Boot

@@ -58,7 +58,7 @@ namespace DORLATIX.Devices.PV3.Boot
             {
                 // Reuses the arrival handler with a synthetic Connect event so both paths follow
                 // the same driver setup.
-                WinusbNotifier_DeviceConnectionChanged(this, new WinUSBConnectionChangedEventArgs() {DevicePath = path, EventType = WinUSBEventType.Connect});
+                WinusbNotifier_DeviceConnectionChanged(this, new WinUSBConnectionChangedEventArgs() {DevicePath = path, EventType = WinUSBEventType.Arrival});
             }
         }
 
@@ -75,7 +75,7 @@ namespace DORLATIX.Devices.PV3.Boot
                     string devPath = e.DevicePath.ToLower();
                     if (devPath.Contains("vid_10b6&pid_0f17"))
                     {
-                        if (e.EventType == WinUSBEventType.Connect)
+                        if (e.EventType == WinUSBEventType.Arrival)
                         {
                             Logger.WriteLine("PV3 Boot Device Arrival Event Received");
 
@@ -83,7 +83,7 @@ namespace DORLATIX.Devices.PV3.Boot
                             pv3Dev.Path = devPath;
                             InstallUSBDriver(pv3Dev);
                         }
-                        else if (e.EventType == WinUSBEventType.Disconnect)
+                        else if (e.EventType == WinUSBEventType.Removal)
                         {
                             Logger.WriteLine("PV3 Boot Device Removed");
                             // Any bootloader disconnect removes every tracked device, not only the

@@ -1,4 +1,4 @@
-using DJ.Channels;
+using DORLATIX.Channels;
 
 
 namespace DORLATIX.Devices.PC5.Channels

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
-using DJ.Design;
+using DORLATIX.Design;
 using DORLATIX.Devices.Configs;
 
 //imports for visual studio intellisense
-using DJ.Localization;
+using DORLATIX.Localization;
 
 namespace DORLATIX.Devices.PC5.Configs
 {

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
-using DJ.Design;
+using DORLATIX.Design;
 using DORLATIX.Devices.Configs;
 using DORLATIX.Devices.Configs.Design;
 
 //imports for visual studio intellisense
-using DJ.Localization;
+using DORLATIX.Localization;
 
 #pragma warning disable 0169 // disable unused fields warning for this file.
 

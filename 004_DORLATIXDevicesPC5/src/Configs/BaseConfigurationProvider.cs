@@ -1,11 +1,10 @@
 using System;
-using DJ.Maps;
-using DJ.Files.Binary;
-using DJ.Reflection;
+using DORLATIX.Maps;
+using DORLATIX.Files.Binary;
 using DORLATIX.Devices.Configs;
 
 //for intellisense
-using DJ.Localization;
+using DORLATIX.Localization;
 
 namespace DORLATIX.Devices.PC5.Configs
 {

@@ -3,7 +3,6 @@ namespace DORLATIX.Devices.PC5.Configs
     using DORLATIX;
     using DORLATIX.Design;
     using DORLATIX.Devices.Configs;
-    using DORLATIX.Reflection;
     using System;
     using System.ComponentModel;
 

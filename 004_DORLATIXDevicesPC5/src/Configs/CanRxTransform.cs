@@ -3,7 +3,6 @@ namespace DORLATIX.Devices.PC5.Configs
     using System;
     using DORLATIX.Devices.PC5.Channels;
     using System.ComponentModel;
-    using DORLATIX.Reflection;
     using DORLATIX.Localization;
     using DORLATIX;
     using DORLATIX.Devices.Configs;

@@ -10,9 +10,7 @@ using DORLATIX.Maps;
 using DORLATIX.Design;
 using DORLATIX.Devices;
 using DORLATIX.Devices.Maps;
-using DORLATIX.Devices.Binary;
 using DORLATIX.Devices.Configs;
-using DORLATIX.Devices.Configuration;
 using DORLATIX.Devices.Configs.Design;
 using DORLATIX.Localization;
 

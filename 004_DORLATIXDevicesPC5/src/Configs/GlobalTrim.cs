@@ -130,8 +130,8 @@ namespace DORLATIX.Devices.PC5.Configs
             this.DontTrimTPSLow     = data.Length >= 22 ? (float)Math.Round(BitConverter.ToUInt16(data, 20) / 10f, 1) : 0f;
             this.DontTrimTPSHigh    = data.Length >= 24 ? (float)Math.Round(BitConverter.ToUInt16(data, 22) / 10f, 1) : 0f;
             // The single mode byte at offset 24 is the last field. A page shorter than 25 bytes
-            // falls back to Disable.
-            this.Mode               = data.Length >= 25 ?  (GlobalTrimMode)data[24] : GlobalTrimMode.Disable;
+            // falls back to Disabled.
+            this.Mode               = data.Length >= 25 ?  (GlobalTrimMode)data[24] : GlobalTrimMode.Disabled;
         }
         /// <summary>
         /// Converts this configuration to a binary representation.

@@ -8,8 +8,8 @@ namespace DORLATIX.Devices.PC5.Configs
     /// The single devices with which the PC5 can communicate.
     /// </summary>
     [DisplayName("Network")]
-    [Devices.Configs.Design.ConfigurationDisplayPath("System\\Setup")]
-	public sealed class Network : Devices.Configs.BinaryConfiguration
+    [DORLATIX.Devices.Configs.Design.ConfigurationDisplayPath("System\\Setup")]
+	public sealed class Network : DORLATIX.Devices.Configs.BinaryConfiguration
 	{
         #region Properties
 
@@ -241,7 +241,7 @@ namespace DORLATIX.Devices.PC5.Configs
     /// Two 32-bit words of per-map-position flags, where a set bit means that position uses SFM
     /// advanced mode. Network serializes the same two Values slots at bytes 4-11.
     /// </summary>
-    public class NetworkSFMMode : Devices.Configs.ConfigurationFlagGroupArrayU32
+    public class NetworkSFMMode : DORLATIX.Devices.Configs.ConfigurationFlagGroupArrayU32
     {
         public NetworkSFMMode() : base((int)SFMModeId.Count) { }
 

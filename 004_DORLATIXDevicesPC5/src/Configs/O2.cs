@@ -11,8 +11,8 @@ namespace DORLATIX.Devices.PC5.Configs
     /// and 69-70.
     /// </summary>
     [DisplayName("O2")]
-    [Devices.Configs.Design.ConfigurationDisplayPath("User\\Inputs")]
-    public sealed class O2 : Devices.Configs.BinaryConfiguration
+    [DORLATIX.Devices.Configs.Design.ConfigurationDisplayPath("User\\Inputs")]
+    public sealed class O2 : DORLATIX.Devices.Configs.BinaryConfiguration
     {
         #region Properties
 
@@ -225,7 +225,7 @@ namespace DORLATIX.Devices.PC5.Configs
     /// HotVoltage precedes ColdVoltage, and DefaultTargetVoltage comes last at 24-25.
     /// </summary>
     [TypeConverter(typeof(BlankExpandableObjectConverter))]
-    public sealed class O2Channel : Devices.Configs.BinaryConfiguration
+    public sealed class O2Channel : DORLATIX.Devices.Configs.BinaryConfiguration
     {
         [DisplayName("Cold Offset Voltage")]
         [Description("The offset in volts applied to the O2 output while the sensor is considered cold.")]

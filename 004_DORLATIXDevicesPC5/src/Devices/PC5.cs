@@ -1,15 +1,10 @@
 using System.Drawing;
-using DORLATIX.Data.Bccd;
-using DORLATIX.Devices.Bccd;
 using DORLATIX.Devices.Configs;
 using DORLATIX.Devices.PC5.Channels;
 using DORLATIX.Devices.PC5.Configs;
-using DORLATIX.Devices.PC5.Configs.Configurations;
-using DORLATIX.Devices.PC5.Configs.Configurations.Channels;
 using DORLATIX.Devices.PC5.Configs.DataFiles;
 using DORLATIX.Devices.PC5.Maps;
 using DORLATIX.Devices.PC5.Properties;
-using DORLATIX.Devices.PC5.Specialized;
 using DORLATIX.Diagnostics;
 using DORLATIX.Reflash;
 using DORLATIX.Utils;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using DORLATIX.Data.Binary;
-using DORLATIX.Data.Xml;
 using DORLATIX.Design.Delegates;
 using DORLATIX.Devices.Comms;
 using DORLATIX.Devices.Comms.UsbV3;

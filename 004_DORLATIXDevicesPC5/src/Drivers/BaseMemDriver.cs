@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using DORLATIX.Design.Delegates;
-using DORLATIX.Data.Binary;
-using DORLATIX.Data.Xml;
 using DORLATIX.Devices.PC5.Channels;
 using DORLATIX.Devices.Drivers;
 using DORLATIX.Devices.Memory;
@@ -163,6 +161,27 @@ namespace DORLATIX.Devices.PC5.Drivers
         public override bool ClearErrors()
         {
             return (true);
+        }
+
+        // An image has no live data to stream.
+        public override bool WriteStreamConfig(PCVStreamConfig config, StreamID streamID)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override bool ReadStreamConfig(StreamID streamID, out bool configWasRead, out PCVStreamConfig config, out StreamStatus status)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override bool SuspendStreaming(StreamID streamID)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override bool ResumeStreaming(StreamID streamID)
+        {
+            throw new NotSupportedException();
         }
 
     }

@@ -41,5 +41,14 @@ namespace DORLATIX.Devices.PC5.Drivers
         ExitEditMode = 0x5003,
         J1850PassReceive = 0x5020,
         J1850PassSend = 0x5021,
+        // Names the drivers use for the codes above.
+        WriteFramMemory = WriteFram,
+        ReadFirmwareInfo = GetFirmwareInfo,
+        RunBootApplication = RunBoot,
+        GetActiveErrors = GetErrorStatus,
+        StreamConfigSet = SetStreamCfg,
+        StreamConfigGet = GetStreamCfg,
+        StreamStart = StartStream,
+        StreamStop = SuspendStream,
     }
 }

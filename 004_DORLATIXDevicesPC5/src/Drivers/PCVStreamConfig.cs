@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using DORLATIX.Devices.PC5.Channels;
-using DORLATIX.Data.Stream;
 
 
 namespace DORLATIX.Devices.PC5.Drivers

@@ -29,7 +29,7 @@ namespace DORLATIX.Devices.PC5.Maps
 		{
 			PVMDevice map = new PVMDevice(type);
 			
-			var deviceConfig = dataFile.GetConfigurationByType(typeof(Device)) as Device;
+			var deviceConfig = dataFile.GetConfigurationByType(typeof(Configs.Device)) as Configs.Device;
 			
 			if(deviceConfig == null)
 				dataFile = device.ReadDataFile(deviceConfig == null); // only makes sense with devices connected because this logic tries finding what is missing

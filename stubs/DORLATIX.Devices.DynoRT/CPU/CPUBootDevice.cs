@@ -18,6 +18,7 @@ namespace DORLATIX.Devices.DynoRT.CPU
         /// <summary>The bootloader's link; it only marks the device connected.</summary>
         internal class BootDriver : IDeviceDriver
         {
+            public string Path => null;
         }
     }
 }

@@ -43,6 +43,9 @@ namespace DORLATIX.Devices.DynoRT.CPU
             }
         }
 
+        /// <summary>Where the link is opened; the stand-in link has no path.</summary>
+        public string Path => null;
+
         internal Version FirmwareVersion { get; }
 
         internal DataFile DataFile { get; set; }

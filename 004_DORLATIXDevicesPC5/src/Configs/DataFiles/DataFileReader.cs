@@ -2,19 +2,6 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
 {
     using DORLATIX.Devices;
     using DORLATIX.Devices.Configs;
-    using DORLATIX.Devices.PC5.Configs.Analogs;
-    using DORLATIX.Devices.PC5.Configs.Devices;
-    using DORLATIX.Devices.PC5.Configs.Digitals;
-    using DORLATIX.Devices.PC5.Configs.DigitalXs;
-    using DORLATIX.Devices.PC5.Configs.Features;
-    using DORLATIX.Devices.PC5.Configs.Inputs;
-    using DORLATIX.Devices.PC5.Configs.Memorys;
-    using DORLATIX.Devices.PC5.Configs.Multimaps;
-    using DORLATIX.Devices.PC5.Configs.Network;
-    using DORLATIX.Devices.PC5.Configs.Outputs;
-    using DORLATIX.Devices.PC5.Configs.PulseWidthTunings;
-    using DORLATIX.Devices.PC5.Configs.Terminals;
-    using DORLATIX.Devices.PC5.Configs.Voltages;
     using DORLATIX.Devices.PC5.Drivers;
     using DORLATIX.Diagnostics;
     using DORLATIX.Utils;
@@ -139,7 +126,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
             SystemInfo info = null;
             Digital digital = null;
             EX ex = null;
-            Device deviceConfig = null;
+            Configs.Device deviceConfig = null;
             Channel channel = null;
             VR vr = null;
             HVFlyback flyback = null;
@@ -171,7 +158,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
             }
             if (BaseDevice.IsAddressValid(rwTable.DeviceConfigurationAddress, MemoryType.Flash))
             {
-                deviceConfig = new Device();
+                deviceConfig = new Configs.Device();
                 sizeAddresses.Add(rwTable.DeviceConfigurationAddress);
                 sizeLengths.Add(4);
             }

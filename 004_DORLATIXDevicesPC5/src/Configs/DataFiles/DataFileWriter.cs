@@ -1,7 +1,6 @@
 using DORLATIX.Devices.Configs;
 using DORLATIX.Devices.Memory;
 using DORLATIX.Diagnostics;
-using DORLATIX.Reflection;
 using System;
 using System.Collections.Generic;
 
@@ -203,7 +202,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var accelPumpConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.AccelPump)dataFile.GetConfigurationByName( "Accel Pump" );
+          var accelPumpConfig = (DORLATIX.Devices.PC5.Configs.AccelPump)dataFile.GetConfigurationByName( "Accel Pump" );
           if( accelPumpConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, accelPumpConfig, fram.AccelPumpConfigurationAddress, accelPumpConfig.Size ) )
@@ -222,7 +221,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var autoTuneConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.AutoTune)dataFile.GetConfigurationByName( "Auto Tune" );
+          var autoTuneConfig = (DORLATIX.Devices.PC5.Configs.AutoTune)dataFile.GetConfigurationByName( "Auto Tune" );
           if( autoTuneConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, autoTuneConfig, fram.AutoTuneConfigurationAddress, autoTuneConfig.Size ) )
@@ -241,7 +240,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var launchControlConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.LaunchControl)dataFile.GetConfigurationByName( "Launch Control" );
+          var launchControlConfig = (DORLATIX.Devices.PC5.Configs.LaunchControl)dataFile.GetConfigurationByName( "Launch Control" );
           if( launchControlConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, launchControlConfig, fram.LaunchControlConfigurationAddress, launchControlConfig.Size ) )
@@ -260,7 +259,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var mapSwitchConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.MapSwitch)dataFile.GetConfigurationByName( "Map Switch" );
+          var mapSwitchConfig = (DORLATIX.Devices.PC5.Configs.MapSwitch)dataFile.GetConfigurationByName( "Map Switch" );
           if( mapSwitchConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, mapSwitchConfig, fram.MapSwitchConfigurationAddress, mapSwitchConfig.Size ) )
@@ -279,7 +278,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var quickShiftConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.QuickShift)dataFile.GetConfigurationByName( "Quick Shifter" );
+          var quickShiftConfig = (DORLATIX.Devices.PC5.Configs.QuickShift)dataFile.GetConfigurationByName( "Quick Shifter" );
           if( quickShiftConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, quickShiftConfig, fram.QuickShifterConfigurationAddress, quickShiftConfig.Size ) )
@@ -298,7 +297,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var revLimiterConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.RevLimiter)dataFile.GetConfigurationByName( "Rev Limiter" );
+          var revLimiterConfig = (DORLATIX.Devices.PC5.Configs.RevLimiter)dataFile.GetConfigurationByName( "Rev Limiter" );
           if( revLimiterConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, revLimiterConfig, fram.RevLimiterConfigurationAddress, revLimiterConfig.Size ) )
@@ -317,7 +316,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var revXtendConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.RevXtend)dataFile.GetConfigurationByName( "Rev Xtend" );
+          var revXtendConfig = (DORLATIX.Devices.PC5.Configs.RevXtend)dataFile.GetConfigurationByName( "Rev Xtend" );
           if( revXtendConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, revXtendConfig, fram.RevXtendConfigurationAddress, revXtendConfig.Size ) )
@@ -336,7 +335,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var speedLimiterConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.SpeedLimiter)dataFile.GetConfigurationByName( "Speed Limiter" );
+          var speedLimiterConfig = (DORLATIX.Devices.PC5.Configs.SpeedLimiter)dataFile.GetConfigurationByName( "Speed Limiter" );
           if( speedLimiterConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, speedLimiterConfig, fram.SpeedLimiterConfigurationAddress, speedLimiterConfig.Size ) )
@@ -355,7 +354,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var startFuelConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.StartFuel)dataFile.GetConfigurationByName( "Start Fuel" );
+          var startFuelConfig = (DORLATIX.Devices.PC5.Configs.StartFuel)dataFile.GetConfigurationByName( "Start Fuel" );
           if( startFuelConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, startFuelConfig, fram.StartFuelConfigurationAddress, startFuelConfig.Size ) )
@@ -374,7 +373,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var canReceiveConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.CanRx)dataFile.GetConfigurationByName( "CAN Receive" );
+          var canReceiveConfig = (DORLATIX.Devices.PC5.Configs.CanRx)dataFile.GetConfigurationByName( "CAN Receive" );
           if( canReceiveConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, canReceiveConfig, framTable.CANReceiveConfigurationAddress, canReceiveConfig.Size ) )
@@ -393,7 +392,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var canTransmitConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.CanTx)dataFile.GetConfigurationByName( "CAN Transmit" );
+          var canTransmitConfig = (DORLATIX.Devices.PC5.Configs.CanTx)dataFile.GetConfigurationByName( "CAN Transmit" );
           if( canTransmitConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, canTransmitConfig, framTable.CANTransmitConfigurationAddress, canTransmitConfig.Size ) )
@@ -412,7 +411,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var engTempConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.EngineTemperature)dataFile.GetConfigurationByName( "Engine Temperature" );
+          var engTempConfig = (DORLATIX.Devices.PC5.Configs.EngineTemperature)dataFile.GetConfigurationByName( "Engine Temperature" );
           if( engTempConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, engTempConfig, framTable.EngineTemperatureConfigurationAddress, engTempConfig.Size ) )
@@ -446,7 +445,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var globalTrimConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.GlobalTrim)dataFile.GetConfigurationByName( "Global Trim" );
+          var globalTrimConfig = (DORLATIX.Devices.PC5.Configs.GlobalTrim)dataFile.GetConfigurationByName( "Global Trim" );
           if( globalTrimConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, globalTrimConfig, framTable.GlobalTrimConfigurationAddress, globalTrimConfig.Size ) )
@@ -465,7 +464,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var j1850Config = (DORLATIX.Devices.PC5.Configs.DataFiles.J1850)dataFile.GetConfigurationByName( "J1850" );
+          var j1850Config = (DORLATIX.Devices.PC5.Configs.J1850)dataFile.GetConfigurationByName( "J1850" );
           if( j1850Config != null )
           {
             if( CheckForFlashOverlaps( dataFile, j1850Config, framTable.J1850ConfigurationAddress, j1850Config.Size ) )
@@ -484,7 +483,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var multimapConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.MultiMap)dataFile.GetConfigurationByName( "Multi Map" );
+          var multimapConfig = (DORLATIX.Devices.PC5.Configs.MultiMap)dataFile.GetConfigurationByName( "Multi Map" );
           if( multimapConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, multimapConfig, framTable.MultiMapConfigurationAddress, multimapConfig.Size ) )
@@ -503,7 +502,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var networkConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.Network)dataFile.GetConfigurationByName( "Network" );
+          var networkConfig = (DORLATIX.Devices.PC5.Configs.Network)dataFile.GetConfigurationByName( "Network" );
           if( networkConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, networkConfig, framTable.NetworkConfigurationAddress, networkConfig.Size ) )
@@ -522,7 +521,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var o2Config = (DORLATIX.Devices.PC5.Configs.DataFiles.O2)dataFile.GetConfigurationByName( "O2" );
+          var o2Config = (DORLATIX.Devices.PC5.Configs.O2)dataFile.GetConfigurationByName( "O2" );
           if( o2Config != null )
           {
             if( CheckForFlashOverlaps( dataFile, o2Config, framTable.O2ConfigurationAddress, o2Config.Size ) )
@@ -541,7 +540,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var pressureConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.Pressure)dataFile.GetConfigurationByName( "Pressure" );
+          var pressureConfig = (DORLATIX.Devices.PC5.Configs.Pressure)dataFile.GetConfigurationByName( "Pressure" );
           if( pressureConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, pressureConfig, framTable.PressureConfigurationAddress, pressureConfig.Size ) )
@@ -560,7 +559,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var pulseWidthTuningConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.PulseWidthTuning)dataFile.GetConfigurationByName( "Pulse Width Tuning" );
+          var pulseWidthTuningConfig = (DORLATIX.Devices.PC5.Configs.PulseWidthTuning)dataFile.GetConfigurationByName( "Pulse Width Tuning" );
           if( pulseWidthTuningConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, pulseWidthTuningConfig, framTable.PulseWidthTuningConfigurationAddress, pulseWidthTuningConfig.Size ) )
@@ -579,7 +578,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var speedGearConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.SpeedGear)dataFile.GetConfigurationByName( "Speed Gear" );
+          var speedGearConfig = (DORLATIX.Devices.PC5.Configs.SpeedGear)dataFile.GetConfigurationByName( "Speed Gear" );
           if( speedGearConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, speedGearConfig, framTable.SpeedGearConfigurationAddress, speedGearConfig.Size ) )
@@ -598,7 +597,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var systemVoltConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.SystemVoltage)dataFile.GetConfigurationByName( "System Voltage" );
+          var systemVoltConfig = (DORLATIX.Devices.PC5.Configs.SystemVoltage)dataFile.GetConfigurationByName( "System Voltage" );
           if( systemVoltConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, systemVoltConfig, framTable.SystemVoltageConfigurationAddress, systemVoltConfig.Size ) )
@@ -617,7 +616,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var tpsConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.Tps)dataFile.GetConfigurationByName( "TPS" );
+          var tpsConfig = (DORLATIX.Devices.PC5.Configs.Tps)dataFile.GetConfigurationByName( "TPS" );
           if( tpsConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, tpsConfig, framTable.TPSConfigurationAddress, tpsConfig.Size ) )
@@ -636,7 +635,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var trimPotConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.TrimPot)dataFile.GetConfigurationByName( "Trim Pot" );
+          var trimPotConfig = (DORLATIX.Devices.PC5.Configs.TrimPot)dataFile.GetConfigurationByName( "Trim Pot" );
           if( trimPotConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, trimPotConfig, framTable.TrimPotConfigurationAddress, trimPotConfig.Size ) )
@@ -655,7 +654,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var wbConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.Wideband)dataFile.GetConfigurationByName( "Wideband" );
+          var wbConfig = (DORLATIX.Devices.PC5.Configs.Wideband)dataFile.GetConfigurationByName( "Wideband" );
           if( wbConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, wbConfig, framTable.WidebandConfigurationAddress, wbConfig.Size ) )
@@ -679,7 +678,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var analogConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.Analog)dataFile.GetConfigurationByName( "Analog" );
+          var analogConfig = (DORLATIX.Devices.PC5.Configs.Analog)dataFile.GetConfigurationByName( "Analog" );
           if( analogConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, analogConfig, roFlash.AnalogConfigurationAddress, analogConfig.Size ) )
@@ -698,7 +697,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var digitalConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.Digital)dataFile.GetConfigurationByName( "Digital" );
+          var digitalConfig = (DORLATIX.Devices.PC5.Configs.Digital)dataFile.GetConfigurationByName( "Digital" );
           if( digitalConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, digitalConfig, roFlash.DigitalConfigurationAddress, digitalConfig.Size ) )
@@ -717,7 +716,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var exConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.EX)dataFile.GetConfigurationByName( "EX" );
+          var exConfig = (DORLATIX.Devices.PC5.Configs.EX)dataFile.GetConfigurationByName( "EX" );
           if( exConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, exConfig, roFlash.EXConfigurationAddress, exConfig.Size ) )
@@ -736,7 +735,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var systemInfoConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.SystemInfo)dataFile.GetConfigurationByName( "System Info" );
+          var systemInfoConfig = (DORLATIX.Devices.PC5.Configs.SystemInfo)dataFile.GetConfigurationByName( "System Info" );
           if( systemInfoConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, systemInfoConfig, roFlash.SystemInfoConfigurationAddress, systemInfoConfig.Size ) )
@@ -755,7 +754,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var channelConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.Channel)dataFile.GetConfigurationByName( "Channel" );
+          var channelConfig = (DORLATIX.Devices.PC5.Configs.Channel)dataFile.GetConfigurationByName( "Channel" );
           if( channelConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, channelConfig, rwFlash.ChannelConfigurationAddress, channelConfig.Size ) )
@@ -774,7 +773,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var deviceConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.Device)dataFile.GetConfigurationByName( "Device" );
+          var deviceConfig = (DORLATIX.Devices.PC5.Configs.Device)dataFile.GetConfigurationByName( "Device" );
           if( deviceConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, deviceConfig, rwFlash.DeviceConfigurationAddress, deviceConfig.Size ) )
@@ -793,7 +792,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var hvFlybackConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.HVFlyback)dataFile.GetConfigurationByName( "High Voltage Flyback" );
+          var hvFlybackConfig = (DORLATIX.Devices.PC5.Configs.HVFlyback)dataFile.GetConfigurationByName( "High Voltage Flyback" );
           if( hvFlybackConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, hvFlybackConfig, rwFlash.HighVoltageFlybackConfigurationAddress, hvFlybackConfig.Size ) )
@@ -812,7 +811,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else
         {
-          var vrConfig = (DORLATIX.Devices.PC5.Configs.DataFiles.VR)dataFile.GetConfigurationByName( "VR" );
+          var vrConfig = (DORLATIX.Devices.PC5.Configs.VR)dataFile.GetConfigurationByName( "VR" );
           if( vrConfig != null )
           {
             if( CheckForFlashOverlaps( dataFile, vrConfig, rwFlash.VRConfigurationAddress, vrConfig.Size ) )

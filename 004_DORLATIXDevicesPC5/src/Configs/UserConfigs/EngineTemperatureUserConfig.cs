@@ -1,7 +1,5 @@
 using DORLATIX.Design;
 using DORLATIX.Devices.Configs;
-using DORLATIX.Extensibility.FileHandling;
-using DORLATIX.Utils.Math;
 using System;
 
 namespace DORLATIX.Devices.PC5.Configs.UserConfigs

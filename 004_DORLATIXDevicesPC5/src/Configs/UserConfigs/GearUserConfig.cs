@@ -145,7 +145,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
                 gearconfig.SetValue("Enabled", Enabled);
                 // The cast back to the device enum relies on the same numeric correspondence as
                 // the read path.
-                gearconfig.Mode = (Devices.PC5.Configs.GearMode)Mode;
+                gearconfig.Mode = (DORLATIX.Devices.PC5.Configs.GearMode)Mode;
                 gearconfig.RatioTranslation1.Lower = this.Gear1LowerRatioBound;
                 gearconfig.RatioTranslation1.Upper = this.Gear1UpperRatioBound;
                 gearconfig.RatioTranslation2.Lower = this.Gear2LowerRatioBound;
@@ -177,9 +177,9 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         /// <summary>
         /// Groups this page with the other input configurations.
         /// </summary>
-        public override Devices.Configs.USER_CFG_TYPE GetConfigType()
+        public override DORLATIX.Devices.Configs.USER_CFG_TYPE GetConfigType()
         {
-            return Devices.Configs.USER_CFG_TYPE.CONFIG_INPUTS;
+            return DORLATIX.Devices.Configs.USER_CFG_TYPE.CONFIG_INPUTS;
         }
     }
 }

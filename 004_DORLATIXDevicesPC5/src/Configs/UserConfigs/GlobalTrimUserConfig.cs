@@ -1,6 +1,5 @@
 using DORLATIX.Design;
 using DORLATIX.Devices.Configs;
-using DORLATIX.Extensibility.FileHandling;
 using System;
 using System.ComponentModel;
 

@@ -1,7 +1,6 @@
 using System;
 
 using DORLATIX.Devices.Configs;
-using DORLATIX.Maps.MetricMaps;
 
 namespace DORLATIX.Devices.PC5.Configs.UserConfigs
 {

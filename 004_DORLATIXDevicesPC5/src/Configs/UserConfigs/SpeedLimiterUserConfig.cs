@@ -220,9 +220,9 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         /// <summary>
         /// Unlike the other pages, this one is grouped with the feature enables.
         /// </summary>
-        public override Devices.Configs.USER_CFG_TYPE GetConfigType()
+        public override DORLATIX.Devices.Configs.USER_CFG_TYPE GetConfigType()
         {
-            return Devices.Configs.USER_CFG_TYPE.FEATURE_ENABLES;
+            return DORLATIX.Devices.Configs.USER_CFG_TYPE.FEATURE_ENABLES;
         }
     }
 }

@@ -53,9 +53,9 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
             }
         }
 
-        public override Devices.Configs.USER_CFG_TYPE GetConfigType()
+        public override DORLATIX.Devices.Configs.USER_CFG_TYPE GetConfigType()
         {
-            return Devices.Configs.USER_CFG_TYPE.CONFIG_INPUTS;
+            return DORLATIX.Devices.Configs.USER_CFG_TYPE.CONFIG_INPUTS;
         }
     }
 }

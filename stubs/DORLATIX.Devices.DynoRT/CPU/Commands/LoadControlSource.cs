@@ -3,8 +3,10 @@ namespace DORLATIX.Devices.DynoRT.CPU.Commands
 {
     /// <summary>
     /// What the dyno's load control holds to its set points. Sources 0 to 6 are the unit's own;
-    /// the other names are the same sources as the code's simulations call them (engine speed is
-    /// RPM, longitudinal acceleration is acceleration, a power duty cycle is a brake percent).
+    /// the other names are the same sources as the code's simulations call them, so LoadManager
+    /// handles every source they send: engine speed is RPM, longitudinal acceleration is
+    /// acceleration, and a power duty cycle (unitless, as CustomLoadTest keeps it) is the brake
+    /// percent that LoadManager clamps to 0..100 (GrossAxleTorque).
     /// </summary>
     public enum LoadControlSource
     {

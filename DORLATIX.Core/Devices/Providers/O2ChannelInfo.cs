@@ -1,0 +1,35 @@
+using DORLATIX.Channels;
+
+namespace DORLATIX.Devices.Providers
+{
+    public enum O2ChannelType
+    {
+        /// <summary>A wideband sensor read as an analog air/fuel value.</summary>
+        Analog
+    }
+
+    /// <summary>
+    /// One oxygen sensor channel of an IO2SensorProvider: its value channel and the channel of its
+    /// heater (sensor ready) state.
+    /// </summary>
+    public class O2ChannelInfo
+    {
+        public O2ChannelInfo(int index, bool calFactory, ChannelID channel, ChannelID calibrationHeater, O2ChannelType type)
+        {
+            Index = index;
+            CalFactory = calFactory;
+            Channel = channel;
+            CalibrationHeater = calibrationHeater;
+            Type = type;
+        }
+
+        public int Index { get; }
+        public bool CalFactory { get; }
+        public ChannelID Channel { get; }
+        public ChannelID CalibrationHeater { get; }
+        public O2ChannelType Type { get; }
+
+        /// <summary>The device whose sensor this is.</summary>
+        public IO2SensorProvider Provider { get; set; }
+    }
+}

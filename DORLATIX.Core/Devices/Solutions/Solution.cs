@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using DORLATIX.Devices.Configs;
+using DORLATIX.Maps;
+
+namespace DORLATIX.Devices.Solutions
+{
+    /// <summary>
+    /// A device's tune as read from it: the device it came from, its maps and its user settings.
+    /// </summary>
+    public class Solution
+    {
+        public Solution(DeviceID deviceID)
+        {
+            DeviceID = deviceID;
+        }
+
+        public DeviceID DeviceID { get; }
+
+        public string DeviceName { get; set; }
+
+        public MapCollection Maps { get; set; }
+
+        public List<IUserConfiguration> Configurations { get; set; }
+    }
+}
