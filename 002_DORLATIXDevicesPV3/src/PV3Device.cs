@@ -1,7 +1,6 @@
 using DORLATIX.Devices.Configs;
 using DORLATIX.Devices.DFU;
 using DORLATIX.Devices.Drivers;
-using DORLATIX.Devices.PV3.CommandResults;
 using DORLATIX.Design.Delegates;
 using DZX.Devices.USB;
 using DZX.Devices.Watchers;
@@ -19,7 +18,6 @@ using DORLATIX.Channels;
 using DORLATIX.Devices.Providers;
 using DORLATIX.Devices.PV3.Boot;
 using DORLATIX.Devices.PV3.Properties;
-using DORLATIX.Devices.ST_LINK;
 
 namespace DORLATIX.Devices.PV3
 {

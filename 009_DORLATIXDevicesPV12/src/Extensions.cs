@@ -3,7 +3,7 @@ using System.Reflection;
 
 namespace DORLATIX.Devices.PV12
 {
-    public static class Extensions
+    public static class CommandResultExtensions
     {
         /// <summary>
         /// Returns the text of the enum field's DescriptionAttribute, or the enum name when the

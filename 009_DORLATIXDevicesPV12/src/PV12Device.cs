@@ -6,7 +6,6 @@ namespace DORLATIX.Devices.PV12
   using DORLATIX.Devices.Configs;
   using DORLATIX.Devices.Providers;
   using DORLATIX.Reflash.definition;
-  using DORLATIX.Reflash.ioctl;
   using DORLATIX.Utils;
   using System;
   using System.Collections.Generic;
@@ -202,7 +201,7 @@ namespace DORLATIX.Devices.PV12
       // is reported as ERR_FILESYSTEM.
       if (DORLATIX.Win32.Kernel32.GetShortPathName(fullFilePath, sbShortFile, 255) > 0)
       {
-        var drv = GetDriver() as DORLATIX.Reflash.PowerVision.PV12Driver;
+        var drv = GetDriver() as PV12Driver;
         if (drv != null)
         {
           retval = drv.TellWriteFile(sbShortFile.ToString());
@@ -223,11 +222,11 @@ namespace DORLATIX.Devices.PV12
 
       // ERR_USB_IO means no PV12 driver is available. ERR_OBD_IO means the driver exists but has
       // no tune compatibility data yet.
-      CommandResult retval = DORLATIX.Reflash.ioctl.CommandResult.ERR_USB_IO;
-      var drv = GetDriver() as DORLATIX.Reflash.PowerVision.PV12Driver;
+      CommandResult retval = CommandResult.ERR_USB_IO;
+      var drv = GetDriver() as PV12Driver;
       if (drv != null)
       {
-        retval = DORLATIX.Reflash.ioctl.CommandResult.ERR_OBD_IO;
+        retval = CommandResult.ERR_OBD_IO;
         if (drv.TuneCompatibility != null)
         {
           id.TuneCompat = drv.TuneCompatibility;
@@ -238,12 +237,21 @@ namespace DORLATIX.Devices.PV12
       return retval;
     }
 
+    /// <summary>
+    /// The unit streams its own channels in channel packets; it has no command to list, pick,
+    /// start or stop them.
+    /// </summary>
+    public override CommandResult GetSupportedChannels(List<string> supported) { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
+    public override CommandResult GetSelectedChannels(List<string> selected) { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
+    public override CommandResult BeginStreamingChannels() { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
+    public override CommandResult EndStreamingChannels() { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
+
     public CommandResult GetSeed(out byte[] seed)
     {
       CommandResult retval = CommandResult.ERR_UNKNOWN;
       seed = null;
 
-      var drv = GetDriver() as DORLATIX.Reflash.PowerVision.PV12Driver;
+      var drv = GetDriver() as PV12Driver;
       if (drv != null)
       {
         byte[] tmp_seed;
@@ -266,7 +274,7 @@ namespace DORLATIX.Devices.PV12
       CommandResult retval = CommandResult.ERR_UNKNOWN;
       seed = null;
 
-      var drv = GetDriver() as DORLATIX.Reflash.PowerVision.PV12Driver;
+      var drv = GetDriver() as PV12Driver;
 
       if (drv != null)
       {
@@ -285,7 +293,7 @@ namespace DORLATIX.Devices.PV12
     {
       CommandResult retVal = CommandResult.ERR_UNKNOWN;
 
-      DORLATIX.Reflash.PowerVision.PV12Driver drv = GetDriver() as DORLATIX.Reflash.PowerVision.PV12Driver;
+      PV12Driver drv = GetDriver() as PV12Driver;
 
       if (drv != null)
       {
@@ -301,14 +309,14 @@ namespace DORLATIX.Devices.PV12
 
     public void JumpToBoot()
     {
-      DORLATIX.Reflash.PowerVision.PV12Driver drv = GetDriver() as DORLATIX.Reflash.PowerVision.PV12Driver;
+      PV12Driver drv = GetDriver() as PV12Driver;
 
       drv.JumpToBoot();
     }
 
     public string GetSerialNumber()
     {
-      DORLATIX.Reflash.PowerVision.PV12Driver drv = GetDriver() as DORLATIX.Reflash.PowerVision.PV12Driver;
+      PV12Driver drv = GetDriver() as PV12Driver;
       byte[] serBytes;
 
       CommandResult res = drv.TryReadSerial(out serBytes);
@@ -360,7 +368,7 @@ namespace DORLATIX.Devices.PV12
 
       // VSR entries are numbered from 2 upward, after the two wideband slots.
       int index = 2;
-      foreach (var channel in DORLATIX.Channels.ChannelManager.GetAvailibleChannelIDs(SourceTypeID.PV12).Where(c => c.ChannelType == ChannelTypeID.VSR).OrderBy(c => c.SourceChannel))
+      foreach (var channel in DORLATIX.Channels.ChannelManager.GetAvailibleChannelIDs(SourceTypeID.PowerVision12).Where(c => c.ChannelType == ChannelTypeID.VSR).OrderBy(c => c.SourceChannel))
       {
         O2ChannelInfo vsr = new O2ChannelInfo(index++, calFactory: false, channel, calibrationHeater: null, O2ChannelType.VSR, calFac: false);
         vsr.Provider = this;

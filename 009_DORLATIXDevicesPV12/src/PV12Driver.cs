@@ -10,10 +10,6 @@ using DZX.Devices.USB;
 
 using DORLATIX.Reflash;
 using DORLATIX.Reflash.control;
-using DORLATIX.Reflash.config;
-using DORLATIX.Reflash.files;
-using DORLATIX.Reflash.files.logfiles;
-using DORLATIX.Reflash.models;
 using DORLATIX.Reflash.definition;
 
 using DORLATIX.Devices.Drivers;
@@ -243,7 +239,7 @@ namespace DORLATIX.Devices.PV12
 
                     // An ECU ID reply that does not report success clears the tune compat rather
                     // than keeping the previous one.
-                    if(status == CommandResult.SUCCESS)
+                    if(status == CommandResult.OK)
                         HandleTunecompat(tuneCompat);
                     else
                         HandleTunecompat(null);
@@ -845,7 +841,7 @@ namespace DORLATIX.Devices.PV12
         /// </summary>
         public CommandResult Connect()
         {
-            int ret = (int)CommandResult.SUCCESS;
+            int ret = (int)CommandResult.OK;
 
             UsbDev.Connect(Path);
 
@@ -879,7 +875,7 @@ namespace DORLATIX.Devices.PV12
 
                 result = vehInfo.Result;
 
-                if (vehInfo.Result == CommandResult.SUCCESS)
+                if (vehInfo.Result == CommandResult.OK)
                 {
                     tuneCompat = Encoding.ASCII.GetString(vehInfo.VehicleInfo.TuneCOMPAT).Trim('\0').Trim();
 
@@ -1019,7 +1015,7 @@ namespace DORLATIX.Devices.PV12
                         result = response.Result;
 
                         // A GUID of all 0xFF bytes is reported as Guid.Empty even on success.
-                        if (response.Result == CommandResult.SUCCESS)
+                        if (response.Result == CommandResult.OK)
                             guid = response.Guid;
                     }
                     else
@@ -1110,7 +1106,7 @@ namespace DORLATIX.Devices.PV12
             {
                 result = (CommandResult)respBytes[1];
 
-                if (result == CommandResult.SUCCESS)
+                if (result == CommandResult.OK)
                 {
                     serial = new byte[24];
 
@@ -1145,7 +1141,7 @@ namespace DORLATIX.Devices.PV12
             {
                 result = (CommandResult)respBytes[1];
 
-                if(result == CommandResult.SUCCESS)
+                if(result == CommandResult.OK)
                 {
                     seed = new byte[respBytes.Length - 2];
 

@@ -21,6 +21,18 @@ namespace DORLATIX.Channels
         {
         }
 
+        /// <summary>A copy of another ID, to change without changing that one.</summary>
+        public ChannelID(ChannelID other)
+            : this(other.SourceType, other.SourceIndex, other.SourceChannel, other.ChannelType, other.FileIndex)
+        {
+        }
+
+        /// <summary>A live channel of the given type.</summary>
+        public ChannelID(SourceTypeID sourceType, byte sourceIndex, uint sourceChannel, ChannelTypeID channelType)
+            : this(sourceType, sourceIndex, sourceChannel, channelType, LiveFileIndex)
+        {
+        }
+
         /// <summary>A live scalar channel.</summary>
         public ChannelID(SourceTypeID sourceType, byte sourceIndex, uint sourceChannel)
             : this(sourceType, sourceIndex, sourceChannel, ChannelTypeID.Scalar, LiveFileIndex)

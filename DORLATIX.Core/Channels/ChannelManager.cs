@@ -87,6 +87,13 @@ namespace DORLATIX.Channels
             }
         }
 
+        /// <summary>As RemoveAvailable for one channel; false when it was not available.</summary>
+        public static bool TryRemoveAvailable(ChannelID id)
+        {
+            lock (sync)
+                return id != null && available.Remove(id);
+        }
+
         public static bool IsAvailable(ChannelID id)
         {
             lock (sync)
@@ -97,6 +104,13 @@ namespace DORLATIX.Channels
         {
             lock (sync)
                 return available.Values.Select(c => c.ID).ToList();
+        }
+
+        /// <summary>The IDs of the available channels of one source type.</summary>
+        public static List<ChannelID> GetAvailibleChannelIDs(SourceTypeID sourceType)
+        {
+            lock (sync)
+                return available.Values.Select(c => c.ID).Where(id => id.SourceType == sourceType).ToList();
         }
 
         public static Channel GetAvailableChannel(ChannelID id)
@@ -182,6 +196,15 @@ namespace DORLATIX.Channels
             channel.RaiseChanged(sample);
             idHandlers?.Invoke(channel.ID, sample);
             ChannelChanged?.Invoke(channel.ID, sample);
+        }
+
+        /// <summary>As AddChannelSample; false (and nothing added) when the channel is not available.</summary>
+        public static bool TryAddChannelSample(ChannelID id, Sample sample)
+        {
+            if (!IsAvailable(id))
+                return false;
+            AddChannelSample(id, sample);
+            return true;
         }
 
         /// <summary>The samples logged for a channel since logging started (none if it is not available).</summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DORLATIX.Channels
 {
@@ -19,10 +20,23 @@ namespace DORLATIX.Channels
 
         public SourceTypeID SourceType { get; }
 
-        /// <summary>The channel's info, or null if the provider does not know it.</summary>
-        protected internal abstract ChannelInfo GetChannelInfo(uint sourceChannel);
+        /// <summary>The channels the source can provide, each with its info (none unless a provider lists them).</summary>
+        public virtual Channel[] CreateSupportedChannels()
+        {
+            return new Channel[0];
+        }
 
-        protected internal abstract bool IsAlwaysSampled(uint sourceChannel);
+        /// <summary>The channel's info, or null if the provider does not know it (by default: among the supported channels).</summary>
+        protected internal virtual ChannelInfo GetChannelInfo(uint sourceChannel)
+        {
+            return CreateSupportedChannels().FirstOrDefault(c => c.ID.SourceChannel == sourceChannel)?.Info;
+        }
+
+        /// <summary>By default a channel is always sampled when its info says it is always logged.</summary>
+        protected internal virtual bool IsAlwaysSampled(uint sourceChannel)
+        {
+            return GetChannelInfo(sourceChannel)?.AlwaysLogged == true;
+        }
 
         /// <summary>The provider for the source type, or null.</summary>
         public static ChannelProvider Get(SourceTypeID sourceType)

@@ -9,5 +9,15 @@ namespace DORLATIX.Channels
         Scalar = 1,
         Range = 2,
         Periodic = 3,
+        /// <summary>On or off (0 or 1).</summary>
+        Boolean = 4,
+        /// <summary>Not stated (e.g. a unit's status and debug values).</summary>
+        Unknown = 5,
+        /// <summary>An air/fuel ratio.</summary>
+        AirFuelRatio = 6,
+        /// <summary>A whole number without a unit.</summary>
+        IntegerUnitlessValue = 7,
+        /// <summary>A variable sensor resistance (VSR) input.</summary>
+        VSR = 8,
     }
 }

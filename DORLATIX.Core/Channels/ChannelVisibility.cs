@@ -9,5 +9,11 @@ namespace DORLATIX.Channels
         Visible,
         Hidden,
         InternalOnly,
+        /// <summary>Shown among the advanced channels only.</summary>
+        Advanced,
+        /// <summary>No restriction stated: shown as a visible channel.</summary>
+        None,
+        /// <summary>A developer's debugging value.</summary>
+        Debug,
     }
 }

@@ -26,5 +26,9 @@ namespace DORLATIX.Channels
         SnowMobile = 0x332,
         /// <summary>A unit on USB whose kind is not yet known.</summary>
         USB = 0xFFF0,
+        /// <summary>The Power Vision 3 handheld (device type PV3).</summary>
+        PV = 105,
+        /// <summary>The Power Vision CX / 12 (device type PowerVisionCX8).</summary>
+        PowerVision12 = 102,
     }
 }

@@ -115,10 +115,12 @@ namespace DORLATIX.Devices
                 drivers.Add(driver);
                 first = drivers.Count == 1;
             }
+            // The device service is told first: a caller may be waiting for the connection while
+            // holding what the device's own connect work (OnConnectedChanged) needs.
             if (first)
             {
-                OnConnectedChanged();
                 DeviceService.OnConnected(this);
+                OnConnectedChanged();
             }
         }
 
@@ -128,14 +130,21 @@ namespace DORLATIX.Devices
             Uninstall(d => true);
         }
 
-        public void UninstallDriver(string path)
+        /// <summary>Restarts the expiration time of the driver at the path.</summary>
+        public void RenewDriver(string path)
         {
-            Uninstall(d => PathOf(d) == path);
+            foreach (ExpiringDeviceDriver driver in GetDrivers().OfType<ExpiringDeviceDriver>().Where(d => d.Path == path))
+                driver.Renew();
         }
 
-        private static string PathOf(IDeviceDriver driver)
+        public bool DriverExists(string path)
         {
-            return (driver as ExpiringDeviceDriver)?.Path;
+            return GetDrivers().Any(d => d.Path == path);
+        }
+
+        public void UninstallDriver(string path)
+        {
+            Uninstall(d => d.Path == path);
         }
 
         private void Uninstall(Func<IDeviceDriver, bool> match)

@@ -12,7 +12,7 @@ namespace DORLATIX.Devices
 
         public Version FirmwareVersion { get; set; }
 
-        public string SerialNumber { get; set; }
+        public virtual string SerialNumber { get; set; }
 
         public string DisplayName { get; set; }
 

@@ -17,6 +17,7 @@ namespace DORLATIX.Devices
         private static readonly Dictionary<DeviceID, Device> attached = new Dictionary<DeviceID, Device>();
         private static readonly HashSet<DeviceID> connected = new HashSet<DeviceID>();
         private static readonly Dictionary<DeviceID, IDeviceProvider> providerOf = new Dictionary<DeviceID, IDeviceProvider>();
+        private static readonly List<IDeviceProvider> providers = new List<IDeviceProvider>();
 
         public static event DeviceEventHandler DeviceConnected;
 
@@ -70,6 +71,25 @@ namespace DORLATIX.Devices
         {
             lock (sync)
                 return connected.Select(id => (IDevice)attached[id]).ToArray();
+        }
+
+        /// <summary>The first connected device of type T, or null.</summary>
+        public static T GetConnectedDevice<T>() where T : class, IDevice
+        {
+            return GetConnectedDevices().OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>The device providers made so far.</summary>
+        public static IDeviceProvider[] GetProviders()
+        {
+            lock (sync)
+                return providers.ToArray();
+        }
+
+        internal static void OnProviderCreated(IDeviceProvider provider)
+        {
+            lock (sync)
+                providers.Add(provider);
         }
 
         /// <summary>The provider that added the device, or null.</summary>

@@ -10,5 +10,11 @@ namespace DORLATIX.Devices
 
         /// <summary>The original PowerVision logging unit (PVOG).</summary>
         public const ushort PowerVision = 101;
+
+        /// <summary>The Power Vision 3 handheld.</summary>
+        public const ushort PV3 = 105;
+
+        /// <summary>The Power Vision CX (PV12) in its application.</summary>
+        public const ushort PowerVisionCX8 = 102;
     }
 }

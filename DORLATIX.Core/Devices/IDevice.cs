@@ -16,6 +16,12 @@ namespace DORLATIX.Devices
 
         IDeviceDriver[] GetDrivers();
 
+        /// <summary>True while the device has a driver installed.</summary>
+        bool Connected { get; }
+
+        /// <summary>Restarts the expiration time of the driver at the path.</summary>
+        void RenewDriver(string path);
+
         /// <summary>Removes the drivers reached through the path.</summary>
         void UninstallDriver(string path);
     }

@@ -55,6 +55,16 @@ namespace DORLATIX.Diagnostics
             Write("ERROR", message, ex?.ToString());
         }
 
+        public static void Log(string message)
+        {
+            Write("LOG", message, null);
+        }
+
+        public static void Log(Exception ex)
+        {
+            Write("LOG", ex?.Message, ex?.ToString());
+        }
+
         public static void Log(string message, string details)
         {
             Write("LOG", message, details);

@@ -37,6 +37,18 @@ namespace DORLATIX.Utils
         }
 
         /// <summary>
+        /// Runs the work on the UI thread and waits for it; at once when already there or with no UI thread.
+        /// </summary>
+        public static void AutoInvoke_Blocking(MethodInvoker method)
+        {
+            var form = UiForm();
+            if (form != null && form.InvokeRequired)
+                form.Invoke(method);
+            else
+                method();
+        }
+
+        /// <summary>
         /// Runs the work at once when already on the UI thread, otherwise queues it there.
         /// </summary>
         public static void AutoBeginInvoke_Async(MethodInvoker method)

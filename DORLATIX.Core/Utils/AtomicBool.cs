@@ -22,6 +22,16 @@ namespace DORLATIX.Utils
             return Interlocked.CompareExchange(ref value, 1, 0) == 0;
         }
 
+        public void Set(bool newValue)
+        {
+            Interlocked.Exchange(ref value, newValue ? 1 : 0);
+        }
+
+        public static implicit operator bool(AtomicBool flag)
+        {
+            return Volatile.Read(ref flag.value) == 1;
+        }
+
         /// <summary>
         /// Sets the flag to false; returns true only for the one caller that changed it from true.
         /// </summary>

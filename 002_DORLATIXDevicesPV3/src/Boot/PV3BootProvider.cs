@@ -56,7 +56,7 @@ namespace DORLATIX.Devices.PV3.Boot
 
             if (path != null)
             {
-                // Reuses the arrival handler with a synthetic Connect event so both paths follow
+                // Reuses the arrival handler with a synthetic Arrival event so both paths follow
                 // the same driver setup.
                 WinusbNotifier_DeviceConnectionChanged(this, new WinUSBConnectionChangedEventArgs() {DevicePath = path, EventType = WinUSBEventType.Arrival});
             }

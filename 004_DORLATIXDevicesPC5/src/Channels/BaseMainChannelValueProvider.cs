@@ -701,6 +701,10 @@ namespace DORLATIX.Devices.PC5.Channels
                             Thread.Sleep(10);
                         }
                     }
+                    catch (ThreadInterruptedException)
+                    {
+                        throw;
+                    }
                     catch (Exception e)
                     {
                         Logger.Log(e, "Error in BaseMainChannelValueProvider channel timer callback!");

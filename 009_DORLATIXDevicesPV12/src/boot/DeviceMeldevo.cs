@@ -1,11 +1,8 @@
-using DORLATIX.Design.Workflow;
 using DORLATIX.Devices.DFU;
 using DORLATIX.Design.Delegates;
 using DORLATIX.Channels;
-using DORLATIX.Instruments;
 using DORLATIX.Devices.Drivers;
 using DORLATIX.Devices.Channels;
-using DORLATIX.Devices.Instruments;
 using DORLATIX.Reflash;
 using DORLATIX.Utils;
 

@@ -492,7 +492,7 @@ namespace DORLATIX.Devices.PV12.boot
                     if (info != null)
                     {
                         Guid = info.Guid;
-                        DriverMode = (info.Mode == DeviceMode.User ? DeviceDriverMode.MAIN : DeviceDriverMode.BOOTLOADER);
+                        DriverMode = (info.Mode == DeviceMode.User ? DeviceDriverMode.Main : DeviceDriverMode.Bootloader);
 
                         success = true;
                     }

@@ -96,7 +96,7 @@ namespace DORLATIX.Devices.PV12.boot
                                             device.InstallDriver(driver);
                                             driverLoaded = true;
 
-                                            if (driver.DriverMode == DeviceDriverMode.BOOTLOADER)
+                                            if (driver.DriverMode == DeviceDriverMode.Bootloader)
                                             {
                                                 // Locked together with PrepareWaitForBootMode so
                                                 // that the wait target and the signal cannot pass
@@ -179,7 +179,7 @@ namespace DORLATIX.Devices.PV12.boot
                 device = devices.FirstOrDefault(d => d.Guid == deviceGuid);
             }
 
-            if (device == null || device.BootupMode == DeviceDriverMode.MAIN)
+            if (device == null || device.BootupMode == DeviceDriverMode.Main)
             {
                 if (device != null)
                 {
@@ -199,7 +199,7 @@ namespace DORLATIX.Devices.PV12.boot
                         result = true;
                 }
             }
-            else if (device.BootupMode == DeviceDriverMode.BOOTLOADER)
+            else if (device.BootupMode == DeviceDriverMode.Bootloader)
                 result = true;
 
             return result;

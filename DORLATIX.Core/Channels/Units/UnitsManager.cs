@@ -26,6 +26,12 @@ namespace DORLATIX.Channels.Units
             }
         }
 
+        /// <summary>The kind of channel a value of this unit group is: every group is measured as a scalar.</summary>
+        public static ChannelTypeID GetChannelTypeID(UnitType type)
+        {
+            return ChannelTypeID.Scalar;
+        }
+
         /// <summary>The unit with this ID, or null for no unit or an unknown one.</summary>
         public static Unit GetUnit(UnitID id)
         {

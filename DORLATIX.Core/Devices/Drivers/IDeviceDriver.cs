@@ -5,5 +5,7 @@ namespace DORLATIX.Devices.Drivers
     /// </summary>
     public interface IDeviceDriver
     {
+        /// <summary>The path of the link (e.g. a USB device path), or null for a link without one.</summary>
+        string Path { get; }
     }
 }

@@ -15,6 +15,18 @@ namespace DORLATIX.Devices.Memory
         /// <summary>The number of bytes the blocks hold.</summary>
         public long Size => Blocks.Sum(b => (long)b.Data.Length);
 
+        /// <summary>The lowest address a block holds (0 when there is none).</summary>
+        public uint StartAddress => Blocks.Count == 0 ? 0 : Blocks.Min(b => b.Address);
+
+        /// <summary>The bytes from StartAddress to the end of the highest block, gaps included.</summary>
+        public long ContiguousSize => Blocks.Count == 0 ? 0 : Blocks.Max(b => (long)b.Address + b.Data.Length) - StartAddress;
+
+        /// <summary>Puts the blocks in address order.</summary>
+        public void Sort()
+        {
+            Blocks.Sort((a, b) => a.Address.CompareTo(b.Address));
+        }
+
         /// <summary>Writes the bytes as a block of their own; bytes of other blocks they cover are replaced.</summary>
         public void Write(uint address, byte[] data)
         {
@@ -27,6 +39,8 @@ namespace DORLATIX.Devices.Memory
         /// </summary>
         public void Write(uint address, byte[] data, bool merge)
         {
+            if (data.Length == 0)
+                return;
             long start = address, end = (long)address + data.Length;
             var touched = Blocks.Where(b => b.Address <= end && (long)b.Address + b.Data.Length >= start).ToList();
             if (!merge)

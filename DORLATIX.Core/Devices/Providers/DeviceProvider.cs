@@ -13,6 +13,14 @@ namespace DORLATIX.Devices.Providers
     {
         protected readonly List<T> devices = new List<T>();
 
+        /// <summary>While true, a polled provider drops on each poll the devices that have no driver left.</summary>
+        protected bool removeDriverlessDevices = true;
+
+        protected DeviceProvider()
+        {
+            DeviceService.OnProviderCreated(this);
+        }
+
         /// <summary>The plug-in's description (its PluginDescription attribute).</summary>
         public virtual string GetDescription(Type pluginType)
         {

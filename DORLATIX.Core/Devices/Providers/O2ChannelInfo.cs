@@ -5,7 +5,11 @@ namespace DORLATIX.Devices.Providers
     public enum O2ChannelType
     {
         /// <summary>A wideband sensor read as an analog air/fuel value.</summary>
-        Analog
+        Analog,
+        /// <summary>A sensor whose value channel is read as it is.</summary>
+        Simple,
+        /// <summary>A variable sensor resistance (VSR) input.</summary>
+        VSR,
     }
 
     /// <summary>
@@ -22,6 +26,15 @@ namespace DORLATIX.Devices.Providers
             CalibrationHeater = calibrationHeater;
             Type = type;
         }
+
+        /// <summary>calFac: whether the channel carries the factory calibration.</summary>
+        public O2ChannelInfo(int index, bool calFactory, ChannelID channel, ChannelID calibrationHeater, O2ChannelType type, bool calFac)
+            : this(index, calFactory, channel, calibrationHeater, type)
+        {
+            CalFac = calFac;
+        }
+
+        public bool CalFac { get; }
 
         public int Index { get; }
         public bool CalFactory { get; }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 
 namespace DORLATIX.Devices.Providers
@@ -13,7 +14,30 @@ namespace DORLATIX.Devices.Providers
 
         protected PolledDeviceProvider()
         {
-            timer = new Timer(OnTimerCallback, null, PollInterval, PollInterval);
+            timer = new Timer(Poll, null, PollInterval, PollInterval);
+        }
+
+        private void Poll(object state)
+        {
+            if (removeDriverlessDevices)
+            {
+                T[] driverless;
+                lock (devices)
+                    driverless = devices.Where(d => d.GetDriver() == null).ToArray();
+                foreach (T device in driverless)
+                    RemoveDevice(device);
+            }
+            OnTimerCallback(state);
+        }
+
+        /// <summary>Drops every device of this provider.</summary>
+        protected void RemoveAll()
+        {
+            T[] all;
+            lock (devices)
+                all = devices.ToArray();
+            foreach (T device in all)
+                RemoveDevice(device);
         }
 
         protected abstract void OnTimerCallback(object state);

@@ -14,7 +14,8 @@ namespace DORLATIX.Files.Binary
             Data = data ?? new byte[0];
         }
 
-        public ushort Key { get; }
+        /// <summary>The 16-bit key, widened (callers compare it with uint constants).</summary>
+        public uint Key { get; }
 
         public byte[] Data { get; }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DORLATIX.Channels;
+using DORLATIX.Reflash.definition;
 
 namespace DORLATIX.Reflash.control
 {
@@ -11,6 +12,21 @@ namespace DORLATIX.Reflash.control
     public static class DefinitionManager
     {
         private static readonly List<string> connected = new List<string>();
+        private static readonly Dictionary<string, ECUDefinition> definitions = new Dictionary<string, ECUDefinition>();
+
+        /// <summary>Makes an ECU definition known under its tune compatibility (replacing one known before).</summary>
+        public static void AddDefinition(ECUDefinition definition)
+        {
+            lock (definitions)
+                definitions[definition.EcuID.TuneCompat] = definition;
+        }
+
+        /// <summary>The definition for the tune compatibility; false when none is known.</summary>
+        public static bool TryGetDefiniton(string tuneCompat, out ECUDefinition definition)
+        {
+            lock (definitions)
+                return definitions.TryGetValue(tuneCompat, out definition);
+        }
 
         public static void AddConnectedTuneCompat(string tuneCompat)
         {

@@ -289,7 +289,10 @@ namespace DZX.Devices.USB.Units
             }
         }
 
-        /// <summary>The bootloader erases and writes internal and external flash, then restarts into the application.</summary>
+        /// <summary>
+        /// The bootloader erases and writes internal and external flash, reports the result and,
+        /// after a moment for the host to read it, restarts into the application.
+        /// </summary>
         internal override void Download(byte[] data)
         {
             if (!InBootloader)
@@ -306,7 +309,10 @@ namespace DZX.Devices.USB.Units
                     Firmware = data;
                 Send(new byte[] { UpdateComplete, (byte)(ok ? 0 : 1), 0 });
                 if (ok)
+                {
+                    Thread.Sleep(500);
                     Restart(false);
+                }
             });
         }
 

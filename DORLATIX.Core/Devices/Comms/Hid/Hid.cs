@@ -36,6 +36,12 @@ namespace DORLATIX.Devices.Comms.Hid
                 return present.FirstOrDefault(d => string.Equals(d.Info.Path, path, System.StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>Reads a feature report (its ID in report[0]) from the device at the path; false when there is none.</summary>
+        public static bool GetFeature(string path, byte[] report)
+        {
+            return Open(path)?.GetFeature(report) == true;
+        }
+
         private static void Post(EventSource source, HidDevice device)
         {
             var infos = new List<HidInfo> { new MetaHidInfo { EventSource = source, EventSourceDeviceName = device.Info.Path } };

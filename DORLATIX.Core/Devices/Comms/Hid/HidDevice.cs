@@ -18,6 +18,15 @@ namespace DORLATIX.Devices.Comms.Hid
 
         public event Action<byte[]> ReportReceived;
 
+        /// <summary>The size of the reports the device takes, report ID included.</summary>
+        public virtual int ReportSize => 64;
+
+        /// <summary>Fills in the feature report whose ID is in report[0]; false when the device has none such.</summary>
+        public virtual bool GetFeature(byte[] report)
+        {
+            return false;
+        }
+
         /// <summary>A report from the program to the device.</summary>
         public abstract void Write(byte[] report);
 

@@ -11,6 +11,9 @@ namespace DORLATIX.Devices.Comms.Hid
         /// <summary>A device went away (its last report); the list is the devices still present.</summary>
         HIDReport,
         DEVICE_REMOVAL_COMPLETE = HIDReport,
+        Arrival = DeviceChange,
+        Current = Enumeration,
+        Removal = HIDReport,
     }
 
     /// <summary>

@@ -1,0 +1,41 @@
+using System;
+using System.Linq;
+using DORLATIX.Devices.Maps;
+using DORLATIX.Devices.PC5;
+using DORLATIX.Maps;
+using DORLATIX.Maps.PVM;
+using Xunit;
+
+namespace DORLATIX.Tests.PC5
+{
+    public class MapTests
+    {
+        [Fact]
+        public void MapWrittenToSimulatedUnitReadsBack()
+        {
+            BaseDevice unit = Units.Simulated(Units.FactoryImage(Guid.NewGuid(), "SN2"));
+            var values = new float[,] { { 1.5f, -2f, 0f }, { 3f, 4.5f, -6f } };
+            var table = new Table2D
+            {
+                Type = (TableType)1,
+                // Signed 16-bit cells with one decimal place, output channel 0.
+                Channel = (byte)(((int)TableChannelType.SIGNED_INT_16 << 3) | (1 << 6)),
+                MapPosition = (MapPosition)1,
+                XAxis = new TableAxis { Channel = 1, Values = new float[] { 1000, 4000 } },
+                YAxis = new TableAxis { Channel = 2, Values = new float[] { 0, 50, 100 } },
+                Values = values,
+            };
+            var map = new Map();
+            map.Tables.Add(table);
+            var maps = new ExportableMapCollection { map };
+
+            ((IMapProvider)Units.PC5).WriteMap(unit, maps);
+
+            Table2D read = unit.ReadMap().Single().Tables.Single();
+            Assert.Equal(values, read.Values);
+            Assert.Equal(new float[] { 1000, 4000 }, read.XAxis.Values);
+            Assert.Equal(new float[] { 0, 50, 100 }, read.YAxis.Values);
+            Assert.Equal((MapPosition)1, read.MapPosition);
+        }
+    }
+}
