@@ -836,7 +836,7 @@ namespace DORLATIX.Devices.PV12
         }
 
         /// <summary>
-        /// Opens the device and starts the background read thread. It always returns SUCCESS, since
+        /// Opens the device and starts the background read thread. It always returns OK, since
         /// any failure in Connect surfaces as an exception.
         /// </summary>
         public CommandResult Connect()

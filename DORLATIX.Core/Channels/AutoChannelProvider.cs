@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using DORLATIX.Extensibility.Plugins;
@@ -36,16 +37,21 @@ namespace DORLATIX.Channels
         /// <summary>New IDs (index 0, live) of the offered channels of T for the source type.</summary>
         public static ChannelID[] GetChannelValueIDs(SourceTypeID sourceType)
         {
-            return typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
-                .Where(f => f.GetCustomAttribute<ChannelAttribute>()?.Available == true)
-                .Select(f => new ChannelID(sourceType, 0, Convert.ToUInt32(f.GetValue(null))))
+            return Channels.Value.Where(c => c.Value.GetCustomAttribute<ChannelAttribute>().Available)
+                .Select(c => new ChannelID(sourceType, 0, c.Key))
                 .ToArray();
         }
 
+        /// <summary>The members of T that carry a Channel attribute, by channel number.</summary>
+        private static readonly Lazy<Dictionary<uint, FieldInfo>> Channels = new Lazy<Dictionary<uint, FieldInfo>>(() =>
+            typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(f => f.IsDefined(typeof(ChannelAttribute)))
+                .GroupBy(f => Convert.ToUInt32(f.GetValue(null)))
+                .ToDictionary(g => g.Key, g => g.First()));
+
         private static FieldInfo FieldOf(uint sourceChannel)
         {
-            return typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
-                .FirstOrDefault(f => Convert.ToUInt32(f.GetValue(null)) == sourceChannel && f.IsDefined(typeof(ChannelAttribute)));
+            return Channels.Value.TryGetValue(sourceChannel, out FieldInfo field) ? field : null;
         }
 
         protected internal override ChannelInfo GetChannelInfo(uint sourceChannel)

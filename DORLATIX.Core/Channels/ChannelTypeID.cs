@@ -19,5 +19,11 @@ namespace DORLATIX.Channels
         IntegerUnitlessValue = 7,
         /// <summary>A variable sensor resistance (VSR) input.</summary>
         VSR = 8,
+        /// <summary>Not given (PC5-family channels).</summary>
+        None = All, Undefined = All,
+        /// <summary>An air/fuel ratio channel of a PC5-family unit.</summary>
+        Afr_1 = AirFuelRatio,
+        /// <summary>A scaled value shown with two decimals.</summary>
+        GeneralScaleTwoDecimal = 9,
     }
 }

@@ -16,5 +16,9 @@ namespace DORLATIX.Devices
 
         /// <summary>The Power Vision CX (PV12) in its application.</summary>
         public const ushort PowerVisionCX8 = 102;
+
+        /// <summary>Bluetooth links of a C3 network (audio and serial), which add to its serial number.</summary>
+        public const ushort BluetoothA2dp = 0x0B01;
+        public const ushort BluetoothPpp = 0x0B02;
     }
 }

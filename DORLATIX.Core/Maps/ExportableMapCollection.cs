@@ -16,7 +16,7 @@ namespace DORLATIX.Maps
             var copy = new ExportableMapCollection { exportData = exportData };
             foreach (Map map in this)
             {
-                var mapCopy = new Map();
+                var mapCopy = new Map { Position = map.Position };
                 mapCopy.Tables.AddRange(map.Tables.Select(t => (Table2D)t.Clone()));
                 copy.Add(mapCopy);
             }

@@ -8,5 +8,6 @@ namespace DORLATIX.Maps
     [Flags]
     public enum Gear
     {
+        AllGears = 1 << 0, Gear1 = 1 << 1, Gear2 = 1 << 2, Gear3 = 1 << 3, Gear4 = 1 << 4, Gear5 = 1 << 5, Gear6 = 1 << 6,
     }
 }

@@ -7,6 +7,9 @@ namespace DORLATIX.Maps
     /// </summary>
     public class Map
     {
-        public List<Table2D> Tables { get; } = new List<Table2D>();
+        public List<Table> Tables { get; } = new List<Table>();
+
+        /// <summary>The map position (switchable map) this map is, as the unit numbers it.</summary>
+        public int Position { get; set; }
     }
 }

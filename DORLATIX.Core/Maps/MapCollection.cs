@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DORLATIX.Maps
 {
@@ -7,5 +8,18 @@ namespace DORLATIX.Maps
     /// </summary>
     public class MapCollection : List<Map>
     {
+        /// <summary>The map positions the tune has, in order.</summary>
+        public IEnumerable<int> Positions => this.Select(m => m.Position);
+
+        /// <summary>Every map of the tune.</summary>
+        public IEnumerable<Map> All => this;
+
+        /// <summary>The map at a map position (not a list index).</summary>
+        public new Map this[int position] => this.First(m => m.Position == position);
+
+        public int positionOf(Map map)
+        {
+            return map.Position;
+        }
     }
 }

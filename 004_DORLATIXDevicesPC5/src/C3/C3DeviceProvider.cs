@@ -27,7 +27,6 @@ using DORLATIX.Utils;
 
 
 using Network = DORLATIX.Devices.PC5.Configs.Network;
-using DFC = DORLATIX.Devices.PC5.Configs.Dataflow.DFC;
 using SystemInfo = DORLATIX.Devices.PC5.Configs.SystemInfo;
 
 namespace DORLATIX.Devices.PC5.C3

@@ -1,4 +1,3 @@
-using DORLATIX.Devices.Bases;
 using DORLATIX.Devices.Drivers;
 
 namespace DORLATIX.Devices.PC5.C3

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DORLATIX.Devices.Configs;
 using DORLATIX.Maps;
+using DORLATIX.Maps.Importers;
 
 namespace DORLATIX.Devices.Solutions
 {
@@ -14,12 +15,20 @@ namespace DORLATIX.Devices.Solutions
             DeviceID = deviceID;
         }
 
+        /// <summary>An empty solution of no particular device.</summary>
+        public Solution()
+        {
+        }
+
         public DeviceID DeviceID { get; }
 
         public string DeviceName { get; set; }
 
         public MapCollection Maps { get; set; }
 
-        public List<IUserConfiguration> Configurations { get; set; }
+        public List<IUserConfiguration> Configurations { get; set; } = new List<IUserConfiguration>();
+
+        /// <summary>What the tune's vehicle has (cylinders, gears, extra modules).</summary>
+        public VehicleInformation VehicleInfo { get; set; }
     }
 }

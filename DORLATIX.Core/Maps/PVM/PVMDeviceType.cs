@@ -18,5 +18,7 @@ namespace DORLATIX.Maps.PVM
         THREE_PLUS_DASH,
         ThREE_PLUS,
         PV3,
+        /// <summary>A carburettor fuel unit (the Lorreria fusion family).</summary>
+        Crb,
     }
 }

@@ -34,8 +34,8 @@ namespace DORLATIX.Maps.PVM
                 Channel = table.Channel,
                 Dimension = table.YAxis == null ? TableDimension.X_AXIS_ONLY : TableDimension.X_AXIS_AND_Y_AXIS,
                 Values = (float[,])table.Values.Clone(),
-                XAxis = new PVMAxis { Channel = table.XAxis.Channel, Values = (float[])table.XAxis.Values.Clone() },
-                YAxis = table.YAxis == null ? null : new PVMAxis { Channel = table.YAxis.Channel, Values = (float[])table.YAxis.Values.Clone() },
+                XAxis = new PVMAxis { Channel = (byte)table.XAxis.Channel, Values = (float[])table.XAxis.Values.Clone() },
+                YAxis = table.YAxis == null ? null : new PVMAxis { Channel = (byte)table.YAxis.Channel, Values = (float[])table.YAxis.Values.Clone() },
             };
             for (int bit = 0; bit < 32; bit++)
             {

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using DORLATIX.Devices.Comms.Hid;
+using DORLATIX.Files.Binary;
 
 namespace DZX.Devices.USB.Units
 {
@@ -25,7 +26,7 @@ namespace DZX.Devices.USB.Units
 
         // Commands and results of the application (WinUSB) and of the bootloader (HID reports).
         private const byte GetGuid = 0x01, ReadSerial = 0x02, ExecuteBoot = 0x03, ReadInfo = 0x04, GetSeed = 0x0A, SendKey = 0x0B,
-            PassThroughPacket = 0xCA, ChannelPacket = 0xCB, TellWriteFile = 0xFA, GetEcuId = 0xFB;
+            PassThroughPacket = 0xCA, TellWriteFile = 0xFA, GetEcuId = 0xFB;
         private const byte OK = 0x00, ErrObdIo = 0x02, ErrFilesystem = 0x07, ErrInvalidUnlockKey = 0x11;
         private const byte BootExecuteBoot = 0x02, BootExecuteUser = 0x03, ClearBuffer = 0x05, WriteBuffer = 0x06, FlashBuffer = 0x07,
             EraseMemory = 0x08, ResetHashPointer = 0x09, WriteConfig = 0x0C;
@@ -122,8 +123,8 @@ namespace DZX.Devices.USB.Units
                 data.Add((byte)((s.Ready ? 1 : 0) | (s.Error ? 2 : 0)));
                 data.Add(s.DiagCode);
             }
-            // One key-length-value item; the key's low byte is the packet's command.
-            Send(BitConverter.GetBytes((ushort)(ChannelPacket | 0x0300)).Concat(BitConverter.GetBytes(data.Count)).Concat(data).ToArray());
+            // One key-length-value item; the key's low byte is the packet's command (0xCB).
+            Send(BitConverter.GetBytes((ushort)KLV_Key.PVCX_WIDEBAND_INFO).Concat(BitConverter.GetBytes(data.Count)).Concat(data).ToArray());
         }
 
         internal override void Receive(byte[] packet)
@@ -141,7 +142,7 @@ namespace DZX.Devices.USB.Units
                     Reply(packet[0], OK, SerialNumber == null ? Enumerable.Repeat((byte)0xFF, 24).ToArray() : Field(SerialNumber, 24));
                     break;
                 case ReadInfo:
-                    Reply(packet[0], OK, new byte[] { 1, 0, 0, 0 }.Concat(Guid.ToByteArray()).Concat(Version(BootVersion)).Concat(Version(MainVersion)).ToArray());
+                    Reply(packet[0], OK, new byte[] { 1, 0, 0, 0 }.Concat(Guid.ToByteArray()).Concat(Numbers(BootVersion)).Concat(Numbers(MainVersion)).ToArray());
                     break;
                 case ExecuteBoot:
                     Later(() => Restart(true));
@@ -190,12 +191,16 @@ namespace DZX.Devices.USB.Units
         /// <summary>A bootloader report: report ID, command, data size, data. Most commands are answered with one result byte.</summary>
         internal void HidReceive(PV12HidInterface from, byte[] report)
         {
+            // An interface left behind by a restart is no longer the unit's.
+            if (from != hid)
+                return;
             byte command = report[1];
             byte[] data = report.Skip(3).Take(Math.Min((int)report[2], ReportData)).ToArray();
             if (command == BootExecuteBoot || command == BootExecuteUser)
             {
-                if (InBootloader == (command == BootExecuteUser))
-                    Later(() => Restart(!InBootloader));
+                bool toBoot = command == BootExecuteBoot;
+                if (toBoot != InBootloader)
+                    Later(() => Restart(toBoot));
                 return;
             }
             byte result = InBootloader ? Boot(command, data) : ErrUnsupported;
@@ -267,7 +272,7 @@ namespace DZX.Devices.USB.Units
             });
         }
 
-        private static IEnumerable<byte> Version(Version v)
+        private static IEnumerable<byte> Numbers(Version v)
         {
             return new[] { v.Major, v.Minor, v.Build, v.Revision }.SelectMany(n => BitConverter.GetBytes((short)n));
         }

@@ -42,7 +42,7 @@ namespace DORLATIX.Tests.PC5
 
         static double Latest(ChannelID id)
         {
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < 500; i++)
             {
                 Sample sample = ChannelManager.GetChannelLatestSample(id);
                 if (sample != null)

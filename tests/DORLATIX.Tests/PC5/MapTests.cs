@@ -21,8 +21,8 @@ namespace DORLATIX.Tests.PC5
                 // Signed 16-bit cells with one decimal place, output channel 0.
                 Channel = (byte)(((int)TableChannelType.SIGNED_INT_16 << 3) | (1 << 6)),
                 MapPosition = (MapPosition)1,
-                XAxis = new TableAxis { Channel = 1, Values = new float[] { 1000, 4000 } },
-                YAxis = new TableAxis { Channel = 2, Values = new float[] { 0, 50, 100 } },
+                XAxis = new TableAxis { Channel = (AxisChannel)1, Values = new float[] { 1000, 4000 } },
+                YAxis = new TableAxis { Channel = (AxisChannel)2, Values = new float[] { 0, 50, 100 } },
                 Values = values,
             };
             var map = new Map();
@@ -31,7 +31,7 @@ namespace DORLATIX.Tests.PC5
 
             ((IMapProvider)Units.PC5).WriteMap(unit, maps);
 
-            Table2D read = unit.ReadMap().Single().Tables.Single();
+            Table2D read = (Table2D)unit.ReadMap().Single().Tables.Single();
             Assert.Equal(values, read.Values);
             Assert.Equal(new float[] { 1000, 4000 }, read.XAxis.Values);
             Assert.Equal(new float[] { 0, 50, 100 }, read.YAxis.Values);

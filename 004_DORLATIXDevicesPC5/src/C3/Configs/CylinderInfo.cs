@@ -4,7 +4,6 @@ using DORLATIX.Devices.Configs.Design;
 using DORLATIX.Devices.PC5.Configs.UserConfigs;
 using DORLATIX.Devices.Configs;
 using DORLATIX.Design;
-using DORLATIX.Design.Common;
 using DORLATIX.Devices.PC5.Configs;
 using DORLATIX.Devices.PC5.Solutions;
 using DORLATIX.Devices.PC5.Channels;

@@ -1,7 +1,6 @@
 using DORLATIX.Devices.PC5.Configs.UserConfigs;
 using System.ComponentModel;
 using DORLATIX.Design;
-using DORLATIX.Design.Common;
 using DORLATIX.Devices.Configs;
 using DORLATIX.Devices.Configs.Design;
 using DORLATIX.Devices.PC5.Solutions;

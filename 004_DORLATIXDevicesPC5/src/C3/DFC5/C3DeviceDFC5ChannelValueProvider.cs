@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using DJ.Channels;
+using DORLATIX.Channels;
 using DORLATIX.Devices.PC5.Channels;
-using DJ.Extensibility;
-using DORLATIX.Devices.PC5.DeviceChannels;
+using DORLATIX.Extensibility;
 using System.Linq;
 
 namespace DORLATIX.Devices.PC5.C3.DFC5
 {
+    using Configs = DORLATIX.Devices.PC5.Configs; // Configs alone binds to C3.Configs here
     public class C3DeviceDFC5ChannelValueProvider : C3DeviceChannelValueProvider
     {
         private System.Timers.Timer channelRequestTimer;
@@ -104,7 +104,7 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
         ~C3DeviceDFC5ChannelValueProvider()
         {
             // Free our channel manager lease.
-            DJ.Channels.ChannelManager.ReleaseLease(DFC5LeaseId);
+            DORLATIX.Channels.ChannelManager.ReleaseLease(DFC5LeaseId);
             // Resets to Guid.Empty so the released lease ID is not kept.
             DFC5LeaseId = new Guid();
         }
@@ -131,7 +131,7 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
                             if (d.Type == (ushort)s && (BaseDevice)DeviceService.GetDevice(d) != null)
                             {
                                     // Get activated channels from the other device's channel providers.
-                                ChannelID[] otherActivation = DJ.Channels.ChannelManager.GetActivatedValues((DJ.Channels.SourceTypeID)d.Type, d.Index) as ChannelID[];
+                                ChannelID[] otherActivation = DORLATIX.Channels.ChannelManager.GetActivatedValues((DORLATIX.Channels.SourceTypeID)d.Type, d.Index) as ChannelID[];
                                 List<ChannelID> otherDfc5 = new List<ChannelID>();
 
                                 // Filter the list to only the IDs that apply to this device.
@@ -162,7 +162,7 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
                                     // Only channels not already active are activated, so repeated
                                     // ticks don't stack activations under the lease.
                                     if (!otherActivation.Contains(i))
-                                        DJ.Channels.ChannelManager.Activate(DFC5LeaseId, i);
+                                        DORLATIX.Channels.ChannelManager.Activate(DFC5LeaseId, i);
                                 }
 
                                     // Try to deactivate channels that need to be deactivated.
@@ -175,7 +175,7 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
                                     {
                                         try
                                         {
-                                            DJ.Channels.ChannelManager.Deactivate(DFC5LeaseId, i);
+                                            DORLATIX.Channels.ChannelManager.Deactivate(DFC5LeaseId, i);
                                         }
                                         catch (ArgumentException)
                                         {
@@ -326,7 +326,7 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
             }
             chanIDs.AddRange(C3DeviceDFC5ChannelUtility.getGeneralVehicleChannels());
             List<ChannelID> applChanIDs = new List<ChannelID>();
-            applChanIDs.AddRange(DJ.Channels.AutoChannelProvider<C3DeviceDFC5ChannelID>.GetSelectedChannelValueIDs(chanIDs.ToArray(), dfc5Type));
+            applChanIDs.AddRange(DORLATIX.Channels.AutoChannelProvider<C3DeviceDFC5ChannelID>.GetSelectedChannelValueIDs(chanIDs.ToArray(), dfc5Type));
             return applChanIDs.ToArray();
         }
 
@@ -342,7 +342,7 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
             }
             else
             {
-                RemoveAvailable(DJ.Channels.AutoChannelProvider<C3DeviceDFC5ChannelID>.GetChannelValueIDs((DJ.Channels.SourceTypeID)this.device.ID.Type));
+                RemoveAvailable(DORLATIX.Channels.AutoChannelProvider<C3DeviceDFC5ChannelID>.GetChannelValueIDs((DORLATIX.Channels.SourceTypeID)this.device.ID.Type));
             }
         }
 
@@ -353,47 +353,47 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
         {
             if (connected)
             {
-                AddAvailable(DJ.Channels.AutoChannelProvider<C3DeviceDFC5ChannelID>.GetChannelValueIDs((DJ.Channels.SourceTypeID)this.device.ID.Type));
+                AddAvailable(DORLATIX.Channels.AutoChannelProvider<C3DeviceDFC5ChannelID>.GetChannelValueIDs((DORLATIX.Channels.SourceTypeID)this.device.ID.Type));
             }
             else
             {
-                RemoveAvailable(DJ.Channels.AutoChannelProvider<C3DeviceDFC5ChannelID>.GetChannelValueIDs((DJ.Channels.SourceTypeID)this.device.ID.Type));
+                RemoveAvailable(DORLATIX.Channels.AutoChannelProvider<C3DeviceDFC5ChannelID>.GetChannelValueIDs((DORLATIX.Channels.SourceTypeID)this.device.ID.Type));
             }
         }
 
-        public override DJ.Channels.ChannelID GetMapPositionId()
+        public override DORLATIX.Channels.ChannelID GetMapPositionId()
         {
-            return new DJ.Channels.ChannelID((DJ.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.MapPosition, DJ.Channels.ChannelTypeID.None, 0xff);
+            return new DORLATIX.Channels.ChannelID((DORLATIX.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.MapPosition, DORLATIX.Channels.ChannelTypeID.None, 0xff);
         }
         /// <summary>
         /// Returns null for channels this provider does not supply.
         /// </summary>
-        public override DJ.Channels.ChannelID GetGearPositionId()
+        public override DORLATIX.Channels.ChannelID GetGearPositionId()
         {
             return null;
         }
-        public override DJ.Channels.ChannelID GetTargetAfr1Id()
+        public override DORLATIX.Channels.ChannelID GetTargetAfr1Id()
         {
-            return new DJ.Channels.ChannelID((DJ.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.TargetAfr1, DJ.Channels.ChannelTypeID.Afr_1, 0xFF);
+            return new DORLATIX.Channels.ChannelID((DORLATIX.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.TargetAfr1, DORLATIX.Channels.ChannelTypeID.Afr_1, 0xFF);
         }
-        public override DJ.Channels.ChannelID GetTargetAfr2Id()
+        public override DORLATIX.Channels.ChannelID GetTargetAfr2Id()
         {
             // Both targets use ChannelTypeID.Afr_1.
-            return new DJ.Channels.ChannelID((DJ.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.TargetAfr2, DJ.Channels.ChannelTypeID.Afr_1, 0xFF);
+            return new DORLATIX.Channels.ChannelID((DORLATIX.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.TargetAfr2, DORLATIX.Channels.ChannelTypeID.Afr_1, 0xFF);
         }
-        public override DJ.Channels.ChannelID GetEngineTempId()
+        public override DORLATIX.Channels.ChannelID GetEngineTempId()
         {
             return null;
         }
-        public override DJ.Channels.ChannelID GetTpsId()
+        public override DORLATIX.Channels.ChannelID GetTpsId()
         {
-            return new DJ.Channels.ChannelID((DJ.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.Tps, DJ.Channels.ChannelTypeID.None, 0xFF);
+            return new DORLATIX.Channels.ChannelID((DORLATIX.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.ThrottlePosition, DORLATIX.Channels.ChannelTypeID.None, 0xFF);
         }
-        public override DJ.Channels.ChannelID GetRpmId()
+        public override DORLATIX.Channels.ChannelID GetRpmId()
         {
-            return new DJ.Channels.ChannelID((DJ.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.Rpm, DJ.Channels.ChannelTypeID.GeneralScaleTwoDecimal, 0xFF);
+            return new DORLATIX.Channels.ChannelID((DORLATIX.Channels.SourceTypeID)this.device.ID.Type, this.device.ID.Index, (uint)C3DeviceDFC5ChannelID.EngineRPM, DORLATIX.Channels.ChannelTypeID.GeneralScaleTwoDecimal, 0xFF);
         }
-        public override DJ.Channels.ChannelID GetManifoldPressureId()
+        public override DORLATIX.Channels.ChannelID GetManifoldPressureId()
         {
             return null;
         }
@@ -401,7 +401,7 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
         /// <summary>
         /// Reads the module's data file on every call to get the current system info.
         /// </summary>
-        public override DJ.Channels.ChannelID BaseToC3Channel(DeviceChannelID baseId)
+        public override DORLATIX.Channels.ChannelID BaseToC3Channel(DeviceChannelID baseId)
         {
             // Get the system info.
             Configs.SystemInfo info = dfc5Device.ReadDataFile(false).GetConfigurationByType<Configs.SystemInfo>();
@@ -409,7 +409,7 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
             // 0 is None, meaning the base channel has no counterpart, so null is returned.
             if (c3 != 0)
             {
-                return new DJ.Channels.ChannelID((DJ.Channels.SourceTypeID)device.ID.Type, device.ID.Index, (UInt32)c3, DJ.Channels.ChannelTypeID.None, 0xff);
+                return new DORLATIX.Channels.ChannelID((DORLATIX.Channels.SourceTypeID)device.ID.Type, device.ID.Index, (UInt32)c3, DORLATIX.Channels.ChannelTypeID.None, 0xff);
             }
             return null;
         }

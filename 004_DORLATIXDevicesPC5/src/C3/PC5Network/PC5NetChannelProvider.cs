@@ -3,7 +3,6 @@ using DORLATIX.Channels;
 using DORLATIX.Design;
 using DORLATIX.Extensibility.Plugins;
 using DORLATIX.Localization;
-using DORLATIX.Reflection.Expressions;
 
 namespace DORLATIX.Devices.PC5.C3.PC5Network
 {

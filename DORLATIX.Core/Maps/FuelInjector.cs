@@ -1,0 +1,9 @@
+namespace DORLATIX.Maps
+{
+    /// <summary>The injectors a fuel table drives.</summary>
+    public enum FuelInjector
+    {
+        Primary,
+        Secondary,
+    }
+}

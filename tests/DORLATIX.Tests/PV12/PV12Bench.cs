@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using DORLATIX.Devices;
+using DORLATIX.Devices.PV12;
+using DORLATIX.Devices.PV12.boot;
+using DZX.Devices.USB.Units;
+
+namespace DORLATIX.Tests.PV12
+{
+    /// <summary>
+    /// Plugs stand-in Power Vision CX units in, where the program's one PV12 provider (application
+    /// side) and PVCX bootloader provider (HID side) find them.
+    /// </summary>
+    static class PV12Bench
+    {
+        public static readonly PV12Provider Provider = new PV12Provider();
+        public static readonly PVCXBootProvider BootProvider = new PVCXBootProvider();
+
+        // Makes the providers before any unit is plugged in.
+        static PV12Bench()
+        {
+        }
+
+        public static PV12Unit NewUnit(string serialNumber = "CX0001")
+        {
+            return new PV12Unit(Guid.NewGuid(), serialNumber, new Version(2, 1, 0, 7), new Version(1, 0, 0, 3));
+        }
+
+        /// <summary>Plugs the unit in and waits for the PV12 device the provider connects for it.</summary>
+        public static Task<PV12Device> Plug(PV12Unit unit)
+        {
+            unit.Plug();
+            return Until(() => DeviceService.GetConnectedDevices().OfType<PV12Device>().FirstOrDefault(d => d.DeviceGuid == unit.Guid));
+        }
+
+        /// <summary>The unit's device on its HID side (bootloader or application).</summary>
+        public static PVCXBootDevice BootDevice(PV12Unit unit)
+        {
+            return DeviceService.GetConnectedDevices().OfType<PVCXBootDevice>().FirstOrDefault(d => d.Guid == unit.Guid);
+        }
+
+        public static async Task<T> Until<T>(Func<T> value, int seconds = 10) where T : class
+        {
+            for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; await Task.Delay(50))
+            {
+                T found = value();
+                if (found != null)
+                    return found;
+            }
+            throw new TimeoutException("waited in vain");
+        }
+
+        public static Task Until(Func<bool> condition, int seconds = 10)
+        {
+            return Until(() => condition() ? "" : null, seconds);
+        }
+    }
+}
