@@ -131,7 +131,7 @@ namespace DORLATIX.Controls.DevX
                 {
                     foreach(var chanId in this._internalChannels)
                     {
-                        if(chanId.SourceType == SourceTypeID.dynoRT)
+                        if(chanId.SourceType == SourceTypeID.DynoRT)
                         {
                             //update sourceIndex of internal channels
                             chanId.SourceIndex = e.ID.Index;
@@ -215,7 +215,7 @@ namespace DORLATIX.Controls.DevX
                         foreach (var ID in internalChannels)
                         {
                             //copy the current devices information, the device shown may not be the listened device once a log is loaded
-                            if(ID.SourceType == SourceTypeID.dynoRT)
+                            if(ID.SourceType == SourceTypeID.DynoRT)
                             {
                                 ID.SourceIndex = dynoDevice.ID.Index;
                             }
@@ -260,7 +260,7 @@ namespace DORLATIX.Controls.DevX
                                 // A nonzero source index is appended except for dynoRT, e.g.
                                 // "Speed [2]"; dynoRT indexes follow the connected device and are
                                 // not shown. Channels without info get a node with no name.
-                                if (chID.SourceIndex != 0 && chID.SourceType != SourceTypeID.dynoRT)
+                                if (chID.SourceIndex != 0 && chID.SourceType != SourceTypeID.DynoRT)
                                 {
                                     chName = string.Format("{0} [{1}]", chInfo.Name, chID.SourceIndex);
                                 }
@@ -282,7 +282,7 @@ namespace DORLATIX.Controls.DevX
                         if (ChannelManager.TryGetChannelInfoButGetAvailableInfoFirst(chID, out var chInfo))
                         {
                             string chName = null;
-                            if (chID.SourceIndex != 0 && chID.SourceType != SourceTypeID.dynoRT)
+                            if (chID.SourceIndex != 0 && chID.SourceType != SourceTypeID.DynoRT)
                             {
                                 // Without parent nodes the abbreviated source prefixes the name,
                                 // e.g. "ABC.Speed [2]".

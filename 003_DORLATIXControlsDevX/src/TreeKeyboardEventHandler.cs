@@ -1,4 +1,3 @@
-using DORLATIX.Controls.DevX.Nodes;
 using DORLATIX.Utils;
 using DevExpress.XtraTreeList.Nodes;
 

@@ -33,7 +33,7 @@ namespace DORLATIX.Controls.DevX {
 			// In the designer the control is not added and no unit types are loaded.
 			if(!_PackageState.IsDesigner) {
 				Controls.Add(UnitSelect);
-				UnitSelect.PopulateUnitTypes(null, showSelectableUnitsFirst: false);
+				UnitSelect.PopulateUnitTypes(null, allowNone: false);
 			}
 
 			UnitSelect.SelectedUnitChanged += new EventHandler(this.UnitSelectControl1_SelectedUnitChanged);

@@ -8,7 +8,8 @@ namespace DORLATIX.Channels
 {
     /// <summary>
     /// A channel provider whose channels are the members of the enum T that carry a Channel
-    /// attribute: the member's value is the source channel number.
+    /// attribute: the member's value is the source channel number. An enum with no such attribute
+    /// offers every member but 0, named after the member.
     /// </summary>
     public abstract class AutoChannelProvider<T> : ChannelProvider where T : struct
     {
@@ -37,10 +38,25 @@ namespace DORLATIX.Channels
         /// <summary>New IDs (index 0, live) of the offered channels of T for the source type.</summary>
         public static ChannelID[] GetChannelValueIDs(SourceTypeID sourceType)
         {
-            return Channels.Value.Where(c => c.Value.GetCustomAttribute<ChannelAttribute>().Available)
+            return Attributes.Value.Where(c => c.Value.Available)
                 .Select(c => new ChannelID(sourceType, 0, c.Key))
                 .ToArray();
         }
+
+        /// <summary>New IDs (index 0, live) of the given members of T for the source type, each once.</summary>
+        public static ChannelID[] GetSelectedChannelValueIDs(Enum[] channels, SourceTypeID sourceType)
+        {
+            return channels.Select(c => Convert.ToUInt32(c)).Distinct()
+                .Select(c => new ChannelID(sourceType, 0, c))
+                .ToArray();
+        }
+
+        private static readonly Lazy<Dictionary<uint, ChannelAttribute>> Attributes = new Lazy<Dictionary<uint, ChannelAttribute>>(() =>
+            Channels.Value.Count > 0
+                ? Channels.Value.ToDictionary(c => c.Key, c => c.Value.GetCustomAttribute<ChannelAttribute>())
+                : typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
+                    .GroupBy(f => Convert.ToUInt32(f.GetValue(null))).Where(g => g.Key != 0)
+                    .ToDictionary(g => g.Key, g => new ChannelAttribute(g.First().Name, 0, true)));
 
         /// <summary>The members of T that carry a Channel attribute, by channel number.</summary>
         private static readonly Lazy<Dictionary<uint, FieldInfo>> Channels = new Lazy<Dictionary<uint, FieldInfo>>(() =>
@@ -56,7 +72,7 @@ namespace DORLATIX.Channels
 
         protected internal override ChannelInfo GetChannelInfo(uint sourceChannel)
         {
-            ChannelAttribute attribute = FieldOf(sourceChannel)?.GetCustomAttribute<ChannelAttribute>();
+            Attributes.Value.TryGetValue(sourceChannel, out ChannelAttribute attribute);
             return attribute == null ? null : new ChannelInfo { Name = GetName(attribute) };
         }
 

@@ -15,6 +15,11 @@ namespace DORLATIX.Channels
     {
         internal readonly List<Sample> LoggedSamples = new List<Sample>();
 
+        /// <summary>The times of the samples of the last RecentSeconds, for measuring the live sample rate.</summary>
+        internal readonly Queue<System.DateTime> RecentTimes = new Queue<System.DateTime>();
+
+        internal const int RecentSeconds = 10;
+
         public Channel(ChannelID id, ChannelInfo info)
         {
             ID = id;
@@ -22,6 +27,8 @@ namespace DORLATIX.Channels
         }
 
         public ChannelID ID { get; }
+
+        public ChannelID ChanID => ID;
 
         public ChannelInfo Info { get; }
 

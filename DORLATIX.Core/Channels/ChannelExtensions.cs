@@ -9,5 +9,12 @@ namespace DORLATIX.Channels
         {
             return ChannelManager.IsAvailable(id);
         }
+
+        /// <summary>True when the channel's visibility is within ChannelManager.ChanVisibility (as channel lists filter).</summary>
+        public static bool IsVisible(this ChannelID id)
+        {
+            ChannelInfo info = ChannelManager.GetChannelInfo(id);
+            return info != null && info.Visibility <= ChannelManager.ChanVisibility;
+        }
     }
 }

@@ -25,6 +25,8 @@ namespace DORLATIX.Channels
             Visibility = other.Visibility;
             MinAllowed = other.MinAllowed;
             MaxAllowed = other.MaxAllowed;
+            PreferredMin = other.PreferredMin;
+            PreferredMax = other.PreferredMax;
             SupportsMultiples = other.SupportsMultiples;
             SupportsSingleValue = other.SupportsSingleValue;
             Description = other.Description;
@@ -68,6 +70,11 @@ namespace DORLATIX.Channels
         public double MinAllowed { get; set; }
 
         public double MaxAllowed { get; set; }
+
+        /// <summary>The range the channel is preferably shown over (e.g. a gauge's scale).</summary>
+        public double PreferredMin { get; set; }
+
+        public double PreferredMax { get; set; }
 
         /// <summary>Whether the channel may be shown several times at once, and alone as one value.</summary>
         public bool SupportsMultiples { get; set; }

@@ -106,6 +106,13 @@ namespace DORLATIX.Channels
                 return available.Values.Select(c => c.ID).ToList();
         }
 
+        /// <summary>The IDs of the available channels of one source type with the given channel number.</summary>
+        public static List<ChannelID> GetAvailibleChannelIDs(SourceTypeID sourceType, uint sourceChannel)
+        {
+            lock (sync)
+                return available.Values.Select(c => c.ID).Where(id => id.SourceType == sourceType && id.SourceChannel == sourceChannel).ToList();
+        }
+
         /// <summary>The IDs of the available channels of one source type.</summary>
         public static List<ChannelID> GetAvailibleChannelIDs(SourceTypeID sourceType)
         {
@@ -172,6 +179,124 @@ namespace DORLATIX.Channels
 
         #endregion
 
+        #region Channel info and settings
+
+        /// <summary>Whether channel menus group channels by their device, and by their category.</summary>
+        public static bool showChannelDevices = true;
+
+        public static bool showChannelCategories = true;
+
+        /// <summary>The info of an available channel, else of a supported one; null when neither.</summary>
+        public static ChannelInfo GetChannelInfo(ChannelID id)
+        {
+            TryGetChannelInfoButGetAvailableInfoFirst(id, out ChannelInfo info);
+            return info;
+        }
+
+        /// <summary>As TryGetChannelInfo, but an available channel's info comes before a supported one's.</summary>
+        public static bool TryGetChannelInfoButGetAvailableInfoFirst(ChannelID id, out ChannelInfo info)
+        {
+            info = GetAvailableChannel(id)?.Info;
+            return info != null || TryGetChannelInfo(id, out info);
+        }
+
+        /// <summary>The channel's name, or its ID written out when nothing names it.</summary>
+        public static string GetChannelName(ChannelID id)
+        {
+            return GetChannelInfo(id)?.Name ?? id?.ToString();
+        }
+
+        /// <summary>The info of the supported channel (the definition) with this ID's source type and channel number.</summary>
+        public static ChannelInfo GetSupportedChannelInfo(ChannelID id)
+        {
+            return SupportedInfos(id).FirstOrDefault();
+        }
+
+        /// <summary>The IDs of all supported channels.</summary>
+        public static ChannelID[] GetSupportedChannels()
+        {
+            lock (sync)
+                return supported.Keys.ToArray();
+        }
+
+        /// <summary>The supported channel with this ID's source type and channel number, or null.</summary>
+        public static Channel GetSupportedChannel(ChannelID id)
+        {
+            lock (sync)
+                return id == null ? null : supported.Values.FirstOrDefault(c => c.ID.SourceType == id.SourceType && c.ID.SourceChannel == id.SourceChannel);
+        }
+
+        /// <summary>The most detailed visibility the user sees; channels beyond it are not listed.</summary>
+        public static ChannelVisibility ChanVisibility { get; set; } = ChannelVisibility.Visible;
+
+        /// <summary>True between BeginChangingChannelList and EndChangingChannelList.</summary>
+        public static bool ChannelListChanging { get; private set; }
+
+        public static void BeginChangingChannelList()
+        {
+            ChannelListChanging = true;
+        }
+
+        public static void EndChangingChannelList()
+        {
+            ChannelListChanging = false;
+        }
+
+        private static List<ChannelInfo> SupportedInfos(ChannelID id)
+        {
+            lock (sync)
+                return id == null ? new List<ChannelInfo>() : supported.Values.Where(c => c.ID.SourceType == id.SourceType && c.ID.SourceChannel == id.SourceChannel).Select(c => c.Info).ToList();
+        }
+
+        private static void SetSupported(ChannelID id, Action<ChannelInfo> set)
+        {
+            foreach (ChannelInfo info in SupportedInfos(id))
+                set(info);
+        }
+
+        private static void SetAvailable(ChannelID id, Action<ChannelInfo> set)
+        {
+            ChannelInfo info = GetAvailableChannel(id)?.Info;
+            if (info != null)
+                set(info);
+        }
+
+        public static void SetSupportedChanPrecision(ChannelID id, int precision) => SetSupported(id, i => i.Precision = precision);
+
+        public static void SetSupportedChanMinAllowed(ChannelID id, double value) => SetSupported(id, i => i.MinAllowed = value);
+
+        public static void SetSupportedChanMaxAllowed(ChannelID id, double value) => SetSupported(id, i => i.MaxAllowed = value);
+
+        public static void SetSupportedChanPreferedMin(ChannelID id, double value) => SetSupported(id, i => i.PreferredMin = value);
+
+        public static void SetSupportedChanPreferedMax(ChannelID id, double value) => SetSupported(id, i => i.PreferredMax = value);
+
+        public static void SetChannelPrecision(ChannelID id, int precision) => SetAvailable(id, i => i.Precision = precision);
+
+        public static void SetChannelMinAllowed(ChannelID id, double value) => SetAvailable(id, i => i.MinAllowed = value);
+
+        public static void SetChannelMaxAllowed(ChannelID id, double value) => SetAvailable(id, i => i.MaxAllowed = value);
+
+        public static void SetChannelPreferedMin(ChannelID id, double value) => SetAvailable(id, i => i.PreferredMin = value);
+
+        public static void SetChannelPreferedMax(ChannelID id, double value) => SetAvailable(id, i => i.PreferredMax = value);
+
+        /// <summary>Whether a gauge's lease holds the channel.</summary>
+        public static bool IsLeasedByGauge(ChannelID id)
+        {
+            lock (sync)
+                return leases.Values.Any(l => l.IsGauge && l.Channels.Contains(id));
+        }
+
+        /// <summary>How many leases hold the channel.</summary>
+        public static int GetLeaseCount(ChannelID id)
+        {
+            lock (sync)
+                return leases.Values.Count(l => l.Channels.Contains(id));
+        }
+
+        #endregion
+
         #region Samples
 
         /// <summary>
@@ -188,6 +313,9 @@ namespace DORLATIX.Channels
                     return;
                 sample.UnitId = channel.Info.UnitId;
                 channel.Latest = sample;
+                channel.RecentTimes.Enqueue(sample.Time);
+                while ((sample.Time - channel.RecentTimes.Peek()).TotalSeconds > Channel.RecentSeconds)
+                    channel.RecentTimes.Dequeue();
                 if (logging)
                     channel.LoggedSamples.Add(sample);
                 changedHandlers.TryGetValue(id, out idHandlers);
@@ -218,6 +346,22 @@ namespace DORLATIX.Channels
         {
             lock (sync)
                 return available.TryGetValue(id, out Channel channel) ? channel.Latest : null;
+        }
+
+        /// <summary>
+        /// A channel's value at a time: interpolated between the logged samples around it, else
+        /// the nearest logged or the latest sample's value; NaN when the channel has no sample.
+        /// </summary>
+        public static double GetChannelValueAtTime(ChannelID id, DateTime time)
+        {
+            List<Sample> samples = GetAllChannelSamples(id);
+            Sample after = samples.FirstOrDefault(s => s.Time >= time);
+            Sample before = samples.LastOrDefault(s => s.Time <= time);
+            if (before == null || after == null)
+                return (before ?? after ?? GetChannelLatestSample(id))?.Value ?? double.NaN;
+            if (after.Time == before.Time)
+                return after.Value;
+            return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
         }
 
         /// <summary>
@@ -289,6 +433,18 @@ namespace DORLATIX.Channels
             }
         }
 
+        public static void Activate(Guid lease, IEnumerable<ChannelID> ids)
+        {
+            foreach (ChannelID id in ids)
+                Activate(lease, id);
+        }
+
+        public static void Deactivate(Guid lease, IEnumerable<ChannelID> ids)
+        {
+            foreach (ChannelID id in ids)
+                Deactivate(lease, id);
+        }
+
         public static void Deactivate(Guid lease, ChannelID id)
         {
             lock (sync)
@@ -298,11 +454,98 @@ namespace DORLATIX.Channels
             }
         }
 
+        /// <summary>Ends a lease: the channels it activated are no longer asked for by it.</summary>
+        public static void ReleaseLease(Guid lease)
+        {
+            lock (sync)
+                leases.Remove(lease);
+        }
+
+        /// <summary>The channels of one source (type and index) that some lease has activated.</summary>
+        public static ChannelID[] GetActivatedValues(SourceTypeID sourceType, byte sourceIndex)
+        {
+            return GetActivatedChannels().Where(id => id.SourceType == sourceType && id.SourceIndex == sourceIndex).ToArray();
+        }
+
         /// <summary>The channels some lease has activated (each once).</summary>
         public static ChannelID[] GetActivatedChannels()
         {
             lock (sync)
                 return leases.Values.SelectMany(l => l.Channels).Distinct().Select(Copy).ToArray();
+        }
+
+        #endregion
+
+        #region Channel list values
+
+        /// <summary>The IDs of the available channels of one file (ChannelID.LiveFileIndex: the live ones).</summary>
+        public static List<ChannelID> GetAvailibleChannelIDs(byte fileIndex)
+        {
+            lock (sync)
+                return available.Values.Select(c => c.ID).Where(id => id.FileIndex == fileIndex).ToList();
+        }
+
+        /// <summary>As GetAvailibleChannelIDs(fileIndex), only the channels within ChanVisibility.</summary>
+        public static List<ChannelID> GetVisibleAvailibleChannelIDs(byte fileIndex)
+        {
+            return GetAvailibleChannelIDs(fileIndex).Where(id => id.IsVisible()).ToList();
+        }
+
+        /// <summary>The channel's value at a time (see GetChannelValueAtTime); false when the channel has no sample.</summary>
+        public static bool TryGetChannelValueAtTime(ChannelID id, DateTime time, out double value)
+        {
+            bool hasSample;
+            lock (sync)
+                hasSample = available.TryGetValue(id, out Channel channel) && (channel.Latest != null || channel.LoggedSamples.Count > 0);
+            value = hasSample ? GetChannelValueAtTime(id, time) : double.NaN;
+            return hasSample;
+        }
+
+        /// <summary>Samples per second the channel got in the last windowMillis (at most Channel.RecentSeconds).</summary>
+        public static double MeasureChannelFrequency(ChannelID id, int windowMillis)
+        {
+            DateTime now = HighAccuracyTimer.Now;
+            int count;
+            lock (sync)
+                count = available.TryGetValue(id, out Channel channel) ? channel.RecentTimes.Count(t => t <= now && (now - t).TotalMilliseconds < windowMillis) : 0;
+            return count * 1000.0 / windowMillis;
+        }
+
+        /// <summary>Samples per second among the channel's logged samples in the windowMillis up to the time.</summary>
+        public static double MeasureChannelFrequencyAtTime(ChannelID id, DateTime time, int windowMillis)
+        {
+            int count = GetAllChannelSamples(id).Count(s => s.Time <= time && (time - s.Time).TotalMilliseconds < windowMillis);
+            return count * 1000.0 / windowMillis;
+        }
+
+        #endregion
+
+        #region File selection
+
+        private static readonly List<byte> selectedFiles = new List<byte>();
+
+        /// <summary>Raised when the selection of log files changes.</summary>
+        public static event Action ChannelSelectionChanged;
+
+        /// <summary>The file indexes (other than live) that available channels carry, in order.</summary>
+        public static List<byte> GetUsedFileIndexes()
+        {
+            lock (sync)
+                return available.Keys.Select(id => id.FileIndex).Where(i => i != ChannelID.LiveFileIndex).Distinct().OrderBy(i => i).ToList();
+        }
+
+        /// <summary>The selected log files' indexes (none until files are selected).</summary>
+        public static List<byte> GetSelectedFileIndices()
+        {
+            lock (sync)
+                return new List<byte>(selectedFiles);
+        }
+
+        /// <summary>The first selected file's index; byte.MaxValue (live) when none is selected.</summary>
+        public static byte GetFirstSelectedFileIndex()
+        {
+            lock (sync)
+                return selectedFiles.Count > 0 ? selectedFiles[0] : byte.MaxValue;
         }
 
         #endregion

@@ -15,5 +15,9 @@ namespace DORLATIX.Channels
         None,
         /// <summary>A developer's debugging value.</summary>
         Debug,
+        /// <summary>Kept by its maker (e.g. a definition's axis monitors), not listed for users.</summary>
+        Private,
+        /// <summary>A unit's table lookup values, named as the unit names them.</summary>
+        TABLE_ll,
     }
 }

@@ -38,6 +38,9 @@ namespace DORLATIX.Channels
 
         public double AsSelectedUnit => UnitsManager.ConvertToSelected(StorageUnit, Value);
 
+        /// <summary>The selected unit of the value's group; null for a value with no unit.</summary>
+        public Unit SelectedUnit => StorageUnit == null ? null : UnitsManager.GetSelectedUnit((UnitType)StorageUnit.Id.GenericType);
+
         public string SelectedUnitAbbreviation
         {
             get

@@ -25,6 +25,9 @@ namespace DORLATIX.Channels
         /// <summary>The value in the user's selected unit.</summary>
         public double Value => UnitsManager.ConvertToSelected(UnitId, UnconvertedValue);
 
+        /// <summary>How long ago (by the sample clock) the sample was taken.</summary>
+        public double AgeMillis => (HighAccuracyTimer.Now - Time).TotalMilliseconds;
+
         public bool IsValid()
         {
             return !double.IsNaN(UnconvertedValue) && !double.IsInfinity(UnconvertedValue);

@@ -10,6 +10,11 @@ namespace DORLATIX.Channels
         Dyno = 64,
         /// <summary>The dyno CPU unit as the connected device.</summary>
         Device = Dyno,
+        /// <summary>The dyno CPU unit, by the name of its device library.</summary>
+        DynoRT = Dyno,
+        /// <summary>Sources that are not devices of this suite (other makers' units, inputs, simulators).</summary>
+        ARTA = 0x900, SignalDecoder = 0x901, Diagzone = 0x902, Simulated = 0x903, CTS = 0x904, WPControlXStack = 0x905,
+        AudioIn = 0x906, WPControlX = 0x907, DynoEbsProbeInterface = 0x908, DynoRTSimulated = 0x909,
         /// <summary>The dyno's hand pendant.</summary>
         Pendant = 66,
         /// <summary>PC5-family units (their device type numbers).</summary>

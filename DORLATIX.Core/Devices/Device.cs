@@ -55,9 +55,12 @@ namespace DORLATIX.Devices
             get { lock (drivers) return drivers.Count > 0; }
         }
 
+        /// <summary>The device type this instance stands for when it is not its class's (0: its class's).</summary>
+        public ushort InstanceTypeId { get; set; }
+
         public int GetTypeID()
         {
-            return ID.Type;
+            return InstanceTypeId != 0 ? InstanceTypeId : ID.Type;
         }
 
         public virtual IDeviceInfo GetInfo()
@@ -80,6 +83,8 @@ namespace DORLATIX.Devices
             {
                 Active = d == active,
                 CommunicationName = d.GetType().GetCustomAttribute<DisplayNameAttribute>()?.DisplayName ?? d.GetType().Name,
+                Path = d.Path,
+                DriverMode = (d as ExpiringDeviceDriver)?.DriverMode ?? DeviceDriverMode.Main,
             }).ToArray();
         }
 
@@ -93,6 +98,13 @@ namespace DORLATIX.Devices
         {
             lock (drivers)
                 return drivers.LastOrDefault();
+        }
+
+        /// <summary>The installed driver at a path (the last one installed there), or null.</summary>
+        public IDeviceDriver GetDriver(string path)
+        {
+            lock (drivers)
+                return drivers.LastOrDefault(d => d.Path == path);
         }
 
         public IDeviceDriver[] GetDrivers()

@@ -10,5 +10,10 @@ namespace DORLATIX.Devices
 
         /// <summary>The name of the link the driver uses (its display name, e.g. "PC5 USB Main").</summary>
         public string CommunicationName { get; set; }
+
+        /// <summary>The driver's path (its connection).</summary>
+        public string Path { get; set; }
+
+        public Drivers.DeviceDriverMode DriverMode { get; set; }
     }
 }

@@ -11,11 +11,11 @@ namespace DORLATIX.Devices
     {
         public DeviceID(int type, byte index)
         {
-            Type = type;
+            Type = (ushort)type;
             Index = index;
         }
 
-        public int Type { get; }
+        public ushort Type { get; }
 
         public byte Index { get; }
 

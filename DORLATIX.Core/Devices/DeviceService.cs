@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using DORLATIX.Channels;
+using DORLATIX.Devices.Configs;
 using DORLATIX.Devices.Providers;
 
 namespace DORLATIX.Devices
@@ -22,6 +23,9 @@ namespace DORLATIX.Devices
         public static event DeviceEventHandler DeviceConnected;
 
         public static event DeviceEventHandler DeviceDisconnected;
+
+        /// <summary>Raised after DeviceConnected and after DeviceDisconnected (see IsDeviceConnected).</summary>
+        public static event DeviceEventHandler DeviceConnectedChanged;
 
         /// <summary>Raised when a device is first seen, before any driver is installed.</summary>
         public static event DeviceEventHandler DeviceAttached;
@@ -53,6 +57,19 @@ namespace DORLATIX.Devices
         public static IDeviceInfo GetDeviceInfo(DeviceID id)
         {
             return GetDevice(id)?.GetInfo();
+        }
+
+        public static bool IsDeviceConnected(DeviceID id)
+        {
+            lock (sync)
+                return connected.Contains(id);
+        }
+
+        /// <summary>The device's configuration data file as its provider reads it; null without a device or such a provider.</summary>
+        public static DataFile getDataFile(DeviceID id)
+        {
+            Device device = GetDevice(id);
+            return device == null ? null : (getAssociatedProvider(device) as IDataFileProvider)?.ReadDataFile(device);
         }
 
         public static DeviceID[] GetAttached()
@@ -155,6 +172,7 @@ namespace DORLATIX.Devices
                 connected.Add(device.ID);
             }
             DeviceConnected?.Invoke(device, new DeviceEventArgs(device.ID));
+            DeviceConnectedChanged?.Invoke(device, new DeviceEventArgs(device.ID));
         }
 
         internal static void OnDisconnected(Device device)
@@ -165,6 +183,7 @@ namespace DORLATIX.Devices
                     return;
             }
             DeviceDisconnected?.Invoke(device, new DeviceEventArgs(device.ID));
+            DeviceConnectedChanged?.Invoke(device, new DeviceEventArgs(device.ID));
         }
     }
 }

@@ -5,6 +5,9 @@ namespace DORLATIX.Devices
     /// </summary>
     public static class DeviceType
     {
+        /// <summary>The dyno's CPU unit.</summary>
+        public const ushort DynoRT = DeviceTypeID.OFD2;
+
         /// <summary>The wideband air/fuel unit (WB2).</summary>
         public const ushort WB2 = 6;
 

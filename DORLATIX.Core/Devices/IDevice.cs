@@ -9,6 +9,8 @@ namespace DORLATIX.Devices
     {
         DeviceID ID { get; }
 
+        string Name { get; }
+
         IDeviceInfo GetInfo();
 
         /// <summary>The driver in use: the last installed driver still in place.</summary>

@@ -14,5 +14,7 @@ namespace DORLATIX.Devices
         string Description { get; }
 
         Image Image { get; }
+
+        DeviceDriverInfo[] DriverInfo { get; }
     }
 }

@@ -8,6 +8,9 @@ namespace DORLATIX.Maps
     /// </summary>
     public class MapCollection : List<Map>
     {
+        /// <summary>True when a unit the maps were read from keeps its map locked (it cannot be copied).</summary>
+        public bool mapLocked;
+
         /// <summary>The map positions the tune has, in order.</summary>
         public IEnumerable<int> Positions => this.Select(m => m.Position);
 

@@ -18,6 +18,9 @@ namespace DORLATIX.Security
         static bool technicianOrEngineer;
         static List<ExpWarningItem> warningItems = new List<ExpWarningItem>();
 
+        /// <summary>Raised when the user's level changes; it never does while licences are refused.</summary>
+        public static event Action<PERMISSION_LEVEL> PermissionsChanged;
+
         public static string MachineID { get { return Environment.MachineName; } }
 
         public static bool HasDownloadedLicenses { get; private set; }

@@ -48,10 +48,30 @@ namespace DORLATIX.Utils
                 method();
         }
 
+        /// <summary>True when the caller is not on the UI thread (and there is one).</summary>
+        public static bool InvokeRequired
+        {
+            get
+            {
+                var form = UiForm();
+                return form != null && form.InvokeRequired;
+            }
+        }
+
+        /// <summary>Runs the work on the UI thread and waits for it; directly when there is no UI thread.</summary>
+        public static void Invoke_Blocking(MethodInvoker method)
+        {
+            var form = UiForm();
+            if (form != null)
+                form.Invoke(method);
+            else
+                method();
+        }
+
         /// <summary>
         /// Runs the work at once when already on the UI thread, otherwise queues it there.
         /// </summary>
-        public static void AutoBeginInvoke_Async(MethodInvoker method)
+        public static void AutoBeginInvoke_Async(this MethodInvoker method)
         {
             var form = UiForm();
             if (form != null && form.InvokeRequired)

@@ -15,6 +15,8 @@ namespace DORLATIX.Devices.PowerVision
         /// <summary>Where the link is opened; the stand-in link has no path.</summary>
         public string Path => null;
 
+        public string DisplayName => GetType().Name;
+
 #pragma warning disable CS0067 // the stand-in unit has no exit-datalogger button to press
         public event EventHandler ExitDataloggerButtonPressed;
 #pragma warning restore CS0067

@@ -18,6 +18,8 @@ namespace DORLATIX.Devices.ThirdParty.DiabloSportPredator
         /// <summary>The serial port the link was opened on.</summary>
         public string Path { get; } = PredatorComms.portName;
 
+        public string DisplayName => GetType().Name;
+
         internal string SerialNumber { get; }
 
         internal Version FirmwareVersion { get; }

@@ -18,6 +18,8 @@ namespace DORLATIX.Devices.ThirdParty.EFILiveFlashScan
         /// <summary>The serial port the link was opened on.</summary>
         public string Path { get; } = FlashScanComms.portName;
 
+        public string DisplayName => GetType().Name;
+
         internal Dictionary<string, string[]> StringChannels { get; }
     }
 }

@@ -20,6 +20,8 @@ namespace DORLATIX.Devices.WB2
         /// <summary>Where the link is opened; the stand-in link has no path.</summary>
         public string Path => null;
 
+        public string DisplayName => GetType().Name;
+
         internal DataFile DataFile { get; set; }
     }
 }

@@ -36,11 +36,44 @@ namespace DevExpress.XtraEditors.Repository
         public void EndInit()
         {
         }
+
+        public event System.EventHandler EditValueChanged;
+
+        public event CancelEventHandler Validating;
+
+        /// <summary>The editor a list cell is edited in with these settings; null leaves the cell uneditable.</summary>
+        internal virtual Control CreateCellEditor()
+        {
+            return null;
+        }
+
+        /// <summary>Raises these settings' EditValueChanged and Validating for the editor, as the editor's own.</summary>
+        internal void AttachCellEditor(Control editor)
+        {
+            editor.TextChanged += (s, e) => EditValueChanged?.Invoke(editor, e);
+            editor.Validating += (s, e) => Validating?.Invoke(editor, e);
+        }
+
+        /// <summary>The editor a bar edit item shows for these settings; null shows it as a plain entry.</summary>
+        internal virtual Control CreateBarEditor(DevExpress.XtraBars.BarEditItem item)
+        {
+            return null;
+        }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
     {
+        internal override Control CreateCellEditor()
+        {
+            return new TextEdit();
+        }
+
+        public DevExpress.XtraEditors.Mask.MaskProperties Mask { get; } = new DevExpress.XtraEditors.Mask.MaskProperties();
         public bool ValidateOnEnterKey { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
+        public string NullValuePrompt { get; set; }
+        public bool NullValuePromptShowForEmptyValue { get; set; }
     }
 
     public class RepositoryItemMemoEdit : RepositoryItemTextEdit
@@ -48,6 +81,12 @@ namespace DevExpress.XtraEditors.Repository
         private bool wordWrap = true;
 
         public Padding Padding { get; set; }
+
+        public ScrollBars ScrollBars
+        {
+            get { return ((TextBox)Owner).ScrollBars; }
+            set { ((TextBox)Owner).ScrollBars = value; }
+        }
 
         public bool WordWrap
         {
@@ -79,13 +118,45 @@ namespace DevExpress.XtraEditors.Repository
         }
 
         public ComboBox.ObjectCollection Items => ((ComboBox)Owner).Items;
+
+        private CustomItemDisplayTextEventHandler customItemDisplayText;
+
+        /// <summary>Gives each list item's text (the list is formatted while a handler is attached).</summary>
+        public event CustomItemDisplayTextEventHandler CustomItemDisplayText
+        {
+            add { customItemDisplayText += value; ((ComboBox)Owner).FormattingEnabled = true; }
+            remove { customItemDisplayText -= value; }
+        }
+
+        public event CustomDisplayTextEventHandler CustomDisplayText;
+        public event ConvertEditValueEventHandler FormatEditValue;
+
+        public void BeginUpdate() => ((ComboBox)Owner).BeginUpdate();
+        public void EndUpdate() => ((ComboBox)Owner).EndUpdate();
+
+        internal string GetItemText(object item, string text)
+        {
+            if (customItemDisplayText == null)
+                return text;
+            var e = new CustomItemDisplayTextEventArgs { Item = item, Value = item, DisplayText = text };
+            customItemDisplayText(this, e);
+            return e.DisplayText;
+        }
         public bool AutoComplete { get; set; } = true;
         public bool ImmediatePopup { get; set; }
+
+        /// <summary>DisableTextEditor lets the user only pick from the list.</summary>
+        public TextEditStyles TextEditStyle
+        {
+            get { return ((ComboBox)Owner).DropDownStyle == ComboBoxStyle.DropDownList ? TextEditStyles.DisableTextEditor : TextEditStyles.Standard; }
+            set { ((ComboBox)Owner).DropDownStyle = value == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList; }
+        }
         public FormatInfo EditFormat { get; } = new FormatInfo();
     }
 
     public class RepositoryItemCheckEdit : RepositoryItem
     {
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
         private string caption;
 
         public string Caption

@@ -5,7 +5,7 @@ using System.Drawing;
 namespace DevExpress.Utils
 {
     // Default/None is the unset value an appearance starts with.
-    public enum HorzAlignment { Default, Near, Center }
+    public enum HorzAlignment { Default, Near, Center, Far }
 
     public enum VertAlignment { Default, Top, Center }
 
@@ -17,9 +17,17 @@ namespace DevExpress.Utils
 
     public class AppearanceObject
     {
-        public Font Font { get; set; }
+        private Font font;
+
+        /// <summary>The font given, else the Windows Forms default font (as an unset appearance paints).</summary>
+        public Font Font
+        {
+            get { return font ?? System.Windows.Forms.Control.DefaultFont; }
+            set { font = value; }
+        }
         public Color BackColor { get; set; }
         public Color ForeColor { get; set; }
+        public Color BorderColor { get; set; }
         public Image Image { get; set; }
         public ContentAlignment ImageAlign { get; set; }
         public AppearanceOptions Options { get; } = new AppearanceOptions();

@@ -53,6 +53,7 @@ namespace DevExpress.XtraEditors
     public class SimpleButton : Button
     {
         public SimpleButtonImageOptions ImageOptions { get; } = new SimpleButtonImageOptions();
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
         public SuperToolTip SuperTip { get; set; }
         public string ToolTip { get; set; }
     }
@@ -125,6 +126,7 @@ namespace DevExpress.XtraEditors
     public class PanelControl : Panel, ISupportInitialize
     {
         public new BorderStyles BorderStyle { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         public void BeginInit()
         {
@@ -153,6 +155,8 @@ namespace DevExpress.XtraEditors
         }
 
         public RepositoryItemTextEdit Properties { get; }
+
+        public new BorderStyles BorderStyle { get; set; }
 
         public object EditValue
         {
@@ -193,6 +197,16 @@ namespace DevExpress.XtraEditors
         }
 
         public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)base.Properties;
+
+        /// <summary>Raised when the user (not code) changes the text.</summary>
+        public new event EventHandler Modified;
+
+        protected override void OnModifiedChanged(EventArgs e)
+        {
+            base.OnModifiedChanged(e);
+            if (base.Modified)
+                Modified?.Invoke(this, e);
+        }
     }
 
     /// <summary>
@@ -279,6 +293,17 @@ namespace DevExpress.XtraEditors
 
         public RepositoryItemComboBox Properties { get; }
 
+        public void ShowPopup()
+        {
+            DroppedDown = true;
+        }
+
+        protected override void OnFormat(ListControlConvertEventArgs e)
+        {
+            base.OnFormat(e);
+            e.Value = Properties.GetItemText(e.ListItem, Convert.ToString(e.Value));
+        }
+
         public object EditValue
         {
             get { return Text; }
@@ -318,6 +343,8 @@ namespace DevExpress.XtraEditors
     /// </summary>
     public class CheckEdit : CheckBox
     {
+        public bool ShowToolTips { get; set; } = true;
+
         public CheckEdit()
         {
             Properties = new RepositoryItemCheckEdit { Owner = this };

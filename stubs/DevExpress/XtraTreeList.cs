@@ -1,9 +1,10 @@
 // Stand-in for the DevExpress UI library (not served here): DevExpress.XtraTreeList list on the Windows Forms DataGridView, columns bound by FieldName.
+using System;
 using System.Windows.Forms;
 
 namespace DevExpress.XtraTreeList
 {
-    public class TreeList : DataGridView
+    public partial class TreeList : DataGridView
     {
         public TreeList()
         {
@@ -27,18 +28,22 @@ namespace DevExpress.XtraTreeList
 
         public void BeginUpdate()
         {
+            updates++;
             SuspendLayout();
         }
 
+        /// <summary>Ends an update; the last one shows the nodes changed meanwhile.</summary>
         public void EndUpdate()
         {
+            if (updates > 0 && --updates == 0)
+                RefreshRows();
             ResumeLayout();
         }
 
         public void ClearNodes()
         {
             if (DataSource == null)
-                Rows.Clear();
+                Nodes.Clear();
         }
     }
 
@@ -58,12 +63,19 @@ namespace DevExpress.XtraTreeList
             get { return !owner.ReadOnly; }
             set { owner.ReadOnly = !value; }
         }
+
+        public bool ReadOnly
+        {
+            get { return owner.ReadOnly; }
+            set { owner.ReadOnly = value; }
+        }
     }
 
     public class TreeListOptionsFind
     {
         public int FindDelay { get; set; }
         public bool ShowCloseButton { get; set; }
+        public bool AllowFindPanel { get; set; }
     }
 
     public class TreeListOptionsMenu
@@ -79,6 +91,29 @@ namespace DevExpress.XtraTreeList
         internal TreeListOptionsView(TreeList owner)
         {
             this.owner = owner;
+        }
+
+        public DefaultNodeCheckBoxStyle CheckBoxStyle
+        {
+            get { return checkBoxStyle; }
+            set
+            {
+                checkBoxStyle = value;
+                owner.SetCheckBoxes(value == DefaultNodeCheckBoxStyle.Check);
+            }
+        }
+
+        private DefaultNodeCheckBoxStyle checkBoxStyle;
+
+        public bool EnableAppearanceEvenRow { get; set; }
+        public bool EnableAppearanceOddRow { get; set; }
+        public DevExpress.Utils.DefaultBoolean ShowBandsMode { get; set; }
+        public DevExpress.Utils.DefaultBoolean ShowTreeLines { get; set; }
+
+        public bool ShowIndicator
+        {
+            get { return owner.RowHeadersVisible; }
+            set { owner.RowHeadersVisible = value; }
         }
 
         public bool AutoWidth
@@ -108,6 +143,28 @@ namespace DevExpress.XtraTreeList.Columns
 
         public int VisibleIndex { get; set; }
 
+        /// <summary>The editor the column's cells are edited in.</summary>
+        public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
+
+        public DevExpress.Utils.AppearanceObject AppearanceCell { get; } = new DevExpress.Utils.AppearanceObject();
+        public DevExpress.Utils.AppearanceObject AppearanceHeader { get; } = new DevExpress.Utils.AppearanceObject();
+        public SortOrder SortOrder { get; set; }
+        public DevExpress.XtraTreeList.Data.UnboundColumnType UnboundType { get; set; }
+
+        public string ToolTip
+        {
+            get { return ToolTipText; }
+            set { ToolTipText = value; }
+        }
+
+        public DevExpress.XtraGrid.ColumnFilterMode FilterMode { get; set; }
+
+        public int MinWidth
+        {
+            get { return MinimumWidth; }
+            set { MinimumWidth = Math.Max(2, value); }
+        }
+
         public TreeListColumn()
         {
             OptionsColumn = new TreeListOptionsColumn(this);
@@ -126,6 +183,8 @@ namespace DevExpress.XtraTreeList.Columns
         }
 
         public bool AllowEdit { get; set; } = true;
+        public bool AllowMove { get; set; } = true;
+        public bool FixedWidth { get; set; }
 
         public bool ReadOnly
         {

@@ -1,5 +1,4 @@
 using DevExpress.XtraEditors;
-using DORLATIX.Controls.Behavior;
 using System;
 using System.Drawing;
 using System.Reflection;

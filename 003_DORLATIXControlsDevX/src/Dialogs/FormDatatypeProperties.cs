@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DORLATIX.Controls.DevX.Behavior;
 using DORLATIX.Reflash.definition;
-using DORLATIX.Utils.extensions;
 
 namespace DORLATIX.Controls.DevX.Dialogs {
     public partial class FormDatatypeProperties:Form {

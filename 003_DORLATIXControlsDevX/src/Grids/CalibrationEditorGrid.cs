@@ -10,7 +10,6 @@ namespace DORLATIX.Controls.DevX.Grids
     using System.Linq;
     using System.Threading;
     using System.Windows.Forms;
-    using ChannelBase = DORLATIX.Channels.ChannelBase;
     using Timer = System.Windows.Forms.Timer;
     using Label = DORLATIX.Controls.Labels.RotateLabel;
     #endregion

@@ -211,32 +211,32 @@ namespace DORLATIX.Devices.PC5.C3
 
                 // Setup a configuration object for each of the cylinders, associating the primary channel type with it if the parameter is not none, and the cylinder number is 
                 // specified on the system info config object.
-                if (systemInfo.SystemInfo1.ChannelType != ChannelType.None)
+                if (systemInfo.SystemInfo1.ChannelType != ChannelType.Disabled)
                 {
                     // Two system-info slots may name the same cylinder; the config is created once
                     // and each slot adds its channel type to it.
-                    if (cylConfigs[systemInfo.SystemInfo1.ChannelCylinderNumber] == null)
-                        cylConfigs[systemInfo.SystemInfo1.ChannelCylinderNumber] = new C3.Configs.CylinderInfo((byte)systemInfo.SystemInfo1.ChannelCylinderNumber + 1);
-                    cylConfigs[systemInfo.SystemInfo1.ChannelCylinderNumber].associatePrimaryChannelType(systemInfo.SystemInfo1.ChannelType);
+                    if (cylConfigs[(int)systemInfo.SystemInfo1.ChannelCylinderNumber] == null)
+                        cylConfigs[(int)systemInfo.SystemInfo1.ChannelCylinderNumber] = new C3.Configs.CylinderInfo((byte)systemInfo.SystemInfo1.ChannelCylinderNumber + 1);
+                    cylConfigs[(int)systemInfo.SystemInfo1.ChannelCylinderNumber].associatePrimaryChannelType(systemInfo.SystemInfo1.ChannelType);
                 }
 
-                if (systemInfo.SystemInfo2.ChannelType != ChannelType.None)
+                if (systemInfo.SystemInfo2.ChannelType != ChannelType.Disabled)
                 {
-                    if (cylConfigs[systemInfo.SystemInfo2.ChannelCylinderNumber] == null)
-                        cylConfigs[systemInfo.SystemInfo2.ChannelCylinderNumber] = new C3.Configs.CylinderInfo((byte)systemInfo.SystemInfo2.ChannelCylinderNumber + 1);
-                    cylConfigs[systemInfo.SystemInfo2.ChannelCylinderNumber].associatePrimaryChannelType(systemInfo.SystemInfo2.ChannelType);
+                    if (cylConfigs[(int)systemInfo.SystemInfo2.ChannelCylinderNumber] == null)
+                        cylConfigs[(int)systemInfo.SystemInfo2.ChannelCylinderNumber] = new C3.Configs.CylinderInfo((byte)systemInfo.SystemInfo2.ChannelCylinderNumber + 1);
+                    cylConfigs[(int)systemInfo.SystemInfo2.ChannelCylinderNumber].associatePrimaryChannelType(systemInfo.SystemInfo2.ChannelType);
                 }
-                if (systemInfo.SystemInfo3.ChannelType != ChannelType.None)
+                if (systemInfo.SystemInfo3.ChannelType != ChannelType.Disabled)
                 {
-                    if (cylConfigs[systemInfo.SystemInfo3.ChannelCylinderNumber] == null)
-                        cylConfigs[systemInfo.SystemInfo3.ChannelCylinderNumber] = new C3.Configs.CylinderInfo((byte)systemInfo.SystemInfo3.ChannelCylinderNumber + 1); ;
-                    cylConfigs[systemInfo.SystemInfo3.ChannelCylinderNumber].associatePrimaryChannelType(systemInfo.SystemInfo3.ChannelType);
+                    if (cylConfigs[(int)systemInfo.SystemInfo3.ChannelCylinderNumber] == null)
+                        cylConfigs[(int)systemInfo.SystemInfo3.ChannelCylinderNumber] = new C3.Configs.CylinderInfo((byte)systemInfo.SystemInfo3.ChannelCylinderNumber + 1); ;
+                    cylConfigs[(int)systemInfo.SystemInfo3.ChannelCylinderNumber].associatePrimaryChannelType(systemInfo.SystemInfo3.ChannelType);
                 }
-                if (systemInfo.SystemInfo4.ChannelType != ChannelType.None)
+                if (systemInfo.SystemInfo4.ChannelType != ChannelType.Disabled)
                 {
-                    if (cylConfigs[systemInfo.SystemInfo4.ChannelCylinderNumber] == null)
-                        cylConfigs[systemInfo.SystemInfo4.ChannelCylinderNumber] = new C3.Configs.CylinderInfo((byte)systemInfo.SystemInfo4.ChannelCylinderNumber + 1);
-                    cylConfigs[systemInfo.SystemInfo4.ChannelCylinderNumber].associatePrimaryChannelType(systemInfo.SystemInfo4.ChannelType);
+                    if (cylConfigs[(int)systemInfo.SystemInfo4.ChannelCylinderNumber] == null)
+                        cylConfigs[(int)systemInfo.SystemInfo4.ChannelCylinderNumber] = new C3.Configs.CylinderInfo((byte)systemInfo.SystemInfo4.ChannelCylinderNumber + 1);
+                    cylConfigs[(int)systemInfo.SystemInfo4.ChannelCylinderNumber].associatePrimaryChannelType(systemInfo.SystemInfo4.ChannelType);
                 }
 
                 // Add each cylinder config to the new data file representation of this device

@@ -608,7 +608,7 @@ namespace DORLATIX.Devices.PC5.C3
                                     fuelTable.Cylinders = numOfCylinders;
                                     fuelTable.Type = TableType.FuelChannel;
                                     fuelTable.Precision = 1;
-                                    fuelTable.ValuesUnit = Units.Unit.AFR.AfrGasoline;
+                                    fuelTable.ValuesUnit = DORLATIX.Channels.Units.Unit.AFR.AfrGasoline;
                                     fuelTable.IDName = TableUtil.GenerateTableID(fuelTable);
                                 }
 

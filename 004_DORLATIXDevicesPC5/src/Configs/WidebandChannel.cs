@@ -21,7 +21,7 @@ namespace DORLATIX.Devices.PC5.Configs
 		[Description("The cylinders the wideband module measures, one bit each.")]
 		[TypeConverter(typeof(ConfigurationFlagGroup8TypeConverter))]
 		[ReadOnly(true)]
-		public ConfigurationFlagGroup8 Cylinders { get; private set; }
+		public WidebandCylinders Cylinders { get; private set; }
 
 		[DisplayName("Timeout")]
 		[Description("The time in seconds without a reading before the module is taken as lost.")]
@@ -29,13 +29,13 @@ namespace DORLATIX.Devices.PC5.Configs
 
 		public WidebandChannel()
 		{
-			Cylinders = new ConfigurationFlagGroup8();
+			Cylinders = new WidebandCylinders();
 		}
 
 		public override void DeserializeBinary(byte[] data)
 		{
 			ExtendedID = data[0];
-			Cylinders = new ConfigurationFlagGroup8(data[1]);
+			Cylinders = new WidebandCylinders(data[1]);
 			// 500 reads as 0.500 seconds.
 			Timeout = BitConverter.ToUInt16(data, 2) / 1000.0m;
 		}

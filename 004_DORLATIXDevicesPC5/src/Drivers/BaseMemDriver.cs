@@ -28,6 +28,8 @@ namespace DORLATIX.Devices.PC5.Drivers
             boardID = bID;
             // With Int32.MaxValue the driver effectively never expires.
             ExpirationTime = Int32.MaxValue;
+            // The image stands for a unit running its main application (a C3 network counts it).
+            DriverMode = DeviceDriverMode.Main;
         }
 
         /// <summary>

@@ -13,8 +13,8 @@ namespace DORLATIX.Devices.PC5.Solutions
 		public ushort DeviceType { get; internal set; }
 		
 		/// <summary>
-		/// Returns true only when RevXtend was set, and then clears both RevXtend and RevLimit on
-		/// the flags object read from FramData; when RevXtend is already off nothing is changed.
+		/// Returns true only when RevXtend was set, and then clears both RevXtend and RevLimit and
+		/// writes the feature table back into FramData; when RevXtend is already off nothing is changed.
 		/// </summary>
 		public bool DisableRevXTend()
 		{
@@ -30,6 +30,7 @@ namespace DORLATIX.Devices.PC5.Solutions
 				ret = true;
 				flags.SetValue("RevXtend", false);
 				flags.SetValue("RevLimit", false);
+				PutFeatureAddressTable(featureAddressTable, framAddressTable);
 			}
 			return ret;
 		}

@@ -22,6 +22,12 @@ namespace DORLATIX.Channels.Units
 
         public double Offset { get; }
 
+        /// <summary>The group (UnitType) number of the unit.</summary>
+        public byte GenericType => Id.GenericType;
+
+        /// <summary>Decimals to show a value in this unit with; -1 leaves the format's default.</summary>
+        public int Decimals { get; } = -1;
+
         /// <summary>No unit (null) is UnitID (0, 0).</summary>
         public static implicit operator UnitID(Unit unit) => unit == null ? default(UnitID) : unit.Id;
 

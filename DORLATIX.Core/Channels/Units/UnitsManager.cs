@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DORLATIX.Channels.Units
 {
@@ -44,12 +45,37 @@ namespace DORLATIX.Channels.Units
                 return selected.TryGetValue(type, out Unit unit) ? unit : null;
         }
 
+        /// <summary>Raised with the group, the old and the new unit when a group's selected unit changes.</summary>
+        public static event Action<UnitType, Unit, Unit> OnSelectedUnitChanged;
+
         /// <summary>Makes this unit the selected one of its group.</summary>
         public static void SelectUnit(UnitID id)
         {
             Unit unit = GetUnit(id) ?? throw new ArgumentException("Unknown unit " + id, nameof(id));
+            Unit old;
             lock (sync)
+            {
+                old = GetSelectedUnit((UnitType)id.GenericType);
                 selected[(UnitType)id.GenericType] = unit;
+            }
+            if (old != unit)
+                OnSelectedUnitChanged?.Invoke((UnitType)id.GenericType, old, unit);
+        }
+
+        public static string GetUnitTypeName(UnitType type)
+        {
+            return type.ToString();
+        }
+
+        public static string GetUnitName(UnitID id)
+        {
+            return GetUnit(id)?.Abbreviation ?? string.Empty;
+        }
+
+        /// <summary>The known units of one group, in the order they were listed.</summary>
+        public static Unit[] GetUnitsForType(UnitType type)
+        {
+            return units.Values.Where(u => (UnitType)u.GenericType == type).ToArray();
         }
 
         /// <summary>

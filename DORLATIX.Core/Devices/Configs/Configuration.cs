@@ -12,7 +12,10 @@ namespace DORLATIX.Devices.Configs
     /// </summary>
     public class Configuration : IConfiguration
     {
-        public string DisplayName => GetName(GetType());
+        /// <summary>The section's name: the one an instance sets (_DisplayName), else its type's.</summary>
+        public string DisplayName => _DisplayName ?? GetName(GetType());
+
+        protected string _DisplayName;
 
         public string Name => GetName(GetType());
 

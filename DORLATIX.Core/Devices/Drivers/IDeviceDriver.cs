@@ -7,5 +7,8 @@ namespace DORLATIX.Devices.Drivers
     {
         /// <summary>The path of the link (e.g. a USB device path), or null for a link without one.</summary>
         string Path { get; }
+
+        /// <summary>The driver's name (e.g. "PC5 USB Main").</summary>
+        string DisplayName { get; }
     }
 }

@@ -52,6 +52,16 @@ namespace DORLATIX.Devices.Providers
             DeviceService.RemoveDevice(device);
         }
 
+        /// <summary>Drops every device of this provider.</summary>
+        protected void RemoveAll()
+        {
+            T[] all;
+            lock (devices)
+                all = devices.ToArray();
+            foreach (T device in all)
+                RemoveDevice(device);
+        }
+
         void IDeviceList.Forget(Device device)
         {
             lock (devices)

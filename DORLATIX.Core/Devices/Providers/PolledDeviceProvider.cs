@@ -30,16 +30,6 @@ namespace DORLATIX.Devices.Providers
             OnTimerCallback(state);
         }
 
-        /// <summary>Drops every device of this provider.</summary>
-        protected void RemoveAll()
-        {
-            T[] all;
-            lock (devices)
-                all = devices.ToArray();
-            foreach (T device in all)
-                RemoveDevice(device);
-        }
-
         protected abstract void OnTimerCallback(object state);
     }
 }

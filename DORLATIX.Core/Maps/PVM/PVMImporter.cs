@@ -10,7 +10,7 @@ namespace DORLATIX.Maps.PVM
     {
         public static MapCollection Import(PVMMap pvmMap)
         {
-            var maps = new ExportableMapCollection();
+            var maps = new ExportableMapCollection { mapLocked = pvmMap.Devices.Any(d => d.mapLocked) };
             var tables = pvmMap.Devices.SelectMany(d => d.Tables);
             foreach (var position in tables.GroupBy(t => t.Position).OrderBy(g => g.Key))
             {

@@ -3,9 +3,10 @@ using System;
 namespace DORLATIX.Maps.PVM
 {
     /// <summary>
-    /// A stored table's 16-byte header: the data, X axis and Y axis addresses (top address bit
-    /// cleared) at 0, 4 and 8, then Channel, TableClass and Dimension one byte each, and a last
-    /// byte with the map Position in its low nibble and TableId (the gear) in its high nibble.
+    /// A stored table's 16-byte header, as the unit (and PC5DefinitionAdapter) reads it: byte 0 holds
+    /// the map Position in bits 0-5, an in-use flag in bit 6 and the Y-axis (Dimension) flag in
+    /// bit 7; then TableClass, TableId (the gear) and Channel one byte each; then the X axis, Y
+    /// axis and data device addresses (FRAM ones with the top bit set) at 4, 8 and 12.
     /// </summary>
     public struct PVMTableHeader
     {
@@ -22,27 +23,27 @@ namespace DORLATIX.Maps.PVM
         {
             return new PVMTableHeader
             {
-                DataAddress = BitConverter.ToInt32(data, 0),
                 XAxisAddress = BitConverter.ToInt32(data, 4),
                 YAxisAddress = BitConverter.ToInt32(data, 8),
-                Channel = data[12],
-                TableClass = data[13],
-                Dimension = (TableDimension)data[14],
-                Position = (byte)(data[15] & 0x0F),
-                TableId = (byte)(data[15] >> 4),
+                DataAddress = BitConverter.ToInt32(data, 12),
+                Channel = data[3],
+                TableClass = data[1],
+                Dimension = (data[0] & 0x80) != 0 ? TableDimension.X_AXIS_AND_Y_AXIS : TableDimension.X_AXIS_ONLY,
+                Position = (byte)(data[0] & 0x3F),
+                TableId = data[2],
             };
         }
 
         public byte[] ToBinary()
         {
             var data = new byte[16];
-            BitConverter.GetBytes(DataAddress).CopyTo(data, 0);
+            data[0] = (byte)((Position & 0x3F) | 0x40 | (Dimension == TableDimension.X_AXIS_AND_Y_AXIS ? 0x80 : 0));
+            data[1] = TableClass;
+            data[2] = TableId;
+            data[3] = Channel;
             BitConverter.GetBytes(XAxisAddress).CopyTo(data, 4);
             BitConverter.GetBytes(YAxisAddress).CopyTo(data, 8);
-            data[12] = Channel;
-            data[13] = TableClass;
-            data[14] = (byte)Dimension;
-            data[15] = (byte)((Position & 0x0F) | (TableId << 4));
+            BitConverter.GetBytes(DataAddress).CopyTo(data, 12);
             return data;
         }
     }

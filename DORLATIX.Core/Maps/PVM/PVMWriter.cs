@@ -19,7 +19,7 @@ namespace DORLATIX.Maps.PVM
             int count = 0;
             Func<byte[], int> place = bytes =>
             {
-                int address = (int)((secondaryAddress + (uint)secondary.Count) & 0x7FFFFFFF);
+                int address = (int)(secondaryAddress + (uint)secondary.Count);
                 secondary.AddRange(bytes);
                 return address;
             };

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using DORLATIX.Channels;
 using DORLATIX.Reflash.definition;
 
@@ -20,6 +23,34 @@ namespace DORLATIX.Reflash.control
             lock (definitions)
                 definitions[definition.EcuID.TuneCompat] = definition;
         }
+
+        /// <summary>
+        /// Every known definition: the definition files (*.xml) shipped in the program's
+        /// Definitions folder, read on the first call, and those added since.
+        /// </summary>
+        public static IEnumerable<ECUDefinition> GetAllDefinitions()
+        {
+            lock (definitions)
+            {
+                if (!filesLoaded)
+                {
+                    filesLoaded = true;
+                    string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Definitions");
+                    if (Directory.Exists(folder))
+                    {
+                        foreach (string file in Directory.GetFiles(folder, "*.xml").OrderBy(f => f))
+                        {
+                            ECUDefinition definition = ECUDefinition.Load(file);
+                            if (!definitions.ContainsKey(definition.TuneCompatibility))
+                                definitions.Add(definition.TuneCompatibility, definition);
+                        }
+                    }
+                }
+                return definitions.Values.ToArray();
+            }
+        }
+
+        private static bool filesLoaded;
 
         /// <summary>The definition for the tune compatibility; false when none is known.</summary>
         public static bool TryGetDefiniton(string tuneCompat, out ECUDefinition definition)

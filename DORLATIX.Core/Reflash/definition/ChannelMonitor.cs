@@ -10,6 +10,22 @@ namespace DORLATIX.Reflash.definition
     /// </summary>
     public class ChannelMonitor
     {
+        public ChannelMonitor()
+        {
+        }
+
+        /// <summary>A monitor of a unit or ECU (e.g. "PC5").</summary>
+        public ChannelMonitor(string source)
+        {
+            Source = source;
+        }
+
+        public string Source { get; }
+
+        public string IDName { get; set; }
+
+        public ChannelVisibility Visibility { get; set; }
+
         public string Name { get; set; }
 
         public ChannelID Channel { get; set; }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace DORLATIX.Reflash.definition
 {
     /// <summary>The size of a raw value in bytes.</summary>
@@ -19,5 +22,64 @@ namespace DORLATIX.Reflash.definition
         public double Factor { get; set; } = 1;
 
         public double Addend { get; set; }
+
+        /// <summary>The name a definition knows the datatype by.</summary>
+        public string IDName { get; set; }
+
+        /// <summary>Two's complement rather than unsigned.</summary>
+        public bool Signed { get; set; }
+
+        /// <summary>Lowest byte first (PC5-family images) rather than big-endian.</summary>
+        public bool LittleEndian { get; set; }
+
+        /// <summary>An IEEE single (Width DWORD) rather than an integer.</summary>
+        public bool Float { get; set; }
+
+        /// <summary>The bits of the stored number that hold the value (0: all), e.g. 0x04 for one flag.</summary>
+        public uint Mask { get; set; }
+
+        /// <summary>The smallest and largest raw values allowed.</summary>
+        public double MinValue { get; set; }
+        public double MaxValue { get; set; }
+
+        public double MinValueConverted => Convert(MinValue);
+        public double MaxValueConverted => Convert(MaxValue);
+
+        internal double Convert(double raw) => raw * Factor + Addend;
+
+        internal double Unconvert(double value) => (value - Addend) / Factor;
+
+        private int Shift => Mask == 0 ? 0 : (int)Math.Log(Mask & (~Mask + 1), 2);
+
+        private ulong Load(IList<byte> image, int address)
+        {
+            ulong bits = 0;
+            for (int i = 0, n = (int)Width; i < n; i++)
+                bits = (bits << 8) | image[address + (LittleEndian ? n - 1 - i : i)];
+            return bits;
+        }
+
+        /// <summary>The raw value stored at an address of an image.</summary>
+        internal double Read(IList<byte> image, int address)
+        {
+            ulong bits = Load(image, address);
+            if (Float)
+                return BitConverter.ToSingle(BitConverter.GetBytes((uint)bits), 0);
+            if (Mask != 0)
+                return (bits & Mask) >> Shift;
+            int unused = 64 - 8 * (int)Width;
+            return Signed ? (double)((long)(bits << unused) >> unused) : bits;
+        }
+
+        /// <summary>Stores a raw value at an address of an image (only the Mask bits, if any).</summary>
+        internal void Write(IList<byte> image, int address, double raw)
+        {
+            ulong bits = Float ? BitConverter.ToUInt32(BitConverter.GetBytes((float)raw), 0) : (ulong)(long)Math.Round(raw);
+            if (Mask != 0)
+                bits = (Load(image, address) & ~(ulong)Mask) | ((bits << Shift) & Mask);
+            for (int i = 0, n = (int)Width; i < n; i++)
+                image[address + (LittleEndian ? i : n - 1 - i)] = (byte)(bits >> (8 * i));
+        }
+
     }
 }

@@ -7,5 +7,7 @@ namespace DORLATIX.Reflash.definition
     {
         _OBD_Live_Monitor_,
         _composite_monitor_,
+        /// <summary>A value the unit itself reports on a channel of its own.</summary>
+        ECU,
     }
 }

@@ -19,6 +19,8 @@ namespace DORLATIX.Devices.DynoRT.CPU
         internal class BootDriver : IDeviceDriver
         {
             public string Path => null;
+
+            public string DisplayName => GetType().Name;
         }
     }
 }

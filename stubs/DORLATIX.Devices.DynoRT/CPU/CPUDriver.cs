@@ -46,6 +46,8 @@ namespace DORLATIX.Devices.DynoRT.CPU
         /// <summary>Where the link is opened; the stand-in link has no path.</summary>
         public string Path => null;
 
+        public string DisplayName => GetType().Name;
+
         internal Version FirmwareVersion { get; }
 
         internal DataFile DataFile { get; set; }

@@ -107,7 +107,7 @@ namespace DORLATIX.Controls.DevX.Grids.Drawing
                         case CellKind.DataCell:
                             PaintDataCell(text, bounds, state, columnIndex, rowIndex, coloringData, selections);
                             break;
-                        case CellKind.HeaderCell:
+                        case CellKind.Header:
                             PaintHeaderCell(text, bounds, state, columnIndex, rowIndex, coloringData, selections);
                             break;
                         default:

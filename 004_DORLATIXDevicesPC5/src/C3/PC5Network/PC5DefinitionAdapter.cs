@@ -10,7 +10,6 @@ using DORLATIX.Reflash.data;
 using DORLATIX.Reflash.definition;
 using DORLATIX.Reflash.definition.configuration;
 using DORLATIX.Reflash.files.security;
-using DORLATIX.Reflash.util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,0 +1,25 @@
+namespace DORLATIX.Channels
+{
+    /// <summary>
+    /// Which channels a channel list or menu offers: the live (available) ones, those read from
+    /// log files, the supported ones (definitions), or the available ones by their logging.
+    /// </summary>
+    public enum ChannelMode
+    {
+        Live,
+        Analog,
+        ViewableGraph,
+        Analysis,
+        PlayBack,
+        Supported,
+        SelectGroup,
+        AllSupportedChannels,
+        AvailibleRegardlessOfLogStatus,
+        Logged,
+        AvailibleNonLogged,
+        AllDevices,
+        SelectedDevices,
+        SingleSelectDefaultView,
+        Read
+    }
+}

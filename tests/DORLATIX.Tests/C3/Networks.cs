@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using DORLATIX.Channels;
+using DORLATIX.Devices;
+using DORLATIX.Devices.Configs;
+using DORLATIX.Devices.Memory;
+using DORLATIX.Devices.PC5;
+using DORLATIX.Devices.PC5.Configs;
+using DORLATIX.Devices.PC5.C3;
+using DORLATIX.Devices.PC5.Channels;
+using DORLATIX.Devices.PC5.Drivers;
+using DORLATIX.Devices.PC5.Units;
+using DORLATIX.Tests.PC5;
+using Xunit;
+
+namespace DORLATIX.Tests.C3
+{
+    /// <summary>
+    /// Test helper: the memory of a C3 network member as it leaves the factory: as
+    /// Units.FactoryImage (and its boot info at 0x4000), with the network setup in its data file: system info (one cylinder per
+    /// output channel), the network block naming its partners, the wideband block, the speed/gear
+    /// block and the VR (crank sensor) setup.
+    /// </summary>
+    static class Networks
+    {
+        public static MemoryImage Image(BoardID board, Guid guid, string serial, int cylinders, Action<DataFile> setup, NetworkDeviceId[] partners)
+        {
+            var image = new MemoryImage();
+            image.Write(BaseDevice.FramStartAddress, new byte[BaseDevice.FramSize], true);
+            byte[] record = new Manufacturing { PartNumber = "PC5-NET", SerialNumber = serial, MapType = 3, Guid = guid }.SerializeBinary();
+            image.Write(0x20000, record.Take(24).ToArray(), true);
+            image.Write(0x6100, record.Skip(24).ToArray(), true);
+            image.Write(0x4000, Units.BootInfo(board), true);
+
+            var info = new SystemInfo { NumChannels = 4, NumCylinders = (byte)cylinders, NumGears = 6 };
+            SystemInfoChannel[] channels = { info.SystemInfo1, info.SystemInfo2, info.SystemInfo3, info.SystemInfo4 };
+            for (int i = 0; i < cylinders; i++)
+            {
+                channels[i].ChannelCylinderNumber = (ChannelCylinder)i;
+                channels[i].ChannelType = board == BoardID.IGN ? ChannelType.Ignition : ChannelType.Fuel;
+            }
+            var network = new Network { NumberOfDevices = (byte)partners.Length };
+            for (int i = 0; i < partners.Length; i++)
+                network.SetValue("Device" + (i + 1), partners[i]);
+            var wideband = new Wideband { NumberOfChannels = 2 };
+            wideband.Wideband1.Cylinders.Value = 0x01;
+            wideband.Wideband2.Cylinders.Value = (byte)(((1 << cylinders) - 1) & ~1);
+            var gear = new SpeedGear { Mode = GearMode.GearRatio };
+            var table = new DefaultAddressTable { TableListAddress = Units.TableListAddress };
+            var file = new DataFile();
+            foreach (BinaryConfiguration config in new BinaryConfiguration[] { table, new ROFlashAddressTable(), new RWFlashAddressTable(), new DORLATIX.Devices.PC5.Configs.Device(),
+                new FramAddressTable(), new FeatureAddressTable(), new RevLimiter(), info, network, wideband, gear, new VR() })
+            {
+                config.Default();
+                file.AddConfiguration(config);
+            }
+            setup?.Invoke(file);
+            using (var probe = new BaseDevice(0, false))
+            {
+                probe.InstallDriver(new BaseMemDriver(probe, image, board));
+                var fram = new List<MemoryBlock>();
+                var flash = new List<MemoryBlock>();
+                probe.PrepareForWriteDataFile(file, fram, flash, new List<MemorySector>());
+                foreach (MemoryBlock block in fram.Concat(flash))
+                    image.Write(block.Address, block.Data, true);
+            }
+            image.Write(0x5000, table.SerializeBinary(), true);
+            return image;
+        }
+
+        /// <summary>A stand-in unit (not yet plugged in) with that memory.</summary>
+        public static PC5Unit Unit(BoardID board, ProductID product, CanID canId, int cylinders, params NetworkDeviceId[] partners)
+        {
+            return Unit(board, product, canId, cylinders, null, partners);
+        }
+
+        /// <summary>As Unit, with the data file changed by setup before it is written.</summary>
+        public static PC5Unit Unit(BoardID board, ProductID product, CanID canId, int cylinders, Action<DataFile> setup, params NetworkDeviceId[] partners)
+        {
+            var guid = Guid.NewGuid();
+            var unit = new PC5Unit(guid, (int)product, Units.BootInfo(board), (byte)canId);
+            unit.ChannelSize = id => DORLATIX.Devices.PC5.Channels.DeviceChannelStatus.GetResponseSize((DORLATIX.Devices.PC5.Channels.DeviceChannelID)id);
+            foreach (MemoryBlock block in Image(board, guid, "SN" + guid.ToString("N").Substring(0, 6), cylinders, setup, partners).Blocks)
+                unit.Write(block.Address, block.Data);
+            return unit;
+        }
+    
+        /// <summary>The C3 provider, made once as the program loads its plug-ins.</summary>
+        public static readonly C3DeviceProvider Provider = new C3DeviceProvider();
+
+        /// <summary>Waits (up to 20 s) until probe gives something other than null.</summary>
+        public static T WaitFor<T>(Func<T> probe) where T : class
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            for (T found = probe(); ; found = probe())
+            {
+                if (found != null)
+                    return found;
+                if (DateTime.Now > end)
+                    throw new TimeoutException("Gave up waiting for a " + typeof(T).Name + ".");
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>The connected C3 device of type T whose contributers are exactly these units.</summary>
+        public static T Network<T>(params IDevice[] units) where T : C3Device
+        {
+            return WaitFor(() => DeviceService.GetConnectedDevices().OfType<T>().FirstOrDefault(d => d.contributers.SequenceEqual(units.Select(u => u.ID))));
+        }
+
+        /// <summary>The connected device of type T on the unit, over a driver of type D.</summary>
+        public static T Connected<T, D>(PC5Unit unit) where T : BaseDevice where D : class
+        {
+            return WaitFor(() => DeviceService.GetConnectedDevices().OfType<T>().FirstOrDefault(d => d.Guid == unit.Guid && d.GetDriver() is D));
+        }
+    }
+
+    /// <summary>
+    /// The C3 tests share the provider's view of every connected unit, so they run alone, after the
+    /// other tests, with no units left from those (simulated units and units last seen on a CAN
+    /// bus stay connected).
+    /// </summary>
+    [CollectionDefinition("C3 networks", DisableParallelization = true)]
+    public class C3Networks : ICollectionFixture<C3Networks.Clean>
+    {
+        public class Clean
+        {
+            public Clean()
+            {
+                foreach (BaseDevice device in DeviceService.GetConnectedDevices().OfType<BaseDevice>())
+                    DeviceService.RemoveDevice(device);
+                GC.KeepAlive(Networks.Provider);
+                new PC5ChannelProvider();
+                new C3DevicePC5NetChannelProvider();
+            }
+        }
+    }
+}

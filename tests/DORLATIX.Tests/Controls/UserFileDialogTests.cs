@@ -1,0 +1,45 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DORLATIX.Controls.DevX.Dialogs;
+using Xunit;
+
+namespace DORLATIX.Tests.Controls
+{
+    public class UserFileDialogTests
+    {
+        [Fact]
+        public void OpenFolderListsTheFilesALoaderReadsAndPicksOne()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "UserFileDialogTests-" + System.Guid.NewGuid().ToString("N"));
+            DirectoryInfo tunes = Directory.CreateDirectory(Path.Combine(root, "bike", "tunes"));
+            File.WriteAllBytes(Path.Combine(tunes.FullName, "stock.bin"), new byte[] { 1, 2 });
+            File.WriteAllText(Path.Combine(tunes.FullName, "readme.md"), "not a tune");
+            try
+            {
+                Ui.Run(async () =>
+                {
+                    var dialog = new UserFileDialog { RootDirectory = new DirectoryInfo(root), OpenDirectory = tunes };
+                    dialog.AddPreviewLoader(new BinaryFileLoader());
+                    dialog.Show();
+                    var list = (ListView)dialog.Controls.Find("propertyListView", true).Single();
+                    // The folders are read on the first paint.
+                    for (int i = 0; i < 100 && list.Items.Count == 0; i++)
+                        await Task.Delay(20);
+                    ListViewItem item = list.Items.Cast<ListViewItem>().Single();
+                    Assert.Equal("stock.bin", item.Text);
+                    Assert.Equal("Binary Image", item.SubItems[1].Text);
+
+                    item.Selected = true;
+                    Assert.Equal(Path.Combine(tunes.FullName, "stock.bin"), dialog.SelectedFile.FullName);
+                    Assert.True(dialog.Controls.Find("openButton", true).Single().Enabled);
+                });
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}
