@@ -302,6 +302,7 @@ namespace DORLATIX.Controls.DevX.Dialogs {
 			this.Controls.Add(this.xtraScrollableControl1);
 			this.Name = "FormDatatypeProperties";
 			this.Text = "Datatype Properties";
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormDatatypeProperties_FormClosing);
 			((System.ComponentModel.ISupportInitialize)(this.textEditFactor.Properties)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.textEditOffset.Properties)).EndInit();
 			this.xtraScrollableControl1.ResumeLayout(false);

@@ -10,7 +10,7 @@ using DORLATIX.Reflash.definition;
 
 namespace DORLATIX.Controls.DevX.Dialogs {
     public partial class FormDatatypeProperties:Form {
-        List<ValidatedTextEditBehavior> validators;
+        List<ValidatedTextEditBehavior> validators = new List<ValidatedTextEditBehavior>();
 	    static Rectangle _LastBounds = Rectangle.Empty;
 
         public FormDatatypeProperties() {

@@ -29,6 +29,9 @@ namespace DORLATIX.Reflash.definition
 
         public bool VirtualAxis { get; set; }
 
+        /// <summary>The axis' break points are not saved within the ECU, so they cannot be edited.</summary>
+        public bool ReadOnly { get; set; }
+
         public double GetValue(int index, ECUDefinition def, IList<byte> image)
         {
             return VirtualAxis ? index : Datatype.Convert(Datatype.Read(image, StaticAddress + FinalAddressOffset + index * (int)Datatype.Width));

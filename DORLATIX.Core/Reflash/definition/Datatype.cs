@@ -9,6 +9,8 @@ namespace DORLATIX.Reflash.definition
         BYTE = 1,
         WORD = 2,
         DWORD = 4,
+        /// <summary>No fixed size: the length is given by ManualByteLength / ManualSkipByteLength.</summary>
+        VARIABLE_BYTE_LENGTH = 0,
     }
 
     /// <summary>
@@ -41,6 +43,19 @@ namespace DORLATIX.Reflash.definition
         /// <summary>The smallest and largest raw values allowed.</summary>
         public double MinValue { get; set; }
         public double MaxValue { get; set; }
+
+        /// <summary>Decimal places a converted value is shown and entered with (-1: unbounded).</summary>
+        public int Precision { get; set; } = -1;
+
+        /// <summary>The unit of the converted value, e.g. "rpm".</summary>
+        public string UnitName { get; set; }
+
+        /// <summary>The byte length of a value when Width is VARIABLE_BYTE_LENGTH (-1: Width is fixed).</summary>
+        public int ManualByteLength { get; set; } = -1;
+
+        /// <summary>The bytes skipped after each value: SkipWidth, or ManualSkipByteLength when that is VARIABLE_BYTE_LENGTH.</summary>
+        public FieldWidth SkipWidth { get; set; } = FieldWidth.VARIABLE_BYTE_LENGTH;
+        public int ManualSkipByteLength { get; set; }
 
         public double MinValueConverted => Convert(MinValue);
         public double MaxValueConverted => Convert(MaxValue);
