@@ -471,7 +471,7 @@ namespace DORLATIX.Devices.PV3
                         // The fixed 0 and 255 arguments are identical for every channel, so the
                         // device channel number and unit type are the only parts that vary.
                         ChannelID id = new ChannelID(SourceTypeID.PV, 0, info.channelID, UnitsManager.GetChannelTypeID((UnitType)info.genericUnitType), 255);
-                        UnitID unit = default(UnitID);
+                        UnitID unit = null;
                         // A value of 255 in either unit byte means no unit is set, so the channel
                         // is created with a null UnitID.
                         if (info.genericUnitType != 255 && info.specificUnitType != 255)
@@ -486,7 +486,7 @@ namespace DORLATIX.Devices.PV3
                             ci.FromFile = false;
                             // A unit already known to the library is kept; the device unit only
                             // fills in a missing one.
-                            if (ci.UnitId == default(UnitID) && unit != default(UnitID))
+                            if (ci.UnitId == null && unit != null)
                             {
                                 ci.UnitId = unit;
                             }

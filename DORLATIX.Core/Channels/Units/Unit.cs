@@ -29,7 +29,7 @@ namespace DORLATIX.Channels.Units
         public int Decimals { get; } = -1;
 
         /// <summary>No unit (null) is UnitID (0, 0).</summary>
-        public static implicit operator UnitID(Unit unit) => unit == null ? default(UnitID) : unit.Id;
+        public static implicit operator UnitID(Unit unit) => unit?.Id;
 
         /// <summary>The unit's number within its group.</summary>
         public static explicit operator byte(Unit unit) => unit.Id.SpecificType;

@@ -3,11 +3,11 @@ using System;
 namespace DORLATIX.Channels.Units
 {
     /// <summary>
-    /// Names a unit by its group (a UnitType) and its number within the group. The default
-    /// (0, 0) means no unit.
+    /// Names a unit by its group (a UnitType) and its number within the group. Null means no
+    /// unit; two IDs are equal when group and number are.
     /// </summary>
     [Serializable]
-    public struct UnitID : IEquatable<UnitID>
+    public sealed class UnitID : IEquatable<UnitID>
     {
         public UnitID(byte genericType, byte specificType)
         {
@@ -19,15 +19,15 @@ namespace DORLATIX.Channels.Units
 
         public byte SpecificType { get; }
 
-        public bool Equals(UnitID other) => GenericType == other.GenericType && SpecificType == other.SpecificType;
+        public bool Equals(UnitID other) => !ReferenceEquals(other, null) && GenericType == other.GenericType && SpecificType == other.SpecificType;
 
         public override bool Equals(object obj) => obj is UnitID other && Equals(other);
 
         public override int GetHashCode() => (GenericType << 8) | SpecificType;
 
-        public static bool operator ==(UnitID a, UnitID b) => a.Equals(b);
+        public static bool operator ==(UnitID a, UnitID b) => ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b);
 
-        public static bool operator !=(UnitID a, UnitID b) => !a.Equals(b);
+        public static bool operator !=(UnitID a, UnitID b) => !(a == b);
 
         public override string ToString() => string.Format("{0}:{1}", (UnitType)GenericType, SpecificType);
     }

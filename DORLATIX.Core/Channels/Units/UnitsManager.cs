@@ -36,7 +36,7 @@ namespace DORLATIX.Channels.Units
         /// <summary>The unit with this ID, or null for no unit or an unknown one.</summary>
         public static Unit GetUnit(UnitID id)
         {
-            return units.TryGetValue(id, out Unit unit) ? unit : null;
+            return id != null && units.TryGetValue(id, out Unit unit) ? unit : null;
         }
 
         public static Unit GetSelectedUnit(UnitType type)
@@ -99,13 +99,13 @@ namespace DORLATIX.Channels.Units
 
         public static double ConvertToSelected(UnitID unit, double value, bool absolute = true)
         {
-            Unit selectedUnit = GetSelectedUnit((UnitType)unit.GenericType);
+            Unit selectedUnit = unit == null ? null : GetSelectedUnit((UnitType)unit.GenericType);
             return selectedUnit == null ? value : Convert(unit, selectedUnit.Id, value, absolute);
         }
 
         public static double ConvertFromSelected(UnitID unit, double value, bool absolute = true)
         {
-            Unit selectedUnit = GetSelectedUnit((UnitType)unit.GenericType);
+            Unit selectedUnit = unit == null ? null : GetSelectedUnit((UnitType)unit.GenericType);
             return selectedUnit == null ? value : Convert(selectedUnit.Id, unit, value, absolute);
         }
     }

@@ -113,9 +113,9 @@ namespace DORLATIX.Tests.Controls
         {
             ChannelManager.AddSupported(new[]
             {
-                new Channel(new ChannelID((SourceTypeID)211, 0, 1), new ChannelInfo("Picker Dyno", "PD", "Speed", "Drum", 0, false, default(UnitID), ChannelVisibility.Visible)),
-                new Channel(new ChannelID((SourceTypeID)212, 0, 1), new ChannelInfo("Picker Wideband", "PW", "AFR", "Engine", 0, false, default(UnitID), ChannelVisibility.Visible)),
-                new Channel(new ChannelID((SourceTypeID)213, 0, 1), new ChannelInfo("Picker Hidden", "PH", "X", "Y", 0, false, default(UnitID), ChannelVisibility.Hidden)),
+                new Channel(new ChannelID((SourceTypeID)211, 0, 1), new ChannelInfo("Picker Dyno", "PD", "Speed", "Drum", 0, false, null, ChannelVisibility.Visible)),
+                new Channel(new ChannelID((SourceTypeID)212, 0, 1), new ChannelInfo("Picker Wideband", "PW", "AFR", "Engine", 0, false, null, ChannelVisibility.Visible)),
+                new Channel(new ChannelID((SourceTypeID)213, 0, 1), new ChannelInfo("Picker Hidden", "PH", "X", "Y", 0, false, null, ChannelVisibility.Hidden)),
             });
             // Sources other tests left in the shared ChannelManager are excluded.
             var others = ChannelManager.GetSupportedChannels().Select(c => c.SourceType)

@@ -32,7 +32,7 @@ namespace DORLATIX.Tests.PV3
                     ChannelInfo info = ChannelManager.GetAvailableChannel(rpm).Info;
                     Assert.Equal("Engine Speed", info.Name);
                     Assert.Equal(new UnitID(2, 0), info.UnitId);
-                    Assert.Equal(default(UnitID), ChannelManager.GetAvailableChannel(throttle).Info.UnitId);
+                    Assert.Null(ChannelManager.GetAvailableChannel(throttle).Info.UnitId);
                     Assert.Equal(2, device.GetChannelInfo().Count());
 
                     var sample = new TaskCompletionSource<Sample>();
