@@ -400,7 +400,7 @@ namespace DORLATIX.Controls.Managers.Grids
             source = LoadControlSource.None;
             // Markers depend on which channels sit on X and Y, so they are recomputed after every
             // channel change.
-            LoadManager.GetLoadControl(ref source, ref setPoint1, ref setPoint2);
+            LoadManager.GetLoadControl(out source, out setPoint1, out setPoint2);
 
             //Send a set point change to get the new cell trace point set
             SetLoadControlMarkers(source, setPoint1, setPoint2);

@@ -5,6 +5,7 @@ namespace DORLATIX.Security.V2
     /// </summary>
     public enum Permission
     {
-        None
+        None,
+        Test_Mark_Points
     }
 }

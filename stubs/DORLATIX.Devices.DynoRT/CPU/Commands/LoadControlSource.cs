@@ -7,6 +7,10 @@ namespace DORLATIX.Devices.DynoRT.CPU.Commands
     /// handles every source they send: engine speed is RPM, longitudinal acceleration is
     /// acceleration, and a power duty cycle (unitless, as CustomLoadTest keeps it) is the brake
     /// percent that LoadManager clamps to 0..100 (GrossAxleTorque).
+    /// Force, braking duty and thermal are further modes the unit can report (the gauge panel
+    /// reads them back; LoadManager does not set them). The table grid's test-cell modes are
+    /// sent through LoadManager, so each is a source it handles: engine speed is RPM, drag is
+    /// torque, and throttle, position and EM outputs are percents (GrossAxleTorque, NetAxleTorque).
     /// </summary>
     public enum LoadControlSource
     {
@@ -20,5 +24,14 @@ namespace DORLATIX.Devices.DynoRT.CPU.Commands
         EngineSpeed = RPM,
         LongitudinalAcceleration = Acceleration,
         Power = GrossAxleTorque,
+        Force = 7,
+        BrakingDuty = 8,
+        Thermal = 9,
+        None = Off,
+        Engine = RPM,
+        Drag = Torque,
+        Throttle = GrossAxleTorque,
+        Position = GrossAxleTorque,
+        EM = NetAxleTorque,
     }
 }
