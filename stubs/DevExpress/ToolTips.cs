@@ -53,6 +53,36 @@ namespace DevExpress.Utils
             container.Add(this);
         }
 
+        private readonly System.Windows.Forms.ToolTip hintToolTip = new System.Windows.Forms.ToolTip();
+        private System.Windows.Forms.Form hintForm;
+
+        public void ShowHint(string toolTip, Point cursorPosition)
+        {
+            ShowHint(toolTip, null, cursorPosition);
+        }
+
+        /// <summary>Shows the text (with its title) at a screen point, over the open form that holds the point.</summary>
+        public void ShowHint(string toolTip, string title, Point cursorPosition)
+        {
+            HideHint();
+            foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms)
+            {
+                if (form.Visible && form.Bounds.Contains(cursorPosition))
+                    hintForm = form;
+            }
+            if (hintForm == null)
+                return;
+            hintToolTip.ToolTipTitle = title ?? string.Empty;
+            hintToolTip.Show(toolTip, hintForm, hintForm.PointToClient(cursorPosition));
+        }
+
+        public void HideHint()
+        {
+            if (hintForm != null && !hintForm.IsDisposed)
+                hintToolTip.Hide(hintForm);
+            hintForm = null;
+        }
+
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
 
         /// <summary>Shows the tooltip for the object under the mouse, as GetActiveObjectInfo names it; hides it over nothing.</summary>

@@ -20,6 +20,8 @@ namespace DevExpress.XtraEditors
         {
             AutoScroll = true;
         }
+
+        public bool AlwaysScrollActiveControlIntoView { get; set; }
     }
 
     public class GroupControl : GroupBox, ISupportInitialize

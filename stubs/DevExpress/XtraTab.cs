@@ -20,6 +20,8 @@ namespace DevExpress.XtraTab
 
         public new Padding Padding { get; set; }
 
+        public TabOrientation HeaderOrientation { get; set; }
+
         public void BeginInit()
         {
         }
@@ -31,5 +33,13 @@ namespace DevExpress.XtraTab
 
     public class XtraTabPage : TabPage
     {
+        public PageAppearance Appearance { get; } = new PageAppearance();
+    }
+
+    public enum TabOrientation { Default, Horizontal, Vertical }
+
+    public class PageAppearance
+    {
+        public DevExpress.Utils.AppearanceObject Header { get; } = new DevExpress.Utils.AppearanceObject();
     }
 }
