@@ -102,11 +102,11 @@ namespace DORLATIX.Controls.DevX.Nodes {
     }
 
     public void ShowTables() {
-      this.xtraTabControl1.SelectedTabPage = this.xtraTabPageAddNode;
+      this.xtraTabControl1.SelectedTabPage = this.xtraTabPageAddFunction;
     }
 
     public void ShowFunctions() {
-      this.xtraTabControl1.SelectedTabPage = this.xtraTabPageAddFunction;
+      this.xtraTabControl1.SelectedTabPage = this.xtraTabPageAddNode;
     }
 
     /// <summary>
