@@ -19,5 +19,7 @@ namespace DORLATIX.Controls.Grids.Appearances
         public bool ShowDots { get; set; } = true;
         public bool ShowIndicator { get; set; } = true;
         public bool ShowLine { get; set; } = true;
+        public bool ShowXIndicator { get; set; } = true;
+        public bool ShowYIndicator { get; set; } = true;
     }
 }

@@ -34,9 +34,22 @@ namespace DORLATIX.Controls.Grids.Drawing
             PaintLivePoint(graphics, live);
             if (appearance.CellTracing.ShowIndicator)
             {
-                PaintHorizontalIndicator(graphics, live);
-                PaintVerticalIndicator(graphics, live);
+                if (appearance.CellTracing.ShowXIndicator)
+                    PaintHorizontalIndicator(graphics, live);
+                if (appearance.CellTracing.ShowYIndicator)
+                    PaintVerticalIndicator(graphics, live);
             }
+        }
+
+        /// <summary>The load control's set point: its indicators on the axes LoadControlCellTracing shows.</summary>
+        public void PaintLoadControl(Graphics graphics, CellTracePoint point)
+        {
+            if (!appearance.LoadControlCellTracing.ShowIndicator)
+                return;
+            if (appearance.LoadControlCellTracing.ShowXIndicator)
+                PaintHorizontalLoadControlIndicator(graphics, point);
+            if (appearance.LoadControlCellTracing.ShowYIndicator)
+                PaintVerticalLoadControlIndicator(graphics, point);
         }
 
         protected abstract void PaintPoint(Graphics graphics, CellTracePoint point);
