@@ -158,6 +158,9 @@ namespace DevExpress.XtraEditors
 
         public new BorderStyles BorderStyle { get; set; }
 
+        /// <summary>The error shown beside the editor (kept as given).</summary>
+        public string ErrorText { get; set; }
+
         public object EditValue
         {
             get { return Text; }
