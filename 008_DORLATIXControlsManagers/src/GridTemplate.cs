@@ -1,5 +1,7 @@
 using System.Xml.Serialization;
 
+namespace DORLATIX.Controls.Managers.Grids;
+
 [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "1.1.4322.573")]
 [System.SerializableAttribute()]
 [System.Diagnostics.DebuggerStepThroughAttribute()]

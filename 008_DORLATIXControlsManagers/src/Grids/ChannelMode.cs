@@ -5,7 +5,7 @@ namespace DORLATIX.Controls.Managers.Grids
      /// </summary>
      public enum ChannelMode
     {
-        LiveMode = 0,
+        LiveView = 0,
         FileComplete = 1
     }
 }
