@@ -113,6 +113,12 @@ namespace DORLATIX.Channels
                 return available.Values.Select(c => c.ID).Where(id => id.SourceType == sourceType && id.SourceChannel == sourceChannel).ToList();
         }
 
+        /// <summary>The IDs of the available channels with this ID's source type and channel number, at any source index.</summary>
+        public static List<ChannelID> GetAvailibleChannelIDs(ChannelID id)
+        {
+            return GetAvailibleChannelIDs(id.SourceType, id.SourceChannel);
+        }
+
         /// <summary>The IDs of the available channels of one source type.</summary>
         public static List<ChannelID> GetAvailibleChannelIDs(SourceTypeID sourceType)
         {
@@ -454,11 +460,11 @@ namespace DORLATIX.Channels
             }
         }
 
-        /// <summary>Ends a lease: the channels it activated are no longer asked for by it.</summary>
-        public static void ReleaseLease(Guid lease)
+        /// <summary>Ends a lease: the channels it activated are no longer asked for by it. False if there was no such lease.</summary>
+        public static bool ReleaseLease(Guid lease)
         {
             lock (sync)
-                leases.Remove(lease);
+                return leases.Remove(lease);
         }
 
         /// <summary>The channels of one source (type and index) that some lease has activated.</summary>

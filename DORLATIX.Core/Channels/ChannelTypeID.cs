@@ -25,5 +25,9 @@ namespace DORLATIX.Channels
         Afr_1 = AirFuelRatio,
         /// <summary>A scaled value shown with two decimals.</summary>
         GeneralScaleTwoDecimal = 9,
+        /// <summary>A calculated pressure (the throttle load control works on it).</summary>
+        CalcDataPressure = 10,
+        /// <summary>A calculated speed (the engine speed load control works on it).</summary>
+        CalcDataSpeed = 11,
     }
 }

@@ -37,6 +37,12 @@ namespace DORLATIX.Channels
         PowerVision12 = 102,
         /// <summary>No source given.</summary>
         Undefined = 0,
+        /// <summary>No source (e.g. no load control channel chosen yet).</summary>
+        None = Undefined,
+        /// <summary>Channels read from a vehicle's CAN bus; their source index follows the bus they appear on.</summary>
+        CAN = 0x90A,
+        /// <summary>Channels served by the dyno's data server (its analogue inputs and outputs).</summary>
+        SvrData = 0x90B,
         /// <summary>PC5-family units by their device type numbers, as C3 networks name them.</summary>
         IGN = 3, PC6 = 809, PC5EX = 804, DFS = 805, PyroPak = 806, DYNAFUS = 803, DYNA3000 = 9, DYNA2000 = 8,
         CMDM_PC5 = 7, CMDM_SFM = 807, CMDM_IGN = 808,

@@ -20,6 +20,9 @@ namespace DORLATIX.Maps
 
         public int Length => Values.Length;
 
+        /// <summary>The number of break points (as Length).</summary>
+        public int Count => Values.Length;
+
         public float this[int index]
         {
             get { return Values[index]; }

@@ -10,6 +10,30 @@ namespace DORLATIX.Maps
     /// </summary>
     public class Table2D : Table
     {
+        public Table2D()
+        {
+        }
+
+        /// <summary>A table of zeros over these break points (x columns by y rows).</summary>
+        public Table2D(float[] xAxis, float[] yAxis)
+        {
+            XAxis = new TableAxis { Values = xAxis };
+            YAxis = new TableAxis { Values = yAxis };
+            Values = new float[xAxis.Length, yAxis.Length];
+        }
+
+        public float this[int x, int y]
+        {
+            get { return Values[x, y]; }
+            set { Values[x, y] = value; }
+        }
+
+        /// <summary>The number of values along one dimension: 0 for X, 1 for Y.</summary>
+        public int GetLength(int dimension)
+        {
+            return Values.GetLength(dimension);
+        }
+
         /// <summary>The unit's value code: how the values are stored (see PVMTable.GetChannelInfo).</summary>
         public byte Channel { get; set; }
 
@@ -46,6 +70,16 @@ namespace DORLATIX.Maps
         {
             if (Values != null)
                 Array.Clear(Values, 0, Values.Length);
+        }
+
+        /// <summary>Sets every value to this one.</summary>
+        public void Clear(float value)
+        {
+            if (Values == null)
+                return;
+            for (int x = 0; x < Values.GetLength(0); x++)
+                for (int y = 0; y < Values.GetLength(1); y++)
+                    Values[x, y] = value;
         }
 
         /// <summary>The value of the cell whose break points lie nearest to (x, y); NaN for a table without values.</summary>

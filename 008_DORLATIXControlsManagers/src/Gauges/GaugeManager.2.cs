@@ -91,7 +91,7 @@ namespace DORLATIX.Controls.Managers.Gauges
 						{
 							if (!this.isDoingShow)
 							{
-								if (ChannelManager.TryGetChannelLatestSample(this.GaugeChannels[i], 1, ref sample))
+								if (ChannelManager.TryGetChannelLatestSample(this.GaugeChannels[i], 1, out sample))
 								{
 									bool flag2 = true;
 									// Resend an unchanged value only every 500 ms; the stored
@@ -426,35 +426,35 @@ namespace DORLATIX.Controls.Managers.Gauges
 							// comes from the band between consecutive range limits.
 							if (value < num2 | flag2)
 							{
-								(gauge as DigitalGauge).AppearanceOn.ContentBrush = GaugeManager.GetOrCreateBrush(Color.DarkGray);
+								(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(Color.DarkGray);
 							}
 							else
 							{
 								if (value >= num2 && value < num4)
 								{
 									Color cachedColor = Color.FromArgb(this.GetColor1(gauge));
-									(gauge as DigitalGauge).AppearanceOn.ContentBrush = GaugeManager.GetOrCreateBrush(cachedColor);
+									(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(cachedColor);
 								}
 								else
 								{
 									if (value >= num4 && value < num5)
 									{
 										Color cachedColor2 = Color.FromArgb(this.GetColor2(gauge));
-										(gauge as DigitalGauge).AppearanceOn.ContentBrush = GaugeManager.GetOrCreateBrush(cachedColor2);
+										(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(cachedColor2);
 									}
 									else
 									{
 										if (value >= num5 && value < num6)
 										{
 											Color cachedColor3 = Color.FromArgb(this.GetColor3(gauge));
-											(gauge as DigitalGauge).AppearanceOn.ContentBrush = GaugeManager.GetOrCreateBrush(cachedColor3);
+											(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(cachedColor3);
 										}
 										else
 										{
 											if (value >= num6)
 											{
 												Color cachedColor4 = Color.FromArgb(this.GetColor4(gauge));
-												(gauge as DigitalGauge).AppearanceOn.ContentBrush = GaugeManager.GetOrCreateBrush(cachedColor4);
+												(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(cachedColor4);
 											}
 										}
 									}

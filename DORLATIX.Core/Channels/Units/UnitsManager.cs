@@ -72,6 +72,17 @@ namespace DORLATIX.Channels.Units
             return GetUnit(id)?.Abbreviation ?? string.Empty;
         }
 
+        /// <summary>
+        /// The abbreviation of the unit a value of this unit is shown in: the selected unit of its
+        /// group, or the unit itself when its group has none selected; empty for no unit.
+        /// </summary>
+        public static string GetSelectedUnitAbreviation(UnitID id)
+        {
+            if (id == null)
+                return string.Empty;
+            return (GetSelectedUnit((UnitType)id.GenericType) ?? GetUnit(id))?.Abbreviation ?? string.Empty;
+        }
+
         /// <summary>The known units of one group, in the order they were listed.</summary>
         public static Unit[] GetUnitsForType(UnitType type)
         {
