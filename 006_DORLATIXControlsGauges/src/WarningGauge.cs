@@ -5,11 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using DORLATIX.Channels;
-using DORLATIX.Controls.Charts;
-using DORLATIX.Controls.Charts.ChartLines;
-using DORLATIX.Controls.Charts.Stripcharts;
 using DevExpress.XtraEditors;
-using DORLATIX.Graphics;
 using DORLATIX.Channels.Units;
 
 namespace DORLATIX.Controls.Gauges

@@ -15,8 +15,8 @@ namespace DORLATIX.Channels
     {
         internal readonly List<Sample> LoggedSamples = new List<Sample>();
 
-        /// <summary>The times of the samples of the last RecentSeconds, for measuring the live sample rate.</summary>
-        internal readonly Queue<System.DateTime> RecentTimes = new Queue<System.DateTime>();
+        /// <summary>The samples of the last RecentSeconds, for measuring the live sample rate and reading a value a moment back.</summary>
+        internal readonly Queue<Sample> RecentSamples = new Queue<Sample>();
 
         internal const int RecentSeconds = 10;
 

@@ -36,6 +36,40 @@ namespace DORLATIX.Channels
         /// <summary>Set while an urgent device error makes the current run unusable.</summary>
         public static bool UrgentError { get; set; }
 
+        /// <summary>Raised with the channels that became available.</summary>
+        public static event EventHandler<ChannelsEventArgs> AvailableAdded;
+
+        /// <summary>Raised with the channels that are no longer available.</summary>
+        public static event EventHandler<ChannelsEventArgs> AvailableRemoved;
+
+        /// <summary>Raised with the channels added to (true) or removed from (false) the available list.</summary>
+        public static event Action<IEnumerable<ChannelID>, bool> ChannelListChanged;
+
+        /// <summary>Raised when AirFuelType is set to another fuel.</summary>
+        public static event EventHandler AirFuelTypeChanged;
+
+        private static AirFuelType airFuelType;
+
+        /// <summary>The fuel whose AFR limits the AFR gauges show; null until one is chosen.</summary>
+        public static AirFuelType AirFuelType
+        {
+            get { return airFuelType; }
+            set
+            {
+                if (airFuelType == value)
+                    return;
+                airFuelType = value;
+                AirFuelTypeChanged?.Invoke(null, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>How old (ms) a sample may be before a gauge blanks instead of showing it; CPU channels have their own limit, and neither goes below the minimum.</summary>
+        public static int DefaultGaugeTimeoutMillis { get; set; } = 2000;
+
+        public static int CPUGaugeTimeoutMillis { get; set; } = 1000;
+
+        public static int MinGaugeTimeoutMillis { get; set; } = 500;
+
         /// <summary>When logging last started.</summary>
         public static DateTime StartTime { get; private set; }
 
@@ -71,27 +105,39 @@ namespace DORLATIX.Channels
 
         public static void AddAvailableChannel(ChannelID id, ChannelInfo info)
         {
-            lock (sync)
-            {
-                if (!available.ContainsKey(id))
-                    available[Copy(id)] = new Channel(Copy(id), info);
-            }
+            AddAvailableChannels(new[] { new Channel(id, info) });
         }
 
         public static void RemoveAvailable(ChannelID[] ids)
         {
+            var removed = new List<ChannelID>();
             lock (sync)
             {
                 foreach (ChannelID id in ids)
-                    available.Remove(id);
+                {
+                    if (available.Remove(id))
+                        removed.Add(Copy(id));
+                }
             }
+            RaiseListChanged(removed, false);
         }
 
         /// <summary>As RemoveAvailable for one channel; false when it was not available.</summary>
         public static bool TryRemoveAvailable(ChannelID id)
         {
-            lock (sync)
-                return id != null && available.Remove(id);
+            if (!IsAvailable(id))
+                return false;
+            RemoveAvailable(new[] { id });
+            return true;
+        }
+
+        /// <summary>Tells the listeners which channels were added to or removed from the available list (nothing when none).</summary>
+        private static void RaiseListChanged(List<ChannelID> ids, bool added)
+        {
+            if (ids.Count == 0)
+                return;
+            (added ? AvailableAdded : AvailableRemoved)?.Invoke(null, new ChannelsEventArgs(ids.ToArray()));
+            ChannelListChanged?.Invoke(ids, added);
         }
 
         public static bool IsAvailable(ChannelID id)
@@ -129,21 +175,37 @@ namespace DORLATIX.Channels
         /// <summary>Makes these channels available, each with its own info.</summary>
         public static void AddAvailableChannels(IEnumerable<Channel> channels)
         {
-            foreach (Channel channel in channels)
-                AddAvailableChannel(channel.ID, channel.Info);
+            var added = new List<ChannelID>();
+            lock (sync)
+            {
+                foreach (Channel channel in channels)
+                {
+                    if (!available.ContainsKey(channel.ID))
+                    {
+                        available[Copy(channel.ID)] = new Channel(Copy(channel.ID), channel.Info);
+                        added.Add(Copy(channel.ID));
+                    }
+                }
+            }
+            RaiseListChanged(added, true);
         }
 
         /// <summary>Makes supported channels available again; IDs that are not supported are skipped.</summary>
         public static void AddAvailable(params ChannelID[] ids)
         {
+            var added = new List<ChannelID>();
             lock (sync)
             {
                 foreach (ChannelID id in ids)
                 {
                     if (!available.ContainsKey(id) && supported.TryGetValue(id, out Channel channel))
+                    {
                         available[Copy(id)] = new Channel(Copy(id), channel.Info);
+                        added.Add(Copy(id));
+                    }
                 }
             }
+            RaiseListChanged(added, true);
         }
 
         /// <summary>Adds channels that a source can provide (whether available now or not); known ones are kept.</summary>
@@ -313,9 +375,9 @@ namespace DORLATIX.Channels
                     return;
                 sample.UnitId = channel.Info.UnitId;
                 channel.Latest = sample;
-                channel.RecentTimes.Enqueue(sample.Time);
-                while ((sample.Time - channel.RecentTimes.Peek()).TotalSeconds > Channel.RecentSeconds)
-                    channel.RecentTimes.Dequeue();
+                channel.RecentSamples.Enqueue(sample);
+                while ((sample.Time - channel.RecentSamples.Peek().Time).TotalSeconds > Channel.RecentSeconds)
+                    channel.RecentSamples.Dequeue();
                 if (logging)
                     channel.LoggedSamples.Add(sample);
                 changedHandlers.TryGetValue(id, out idHandlers);
@@ -361,6 +423,29 @@ namespace DORLATIX.Channels
                 return (before ?? after ?? GetChannelLatestSample(id))?.Value ?? double.NaN;
             if (after.Time == before.Time)
                 return after.Value;
+            return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
+        }
+
+        /// <summary>
+        /// The channel's value (in the selected unit) at a time within the last
+        /// Channel.RecentSeconds: interpolated between the recent samples around it, the newest
+        /// one's when the time is later; NaN when no recent sample is that old.
+        /// </summary>
+        public static double GetBufferedChannelValueAtTime(ChannelID id, DateTime time)
+        {
+            Sample before = null, after = null;
+            lock (sync)
+            {
+                if (available.TryGetValue(id, out Channel channel))
+                {
+                    before = channel.RecentSamples.LastOrDefault(s => s.Time <= time);
+                    after = channel.RecentSamples.FirstOrDefault(s => s.Time >= time);
+                }
+            }
+            if (before == null)
+                return double.NaN;
+            if (after == null || after.Time == before.Time)
+                return before.Value;
             return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
         }
 
@@ -454,6 +539,20 @@ namespace DORLATIX.Channels
             }
         }
 
+        /// <summary>Whether the lease holds the channel.</summary>
+        public static bool IsActivated(Guid lease, ChannelID id)
+        {
+            lock (sync)
+                return leases.TryGetValue(lease, out Lease l) && l.Channels.Contains(id);
+        }
+
+        /// <summary>Whether any lease holds the channel.</summary>
+        public static bool IsActivated(ChannelID id)
+        {
+            lock (sync)
+                return leases.Values.Any(l => l.Channels.Contains(id));
+        }
+
         /// <summary>Ends a lease: the channels it activated are no longer asked for by it.</summary>
         public static void ReleaseLease(Guid lease)
         {
@@ -507,7 +606,7 @@ namespace DORLATIX.Channels
             DateTime now = HighAccuracyTimer.Now;
             int count;
             lock (sync)
-                count = available.TryGetValue(id, out Channel channel) ? channel.RecentTimes.Count(t => t <= now && (now - t).TotalMilliseconds < windowMillis) : 0;
+                count = available.TryGetValue(id, out Channel channel) ? channel.RecentSamples.Count(s => s.Time <= now && (now - s.Time).TotalMilliseconds < windowMillis) : 0;
             return count * 1000.0 / windowMillis;
         }
 

@@ -15,6 +15,13 @@ namespace DORLATIX.Channels
             Time = time;
         }
 
+        /// <summary>A sample already in a known unit.</summary>
+        public Sample(double value, UnitID unitId, DateTime time)
+            : this(value, time)
+        {
+            UnitId = unitId;
+        }
+
         public DateTime Time { get; }
 
         /// <summary>The value in the channel's own unit.</summary>

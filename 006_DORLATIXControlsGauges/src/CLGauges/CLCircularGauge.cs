@@ -1,5 +1,4 @@
 using DORLATIX.Channels;
-using DORLATIX.Graphics;
 using DORLATIX.Localization;
 using DORLATIX.Utils;
 using System;

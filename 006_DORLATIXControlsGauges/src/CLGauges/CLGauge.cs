@@ -7,7 +7,6 @@ using DORLATIX.Channels;
 using DORLATIX.Channels.Units;
 using System.ComponentModel;
 using DORLATIX.Controls.Gauges.Properties;
-using DORLATIX.Graphics;
 using DORLATIX.Utils;
 
 namespace DORLATIX.Controls.Gauges.CLGauges {

@@ -7,7 +7,6 @@ using DORLATIX.Devices.DynoRT.CPU.Configs;
 using DORLATIX.Devices.DynoRT.CPU.Channels;
 using DORLATIX.DevicePortal;
 using DORLATIX.Diagnostics;
-using DORLATIX.Graphics;
 using DORLATIX.Suite;
 using DORLATIX.Suite.Shared;
 using DORLATIX.Utils;

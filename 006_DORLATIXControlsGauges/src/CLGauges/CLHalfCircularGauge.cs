@@ -1,7 +1,6 @@
-using DJ.Channels;
-using DJ.Channels.Units;
-using DJ.Graphics;
-using DJ.Utils;
+using DORLATIX.Channels;
+using DORLATIX.Channels.Units;
+using DORLATIX.Utils;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using DORLATIX.Channels;
 using DORLATIX.Diagnostics;
-using DORLATIX.Graphics;
 
 namespace DORLATIX.Controls.Gauges.CLGauges
 {
@@ -251,7 +250,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
             RectangleF gaugeRect = layout.GaugeRect;
 
             // Draw a drop shadow
-            DORLATIX.Controls.Gauges.Shadow.DrawBoxShadow(g, gaugeRect, Brushes.Black, 0, 5, 5, 5);
+            Shadow.DrawBoxShadow(g, gaugeRect, Brushes.Black, 0, 5, 5, 5);
 
             DrawRubberBackgroundSquare(g, gaugeRect);
 

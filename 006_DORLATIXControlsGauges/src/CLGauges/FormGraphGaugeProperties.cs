@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DORLATIX.Channels;
 using DORLATIX.Devices;
-using DORLATIX.Graphics;
 using DORLATIX.Localization;
 using DORLATIX.Utils;
 using DevExpress.XtraGauges.Core.Model;

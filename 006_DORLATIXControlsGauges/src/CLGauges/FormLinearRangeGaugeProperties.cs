@@ -5,12 +5,8 @@ using DORLATIX.Devices;
 using DORLATIX.Channels;
 using DORLATIX.Channels.Units;
 using DORLATIX.Utils;
-using DORLATIX.Utils.DeviceLink;
-using DORLATIX.Users;
 using DORLATIX.Localization;
-using DORLATIX.Data;
 using DORLATIX.Settings;
-using DORLATIX.Controls.Gauges.UI;
 using DevExpress.XtraEditors;
 namespace DORLATIX.Controls.Gauges.CLGauges
 {

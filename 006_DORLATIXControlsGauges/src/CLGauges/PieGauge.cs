@@ -1,5 +1,4 @@
 using DORLATIX.Channels;
-using DORLATIX.Utils.Line;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;

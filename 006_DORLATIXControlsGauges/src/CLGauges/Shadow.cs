@@ -10,8 +10,8 @@ namespace DORLATIX.Controls.Gauges.CLGauges
     /// </summary>
     internal static class Shadow
     {
-        public static void DrawBoxShadow(Graphics g, RectangleF rect, Brush shadowBrush, int xOffset, int yOffset,
-            int blurRadius, int rectRadius)
+        public static void DrawBoxShadow(Graphics g, RectangleF rect, Brush shadowBrush, int xOffset, int yOffset = 5,
+            int blurRadius = 5, int rectRadius = 5)
         {
             // The offset is applied before centring, so the blurred copy lands shifted by exactly
             // xOffset and yOffset.
