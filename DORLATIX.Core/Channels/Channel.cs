@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DORLATIX.Channels
 {
@@ -33,6 +35,40 @@ namespace DORLATIX.Channels
         public ChannelInfo Info { get; }
 
         internal Sample Latest { get; set; }
+
+        /// <summary>
+        /// A copy of the channel's recent samples (the last RecentSeconds, oldest first), taken
+        /// under the registry's lock so that drawing from it never holds up new samples. Hand it
+        /// back with UnlockSampleBuffer.
+        /// </summary>
+        public List<Sample> LockSampleBuffer()
+        {
+            lock (ChannelManager.Sync)
+                return new List<Sample>(RecentSamples);
+        }
+
+        /// <summary>Ends the use of a buffer from LockSampleBuffer; false for no buffer.</summary>
+        public bool UnlockSampleBuffer(List<Sample> buffer)
+        {
+            return buffer != null;
+        }
+
+        /// <summary>
+        /// The value (in the selected unit) at a time among the recent samples: interpolated
+        /// between the samples around it, the newest one's when the time is later; NaN when no
+        /// recent sample is that old.
+        /// </summary>
+        public double GetBufferedValueAtTime(DateTime time)
+        {
+            List<Sample> buffer = LockSampleBuffer();
+            Sample before = buffer.LastOrDefault(s => s.Time <= time);
+            Sample after = buffer.FirstOrDefault(s => s.Time >= time);
+            if (before == null)
+                return double.NaN;
+            if (after == null || after.Time == before.Time)
+                return before.Value;
+            return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
+        }
 
         public event ChannelChangedEvent OnChannelChanged;
 

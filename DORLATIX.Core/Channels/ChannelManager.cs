@@ -14,6 +14,9 @@ namespace DORLATIX.Channels
     public static class ChannelManager
     {
         private static readonly object sync = new object();
+
+        /// <summary>The registry's lock, which also guards each channel's recent samples.</summary>
+        internal static object Sync => sync;
         private static readonly Dictionary<ChannelID, Channel> available = new Dictionary<ChannelID, Channel>();
         private static readonly Dictionary<ChannelID, Channel> supported = new Dictionary<ChannelID, Channel>();
         private static readonly Dictionary<ChannelID, ChannelChangedEvent> changedHandlers = new Dictionary<ChannelID, ChannelChangedEvent>();
@@ -433,20 +436,7 @@ namespace DORLATIX.Channels
         /// </summary>
         public static double GetBufferedChannelValueAtTime(ChannelID id, DateTime time)
         {
-            Sample before = null, after = null;
-            lock (sync)
-            {
-                if (available.TryGetValue(id, out Channel channel))
-                {
-                    before = channel.RecentSamples.LastOrDefault(s => s.Time <= time);
-                    after = channel.RecentSamples.FirstOrDefault(s => s.Time >= time);
-                }
-            }
-            if (before == null)
-                return double.NaN;
-            if (after == null || after.Time == before.Time)
-                return before.Value;
-            return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
+            return GetAvailableChannel(id)?.GetBufferedValueAtTime(time) ?? double.NaN;
         }
 
         /// <summary>

@@ -10,6 +10,8 @@ namespace DORLATIX.Channels
         Dyno = 64,
         /// <summary>The dyno CPU unit as the connected device.</summary>
         Device = Dyno,
+        /// <summary>The dyno CPU unit, as gauges name the source of its channels.</summary>
+        CPU = Dyno,
         /// <summary>The dyno CPU unit, by the name of its device library.</summary>
         DynoRT = Dyno,
         /// <summary>Sources that are not devices of this suite (other makers' units, inputs, simulators).</summary>
@@ -31,6 +33,8 @@ namespace DORLATIX.Channels
         SnowMobile = 0x332,
         /// <summary>A unit on USB whose kind is not yet known.</summary>
         USB = 0xFFF0,
+        /// <summary>Channels a unit on USB reports by name; their numbers may differ from one connection to the next.</summary>
+        USBChannel = 0xFFF1,
         /// <summary>The Power Vision 3 handheld (device type PV3).</summary>
         PV = 105,
         /// <summary>The Power Vision CX / 12 (device type PowerVisionCX8).</summary>

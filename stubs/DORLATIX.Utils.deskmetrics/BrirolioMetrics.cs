@@ -9,5 +9,10 @@ namespace DORLATIX.Utils.deskmetrics
         {
             Trace.WriteLine(string.Format("[metrics] {0}: {1} = {2}", category, name, value));
         }
+
+        public static void SendObject(string name, object data)
+        {
+            Trace.WriteLine(string.Format("[metrics] {0}: {1}", name, data));
+        }
     }
 }

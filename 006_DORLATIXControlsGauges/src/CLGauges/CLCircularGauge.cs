@@ -1,6 +1,7 @@
 using DORLATIX.Channels;
 using DORLATIX.Localization;
 using DORLATIX.Utils;
+using Units = DORLATIX.Channels.Units;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -369,7 +370,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                 string name = Range.Name ?? "";
                 if (Range.Min.StorageUnit != null)
                 {
-                    string unit = Units.UnitsManager.GetSelectedUnitAbreviation(Range.Min.StorageUnit.GenericType);
+                    string unit = Units.UnitsManager.GetSelectedUnitAbreviation((Units.UnitType)Range.Min.StorageUnit.GenericType);
                     if (unit != null)
                         name += "\r\n(" + unit + ")";
                 }

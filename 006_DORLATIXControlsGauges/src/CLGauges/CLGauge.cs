@@ -119,7 +119,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges {
 				ChannelInfo info;
 				if (ChannelManager.TryGetChannelInfo(Range.Channel, out info)) {
 					if (info.UnitId != null) {
-						unit = UnitsManager.GetSelectedUnit(info.UnitId.GenericType);
+						unit = UnitsManager.GetSelectedUnit((UnitType)info.UnitId.GenericType);
 					}
 				}
 			}

@@ -3401,7 +3401,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                 if (gauge != null)
                 {
                     var hitType = gauge.HitTest(point);
-                    if (hitType != GaugeHitType.None)
+                    if (hitType != GaugeHitType.NoHit)
                     {
                         info.Gauge = gauge;
                         info.HitType = hitType;

@@ -84,7 +84,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
         {
             get
             {
-                return new AutoDivisionsInfo (min: 0, max: 5, axesY: 4, axesX: 15);
+                return new AutoDivisionsInfo (0, 5, 4, 15);
             }
         }
 

@@ -157,7 +157,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                 // been scaled into a new bitmap; the cached copy is kept until DisposeImageCache.
                 using (var img = CurrentImage.OffImage)
                 {
-                    tmpimg = new Bitmap(img, Size.Truncate(ledRect.Size));
+                    tmpimg = new Bitmap(img, System.Drawing.Size.Truncate(ledRect.Size));
                     _ScaledImages.Add(CurrentImage.Color, tmpimg);
                 }
             }

@@ -146,7 +146,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                     // has been copied.
                     using (Image resized = CurrentImage.OffImage)
                     {
-                        img = new Bitmap(resized, Size.Truncate(circleRectangle.Size));
+                        img = new Bitmap(resized, System.Drawing.Size.Truncate(circleRectangle.Size));
                         _ScaledImages.Add(CurrentImage.Color, img);
                     }
                 }

@@ -75,13 +75,20 @@ namespace DORLATIX.Controls.Gauges.CLGauges
         /// <param name="max">The maximum value</param>
         /// <param name="precision">Precision to use</param>
         /// <param name="channel">Channel the range belongs to</param>
-        public DisplayRange(string name, DimensionedQuantity min, DimensionedQuantity max, int precision, ChannelID channel)
+        public DisplayRange(string name, DimensionedQuantity min, DimensionedQuantity max, int precision = 0, ChannelID channel = null)
         {
             Name = name;
             Min = min;
             Max = max;
             Precision = precision;
             Channel = channel;
+        }
+
+        /// <summary>
+        /// An empty range: no name, 2 ticks and empty values.
+        /// </summary>
+        public DisplayRange()
+        {
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using DORLATIX.Channels;
+using static DORLATIX.Utils.Line;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;

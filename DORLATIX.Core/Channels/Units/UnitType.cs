@@ -14,5 +14,6 @@ namespace DORLATIX.Channels.Units
         Force = 5,
         Time = 6,
         AirFuelRatio = 7,
+        Power = 8,
     }
 }

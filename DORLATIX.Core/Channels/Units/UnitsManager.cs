@@ -62,6 +62,12 @@ namespace DORLATIX.Channels.Units
                 OnSelectedUnitChanged?.Invoke((UnitType)id.GenericType, old, unit);
         }
 
+        /// <summary>The abbreviation of the group's selected unit; empty when the group has none.</summary>
+        public static string GetSelectedUnitAbreviation(UnitType type)
+        {
+            return GetSelectedUnit(type)?.Abbreviation ?? string.Empty;
+        }
+
         public static string GetUnitTypeName(UnitType type)
         {
             return type.ToString();
