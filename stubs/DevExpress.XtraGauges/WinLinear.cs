@@ -1,0 +1,185 @@
+// Stand-in for the DevExpress gauges library (not served here): DevExpress.XtraGauges.Win.Gauges.Linear bar gauge and its parts (scales, range bars, levels, layers, markers).
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using DevExpress.XtraGauges.Core.Base;
+using DevExpress.XtraGauges.Core.Drawing;
+using DevExpress.XtraGauges.Core.Model;
+using DevExpress.XtraGauges.Win.Base;
+
+namespace DevExpress.XtraGauges.Win.Gauges.Linear
+{
+    public class LinearScaleComponent : LinearScale
+    {
+    }
+
+    public class LinearScaleComponentCollection : ComponentCollection<LinearScaleComponent>
+    {
+        internal LinearScaleComponentCollection(object owner) : base(owner)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The face behind a linear scale: the scale runs from ScaleStartPos to ScaleEndPos (fractions
+    /// of the face), and the face is half as wide as it is high.
+    /// </summary>
+    public class LinearScaleBackgroundLayerComponent : BaseGaugeElement
+    {
+        public LinearScale LinearScale { get; set; }
+        public BaseColorShader Shader { get; set; }
+        public BackgroundLayerShapeType ShapeType { get; set; }
+        public PointF2D ScaleStartPos { get; set; } = new PointF2D(0.5f, 0.85f);
+        public PointF2D ScaleEndPos { get; set; } = new PointF2D(0.5f, 0.15f);
+
+        public ElementViewInfo ViewInfo
+        {
+            get
+            {
+                var s = LinearScale ?? new LinearScale();
+                float dx = s.EndPoint.X - s.StartPoint.X, dy = s.EndPoint.Y - s.StartPoint.Y;
+                float fraction = Math.Abs(ScaleStartPos.Y - ScaleEndPos.Y);
+                float height = (float)Math.Sqrt(dx * dx + dy * dy) / (fraction > 0 ? fraction : 1f);
+                float width = height / 2f;
+                return new ElementViewInfo(new RectangleF(s.StartPoint.X - ScaleStartPos.X * width, s.StartPoint.Y - ScaleStartPos.Y * height, width, height));
+            }
+        }
+    }
+
+    public class LinearScaleEffectLayerComponent : BaseGaugeElement
+    {
+        public LinearScale LinearScale { get; set; }
+        public BaseColorShader Shader { get; set; }
+        public EffectLayerShapeType ShapeType { get; set; }
+        public PointF2D ScaleStartPos { get; set; }
+        public PointF2D ScaleEndPos { get; set; }
+    }
+
+    public class LinearScaleLevelComponent : BaseGaugeElement
+    {
+        public LinearScale LinearScale { get; set; }
+        public BaseColorShader Shader { get; set; }
+        public LevelShapeSetType ShapeType { get; set; }
+    }
+
+    public class LinearScaleRangeBarComponent : BaseRangeBar
+    {
+        public LinearScale LinearScale { get; set; }
+        public float StartOffset { get; set; }
+        public float EndOffset { get; set; }
+        public BaseShapeAppearance AppearanceRangeBar { get; } = new BaseShapeAppearance();
+    }
+
+    public class LinearScaleMarkerComponent : LinearScaleMarker
+    {
+        public LinearScale LinearScale { get; set; }
+        public BaseColorShader Shader { get; set; }
+        public MarkerPointerShapeType ShapeType { get; set; }
+        public FactorF2D ShapeScale { get; set; } = new FactorF2D(1, 1);
+        public float ShapeOffset { get; set; }
+    }
+
+    /// <summary>A bar gauge: linear scales, range bars from their anchors to the scales' values, markers and labels. Horizontal turns the model a quarter.</summary>
+    public class LinearGauge : BaseGaugeWin
+    {
+        private ScaleOrientation orientation;
+
+        public LinearGauge()
+        {
+            BackgroundLayers = new ComponentCollection<LinearScaleBackgroundLayerComponent>(this);
+            Levels = new ComponentCollection<LinearScaleLevelComponent>(this);
+            Scales = new LinearScaleComponentCollection(this);
+            RangeBars = new ComponentCollection<LinearScaleRangeBarComponent>(this);
+            EffectLayers = new ComponentCollection<LinearScaleEffectLayerComponent>(this);
+            Markers = new ComponentCollection<LinearScaleMarkerComponent>(this);
+        }
+
+        public ComponentCollection<LinearScaleBackgroundLayerComponent> BackgroundLayers { get; }
+        public ComponentCollection<LinearScaleLevelComponent> Levels { get; }
+        public LinearScaleComponentCollection Scales { get; }
+        public ComponentCollection<LinearScaleRangeBarComponent> RangeBars { get; }
+        public ComponentCollection<LinearScaleEffectLayerComponent> EffectLayers { get; }
+        public ComponentCollection<LinearScaleMarkerComponent> Markers { get; }
+
+        public ScaleOrientation Orientation
+        {
+            get { return orientation; }
+            set { orientation = value; Changed(); }
+        }
+
+        internal override bool Rotated
+        {
+            get { return orientation == ScaleOrientation.Horizontal; }
+        }
+
+        internal override RectangleF ModelBox
+        {
+            get
+            {
+                if (BackgroundLayers.Count > 0)
+                    return BackgroundLayers[0].ViewInfo.BoundBox;
+                return new RectangleF(0, 0, 125, 250);
+            }
+        }
+
+        internal override void PaintFrame(Graphics g)
+        {
+            var state = g.Save();
+            using (var m = ModelToFrame())
+                g.MultiplyTransform(m);
+            foreach (var layer in BackgroundLayers)
+            {
+                var box = layer.ViewInfo.BoundBox;
+                using (var brush = new SolidBrush(Color.FromArgb(30, 30, 30)))
+                using (var pen = new Pen(Color.Silver, 4))
+                {
+                    g.FillRectangle(brush, box);
+                    g.DrawRectangle(pen, box.X, box.Y, box.Width, box.Height);
+                }
+            }
+            foreach (var bar in RangeBars)
+            {
+                var s = bar.LinearScale ?? Scales[0];
+                if (s == null)
+                    continue;
+                float width = Math.Max(Math.Abs(bar.StartOffset - bar.EndOffset), 2f);
+                var p0 = s.PointAt(s.ValueToPercent(bar.AnchorValue));
+                var p1 = s.PointAt(s.ValueToPercent(s.Value));
+                if (p0 == p1)
+                    continue;
+                using (var pen = new Pen(bar.AppearanceRangeBar.ContentBrush?.PaintColor ?? Color.Gray, width) { StartCap = LineCap.Flat, EndCap = LineCap.Flat })
+                    g.DrawLine(pen, p0, p1);
+            }
+            foreach (var scale in Scales)
+                PaintScale(g, scale);
+            foreach (var marker in Markers)
+            {
+                var s = marker.LinearScale ?? Scales[0];
+                if (s == null || !marker.Renderable || marker.Value == null)
+                    continue;
+                var p = s.PointAt(s.ValueToPercent(marker.Value.Value));
+                g.FillEllipse(Brushes.Yellow, p.X + marker.ShapeOffset - 6, p.Y - 6, 12, 12);
+            }
+            g.Restore(state);
+            PaintLabels(g);
+        }
+
+        private static void PaintScale(Graphics g, LinearScale s)
+        {
+            var textColor = s.AppearanceTickmarkText.TextBrush?.PaintColor ?? Color.White;
+            var font = s.AppearanceTickmarkText.Font ?? System.Windows.Forms.Control.DefaultFont;
+            var ticks = s.MajorTickValues();
+            using (var pen = new Pen(textColor, 2))
+            using (var brush = new SolidBrush(textColor))
+            using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+            {
+                for (int i = 0; i < ticks.Length; i++)
+                {
+                    var p = s.PointAt(s.ValueToPercent(ticks[i]));
+                    g.DrawLine(pen, p.X + s.MajorTickmark.ShapeOffset, p.Y, p.X + s.MajorTickmark.ShapeOffset + 8, p.Y);
+                    g.DrawString(s.FormatTick(ticks[i]), font, brush, new PointF(p.X + s.MajorTickmark.TextOffset, p.Y), format);
+                }
+            }
+        }
+    }
+}
