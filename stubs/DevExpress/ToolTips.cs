@@ -38,6 +38,7 @@ namespace DevExpress.Utils
         public int InitialDelay { get; set; }
         public bool KeepWhileHovered { get; set; }
         public int ReshowDelay { get; set; }
+        public bool ShowBeak { get; set; }
 
         public event ToolTipControllerCustomDrawEventHandler CustomDraw;
 
