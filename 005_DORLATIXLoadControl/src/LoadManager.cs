@@ -16,6 +16,8 @@ using System.Threading.Tasks;
 
 namespace DORLATIX.LoadControl
 {
+    // Settings is the part's Properties.Settings, not the namespace DORLATIX.Settings.
+    using Settings = DORLATIX.LoadControl.Properties.Settings;
     public static partial class LoadManager
     {
         #region Member Variables

@@ -8,6 +8,8 @@ using Xunit;
 
 namespace DORLATIX.Tests.Suite
 {
+    // Settings is the part's Properties.Settings, not the namespace DORLATIX.Settings.
+    using Settings = DORLATIX.Suite.Shared.Properties.Settings;
     public class SuiteInfoTests
     {
         [Fact]

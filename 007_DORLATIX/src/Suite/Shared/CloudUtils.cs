@@ -8,6 +8,8 @@ using DORLATIX.Suite.Shared.Properties;
 
 namespace DORLATIX.Suite.Shared
 {
+    // Settings is the part's Properties.Settings, not the namespace DORLATIX.Settings.
+    using Settings = DORLATIX.Suite.Shared.Properties.Settings;
     internal static class CloudUtils
     {
         /// <summary>
