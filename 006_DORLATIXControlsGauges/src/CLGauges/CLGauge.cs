@@ -7,7 +7,6 @@ using DORLATIX.Channels;
 using DORLATIX.Channels.Units;
 using System.ComponentModel;
 using DORLATIX.Controls.Gauges.Properties;
-using DORLATIX.Graphics;
 using DORLATIX.Utils;
 
 namespace DORLATIX.Controls.Gauges.CLGauges {
@@ -120,7 +119,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges {
 				ChannelInfo info;
 				if (ChannelManager.TryGetChannelInfo(Range.Channel, out info)) {
 					if (info.UnitId != null) {
-						unit = UnitsManager.GetSelectedUnit(info.UnitId.GenericType);
+						unit = UnitsManager.GetSelectedUnit((UnitType)info.UnitId.GenericType);
 					}
 				}
 			}
