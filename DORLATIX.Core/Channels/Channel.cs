@@ -36,6 +36,39 @@ namespace DORLATIX.Channels
 
         public event ChannelChangedEvent OnChannelChanged;
 
+        /// <summary>
+        /// The value at a time from samples sorted by time: interpolated between the samples
+        /// around it, the first or last one's outside them; NaN for no samples. prev and next are
+        /// the pair found last, so a caller stepping forward in time passes them back in to skip
+        /// the search. The value is in the selected unit when converted, else in the channel's own.
+        /// </summary>
+        public static double GetValueAtTime(List<Sample> samples, System.DateTime time, ref Sample prev, ref Sample next, bool converted)
+        {
+            if (samples == null || samples.Count == 0)
+                return double.NaN;
+            if (prev == null || next == null || prev.Time > time || next.Time < time)
+            {
+                int lo = 0, hi = samples.Count - 1;
+                while (lo < hi)
+                {
+                    int mid = (lo + hi + 1) / 2;
+                    if (samples[mid].Time <= time)
+                        lo = mid;
+                    else
+                        hi = mid - 1;
+                }
+                prev = samples[lo];
+                next = lo + 1 < samples.Count ? samples[lo + 1] : samples[lo];
+            }
+            double before = converted ? prev.Value : prev.UnconvertedValue;
+            double after = converted ? next.Value : next.UnconvertedValue;
+            if (time <= prev.Time || next.Time == prev.Time)
+                return before;
+            if (time >= next.Time)
+                return after;
+            return before + (after - before) * (time - prev.Time).TotalMilliseconds / (next.Time - prev.Time).TotalMilliseconds;
+        }
+
         internal void RaiseChanged(Sample sample)
         {
             OnChannelChanged?.Invoke(ID, sample);

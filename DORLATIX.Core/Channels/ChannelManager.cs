@@ -11,7 +11,7 @@ namespace DORLATIX.Channels
     /// notification of every added sample. Handlers run on the thread that adds the sample,
     /// outside the registry's lock.
     /// </summary>
-    public static class ChannelManager
+    public static partial class ChannelManager
     {
         private static readonly object sync = new object();
         private static readonly Dictionary<ChannelID, Channel> available = new Dictionary<ChannelID, Channel>();
@@ -336,10 +336,10 @@ namespace DORLATIX.Channels
         }
 
         /// <summary>The samples logged for a channel since logging started (none if it is not available).</summary>
-        public static List<Sample> GetAllChannelSamples(ChannelID id)
+        public static Sample[] GetAllChannelSamples(ChannelID id)
         {
             lock (sync)
-                return available.TryGetValue(id, out Channel channel) ? new List<Sample>(channel.LoggedSamples) : new List<Sample>();
+                return available.TryGetValue(id, out Channel channel) ? channel.LoggedSamples.ToArray() : new Sample[0];
         }
 
         public static Sample GetChannelLatestSample(ChannelID id)
@@ -354,7 +354,7 @@ namespace DORLATIX.Channels
         /// </summary>
         public static double GetChannelValueAtTime(ChannelID id, DateTime time)
         {
-            List<Sample> samples = GetAllChannelSamples(id);
+            Sample[] samples = GetAllChannelSamples(id);
             Sample after = samples.FirstOrDefault(s => s.Time >= time);
             Sample before = samples.LastOrDefault(s => s.Time <= time);
             if (before == null || after == null)

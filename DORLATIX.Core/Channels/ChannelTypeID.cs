@@ -25,5 +25,20 @@ namespace DORLATIX.Channels
         Afr_1 = AirFuelRatio,
         /// <summary>A scaled value shown with two decimals.</summary>
         GeneralScaleTwoDecimal = 9,
+        /// <summary>A lambda (air/fuel ratio over stoichiometric).</summary>
+        Lambda = 10,
+        /// <summary>On/off values and text: they have no meaningful max, min or average.</summary>
+        Digital = 11,
+        Text = 12,
+        /// <summary>GPS altitude and heading, which may read below zero.</summary>
+        skyGPSAlt = 13,
+        skyGPSHeading = 14,
+        /// <summary>Slow-rate scalars stored as float, double or whole number.</summary>
+        ScalarSlowFloat = 15,
+        ScalarSlowDouble = 16,
+        ScalarSlowInt = 17,
+        /// <summary>Air/fuel and lambda channels as the graph names them (a second wideband is skyAFR2).</summary>
+        eAFR = AirFuelRatio, skyAFR = AirFuelRatio, eLambda = Lambda,
+        skyAFR2 = 18,
     }
 }

@@ -15,12 +15,29 @@ namespace DORLATIX.Channels
             Time = time;
         }
 
-        public DateTime Time { get; }
+        /// <summary>An empty sample, filled in with Time and SetValue.</summary>
+        public Sample()
+        {
+        }
+
+        public DateTime Time { get; set; }
 
         /// <summary>The value in the channel's own unit.</summary>
-        public double UnconvertedValue { get; }
+        public double UnconvertedValue { get; set; }
 
         public UnitID UnitId { get; internal set; }
+
+        /// <summary>Sets the value and the unit it is in.</summary>
+        public void SetValue(double value, UnitID unit)
+        {
+            UnconvertedValue = value;
+            UnitId = unit;
+        }
+
+        public Sample Clone()
+        {
+            return (Sample)MemberwiseClone();
+        }
 
         /// <summary>The value in the user's selected unit.</summary>
         public double Value => UnitsManager.ConvertToSelected(UnitId, UnconvertedValue);

@@ -35,6 +35,10 @@ namespace DORLATIX.Channels
         PV = 105,
         /// <summary>The Power Vision CX / 12 (device type PowerVisionCX8).</summary>
         PowerVision12 = 102,
+        /// <summary>Channels the suite computes itself (power, torque, speed ...) and predefined ones (gear ratio ...).</summary>
+        Computed = 0x3000, Predefined = 0x3001,
+        /// <summary>Channels the user wrote as calculations.</summary>
+        UserCalculation = 0x3100,
         /// <summary>No source given.</summary>
         Undefined = 0,
         /// <summary>PC5-family units by their device type numbers, as C3 networks name them.</summary>

@@ -10,6 +10,11 @@ namespace DORLATIX.Utils
             return float.IsNaN(value);
         }
 
+        public static bool IsNan(this double value)
+        {
+            return double.IsNaN(value);
+        }
+
         /// <summary>string.Format with this text as the format.</summary>
         public static string format(this string text, params object[] args)
         {

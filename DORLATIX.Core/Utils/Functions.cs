@@ -1,3 +1,5 @@
+using System;
+
 namespace DORLATIX.Utils
 {
     /// <summary>
@@ -12,6 +14,60 @@ namespace DORLATIX.Utils
         public static double Interpolate(double x1, double y1, double x, double x2, double y2)
         {
             return y1 + (x - x1) * (y2 - y1) / (x2 - x1);
+        }
+
+        /// <summary>
+        /// The smoothed value of one point: the mean of the real values (not NaN, infinite or
+        /// double.MaxValue) from smoothing points before to smoothing points after it. Level 0 (or
+        /// a point that is not real) gives the point's own value. The times are those of the values.
+        /// </summary>
+        public static double GetSmoothedPoint(double[] values, DateTime[] times, int index, int smoothing)
+        {
+            if (smoothing <= 0 || !IsReal(values[index]))
+                return values[index];
+            double sum = 0;
+            int count = 0;
+            for (int i = Math.Max(0, index - smoothing); i <= Math.Min(values.Length - 1, index + smoothing); i++)
+            {
+                if (IsReal(values[i]))
+                {
+                    sum += values[i];
+                    count++;
+                }
+            }
+            return sum / count;
+        }
+
+        /// <summary>
+        /// The older smoothing: each real point becomes the mean of itself and the real points of
+        /// the 2 * smoothing before it (a trailing window, so peaks lag slightly). Level 0 copies.
+        /// </summary>
+        public static double[] SmoothDataFT(double[] values, DateTime[] times, int smoothing)
+        {
+            double[] result = new double[values.Length];
+            for (int index = 0; index < values.Length; index++)
+            {
+                result[index] = values[index];
+                if (smoothing <= 0 || !IsReal(values[index]))
+                    continue;
+                double sum = 0;
+                int count = 0;
+                for (int i = Math.Max(0, index - 2 * smoothing); i <= index; i++)
+                {
+                    if (IsReal(values[i]))
+                    {
+                        sum += values[i];
+                        count++;
+                    }
+                }
+                result[index] = sum / count;
+            }
+            return result;
+        }
+
+        private static bool IsReal(double value)
+        {
+            return !double.IsNaN(value) && !double.IsInfinity(value) && value != double.MaxValue;
         }
     }
 }

@@ -86,6 +86,7 @@ namespace DORLATIX.Channels.Units
         public static class Time
         {
             public static readonly Unit ms = new Unit(UnitType.Time, 0, "ms", 1.0);
+            public static readonly Unit seconds = new Unit(UnitType.Time, 1, "s", 0.001);
         }
 
         public static class TimeUnit
@@ -96,6 +97,7 @@ namespace DORLATIX.Channels.Units
         public static class AFR
         {
             public static readonly Unit AfrGasoline = new Unit(UnitType.AirFuelRatio, 0, "AFR", 14.7);
+            public static readonly Unit Lambda = new Unit(UnitType.AirFuelRatio, 1, "λ", 1.0);
         }
     }
 }

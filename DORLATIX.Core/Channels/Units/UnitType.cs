@@ -14,5 +14,10 @@ namespace DORLATIX.Channels.Units
         Force = 5,
         Time = 6,
         AirFuelRatio = 7,
+        Temperature = 8,
+        Pressure = 9,
+        Percent = 10,
+        /// <summary>The air/fuel ratio group as the graph names it.</summary>
+        skyAFRRatio = AirFuelRatio,
     }
 }

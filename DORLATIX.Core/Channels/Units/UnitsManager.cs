@@ -19,7 +19,7 @@ namespace DORLATIX.Channels.Units
             // The first unit listed of each group is selected at start.
             foreach (Unit unit in new[] { Unit.Speed.mph, Unit.Speed.kph, Unit.Speed.fps, Unit.Speed.mps, Unit.RPM.rpm,
                 Unit.Accelleration.mphps, Unit.Accelleration.fpsps, Unit.Accel.NMpS2, Unit.Torque.FootPounds,
-                Unit.Force.lbf, Unit.Force.N, Unit.Time.ms, Unit.AFR.AfrGasoline })
+                Unit.Force.lbf, Unit.Force.N, Unit.Time.ms, Unit.Time.seconds, Unit.AFR.AfrGasoline, Unit.AFR.Lambda })
             {
                 units[unit.Id] = unit;
                 if (!selected.ContainsKey((UnitType)unit.Id.GenericType))

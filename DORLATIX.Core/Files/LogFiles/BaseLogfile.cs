@@ -63,6 +63,10 @@ namespace DORLATIX.Files.LogFiles
         [JsonIgnore]
         public List<string> SplitFileNames { get; set; }
 
+        /// <summary>The file index its channels carry in the ChannelManager once opened there (ChannelManager.AddFile).</summary>
+        [JsonIgnore]
+        public byte FileIndex { get; set; } = ChannelID.LiveFileIndex;
+
         /// <summary>True for a log read back from disk rather than recorded in this session.</summary>
         [JsonIgnore]
         public bool LoadedFromFile { get; set; }
