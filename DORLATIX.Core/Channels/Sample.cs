@@ -15,6 +15,13 @@ namespace DORLATIX.Channels
             Time = time;
         }
 
+        /// <summary>A sample already in a known unit.</summary>
+        public Sample(double value, UnitID unitId, DateTime time)
+            : this(value, time)
+        {
+            UnitId = unitId;
+        }
+
         /// <summary>An empty sample, filled in with Time and SetValue.</summary>
         public Sample()
         {

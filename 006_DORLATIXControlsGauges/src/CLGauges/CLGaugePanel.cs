@@ -7,7 +7,6 @@ using DORLATIX.Devices.DynoRT.CPU.Configs;
 using DORLATIX.Devices.DynoRT.CPU.Channels;
 using DORLATIX.DevicePortal;
 using DORLATIX.Diagnostics;
-using DORLATIX.Graphics;
 using DORLATIX.Suite;
 using DORLATIX.Suite.Shared;
 using DORLATIX.Utils;
@@ -3402,7 +3401,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                 if (gauge != null)
                 {
                     var hitType = gauge.HitTest(point);
-                    if (hitType != GaugeHitType.None)
+                    if (hitType != GaugeHitType.NoHit)
                     {
                         info.Gauge = gauge;
                         info.HitType = hitType;
