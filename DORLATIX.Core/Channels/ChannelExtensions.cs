@@ -10,6 +10,12 @@ namespace DORLATIX.Channels
             return ChannelManager.IsAvailable(id);
         }
 
+        /// <summary>The name of the supported channel with this ID's source type and number, else the ID written out.</summary>
+        public static string GetNameFromSupported(this ChannelID id)
+        {
+            return ChannelManager.GetSupportedChannelInfo(id)?.Name ?? id.ToString();
+        }
+
         /// <summary>True when the channel's visibility is within ChannelManager.ChanVisibility (as channel lists filter).</summary>
         public static bool IsVisible(this ChannelID id)
         {

@@ -197,7 +197,7 @@ namespace DevExpress.XtraBars
         public BarItem Item { get; }
     }
 
-    public class PopupMenu : ContextMenuStrip, ISupportInitialize
+    public partial class PopupMenu : ContextMenuStrip, ISupportInitialize
     {
         public PopupMenu()
         {

@@ -7,5 +7,7 @@ namespace DORLATIX.Controls.Managers.Graph
     {
         ModeFileComplete,
         ModeLive,
+        // The graph pieces name the finished-file mode ModeReplay, ModeHistory and PostRun.
+        ModeReplay = ModeFileComplete, ModeHistory = ModeFileComplete, PostRun = ModeFileComplete,
     }
 }

@@ -46,7 +46,7 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
             channelID.FileIndex = fileIndex;
             if (ChannelManager.TryGetChannelName(YChannelIDs[axisIdx], ref @string))
             {
-                if (channelID != null && channelID.SourceType == SourceType.UserCalculation)
+                if (channelID != null && channelID.SourceType == SourceTypeID.UserCalculation)
                 {
                     // The superscript plus marks a user-calculated channel in the label.
                     @string = $"⁺({@string})";
@@ -55,7 +55,7 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
             else
             {
                 @string = YChannelIDs[axisIdx].GetNameFromSupported();
-                if (YChannelIDs[axisIdx] != null && YChannelIDs[axisIdx].SourceType == SourceType.UserCalculation)
+                if (YChannelIDs[axisIdx] != null && YChannelIDs[axisIdx].SourceType == SourceTypeID.UserCalculation)
                 {
                     @string = $"⁺({@string})";
                 }

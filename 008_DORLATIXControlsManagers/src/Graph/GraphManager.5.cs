@@ -176,7 +176,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 						}
 
 						string s = axisInfo.XChannelName;
-						if (XChannelID != null && XChannelID.SourceType == 12544 && s != null) {
+						if (XChannelID != null && XChannelID.SourceType == SourceTypeID.UserCalculation && s != null) {
 							s = string.Format(USER_CHANNEL_FORMAT, s);
 						}
 
@@ -186,7 +186,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 						}
 
 						string yName = axisInfo.YChannelName;
-						if (Y != null && Y.SourceType == 12544 && yName != null) {
+						if (Y != null && Y.SourceType == SourceTypeID.UserCalculation && yName != null) {
 							yName = string.Format(USER_CHANNEL_FORMAT, yName);
 						}
 
@@ -231,7 +231,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 						string xUnitString2 = DORLATIX.Channels.Units.UnitsManager.GetUnitTypeName(xUnits);             //this should be same for all channels
 
 						string s = axisInfo.YChannelName;
-						if (Y != null && Y.SourceType == 12544 && s != null) {
+						if (Y != null && Y.SourceType == SourceTypeID.UserCalculation && s != null) {
 							s = string.Format(USER_CHANNEL_FORMAT, s);
 						}
 						string yUnitString = "";    //0.9.4a to fix "XXXXXX" issue

@@ -181,7 +181,7 @@ namespace DORLATIX.Controls.Managers.Graph
             ChannelManager.FileAdded += OnFileAdded;
             ChannelManager.SamplingChanged += ChannelManager_SamplingChanged;
             PermissionManager.PermissionsChanged += FeaturePermissions_PermissionsChanged;
-            FeaturePermissions_PermissionsChanged(PERMISSION_LEVEL.User);
+            FeaturePermissions_PermissionsChanged(default(PERMISSION_LEVEL));
 
             LiveUpdateTimer.Interval = LiveUpdateMillis;
             LiveUpdateTimer.Tick += LiveUpdateTimer_Tick;

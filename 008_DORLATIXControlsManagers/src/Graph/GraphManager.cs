@@ -158,10 +158,12 @@ namespace DORLATIX.Controls.Managers.Graph
                 }
             }
         }
+#if EDITMODE_IN_THIS_PIECE // EditMode is built from its copy in GraphManager.7.cs.
         public eEditMode EditMode
         {
             get => Graph.EditModeType;
         }
+#endif
         public bool DisplayAuc
         {
             get

@@ -68,9 +68,21 @@ namespace DORLATIX.Channels.Units
             return GetSelectedUnit(type)?.Abbreviation ?? string.Empty;
         }
 
+        /// <summary>The abbreviation of the selected unit of this unit's group; empty for no unit.</summary>
+        public static string GetSelectedUnitAbreviation(UnitID id)
+        {
+            return id == null ? string.Empty : GetSelectedUnitAbreviation((UnitType)id.GenericType);
+        }
+
         public static string GetUnitTypeName(UnitType type)
         {
             return type.ToString();
+        }
+
+        /// <summary>The name of this unit's group.</summary>
+        public static string GetUnitTypeName(UnitID id)
+        {
+            return id == null ? string.Empty : GetUnitTypeName((UnitType)id.GenericType);
         }
 
         public static string GetUnitName(UnitID id)
