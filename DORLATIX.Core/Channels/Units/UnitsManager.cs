@@ -19,7 +19,7 @@ namespace DORLATIX.Channels.Units
             // The first unit listed of each group is selected at start.
             foreach (Unit unit in new[] { Unit.Speed.mph, Unit.Speed.kph, Unit.Speed.fps, Unit.Speed.mps, Unit.RPM.rpm,
                 Unit.Accelleration.mphps, Unit.Accelleration.fpsps, Unit.Accel.NMpS2, Unit.Torque.FootPounds,
-                Unit.Force.lbf, Unit.Force.N, Unit.Time.ms, Unit.AFR.AfrGasoline })
+                Unit.Force.lbf, Unit.Force.N, Unit.Time.ms, Unit.Time.seconds, Unit.AFR.AfrGasoline, Unit.AFR.Lambda })
             {
                 units[unit.Id] = unit;
                 if (!selected.ContainsKey((UnitType)unit.Id.GenericType))
@@ -68,25 +68,26 @@ namespace DORLATIX.Channels.Units
             return GetSelectedUnit(type)?.Abbreviation ?? string.Empty;
         }
 
+        /// <summary>The abbreviation of the selected unit of this unit's group; empty for no unit.</summary>
+        public static string GetSelectedUnitAbreviation(UnitID id)
+        {
+            return id == null ? string.Empty : GetSelectedUnitAbreviation((UnitType)id.GenericType);
+        }
+
         public static string GetUnitTypeName(UnitType type)
         {
             return type.ToString();
         }
 
+        /// <summary>The name of this unit's group.</summary>
+        public static string GetUnitTypeName(UnitID id)
+        {
+            return id == null ? string.Empty : GetUnitTypeName((UnitType)id.GenericType);
+        }
+
         public static string GetUnitName(UnitID id)
         {
             return GetUnit(id)?.Abbreviation ?? string.Empty;
-        }
-
-        /// <summary>
-        /// The abbreviation of the unit a value of this unit is shown in: the selected unit of its
-        /// group, or the unit itself when its group has none selected; empty for no unit.
-        /// </summary>
-        public static string GetSelectedUnitAbreviation(UnitID id)
-        {
-            if (id == null)
-                return string.Empty;
-            return (GetSelectedUnit((UnitType)id.GenericType) ?? GetUnit(id))?.Abbreviation ?? string.Empty;
         }
 
         /// <summary>The known units of one group, in the order they were listed.</summary>
