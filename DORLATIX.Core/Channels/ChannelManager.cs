@@ -647,26 +647,8 @@ namespace DORLATIX.Channels
 
         #region Grid axis editor
 
-        /// <summary>The channel's name (as GetChannelName).</summary>
-        public static string FindChannelName(ChannelID id) => GetChannelName(id);
-
-        /// <summary>The lowest value of the channel's logged and latest samples; NaN when it has none.</summary>
-        public static double GetChannelMinSample(ChannelID id) => SampleValues(id).DefaultIfEmpty(double.NaN).Min();
-
-        /// <summary>The highest value of the channel's logged and latest samples; NaN when it has none.</summary>
-        public static double GetChannelMaxSample(ChannelID id) => SampleValues(id).DefaultIfEmpty(double.NaN).Max();
-
         /// <summary>The channel's decimal places; -1 when nothing describes the channel.</summary>
         public static int GetChannelPrecision(ChannelID id) => GetChannelInfo(id)?.Precision ?? -1;
-
-        private static IEnumerable<double> SampleValues(ChannelID id)
-        {
-            List<Sample> samples = GetAllChannelSamples(id);
-            Sample latest = GetChannelLatestSample(id);
-            if (latest != null)
-                samples.Add(latest);
-            return samples.Where(s => s.IsValid()).Select(s => s.Value).ToList();
-        }
 
         #endregion
 
