@@ -18,7 +18,7 @@ namespace DORLATIX.Controls
             return brush;
         }
 
-        public static Pen GetPen(Color color, float width, DashStyle dashStyle = DashStyle.Solid)
+        public static Pen GetPen(Color color, float width = 1, DashStyle dashStyle = DashStyle.Solid)
         {
             if (!pens.TryGetValue((color, width, dashStyle), out Pen pen))
                 pens[(color, width, dashStyle)] = pen = new Pen(color, width) { DashStyle = dashStyle };
