@@ -19,7 +19,17 @@ namespace DORLATIX.Controls.Gauges
         StateIndicator,
         Pie,
         Graph,
-        List
+        List,
+        // The names the DevExpress gauge templates (part 008) give the same kinds.
+        NumericIndicator = Circular,
+        SemiCircularIndicator = HalfCircular,
+        HLinearIndicator = LinearHorizontal,
+        VLinearIndicator = LinearVertical,
+        DigitalIndicator = Digital,
+        // The circular kinds by their sweep's opening: full, quarter, half.
+        GaugeA0 = Circular,
+        GaugeA90 = QuarterLeft,
+        GaugeA180 = HalfCircular
     }
 
     public enum GaugeTheme
