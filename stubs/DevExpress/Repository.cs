@@ -157,6 +157,7 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemCheckEdit : RepositoryItem
     {
         public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public HorzAlignment GlyphAlignment { get; set; }
         private string caption;
 
         public string Caption

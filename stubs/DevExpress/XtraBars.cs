@@ -37,6 +37,7 @@ namespace DevExpress.XtraBars
     /// </summary>
     public class BarDockControl : Panel
     {
+        public BarManager Manager { get; set; }
     }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
@@ -76,7 +77,39 @@ namespace DevExpress.XtraBars
 
         public event ItemClickEventHandler ItemClick;
 
-        internal ToolStripItem Link => link ?? (link = CreateLink());
+        internal ToolStripItem Link => link ?? (link = Tagged(CreateLink()));
+
+        private ToolStripItem Tagged(ToolStripItem item)
+        {
+            item.Tag = this;
+            return item;
+        }
+
+        public bool Enabled
+        {
+            get { return Link.Enabled; }
+            set { Link.Enabled = value; }
+        }
+
+        public System.Drawing.Image Glyph
+        {
+            get { return Link.Image; }
+            set { Link.Image = value; }
+        }
+
+        /// <summary>The shortcut text shown beside the menu entry.</summary>
+        public string ShortcutKeyDisplayString
+        {
+            get { return (Link as ToolStripMenuItem)?.ShortcutKeyDisplayString; }
+            set
+            {
+                if (Link is ToolStripMenuItem item)
+                {
+                    item.ShortcutKeyDisplayString = value;
+                    item.ShowShortcutKeys = true;
+                }
+            }
+        }
 
         internal virtual ToolStripItem CreateLink()
         {
@@ -136,10 +169,20 @@ namespace DevExpress.XtraBars
         {
             ((ToolStripMenuItem)Link).DropDownItems.Add(item.Link);
         }
+
+        public BarItemLinkCollection ItemLinks => new BarItemLinkCollection(((ToolStripMenuItem)Link).DropDownItems);
     }
 
     public class BarButtonItem : BarItem
     {
+        public BarButtonItem()
+        {
+        }
+
+        public BarButtonItem(BarManager manager, string caption)
+        {
+            Caption = caption;
+        }
     }
 
     /// <summary>An editor shown in a bar or menu; its editor is made from the repository item Edit.</summary>
@@ -233,6 +276,20 @@ namespace DevExpress.XtraBars
         public void HidePopup()
         {
             Close();
+        }
+
+        public BarItemLinkCollection ItemLinks => new BarItemLinkCollection(Items);
+
+        /// <summary>Shows the menu at a screen point.</summary>
+        public void ShowPopup(System.Drawing.Point screenPoint)
+        {
+            Show(screenPoint);
+        }
+
+        public void ShowPopup(BarManager manager, System.Drawing.Point screenPoint)
+        {
+            Manager = manager;
+            Show(screenPoint);
         }
 
         public void BeginInit()

@@ -302,6 +302,21 @@ namespace DevExpress.XtraEditors
         {
             base.OnFormat(e);
             e.Value = Properties.GetItemText(e.ListItem, Convert.ToString(e.Value));
+            if (customDisplayText != null)
+            {
+                var args = new CustomDisplayTextEventArgs(e.ListItem, Convert.ToString(e.Value));
+                customDisplayText(this, args);
+                e.Value = args.DisplayText;
+            }
+        }
+
+        private CustomDisplayTextEventHandler customDisplayText;
+
+        /// <summary>Gives the text shown for a value (the list is formatted while a handler is attached).</summary>
+        public event CustomDisplayTextEventHandler CustomDisplayText
+        {
+            add { customDisplayText += value; FormattingEnabled = true; }
+            remove { customDisplayText -= value; }
         }
 
         public object EditValue

@@ -167,8 +167,24 @@ namespace DevExpress.XtraEditors
         public override object EditValue
         {
             get { return decimal.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out decimal value) ? (object)value : null; }
-            set { Text = value == null ? string.Empty : Convert.ToDecimal(value).ToString(Properties.DisplayFormat.FormatString, CultureInfo.CurrentCulture); }
+            set
+            {
+                decimal number = value == null ? 0m : Convert.ToDecimal(value);
+                if (!Properties.IsFloatValue)
+                    number = Math.Round(number);
+                string text = value == null ? string.Empty : number.ToString(Properties.DisplayFormat.FormatString, CultureInfo.CurrentCulture);
+                if (value != null && CustomDisplayText != null)
+                {
+                    var e = new CustomDisplayTextEventArgs(number, text);
+                    CustomDisplayText(this, e);
+                    text = e.DisplayText;
+                }
+                Text = text;
+            }
         }
+
+        /// <summary>Gives the text shown for a value; a text that is not a number reads back as no value.</summary>
+        public event CustomDisplayTextEventHandler CustomDisplayText;
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
@@ -193,6 +209,8 @@ namespace DevExpress.XtraEditors.Repository
         public decimal Increment { get; set; } = 1m;
         public decimal MinValue { get; set; }
         public decimal MaxValue { get; set; }
+        /// <summary>False keeps the value whole.</summary>
+        public bool IsFloatValue { get; set; } = true;
     }
 }
 
