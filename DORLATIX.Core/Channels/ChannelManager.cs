@@ -162,6 +162,13 @@ namespace DORLATIX.Channels
                 return available.Values.Select(c => c.ID).Where(id => id.SourceType == sourceType && id.SourceChannel == sourceChannel).ToList();
         }
 
+        /// <summary>The IDs of the available channels read from opened runs (file index other than live).</summary>
+        public static List<ChannelID> GetFromFileChannelIDs()
+        {
+            lock (sync)
+                return available.Keys.Where(id => id.FileIndex != ChannelID.LiveFileIndex).ToList();
+        }
+
         /// <summary>The IDs of the available channels with this ID's source type and channel number, at any source index.</summary>
         public static List<ChannelID> GetAvailibleChannelIDs(ChannelID id)
         {

@@ -20,6 +20,9 @@ namespace DORLATIX.Channels
         AllDevices,
         SelectedDevices,
         SingleSelectDefaultView,
-        Read
+        Read,
+        /// <summary>The statistics grid's names: its live channels, and the channels of opened runs.</summary>
+        LiveView = Live,
+        FileComplete = Analysis
     }
 }

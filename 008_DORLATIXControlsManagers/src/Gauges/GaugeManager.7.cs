@@ -19,7 +19,6 @@ using DORLATIX.Channels.Calculated;
 using DORLATIX.Channels.Units;
 using DORLATIX.Utils;
 using DORLATIX.Controls;
-using DORLATIX.Controls.Utilities;
 using DORLATIX.Controls.Gauges;
 
 using DORLATIX.Devices.DynoRT;

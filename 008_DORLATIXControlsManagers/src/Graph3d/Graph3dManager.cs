@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DORLATIX.Channels;
-using DORLATIX.Controls.Util;
 using DORLATIX.Files.AxisTemplate;
 using DORLATIX.Utils;
 using Gigasoft.ProEssentials;
@@ -17,7 +16,6 @@ using System.Xml.Serialization;
 using System.Xml.Linq;
 using System.Xml.Schema;
 using DORLATIX.Localization;
-using DORLATIX.Controls.Managers.ContextPopup;
 
 namespace DORLATIX.Controls.Managers.Graph3d
 {
