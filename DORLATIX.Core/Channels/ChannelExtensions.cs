@@ -5,6 +5,12 @@ namespace DORLATIX.Channels
     /// </summary>
     public static class ChannelExtensions
     {
+        /// <summary>True for a sample with a real value; false for none (null), NaN or infinity.</summary>
+        public static bool IsValid(this Sample sample)
+        {
+            return sample != null && !double.IsNaN(sample.UnconvertedValue) && !double.IsInfinity(sample.UnconvertedValue);
+        }
+
         public static bool IsAvailable(this ChannelID id)
         {
             return ChannelManager.IsAvailable(id);
