@@ -1,0 +1,125 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DORLATIX.Channels;
+using DORLATIX.Controls.DevX.Grids;
+using DORLATIX.Controls.Managers.Grids;
+using DORLATIX.Devices.DynoRT.CPU.Commands;
+using DORLATIX.Files.AxisTemplate;
+using DORLATIX.LoadControl;
+using DORLATIX.Tests.LoadControl;
+using DORLATIX.Tests.Portal;
+using Xunit;
+
+namespace DORLATIX.Tests.Managers
+{
+    public class GridManagerTests
+    {
+        // Engine speed and throttle pressure from the data server, and an air/fuel channel.
+        static readonly ChannelID Rpm = new ChannelID(SourceTypeID.SvrData, 0, (uint)GridChannels.AiaEngSpeed);
+        static readonly ChannelID Pressure = new ChannelID(SourceTypeID.SvrData, 0, (uint)GridChannels.AiaOutPrsChan);
+        static readonly ChannelID Afr = new ChannelID((SourceTypeID)233, 0, 1);
+
+        /// <summary>Delivers a mouse event to a control the way Windows Forms does (its On... method).</summary>
+        static void Send(Control control, string method, EventArgs e)
+        {
+            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
+                .Invoke(control, new object[] { e });
+        }
+
+        /// <summary>One operating point: engine speed, pressure, then the data value, as the channels post them.</summary>
+        static void Post(double rpm, double pressure, double afr)
+        {
+            ChannelManager.AddChannelSample(Rpm, new Sample(rpm, HighAccuracyTimer.Now));
+            ChannelManager.AddChannelSample(Pressure, new Sample(pressure, HighAccuracyTimer.Now));
+            ChannelManager.AddChannelSample(Afr, new Sample(afr, HighAccuracyTimer.Now));
+        }
+
+        static GridManager ShowGrid(out DevXGrid grid)
+        {
+            var form = new Form { Size = new Size(600, 300) };
+            grid = new DevXGrid { Dock = DockStyle.Fill };
+            form.Controls.Add(grid);
+            form.Show();
+            var manager = new GridManager(grid) { XChannelID = Rpm, YChannelID = Pressure, DataChannelID = Afr };
+            manager.ChannelMode = DORLATIX.Controls.Managers.Grids.ChannelMode.LiveView;
+            return manager;
+        }
+
+        [Fact]
+        public void LiveSamplesAreBinnedIntoTheCellsAroundThemAndHeadersSetTheLoad()
+        {
+            ChannelManager.AddAvailableChannel(Rpm, new ChannelInfo { SourceName = "Grid Server", Name = "Engine Speed" });
+            ChannelManager.AddAvailableChannel(Pressure, new ChannelInfo { SourceName = "Grid Server", Name = "Throttle Pressure" });
+            ChannelManager.AddAvailableChannel(Afr, new ChannelInfo { SourceName = "Grid Wideband", Name = "AFR" });
+            AxisTemplateManager.SetGridAxis(Rpm, new float[] { 1000, 2000, 3000 });
+            AxisTemplateManager.SetGridAxis(Pressure, new float[] { 0, 50, 100 });
+            Ui.Run(async () =>
+            {
+                using (GridManager manager = ShowGrid(out DevXGrid grid))
+                {
+                    Assert.Equal(new float[] { 1000, 2000, 3000 }, grid.XValues);
+                    Assert.Equal(new float[] { 0, 50, 100 }, grid.YValues);
+
+                    // Each point counts as a hit in the cell whose break points lie nearest, and
+                    // its value is shared out, by nearness, among the four cells around it.
+                    Post(1250, 25, 14);
+                    Post(2600, 90, 12);
+                    Post(2700, 95, 12.5f);
+                    manager.DataMode = DataMode.HitCounts;
+                    float[,] hits = grid.Values;
+                    Assert.Equal(1, hits[0, 0]);
+                    Assert.Equal(2, hits[2, 2]);
+                    Assert.True(float.IsNaN(hits[1, 0]));
+
+                    manager.DataMode = DataMode.Averages;
+                    float[,] averages = grid.Values;
+                    Assert.Equal(14, averages[0, 0]);
+                    // (2700, 95) lies nearer the top corner than (2600, 90), so it weighs more: 12.27.
+                    Assert.Equal(12.27f, averages[2, 2], 2);
+
+                    manager.DataMode = DataMode.Highest;
+                    Assert.Equal(12.5f, grid.Values[2, 2]);
+                }
+            });
+        }
+
+        [Fact]
+        public void ClickingAnEngineSpeedColumnHoldsThatSpeedAndMarksTheAxis()
+        {
+            ChannelManager.AddAvailableChannel(Rpm, new ChannelInfo { SourceName = "Grid Server", Name = "Engine Speed" });
+            ChannelManager.AddAvailableChannel(Pressure, new ChannelInfo { SourceName = "Grid Server", Name = "Throttle Pressure" });
+            AxisTemplateManager.SetGridAxis(Rpm, new float[] { 1000, 2000, 3000 });
+            AxisTemplateManager.SetGridAxis(Pressure, new float[] { 0, 50, 100 });
+            using (new ConnectedDyno())
+            {
+                LoadManager.RpmLoadMethod = RpmLoadControlMethod.DynoRpm;
+                Ui.Run(async () =>
+                {
+                    using (GridManager manager = ShowGrid(out DevXGrid grid))
+                    {
+                        // The header cell of the 2000 rpm column.
+                        Rectangle header = (Rectangle)typeof(DORLATIX.Controls.Grids.BasicGrid)
+                            .GetMethod("GetCellBounds", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { 2, 0 });
+                        Point middle = new Point(header.X + header.Width / 2, header.Y + header.Height / 2);
+                        Send(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, middle.X, middle.Y, 0));
+
+                        LoadManagerTests.AssertSent(LoadControlSource.RPM, 2000, 2000);
+                        // Engine speed is the grid's X axis: the set point is marked on X, not on Y.
+                        Assert.True(grid.LoadSourceOnX);
+                        Assert.False(grid.LoadSourceOnY);
+                        Assert.True(grid.Appearance.LoadControlCellTracing.ShowXIndicator);
+                        Assert.Equal(2000, grid.LoadControlSetPoint1);
+
+                        // Load control off: no axis is marked.
+                        LoadManager.SetLoadControl(LoadControlSource.Off, 0, 0);
+                        Assert.False(grid.LoadSourceOnX);
+                        Assert.False(grid.Appearance.LoadControlCellTracing.ShowXIndicator);
+                    }
+                });
+            }
+        }
+    }
+}
