@@ -17,6 +17,26 @@ namespace DORLATIX.Utils
         }
 
         /// <summary>
+        /// The index of the break point nearest to value, for ascending break points: -1 below the
+        /// first (or for none, or NaN) and the array's length above the last. For 0, 5, 10 the
+        /// value 6 gives 1 and 8 gives 2.
+        /// </summary>
+        public static int GetIndexOfValue(float[] values, float value)
+        {
+            if (values == null || values.Length == 0 || float.IsNaN(value) || value < values[0])
+                return -1;
+            if (value > values[values.Length - 1])
+                return values.Length;
+            int best = 0;
+            for (int i = 1; i < values.Length; i++)
+            {
+                if (Math.Abs(values[i] - value) < Math.Abs(values[best] - value))
+                    best = i;
+            }
+            return best;
+        }
+
+        /// <summary>
         /// The smoothed value of one point: the mean of the real values (not NaN, infinite or
         /// double.MaxValue) from smoothing points before to smoothing points after it. Level 0 (or
         /// a point that is not real) gives the point's own value. The times are those of the values.

@@ -68,12 +68,6 @@ namespace DORLATIX.Channels.Units
             return GetSelectedUnit(type)?.Abbreviation ?? string.Empty;
         }
 
-        /// <summary>The abbreviation of the selected unit of this unit's group; empty for no unit.</summary>
-        public static string GetSelectedUnitAbreviation(UnitID id)
-        {
-            return id == null ? string.Empty : GetSelectedUnitAbreviation((UnitType)id.GenericType);
-        }
-
         public static string GetUnitTypeName(UnitType type)
         {
             return type.ToString();
@@ -88,6 +82,17 @@ namespace DORLATIX.Channels.Units
         public static string GetUnitName(UnitID id)
         {
             return GetUnit(id)?.Abbreviation ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The abbreviation of the unit a value of this unit is shown in: the selected unit of its
+        /// group, or the unit itself when its group has none selected; empty for no unit.
+        /// </summary>
+        public static string GetSelectedUnitAbreviation(UnitID id)
+        {
+            if (id == null)
+                return string.Empty;
+            return (GetSelectedUnit((UnitType)id.GenericType) ?? GetUnit(id))?.Abbreviation ?? string.Empty;
         }
 
         /// <summary>The known units of one group, in the order they were listed.</summary>
