@@ -340,6 +340,8 @@ namespace DORLATIX.Controls.Managers.Graph
                     Graph.PeGrid.MultiAxesProportions[g] = shares[g];
                 oldNumGraphs = numGraphs;
             }
+            // Subsets of the new layout start empty, so an axis with no channel draws nothing.
+            ClearGraphPoints();
         }
 
         /// <summary>After a plot: lists the subsets of the selected runs, whose traces the graph draws thicker.</summary>

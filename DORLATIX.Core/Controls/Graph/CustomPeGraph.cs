@@ -164,16 +164,15 @@ namespace DORLATIX.Controls.Graph
             if (EditState.State == eEditState.NoMarkerSet)
                 return;
             EditState.SecondMarkerTime = position;
-            EditState.State = eEditState.SecondMarkerIsSet;
             ActionData.ShiftAmount = EditState.SecondMarkerTime - EditState.FirstMarkerTime;
             ActionData.EditAreaDefined = true;
             Invalidate();
         }
 
-        /// <summary>Moves the shift mode's second marker by a step.</summary>
+        /// <summary>Moves the shift mode's second marker by a step (from the first marker, until it has moved).</summary>
         public void MoveShiftModeSecondMarker(eCursorShiftDirection direction, double step)
         {
-            double from = EditState.State == eEditState.SecondMarkerIsSet ? EditState.SecondMarkerTime : EditState.FirstMarkerTime;
+            double from = EditState.SecondMarkerTime;
             SetShiftModeSecondMarker(direction, direction == eCursorShiftDirection.Right ? from + step : from - step);
         }
 
@@ -268,7 +267,7 @@ namespace DORLATIX.Controls.Graph
             }
             if (EditState.State != eEditState.NoMarkerSet)
                 e.Graphics.DrawLine(Pens.Red, PixelAt(EditState.FirstMarkerTime), top, PixelAt(EditState.FirstMarkerTime), bottom);
-            if (EditState.State == eEditState.SecondMarkerIsSet)
+            if (ActionData.EditMode == eEditMode.Shift && ActionData.EditAreaDefined)
                 e.Graphics.DrawLine(Pens.Blue, PixelAt(EditState.SecondMarkerTime), top, PixelAt(EditState.SecondMarkerTime), bottom);
         }
 

@@ -4,7 +4,7 @@ namespace DORLATIX.Controls.Graph
     public enum eEditState
     {
         NoMarkerSet = 0,
+        /// <summary>The (first) marker is placed; in shift mode the second marker then moves from it.</summary>
         FirstMarkerIsSet = 1,
-        SecondMarkerIsSet = 2,
     }
 }
