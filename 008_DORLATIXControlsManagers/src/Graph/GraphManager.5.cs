@@ -97,7 +97,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 
 					Unit selectedUnitType = DORLATIX.Channels.Units.UnitsManager.GetSelectedUnit(DORLATIX.Channels.Units.UnitType.AirFuelRatio);
 					if (YChannelIDs[axisIdx].ChannelType == ChannelTypeID.AirFuelRatio || YChannelIDs[axisIdx].ChannelType == ChannelTypeID.Lambda) {
-						if (selectedUnitType.Id.SpecificType == 1 && AfrReferenceLineEnabled == true) {
+						if (selectedUnitType.Id.SpecificType == (int)AirToFuelRatioType.eAFR && AfrReferenceLineEnabled == true) {
 							// airFuelMarkerCount is a running slot index across calls. Each AFR or
 							// lambda channel takes the next annotation slot instead of overwriting
 							// an earlier one.
@@ -112,7 +112,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 							Graph.PeAnnotation.Line.YAxisInFront[airFuelMarkerCount] = AnnotationInFront.InFront;
 							airFuelMarkerCount++;
 						}
-						else if (selectedUnitType.Id.SpecificType == 0 && AfrReferenceLineEnabled == true) {
+						else if (selectedUnitType.Id.SpecificType == (int)AirToFuelRatioType.eLambda && AfrReferenceLineEnabled == true) {
 							Graph.PeAnnotation.Line.YAxis[airFuelMarkerCount] = LambdaReferenceLineValue;
 							Graph.PeAnnotation.Line.YAxisType[airFuelMarkerCount] = LineAnnotationType.Dash;
 							if (rightAxis) {

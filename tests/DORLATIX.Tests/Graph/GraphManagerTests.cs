@@ -312,5 +312,33 @@ namespace DORLATIX.Tests.Graph
                 await Task.Yield();
             });
         }
+
+        [Fact]
+        public void AfrReferenceLineOfAPlottedRunFollowsTheSelectedAirFuelUnit()
+        {
+            Ui.Run(async () =>
+            {
+                var afr = Id(50);
+                var run = OpenRun("run4.csv", (afr, "Air Fuel", new[] { 12.5, 13.1 }));
+                var (form, graph, manager) = Show(run);
+                try
+                {
+                    manager.AfrReferenceLineValue = 13.2;
+                    manager.LambdaReferenceLineValue = 0.9;
+                    manager.AfrReferenceLineEnabled = true;
+                    manager.SetYChannel(1, new ChannelID(InRun(afr, run)) { ChannelType = ChannelTypeID.AirFuelRatio });
+                    manager.ManualPutChannelsOnGraph();
+
+                    // AFR is the selected unit at start, so the line is drawn at the AFR value, on the right axis.
+                    Assert.Equal(13.2, graph.PeAnnotation.Line.YAxis[0]);
+                    Assert.Equal(0, graph.PeAnnotation.Line.YAxisAxis[0]);
+                }
+                finally
+                {
+                    manager.Dispose();
+                }
+                await Task.Yield();
+            });
+        }
     }
 }
