@@ -162,6 +162,13 @@ namespace DORLATIX.Channels
                 return available.Values.Select(c => c.ID).Where(id => id.SourceType == sourceType && id.SourceChannel == sourceChannel).ToList();
         }
 
+        /// <summary>The IDs of the available channels read from opened runs (file index other than live).</summary>
+        public static List<ChannelID> GetFromFileChannelIDs()
+        {
+            lock (sync)
+                return available.Keys.Where(id => id.FileIndex != ChannelID.LiveFileIndex).ToList();
+        }
+
         /// <summary>The IDs of the available channels with this ID's source type and channel number, at any source index.</summary>
         public static List<ChannelID> GetAvailibleChannelIDs(ChannelID id)
         {
@@ -642,6 +649,13 @@ namespace DORLATIX.Channels
             lock (sync)
                 return selectedFiles.Count > 0 ? selectedFiles[0] : byte.MaxValue;
         }
+
+        #endregion
+
+        #region Grid axis editor
+
+        /// <summary>The channel's decimal places; -1 when nothing describes the channel.</summary>
+        public static int GetChannelPrecision(ChannelID id) => GetChannelInfo(id)?.Precision ?? -1;
 
         #endregion
 
