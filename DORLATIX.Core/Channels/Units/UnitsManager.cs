@@ -68,6 +68,12 @@ namespace DORLATIX.Channels.Units
             return GetSelectedUnit(type)?.Abbreviation ?? string.Empty;
         }
 
+        /// <summary>The abbreviation of the selected unit of this unit's group; empty for no unit.</summary>
+        public static string GetSelectedUnitAbreviation(UnitID id)
+        {
+            return id == null ? string.Empty : GetSelectedUnitAbreviation((UnitType)id.GenericType);
+        }
+
         public static string GetUnitTypeName(UnitType type)
         {
             return type.ToString();
