@@ -109,16 +109,16 @@ namespace DORLATIX.Channels
 
         #region Names
 
-        /// <summary>The channel's name, from its info when available or supported; null when nothing names it.</summary>
+        /// <summary>The channel's name (see GetChannelName: its ID written out when nothing names it); null for no channel.</summary>
         public static string FindChannelName(ChannelID id)
         {
-            return id == null ? null : GetChannelInfo(id)?.Name;
+            return id == null ? null : GetChannelName(id);
         }
 
-        /// <summary>As FindChannelName; false (name unchanged) when nothing names the channel.</summary>
+        /// <summary>The name from the channel's info; false (name unchanged) when nothing names the channel.</summary>
         public static bool TryGetChannelName(ChannelID id, ref string name)
         {
-            string found = FindChannelName(id);
+            string found = GetChannelInfo(id)?.Name;
             if (found == null)
                 return false;
             name = found;
@@ -128,7 +128,7 @@ namespace DORLATIX.Channels
         /// <summary>The channel's name, else the name of the supported channel with its source type and number.</summary>
         public static bool TryGetChannelNameWithSupportedFallback(ChannelID id, out string name)
         {
-            name = FindChannelName(id) ?? GetSupportedChannelInfo(id)?.Name;
+            name = GetChannelInfo(id)?.Name ?? GetSupportedChannelInfo(id)?.Name;
             return name != null;
         }
 

@@ -226,7 +226,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 							samples[g].SetValue(Channel.GetValueAtTime(xsamples, ysamples[g].Time, ref XPrevSample, ref XNextSample, false), null);
 						}
 					} else {
-						UnitID xUnits = new UnitID(0, 1);
+						UnitID xUnits = Unit.Time.ms;
 						string xUnitString = DORLATIX.Channels.Units.UnitsManager.GetSelectedUnitAbreviation(xUnits);		//this should be same for all channels
 						string xUnitString2 = DORLATIX.Channels.Units.UnitsManager.GetUnitTypeName(xUnits);             //this should be same for all channels
 

@@ -364,7 +364,7 @@ namespace DORLATIX.Controls.Managers.Graph
 
                 // The time units are converted from milliseconds to the selected time unit so the
                 // X range matches the axis when time is plotted.
-                UnitID skyeTimeUnit = new UnitID(0, (byte)Sky.UnitSpecificTypeID.skyTimeUnitMilliseconds);
+                UnitID skyeTimeUnit = new UnitID(Unit.Group.Time, (byte)Sky.UnitSpecificTypeID.skyTimeUnitMilliseconds);
                 for (int currentY = 0; currentY < 2 * numGraphs; currentY++)
                 {
                     // Per-axis ranges are still collected when the X axis is automatic, because
