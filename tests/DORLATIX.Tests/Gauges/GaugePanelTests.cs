@@ -23,7 +23,10 @@ namespace DORLATIX.Tests.Gauges
             return path;
         }
 
-        internal static XElement Gauge(GaugeAddType type, ChannelID channel, string min, string max, float left, float top, float width, float height, params (int color, string range)[] breakpoints)
+        internal static XElement Gauge(GaugeAddType type, ChannelID channel, string min, string max, float left, float top, float width, float height, params (int color, string range)[] breakpoints) =>
+            Gauge(type, channel, min, max, 11, left, top, width, height, breakpoints);
+
+        internal static XElement Gauge(GaugeAddType type, ChannelID channel, string min, string max, int ticks, float left, float top, float width, float height, params (int color, string range)[] breakpoints)
         {
             var settings = new XElement("GaugeSettings");
             if (channel != null)
@@ -32,7 +35,7 @@ namespace DORLATIX.Tests.Gauges
             settings.Add(new XElement("GaugeType", (int)type),
                 new XElement("GaugeBounds", new XElement("Left", left), new XElement("Top", top), new XElement("Width", width), new XElement("Height", height)),
                 new XElement("Title1", "T"), new XElement("Title2"), new XElement("MinValue", min), new XElement("MaxValue", max),
-                new XElement("Digits", -1), new XElement("Precision", 0), new XElement("TickCount", 11), new XElement("PinMinMax", true));
+                new XElement("Digits", -1), new XElement("Precision", 0), new XElement("TickCount", ticks), new XElement("PinMinMax", true));
             int i = 1;
             foreach (var (color, range) in breakpoints)
             {
@@ -48,6 +51,8 @@ namespace DORLATIX.Tests.Gauges
             var panel = new CLGaugePanel { Dock = DockStyle.Fill };
             form.Controls.Add(panel);
             form.Show();
+            // A host clears the panel (keeping its indicator lamps) before it loads a layout.
+            panel.ClearGauges();
             return panel;
         }
 
