@@ -54,18 +54,18 @@ namespace DORLATIX.Channels
         }
 
         /// <summary>
-        /// The value (in the selected unit) at a time among the recent samples: interpolated
-        /// between the samples around it, the newest one's when the time is later; NaN when no
-        /// recent sample is that old.
+        /// The value (in the selected unit) at a time among the recent samples, interpolated
+        /// between the samples around it; NaN when the time is outside them (older than the
+        /// oldest or newer than the newest), so that a channel that stopped is not read as live.
         /// </summary>
         public double GetBufferedValueAtTime(DateTime time)
         {
             List<Sample> buffer = LockSampleBuffer();
             Sample before = buffer.LastOrDefault(s => s.Time <= time);
             Sample after = buffer.FirstOrDefault(s => s.Time >= time);
-            if (before == null)
+            if (before == null || after == null)
                 return double.NaN;
-            if (after == null || after.Time == before.Time)
+            if (after.Time == before.Time)
                 return before.Value;
             return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
         }

@@ -430,9 +430,8 @@ namespace DORLATIX.Channels
         }
 
         /// <summary>
-        /// The channel's value (in the selected unit) at a time within the last
-        /// Channel.RecentSeconds: interpolated between the recent samples around it, the newest
-        /// one's when the time is later; NaN when no recent sample is that old.
+        /// The channel's value (in the selected unit) at a time within its recent samples (see
+        /// Channel.GetBufferedValueAtTime); NaN for a channel that is not available.
         /// </summary>
         public static double GetBufferedChannelValueAtTime(ChannelID id, DateTime time)
         {
