@@ -595,7 +595,6 @@ namespace DORLATIX.Controls.Managers.Graph
             if (live)
                 SetLiveChannelsActive(false);
 
-            SupressAutoscale = true;
             GraphSettingsType settings = template.GraphSettings;
             if (settings != null)
             {
@@ -622,7 +621,6 @@ namespace DORLATIX.Controls.Managers.Graph
                 Graph.PeConfigure.AntiAliasText = settings.AntiAliasText;
                 Graph.PeConfigure.RenderEngine = (Gigasoft.ProEssentials.Enums.RenderEngine)settings.RenderEngine;
             }
-            SupressAutoscale = false;
 
             AxisSetingsType[] axes = template.AxisSetings ?? new AxisSetingsType[0];
             for (int i = 0; i < 7; i++)
