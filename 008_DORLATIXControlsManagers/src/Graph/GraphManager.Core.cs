@@ -340,6 +340,8 @@ namespace DORLATIX.Controls.Managers.Graph
                     Graph.PeGrid.MultiAxesProportions[g] = shares[g];
                 oldNumGraphs = numGraphs;
             }
+            // Subsets of the new layout start empty, so an axis with no channel draws nothing.
+            ClearGraphPoints();
         }
 
         /// <summary>After a plot: lists the subsets of the selected runs, whose traces the graph draws thicker.</summary>
@@ -593,7 +595,6 @@ namespace DORLATIX.Controls.Managers.Graph
             if (live)
                 SetLiveChannelsActive(false);
 
-            SupressAutoscale = true;
             GraphSettingsType settings = template.GraphSettings;
             if (settings != null)
             {
@@ -620,7 +621,6 @@ namespace DORLATIX.Controls.Managers.Graph
                 Graph.PeConfigure.AntiAliasText = settings.AntiAliasText;
                 Graph.PeConfigure.RenderEngine = (Gigasoft.ProEssentials.Enums.RenderEngine)settings.RenderEngine;
             }
-            SupressAutoscale = false;
 
             AxisSetingsType[] axes = template.AxisSetings ?? new AxisSetingsType[0];
             for (int i = 0; i < 7; i++)
