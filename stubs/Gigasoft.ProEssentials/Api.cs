@@ -21,7 +21,9 @@ namespace Gigasoft.ProEssentials
                 chart.KeptArrays[property] = kept;
                 return;
             }
-            int points = Math.Max(1, chart.PeData.Points);
+            // The whole array is replaced, laid out by the Points last set.
+            target.Clear();
+            int points = Math.Max(1, chart.PeData.SetPoints);
             for (int k = 0; k < count; k++) target[k / points, k % points] = values[k];
         }
 

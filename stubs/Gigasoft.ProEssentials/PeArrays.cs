@@ -73,6 +73,13 @@ namespace Gigasoft.ProEssentials
         /// <summary>One past the highest row and column set.</summary>
         internal int Rows { get; private set; }
         internal int Columns { get; private set; }
+
+        /// <summary>Drops every value (a whole array is about to be set).</summary>
+        internal void Clear()
+        {
+            rows.Clear();
+            Rows = Columns = 0;
+        }
     }
 
     /// <summary>A single-precision view of a data array (the 3-D chart's X, Y and Z values).</summary>

@@ -33,6 +33,9 @@ namespace Gigasoft.ProEssentials
             set { points = value; }
         }
 
+        /// <summary>The number of points per subset as last set.</summary>
+        internal int SetPoints => points;
+
         public PeArray2D<double> Xii => XValues;
         public PeArray2D<double> Yii => YValues;
         public PeFloatArray2D X { get; }

@@ -1,0 +1,81 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DORLATIX.Channels;
+using DORLATIX.Controls.Managers.Graph3d;
+using DORLATIX.Files.LogFiles;
+using Gigasoft.ProEssentials;
+using Xunit;
+
+namespace DORLATIX.Tests.Managers
+{
+    public class Graph3dManagerTests
+    {
+        // A source no device uses, with channel numbers of its own (the registry is shared).
+        const SourceTypeID Source = (SourceTypeID)0x7B3;
+
+        /// <summary>A logged run (one sample a second) opened in the channel registry, as the program opens a log.</summary>
+        internal static BaseLogfile OpenRun(params (ChannelID id, string name, double[] values)[] channels)
+        {
+            var log = new CsvLogfile { FileName = "map.csv", Title = "Map run" };
+            var start = new DateTime(2026, 12, 14, 10, 0, 0);
+            foreach (var (id, name, values) in channels)
+            {
+                var logged = new LoggedChannel { Id = id.ToString(), Name = name };
+                for (int i = 0; i < values.Length; i++)
+                {
+                    logged.Times.Add(start.AddSeconds(i));
+                    logged.Values.Add(values[i]);
+                }
+                log.Channels.Add(logged);
+            }
+            ChannelManager.AddFile(log);
+            return log;
+        }
+
+        [Fact]
+        public void SurfaceHoldsTheMeanOfEachCellOfTheSelectedRun()
+        {
+            ChannelID rpm = new ChannelID(Source, 0, 1), load = new ChannelID(Source, 0, 2), afr = new ChannelID(Source, 0, 3);
+            BaseLogfile run = OpenRun(
+                (rpm, "Engine Speed", new double[] { 1000, 1100, 2900, 3500 }),
+                (load, "Load", new double[] { 0, 10, 95, 50 }),
+                (afr, "AFR", new double[] { 10, 12, 30, 99 }));
+            ChannelManager.SetSelectedFileIndices(new[] { run.FileIndex });
+            Ui.Run(async () =>
+            {
+                var form = new Form { ClientSize = new Size(600, 400) };
+                var graph = new Pe3do { Dock = DockStyle.Fill };
+                form.Controls.Add(graph);
+                form.Show();
+                using (var manager = new Graph3dManager(graph))
+                {
+                    manager.XChannelID = new ChannelID(rpm) { FileIndex = run.FileIndex };
+                    manager.YChannelID = new ChannelID(afr) { FileIndex = run.FileIndex };
+                    manager.ZChannelID = new ChannelID(load) { FileIndex = run.FileIndex };
+                    manager.ManualXAxis = new float[] { 1000, 2000, 3000 };
+                    manager.ManualZAxis = new float[] { 0, 50, 100 };
+                    manager.UseManualAxes = true;
+
+                    // One subset per Z break point, one point per X break point.
+                    Assert.Equal(3, graph.PeData.Subsets);
+                    Assert.Equal(3, graph.PeData.Points);
+                    Assert.Equal(3000, graph.PeData.X[0, 2]);
+                    Assert.Equal(2000, graph.PeData.X[1, 1]);
+                    Assert.Equal(50, graph.PeData.Z[1, 1]);
+                    Assert.Equal(100, graph.PeData.Z[2, 0]);
+                    // (1000, 0) and (1100, 10) are nearest the first cell: their mean, 11.
+                    Assert.Equal(11, graph.PeData.Y[0, 0]);
+                    Assert.Equal(30, graph.PeData.Y[2, 2]);
+                    // A cell with no samples stays at 0; 3500 rpm lies past the axis and is left out.
+                    Assert.Equal(0, graph.PeData.Y[1, 2]);
+                    // The colour scale spans every Y sample of the run, the left-out one too.
+                    Assert.Equal(10, graph.PePlot.Option.ManualContourMin);
+                    Assert.Equal(99, graph.PePlot.Option.ManualContourMax);
+                    Assert.Equal("AFR", graph.PeString.YAxisLabel);
+                    Assert.Equal("Engine Speed", graph.PeString.XAxisLabel);
+                }
+            });
+        }
+    }
+}
