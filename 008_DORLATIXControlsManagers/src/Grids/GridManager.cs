@@ -1151,9 +1151,9 @@ namespace DORLATIX.Controls.Managers.Grids
                                         Math.Pow((double)yW[y], 2.0))
                                         / maxDist;
 
-                                    //Check bounds again
+                                    //Check bounds again; a corner of no weight is skipped (0/0 would leave NaN in an empty cell)
                                     if(xIdx + x < CellData.GetLength(0) &&
-                                        yIdx + y < CellData.GetLength(1))
+                                        yIdx + y < CellData.GetLength(1) && sqrD[x, y] > 0)
                                     {
                                         //top, right, most recent (can safely populate since only one recent point)
                                         float oldWeightedAvg = this.CellData[xIdx + x, yIdx + y] * this.CellWeight[xIdx + x, yIdx + y];
@@ -1380,8 +1380,8 @@ namespace DORLATIX.Controls.Managers.Grids
                         for(int x=0; x < 2; x++)
                         {
                             // Unlike 2D, the 1D path uses the linear weight directly (no distance
-                            // scaling) and skips points with zero weight. This avoids 0/0 on cells
-                            // that are still empty.
+                            // scaling). As in 2D, points with zero weight are skipped. This avoids
+                            // 0/0 on cells that are still empty.
                             if(xW[x] > 0f && xIdx + x < CellData.XAxis.Length)
                             {
                                 float oldWeightedAvg = this.CellData[xIdx + x, 0] * this.CellWeight[xIdx + x, 0];

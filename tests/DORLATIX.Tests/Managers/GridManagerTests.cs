@@ -87,6 +87,30 @@ namespace DORLATIX.Tests.Managers
         }
 
         [Fact]
+        public void APointOnABreakPointLeavesTheOppositeCellFreeForLaterPoints()
+        {
+            ChannelManager.AddAvailableChannel(Rpm, new ChannelInfo { SourceName = "Grid Server", Name = "Engine Speed" });
+            ChannelManager.AddAvailableChannel(Pressure, new ChannelInfo { SourceName = "Grid Server", Name = "Throttle Pressure" });
+            ChannelManager.AddAvailableChannel(Afr, new ChannelInfo { SourceName = "Grid Wideband", Name = "AFR" });
+            AxisTemplateManager.SetGridAxis(Rpm, new float[] { 1000, 2000, 3000 });
+            AxisTemplateManager.SetGridAxis(Pressure, new float[] { 0, 50, 100 });
+            Ui.Run(async () =>
+            {
+                using (GridManager manager = ShowGrid(out DevXGrid grid))
+                {
+                    // (2000, 50) sits on a break point: all of it goes to that cell, none to (1000, 0).
+                    Post(2000, 50, 13);
+                    // A later point between the first break points then averages into (1000, 0).
+                    Post(1500, 25, 14);
+                    manager.DataMode = DataMode.Weights;
+                    manager.DataMode = DataMode.Averages;
+                    Assert.Equal(14, grid.Values[0, 0]);
+                    Assert.Equal(13.33f, grid.Values[1, 1], 2);
+                }
+            });
+        }
+
+        [Fact]
         public void ClickingAnEngineSpeedColumnHoldsThatSpeedAndMarksTheAxis()
         {
             ChannelManager.AddAvailableChannel(Rpm, new ChannelInfo { SourceName = "Grid Server", Name = "Engine Speed" });
