@@ -17,8 +17,8 @@ namespace DORLATIX.Tests.Managers
 {
     public class GaugeManagerTests
     {
-        static readonly ChannelID Speed = new ChannelID((SourceTypeID)232, 0, 1);
-        static readonly ChannelID Temperature = new ChannelID((SourceTypeID)232, 0, 2);
+        static readonly ChannelID Speed = new ChannelID((SourceTypeID)0x7B1, 0, 1);
+        static readonly ChannelID Temperature = new ChannelID((SourceTypeID)0x7B1, 0, 2);
 
         static readonly XNamespace Ns = "GaugeTemplateSchema";
 
@@ -79,7 +79,7 @@ namespace DORLATIX.Tests.Managers
                         Assert.Equal(200, circular.Scales[0].MaxValue);
                         Assert.True(manager.TryGetGaugeChannelID(0, out ChannelID first));
                         Assert.Equal(Speed, first);
-                        Assert.Equal(new[] { Speed, Temperature }, ChannelManager.GetActivatedValues((SourceTypeID)232, 0).OrderBy(c => c.SourceChannel));
+                        Assert.Equal(new[] { Speed, Temperature }, ChannelManager.GetActivatedValues((SourceTypeID)0x7B1, 0).OrderBy(c => c.SourceChannel));
 
                         manager.active = true;
                         ChannelManager.AddChannelSample(Speed, new Sample(55, HighAccuracyTimer.Now));
@@ -97,7 +97,7 @@ namespace DORLATIX.Tests.Managers
                         Assert.Equal(Color.DarkGray.ToArgb(), ((SolidBrushObject)digital.AppearanceOn.ContentBrush).Color.ToArgb());
                     }
                     // Disposed, the manager no longer keeps the channels active.
-                    Assert.Empty(ChannelManager.GetActivatedValues((SourceTypeID)232, 0));
+                    Assert.Empty(ChannelManager.GetActivatedValues((SourceTypeID)0x7B1, 0));
                 });
             }
             finally

@@ -42,40 +42,47 @@ namespace DORLATIX.Tests.Managers
                 (load, "Load", new double[] { 0, 10, 95, 50 }),
                 (afr, "AFR", new double[] { 10, 12, 30, 99 }));
             ChannelManager.SetSelectedFileIndices(new[] { run.FileIndex });
-            Ui.Run(async () =>
+            try
             {
-                var form = new Form { ClientSize = new Size(600, 400) };
-                var graph = new Pe3do { Dock = DockStyle.Fill };
-                form.Controls.Add(graph);
-                form.Show();
-                using (var manager = new Graph3dManager(graph))
+                Ui.Run(async () =>
                 {
-                    manager.XChannelID = new ChannelID(rpm) { FileIndex = run.FileIndex };
-                    manager.YChannelID = new ChannelID(afr) { FileIndex = run.FileIndex };
-                    manager.ZChannelID = new ChannelID(load) { FileIndex = run.FileIndex };
-                    manager.ManualXAxis = new float[] { 1000, 2000, 3000 };
-                    manager.ManualZAxis = new float[] { 0, 50, 100 };
-                    manager.UseManualAxes = true;
+                    var form = new Form { ClientSize = new Size(600, 400) };
+                    var graph = new Pe3do { Dock = DockStyle.Fill };
+                    form.Controls.Add(graph);
+                    form.Show();
+                    using (var manager = new Graph3dManager(graph))
+                    {
+                        manager.XChannelID = new ChannelID(rpm) { FileIndex = run.FileIndex };
+                        manager.YChannelID = new ChannelID(afr) { FileIndex = run.FileIndex };
+                        manager.ZChannelID = new ChannelID(load) { FileIndex = run.FileIndex };
+                        manager.ManualXAxis = new float[] { 1000, 2000, 3000 };
+                        manager.ManualZAxis = new float[] { 0, 50, 100 };
+                        manager.UseManualAxes = true;
 
-                    // One subset per Z break point, one point per X break point.
-                    Assert.Equal(3, graph.PeData.Subsets);
-                    Assert.Equal(3, graph.PeData.Points);
-                    Assert.Equal(3000, graph.PeData.X[0, 2]);
-                    Assert.Equal(2000, graph.PeData.X[1, 1]);
-                    Assert.Equal(50, graph.PeData.Z[1, 1]);
-                    Assert.Equal(100, graph.PeData.Z[2, 0]);
-                    // (1000, 0) and (1100, 10) are nearest the first cell: their mean, 11.
-                    Assert.Equal(11, graph.PeData.Y[0, 0]);
-                    Assert.Equal(30, graph.PeData.Y[2, 2]);
-                    // A cell with no samples stays at 0; 3500 rpm lies past the axis and is left out.
-                    Assert.Equal(0, graph.PeData.Y[1, 2]);
-                    // The colour scale spans every Y sample of the run, the left-out one too.
-                    Assert.Equal(10, graph.PePlot.Option.ManualContourMin);
-                    Assert.Equal(99, graph.PePlot.Option.ManualContourMax);
-                    Assert.Equal("AFR", graph.PeString.YAxisLabel);
-                    Assert.Equal("Engine Speed", graph.PeString.XAxisLabel);
-                }
-            });
+                        // One subset per Z break point, one point per X break point.
+                        Assert.Equal(3, graph.PeData.Subsets);
+                        Assert.Equal(3, graph.PeData.Points);
+                        Assert.Equal(3000, graph.PeData.X[0, 2]);
+                        Assert.Equal(2000, graph.PeData.X[1, 1]);
+                        Assert.Equal(50, graph.PeData.Z[1, 1]);
+                        Assert.Equal(100, graph.PeData.Z[2, 0]);
+                        // (1000, 0) and (1100, 10) are nearest the first cell: their mean, 11.
+                        Assert.Equal(11, graph.PeData.Y[0, 0]);
+                        Assert.Equal(30, graph.PeData.Y[2, 2]);
+                        // A cell with no samples stays at 0; 3500 rpm lies past the axis and is left out.
+                        Assert.Equal(0, graph.PeData.Y[1, 2]);
+                        // The colour scale spans every Y sample of the run, the left-out one too.
+                        Assert.Equal(10, graph.PePlot.Option.ManualContourMin);
+                        Assert.Equal(99, graph.PePlot.Option.ManualContourMax);
+                        Assert.Equal("AFR", graph.PeString.YAxisLabel);
+                        Assert.Equal("Engine Speed", graph.PeString.XAxisLabel);
+                    }
+                });
+            }
+            finally
+            {
+                ChannelManager.SetSelectedFileIndices(new byte[0]);
+            }
         }
     }
 }

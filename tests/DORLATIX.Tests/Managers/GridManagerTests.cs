@@ -20,7 +20,7 @@ namespace DORLATIX.Tests.Managers
         // Engine speed and throttle pressure from the data server, and an air/fuel channel.
         static readonly ChannelID Rpm = new ChannelID(SourceTypeID.SvrData, 0, (uint)GridChannels.AiaEngSpeed);
         static readonly ChannelID Pressure = new ChannelID(SourceTypeID.SvrData, 0, (uint)GridChannels.AiaOutPrsChan);
-        static readonly ChannelID Afr = new ChannelID((SourceTypeID)233, 0, 1);
+        static readonly ChannelID Afr = new ChannelID((SourceTypeID)0x7B2, 0, 1);
 
         /// <summary>Delivers a mouse event to a control the way Windows Forms does (its On... method).</summary>
         static void Send(Control control, string method, EventArgs e)
