@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using DevExpress.XtraGauges.Core.Drawing;
+using DevExpress.XtraGauges.Core.Model;
 using DevExpress.XtraGauges.Win.Gauges.Circular;
 using DevExpress.XtraGauges.Win.Gauges.Digital;
 using DORLATIX.Channels;
@@ -104,6 +105,49 @@ namespace DORLATIX.Tests.Managers
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void DoubleClickedGaugeTakesTheScaleEnteredAndPinsACautionPastTheEnd()
+        {
+            Ui.Run(async () =>
+            {
+                var form = new Form { ClientSize = new Size(800, 400) };
+                var container = new CustomDevExGaugeContainer { Dock = DockStyle.Fill };
+                form.Controls.Add(container);
+                form.Show();
+                using (var manager = new GaugeManager(container))
+                {
+                    container.GaugeAddType = GaugeAddType.Circular;
+                    var circular = (CircularGauge)container.CreateNewGauge(new Rectangle(100, 50, 300, 300));
+                    container.EditMode = true;
+
+                    // The dialog is modal: the user's entries arrive once it shows.
+                    string shown = null;
+                    var user = new Timer { Interval = 50 };
+                    user.Tick += (s, e) =>
+                    {
+                        var dialog = Application.OpenForms.OfType<FormCustomizeCircularGauge>().FirstOrDefault();
+                        if (dialog == null)
+                            return;
+                        user.Stop();
+                        shown = dialog.Title1;
+                        dialog.Min = 10;
+                        dialog.Max = 120;
+                        dialog.CautionRangeStart = 150;
+                        dialog.Controls.OfType<FlowLayoutPanel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == "OK").PerformClick();
+                    };
+                    user.Start();
+                    container.OnDoubleClick(container, new MouseEventArgs(MouseButtons.Left, 2, 250, 200, 0));
+                    user.Dispose();
+
+                    Assert.NotNull(shown);
+                    Assert.Equal(10, circular.Scales[0].MinValue);
+                    Assert.Equal(120, circular.Scales[0].MaxValue);
+                    // A caution start past the maximum is pinned to it.
+                    Assert.Equal(120, ((ArcScale)circular.Scales[0]).Ranges[0].StartValue);
+                }
+            });
         }
     }
 }
