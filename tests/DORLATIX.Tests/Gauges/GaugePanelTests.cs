@@ -204,5 +204,47 @@ namespace DORLATIX.Tests.Gauges
                 await Task.Yield();
             });
         }
+    
+
+        [Fact]
+        public void SavedLayoutLoadsBackTheSameGauges()
+        {
+            var rpm = new ChannelID((SourceTypeID)241, 1, 4);
+            ChannelManager.AddAvailableChannel(rpm, new ChannelInfo { SourceName = "Gauge Dyno", Name = "Saved Speed", UnitId = Unit.RPM.rpm });
+            string path = Template(Gauge(GaugeAddType.LinearHorizontal, rpm, "0", "8000", 7, 0.1f, 0.5f, 0.4f, 0.2f, (Color.Green.ToArgb(), "0"), (Color.Red.ToArgb(), "6000")),
+                Gauge(GaugeAddType.HalfCircular, null, "10 7:0", "20 7:0", 0.55f, 0.1f, 0.4f, 0.3f));
+            string saved = Path.Combine(Path.GetTempPath(), "gauges-" + Guid.NewGuid().ToString("N") + ".xml");
+            Ui.Run(async () =>
+            {
+                var panel = ShowPanel();
+                panel.LoadGaugeTemplate(path);
+                var half = panel.Gauges.OfType<CLHalfCircularGauge>().Single();
+                half.Range.ReferenceValue = new DimensionedQuantity(14.7, Unit.AFR.AfrGasoline);
+                // The panel's own lamps are left out of the file; a gauge moved in edit mode is saved where it now is.
+                panel.EditMode = true;
+                panel.SelectedGauge = half;
+                panel.Key(Keys.Down | Keys.Shift);
+                panel.SaveGaugeTemplate(saved, false);
+                var before = panel.Gauges.Where(g => !g.TemplateIgnore).ToArray();
+
+                var again = ShowPanel();
+                again.LoadGaugeTemplate(saved);
+                var after = again.Gauges.Where(g => !g.TemplateIgnore).ToArray();
+                Assert.Equal(before.Select(g => g.GetType()), after.Select(g => g.GetType()));
+                for (int i = 0; i < before.Length; i++)
+                {
+                    Assert.Equal(before[i].Rect, after[i].Rect);
+                    Assert.Equal(before[i].Range.Channel, after[i].Range.Channel);
+                    Assert.Equal(before[i].Range.Min, after[i].Range.Min);
+                    Assert.Equal(before[i].Range.Max, after[i].Range.Max);
+                    Assert.Same(before[i].Range.Min.StorageUnit, after[i].Range.Min.StorageUnit);
+                    Assert.Equal(before[i].Range.Ticks, after[i].Range.Ticks);
+                    Assert.Equal(before[i].Range.Breakpoints.Select(b => (b.Value, b.Color.ToArgb())), after[i].Range.Breakpoints.Select(b => (b.Value, b.Color.ToArgb())));
+                }
+                Assert.Equal(new DimensionedQuantity(14.7, Unit.AFR.AfrGasoline), after.OfType<CLHalfCircularGauge>().Single().Range.ReferenceValue);
+                Assert.Equal(new[] { 0.0, 6000 }, after.OfType<CLLinearGauge>().Single().Range.Breakpoints.Select(b => b.Value.Value));
+                await Task.Yield();
+            });
+        }
     }
 }
