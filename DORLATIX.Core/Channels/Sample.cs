@@ -35,11 +35,6 @@ namespace DORLATIX.Channels
         /// <summary>How long ago (by the sample clock) the sample was taken.</summary>
         public double AgeMillis => (HighAccuracyTimer.Now - Time).TotalMilliseconds;
 
-        public bool IsValid()
-        {
-            return !double.IsNaN(UnconvertedValue) && !double.IsInfinity(UnconvertedValue);
-        }
-
         public override string ToString()
         {
             return string.Format("{0} @ {1:HH:mm:ss.fff}", UnconvertedValue, Time);
