@@ -68,7 +68,11 @@ namespace DevExpress.XtraGauges.Core.Drawing
 
         internal override Color PaintColor
         {
-            get { return ParseColor(ReadPart(Data, "End")); }
+            get
+            {
+                int i = (Data ?? "").IndexOf("Colors[", StringComparison.Ordinal);
+                return ParseColor(ReadPart(i < 0 ? Data : Data.Substring(i), "End"));
+            }
         }
     }
 
@@ -124,7 +128,15 @@ namespace DevExpress.XtraGauges.Core.Drawing
     /// <summary>How a text of a gauge is painted.</summary>
     public class BaseTextAppearance
     {
-        public Font Font { get; set; }
+        private Font font;
+
+        /// <summary>The font given, else the Windows Forms default font.</summary>
+        public Font Font
+        {
+            get { return font ?? System.Windows.Forms.Control.DefaultFont; }
+            set { font = value; }
+        }
+
         public StringFormatObject Format { get; set; } = new StringFormatObject();
         public BrushObject TextBrush { get; set; }
     }

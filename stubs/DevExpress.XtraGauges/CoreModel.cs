@@ -112,7 +112,7 @@ namespace DevExpress.XtraGauges.Core.Model
             return new Matrix(s, 0, 0, s, ox, oy);
         }
 
-        /// <summary>Turns model points into shown points (identity unless Rotated).</summary>
+        /// <summary>Turns model points into shown points (identity unless Rotated); used to map clicks back.</summary>
         internal Matrix ModelToFrame()
         {
             var b = ModelBox;

@@ -73,7 +73,19 @@ namespace DevExpress.XtraGauges.Win.Gauges.Digital
             var inner = RectangleF.Inflate(box, -box.Height * 0.1f, -box.Height * 0.1f);
             float cell = inner.Width / cells;
             float size = Math.Max(Math.Min(cell * 1.3f, inner.Height * 0.7f), 1f);
-            string shown = text.Length > cells ? text.Substring(text.Length - cells) : text.PadLeft(cells);
+            // A point or colon lights within the cell of the character before it.
+            var shown = new System.Collections.Generic.List<string>();
+            foreach (char ch in text)
+            {
+                if ((ch == '.' || ch == ':') && shown.Count > 0 && shown[shown.Count - 1].Length == 1)
+                    shown[shown.Count - 1] += ch;
+                else
+                    shown.Add(ch.ToString());
+            }
+            while (shown.Count < cells)
+                shown.Insert(0, " ");
+            if (shown.Count > cells)
+                shown.RemoveRange(0, shown.Count - cells);
             using (var font = new Font(FontFamily.GenericMonospace, size, FontStyle.Bold, GraphicsUnit.Pixel))
             using (var on = new SolidBrush(AppearanceOn.ContentBrush?.PaintColor ?? Color.Lime))
             using (var off = new SolidBrush(AppearanceOff.ContentBrush?.PaintColor ?? Color.FromArgb(40, 40, 40)))
@@ -83,7 +95,9 @@ namespace DevExpress.XtraGauges.Win.Gauges.Digital
                 {
                     var r = new RectangleF(inner.X + i * cell, inner.Y, cell, inner.Height);
                     g.DrawString("8", font, off, r, format);
-                    g.DrawString(shown[i].ToString(), font, on, r, format);
+                    g.DrawString(shown[i].Substring(0, 1), font, on, r, format);
+                    if (shown[i].Length > 1)
+                        g.DrawString(shown[i].Substring(1), font, on, new RectangleF(r.Right - cell / 2f, r.Y, cell / 2f, r.Height), format);
                 }
             }
             PaintLabels(g);

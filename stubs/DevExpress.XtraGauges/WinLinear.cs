@@ -122,14 +122,33 @@ namespace DevExpress.XtraGauges.Win.Gauges.Linear
             }
         }
 
+        /// <summary>A model point as shown (turned a quarter when horizontal).</summary>
+        private PointF Shown(PointF p)
+        {
+            if (!Rotated)
+                return p;
+            var b = ModelBox;
+            return new PointF(b.Top + b.Bottom - p.Y, p.X);
+        }
+
+        private RectangleF Shown(RectangleF r)
+        {
+            var a = Shown(new PointF(r.Left, r.Top));
+            var c = Shown(new PointF(r.Right, r.Bottom));
+            return RectangleF.FromLTRB(Math.Min(a.X, c.X), Math.Min(a.Y, c.Y), Math.Max(a.X, c.X), Math.Max(a.Y, c.Y));
+        }
+
+        /// <summary>A model offset across the scale (model X) as shown.</summary>
+        private PointF Across(PointF p, float offset)
+        {
+            return Shown(new PointF(p.X + offset, p.Y));
+        }
+
         internal override void PaintFrame(Graphics g)
         {
-            var state = g.Save();
-            using (var m = ModelToFrame())
-                g.MultiplyTransform(m);
             foreach (var layer in BackgroundLayers)
             {
-                var box = layer.ViewInfo.BoundBox;
+                var box = Shown(layer.ViewInfo.BoundBox);
                 using (var brush = new SolidBrush(Color.FromArgb(30, 30, 30)))
                 using (var pen = new Pen(Color.Silver, 4))
                 {
@@ -143,8 +162,8 @@ namespace DevExpress.XtraGauges.Win.Gauges.Linear
                 if (s == null)
                     continue;
                 float width = Math.Max(Math.Abs(bar.StartOffset - bar.EndOffset), 2f);
-                var p0 = s.PointAt(s.ValueToPercent(bar.AnchorValue));
-                var p1 = s.PointAt(s.ValueToPercent(s.Value));
+                var p0 = Shown(s.PointAt(s.ValueToPercent(bar.AnchorValue)));
+                var p1 = Shown(s.PointAt(s.ValueToPercent(s.Value)));
                 if (p0 == p1)
                     continue;
                 using (var pen = new Pen(bar.AppearanceRangeBar.ContentBrush?.PaintColor ?? Color.Gray, width) { StartCap = LineCap.Flat, EndCap = LineCap.Flat })
@@ -157,14 +176,13 @@ namespace DevExpress.XtraGauges.Win.Gauges.Linear
                 var s = marker.LinearScale ?? Scales[0];
                 if (s == null || !marker.Renderable || marker.Value == null)
                     continue;
-                var p = s.PointAt(s.ValueToPercent(marker.Value.Value));
-                g.FillEllipse(Brushes.Yellow, p.X + marker.ShapeOffset - 6, p.Y - 6, 12, 12);
+                var p = Across(s.PointAt(s.ValueToPercent(marker.Value.Value)), marker.ShapeOffset);
+                g.FillEllipse(Brushes.Yellow, p.X - 6, p.Y - 6, 12, 12);
             }
-            g.Restore(state);
             PaintLabels(g);
         }
 
-        private static void PaintScale(Graphics g, LinearScale s)
+        private void PaintScale(Graphics g, LinearScale s)
         {
             var textColor = s.AppearanceTickmarkText.TextBrush?.PaintColor ?? Color.White;
             var font = s.AppearanceTickmarkText.Font ?? System.Windows.Forms.Control.DefaultFont;
@@ -176,8 +194,8 @@ namespace DevExpress.XtraGauges.Win.Gauges.Linear
                 for (int i = 0; i < ticks.Length; i++)
                 {
                     var p = s.PointAt(s.ValueToPercent(ticks[i]));
-                    g.DrawLine(pen, p.X + s.MajorTickmark.ShapeOffset, p.Y, p.X + s.MajorTickmark.ShapeOffset + 8, p.Y);
-                    g.DrawString(s.FormatTick(ticks[i]), font, brush, new PointF(p.X + s.MajorTickmark.TextOffset, p.Y), format);
+                    g.DrawLine(pen, Across(p, s.MajorTickmark.ShapeOffset), Across(p, s.MajorTickmark.ShapeOffset + 8));
+                    g.DrawString(s.FormatTick(ticks[i]), font, brush, Across(p, s.MajorTickmark.TextOffset), format);
                 }
             }
         }
