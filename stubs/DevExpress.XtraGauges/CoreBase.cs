@@ -16,13 +16,8 @@ namespace DevExpress.XtraGauges.Core.Base
             Y = y;
         }
 
-        public float X { get; set; }
-        public float Y { get; set; }
-
-        public static implicit operator PointF(PointF2D p)
-        {
-            return new PointF(p.X, p.Y);
-        }
+        public float X { get; }
+        public float Y { get; }
     }
 
     /// <summary>A pair of scale factors for a shape; only kept.</summary>
@@ -34,8 +29,8 @@ namespace DevExpress.XtraGauges.Core.Base
             YFactor = yFactor;
         }
 
-        public float XFactor { get; set; }
-        public float YFactor { get; set; }
+        public float XFactor { get; }
+        public float YFactor { get; }
     }
 
     /// <summary>Marks an element of a gauge's element tree.</summary>

@@ -102,7 +102,7 @@ namespace DevExpress.XtraGauges.Core.Drawing
 
     public class StringFormatObject
     {
-        public StringFormatObject()
+        internal StringFormatObject()
         {
         }
 

@@ -344,7 +344,6 @@ namespace DevExpress.XtraGauges.Core.Model
 
     public class DigitalEffectLayer : BaseGaugeElement
     {
-        public PointF2D TopLeft { get; set; }
         public PointF2D BottomRight { get; set; }
         public BaseColorShader Shader { get; set; }
     }
