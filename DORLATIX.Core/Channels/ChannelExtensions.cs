@@ -1,22 +1,19 @@
 namespace DORLATIX.Channels
 {
     /// <summary>
-    /// Channel ID and sample helpers.
+    /// Channel ID helpers.
     /// </summary>
     public static class ChannelExtensions
     {
-        public static bool IsAvailable(this ChannelID id)
-        {
-            return ChannelManager.IsAvailable(id);
-        }
-
-        /// <summary>
-        /// Whether a sample holds a finite value; no sample (null), as a gauge holds before its
-        /// channel reports or after it stops, is not valid.
-        /// </summary>
+        /// <summary>True for a sample with a real value; false for none (null), NaN or infinity.</summary>
         public static bool IsValid(this Sample sample)
         {
             return sample != null && !double.IsNaN(sample.UnconvertedValue) && !double.IsInfinity(sample.UnconvertedValue);
+        }
+
+        public static bool IsAvailable(this ChannelID id)
+        {
+            return ChannelManager.IsAvailable(id);
         }
 
         /// <summary>True when the channel's visibility is within ChannelManager.ChanVisibility (as channel lists filter).</summary>
