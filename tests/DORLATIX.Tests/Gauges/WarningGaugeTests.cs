@@ -42,7 +42,7 @@ namespace DORLATIX.Tests.Gauges
                     form.Controls.Add(gauge);
                     form.Show();
                     // With no channel it paints "No Data" and no bar.
-                    await Task.Delay(200);
+                    form.Refresh();
                     Assert.NotEqual(gauge.InsideColor.ToArgb(), BarColor(gauge).ToArgb());
 
                     gauge.Channel = temp;
