@@ -48,11 +48,6 @@ namespace DORLATIX.Channels
             FileIndex = fileIndex;
         }
 
-        public bool IsAvailable()
-        {
-            return ChannelManager.IsAvailable(this);
-        }
-
         public override bool Equals(object obj)
         {
             return obj is ChannelID other && other.SourceType == SourceType && other.SourceIndex == SourceIndex

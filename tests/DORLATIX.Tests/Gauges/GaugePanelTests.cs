@@ -184,6 +184,9 @@ namespace DORLATIX.Tests.Gauges
                 var added = Assert.IsType<CLDigitalGauge>(panel.Gauges.Last());
                 Assert.Equal(new RectangleF(100, 300, 200, 80), added.Rect);
                 Assert.Same(added, panel.SelectedGauge);
+                // The new gauge has no channel yet: the panel's updates blank it rather than fail.
+                await Until(() => double.IsNaN(added.Value.Value));
+                Assert.True(double.IsNaN(added.Value.Value));
 
                 // Dragging the gauge by its middle moves it by the mouse's travel.
                 panel.Down(200, 340); panel.Move(260, 360); panel.Up(260, 360);
