@@ -11,7 +11,6 @@ namespace DORLATIX.Channels
             return sample != null && !double.IsNaN(sample.UnconvertedValue) && !double.IsInfinity(sample.UnconvertedValue);
         }
 
-        /// <summary>Whether the channel is available; no channel (null), as an unbound gauge has, is not.</summary>
         public static bool IsAvailable(this ChannelID id)
         {
             return ChannelManager.IsAvailable(id);
