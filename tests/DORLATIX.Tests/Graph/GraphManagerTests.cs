@@ -29,6 +29,13 @@ namespace DORLATIX.Tests.Graph
         /// <summary>A logged run (one sample a second) opened in the channel registry, as the program opens a log.</summary>
         static BaseLogfile OpenRun(string fileName, params (ChannelID id, string name, double[] values)[] channels)
         {
+            BaseLogfile log = Run(fileName, channels);
+            ChannelManager.AddFile(log);
+            return log;
+        }
+
+        static BaseLogfile Run(string fileName, params (ChannelID id, string name, double[] values)[] channels)
+        {
             var log = new CsvLogfile { FileName = fileName, Title = "Pull 1" };
             var start = new DateTime(2026, 12, 14, 10, 0, 0);
             foreach (var (id, name, values) in channels)
@@ -41,7 +48,6 @@ namespace DORLATIX.Tests.Graph
                 }
                 log.Channels.Add(logged);
             }
-            ChannelManager.AddFile(log);
             return log;
         }
 
@@ -336,6 +342,41 @@ namespace DORLATIX.Tests.Graph
                 finally
                 {
                     manager.Dispose();
+                }
+                await Task.Yield();
+            });
+        }
+
+        [Fact]
+        public void CsvExportFillsAChannelsMissingRowsFromItsNeighbours()
+        {
+            Ui.Run(async () =>
+            {
+                var power = Id(60);
+                var temp = Id(61);
+                var slower = Run("run5.csv", (power, "Power", new[] { 10.0, 20, 30 }), (temp, "Temp", new[] { 100.0, 0, 120 }));
+                // The temperature has no sample at 1 s (a slower channel).
+                slower.Channels[1].Times.RemoveAt(1);
+                slower.Channels[1].Values.RemoveAt(1);
+                ChannelManager.AddFile(slower);
+                var (form, graph, manager) = Show(slower);
+                string path = Path.GetTempFileName();
+                try
+                {
+                    manager.SetYChannel(0, InRun(power, slower));
+                    manager.SetYChannel(1, InRun(temp, slower));
+                    manager.ManualPutChannelsOnGraph();
+
+                    Assert.True(manager.CSVExporter.ExportVisibleState(path, slower.FileIndex));
+
+                    // The 1 s row takes the value on the line between the 0 s and 2 s temperatures.
+                    Assert.Equal(new[] { "time, Power, Temp", "0.00, 10.00, 100.00", "1000.00, 20.00, 110.00", "2000.00, 30.00, 120.00" },
+                        File.ReadAllLines(path));
+                }
+                finally
+                {
+                    manager.Dispose();
+                    File.Delete(path);
                 }
                 await Task.Yield();
             });
