@@ -11,9 +11,12 @@ namespace DORLATIX.Channels
     /// notification of every added sample. Handlers run on the thread that adds the sample,
     /// outside the registry's lock.
     /// </summary>
-    public static class ChannelManager
+    public static partial class ChannelManager
     {
         private static readonly object sync = new object();
+
+        /// <summary>The registry's lock, which also guards each channel's recent samples.</summary>
+        internal static object Sync => sync;
         private static readonly Dictionary<ChannelID, Channel> available = new Dictionary<ChannelID, Channel>();
         private static readonly Dictionary<ChannelID, Channel> supported = new Dictionary<ChannelID, Channel>();
         private static readonly Dictionary<ChannelID, ChannelChangedEvent> changedHandlers = new Dictionary<ChannelID, ChannelChangedEvent>();
@@ -35,6 +38,40 @@ namespace DORLATIX.Channels
 
         /// <summary>Set while an urgent device error makes the current run unusable.</summary>
         public static bool UrgentError { get; set; }
+
+        /// <summary>Raised with the channels that became available.</summary>
+        public static event EventHandler<ChannelsEventArgs> AvailableAdded;
+
+        /// <summary>Raised with the channels that are no longer available.</summary>
+        public static event EventHandler<ChannelsEventArgs> AvailableRemoved;
+
+        /// <summary>Raised with the channels added to (true) or removed from (false) the available list.</summary>
+        public static event Action<IEnumerable<ChannelID>, bool> ChannelListChanged;
+
+        /// <summary>Raised when AirFuelType is set to another fuel.</summary>
+        public static event EventHandler AirFuelTypeChanged;
+
+        private static AirFuelType airFuelType;
+
+        /// <summary>The fuel whose AFR limits the AFR gauges show; null until one is chosen.</summary>
+        public static AirFuelType AirFuelType
+        {
+            get { return airFuelType; }
+            set
+            {
+                if (airFuelType == value)
+                    return;
+                airFuelType = value;
+                AirFuelTypeChanged?.Invoke(null, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>How old (ms) a sample may be before a gauge blanks instead of showing it; CPU channels have their own limit, and neither goes below the minimum.</summary>
+        public static int DefaultGaugeTimeoutMillis { get; set; } = 2000;
+
+        public static int CPUGaugeTimeoutMillis { get; set; } = 1000;
+
+        public static int MinGaugeTimeoutMillis { get; set; } = 500;
 
         /// <summary>When logging last started.</summary>
         public static DateTime StartTime { get; private set; }
@@ -71,27 +108,39 @@ namespace DORLATIX.Channels
 
         public static void AddAvailableChannel(ChannelID id, ChannelInfo info)
         {
-            lock (sync)
-            {
-                if (!available.ContainsKey(id))
-                    available[Copy(id)] = new Channel(Copy(id), info);
-            }
+            AddAvailableChannels(new[] { new Channel(id, info) });
         }
 
         public static void RemoveAvailable(ChannelID[] ids)
         {
+            var removed = new List<ChannelID>();
             lock (sync)
             {
                 foreach (ChannelID id in ids)
-                    available.Remove(id);
+                {
+                    if (available.Remove(id))
+                        removed.Add(Copy(id));
+                }
             }
+            RaiseListChanged(removed, false);
         }
 
         /// <summary>As RemoveAvailable for one channel; false when it was not available.</summary>
         public static bool TryRemoveAvailable(ChannelID id)
         {
-            lock (sync)
-                return id != null && available.Remove(id);
+            if (!IsAvailable(id))
+                return false;
+            RemoveAvailable(new[] { id });
+            return true;
+        }
+
+        /// <summary>Tells the listeners which channels were added to or removed from the available list (nothing when none).</summary>
+        private static void RaiseListChanged(List<ChannelID> ids, bool added)
+        {
+            if (ids.Count == 0)
+                return;
+            (added ? AvailableAdded : AvailableRemoved)?.Invoke(null, new ChannelsEventArgs(ids.ToArray()));
+            ChannelListChanged?.Invoke(ids, added);
         }
 
         public static bool IsAvailable(ChannelID id)
@@ -113,6 +162,19 @@ namespace DORLATIX.Channels
                 return available.Values.Select(c => c.ID).Where(id => id.SourceType == sourceType && id.SourceChannel == sourceChannel).ToList();
         }
 
+        /// <summary>The IDs of the available channels read from opened runs (file index other than live).</summary>
+        public static List<ChannelID> GetFromFileChannelIDs()
+        {
+            lock (sync)
+                return available.Keys.Where(id => id.FileIndex != ChannelID.LiveFileIndex).ToList();
+        }
+
+        /// <summary>The IDs of the available channels with this ID's source type and channel number, at any source index.</summary>
+        public static List<ChannelID> GetAvailibleChannelIDs(ChannelID id)
+        {
+            return GetAvailibleChannelIDs(id.SourceType, id.SourceChannel);
+        }
+
         /// <summary>The IDs of the available channels of one source type.</summary>
         public static List<ChannelID> GetAvailibleChannelIDs(SourceTypeID sourceType)
         {
@@ -129,21 +191,37 @@ namespace DORLATIX.Channels
         /// <summary>Makes these channels available, each with its own info.</summary>
         public static void AddAvailableChannels(IEnumerable<Channel> channels)
         {
-            foreach (Channel channel in channels)
-                AddAvailableChannel(channel.ID, channel.Info);
+            var added = new List<ChannelID>();
+            lock (sync)
+            {
+                foreach (Channel channel in channels)
+                {
+                    if (!available.ContainsKey(channel.ID))
+                    {
+                        available[Copy(channel.ID)] = new Channel(Copy(channel.ID), channel.Info);
+                        added.Add(Copy(channel.ID));
+                    }
+                }
+            }
+            RaiseListChanged(added, true);
         }
 
         /// <summary>Makes supported channels available again; IDs that are not supported are skipped.</summary>
         public static void AddAvailable(params ChannelID[] ids)
         {
+            var added = new List<ChannelID>();
             lock (sync)
             {
                 foreach (ChannelID id in ids)
                 {
                     if (!available.ContainsKey(id) && supported.TryGetValue(id, out Channel channel))
+                    {
                         available[Copy(id)] = new Channel(Copy(id), channel.Info);
+                        added.Add(Copy(id));
+                    }
                 }
             }
+            RaiseListChanged(added, true);
         }
 
         /// <summary>Adds channels that a source can provide (whether available now or not); known ones are kept.</summary>
@@ -313,9 +391,9 @@ namespace DORLATIX.Channels
                     return;
                 sample.UnitId = channel.Info.UnitId;
                 channel.Latest = sample;
-                channel.RecentTimes.Enqueue(sample.Time);
-                while ((sample.Time - channel.RecentTimes.Peek()).TotalSeconds > Channel.RecentSeconds)
-                    channel.RecentTimes.Dequeue();
+                channel.RecentSamples.Enqueue(sample);
+                while ((sample.Time - channel.RecentSamples.Peek().Time).TotalSeconds > Channel.RecentSeconds)
+                    channel.RecentSamples.Dequeue();
                 if (logging)
                     channel.LoggedSamples.Add(sample);
                 changedHandlers.TryGetValue(id, out idHandlers);
@@ -336,10 +414,10 @@ namespace DORLATIX.Channels
         }
 
         /// <summary>The samples logged for a channel since logging started (none if it is not available).</summary>
-        public static List<Sample> GetAllChannelSamples(ChannelID id)
+        public static Sample[] GetAllChannelSamples(ChannelID id)
         {
             lock (sync)
-                return available.TryGetValue(id, out Channel channel) ? new List<Sample>(channel.LoggedSamples) : new List<Sample>();
+                return available.TryGetValue(id, out Channel channel) ? channel.LoggedSamples.ToArray() : new Sample[0];
         }
 
         public static Sample GetChannelLatestSample(ChannelID id)
@@ -354,7 +432,7 @@ namespace DORLATIX.Channels
         /// </summary>
         public static double GetChannelValueAtTime(ChannelID id, DateTime time)
         {
-            List<Sample> samples = GetAllChannelSamples(id);
+            Sample[] samples = GetAllChannelSamples(id);
             Sample after = samples.FirstOrDefault(s => s.Time >= time);
             Sample before = samples.LastOrDefault(s => s.Time <= time);
             if (before == null || after == null)
@@ -362,6 +440,15 @@ namespace DORLATIX.Channels
             if (after.Time == before.Time)
                 return after.Value;
             return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
+        }
+
+        /// <summary>
+        /// The channel's value (in the selected unit) at a time within its recent samples (see
+        /// Channel.GetBufferedValueAtTime); NaN for a channel that is not available.
+        /// </summary>
+        public static double GetBufferedChannelValueAtTime(ChannelID id, DateTime time)
+        {
+            return GetAvailableChannel(id)?.GetBufferedValueAtTime(time) ?? double.NaN;
         }
 
         /// <summary>
@@ -454,11 +541,25 @@ namespace DORLATIX.Channels
             }
         }
 
-        /// <summary>Ends a lease: the channels it activated are no longer asked for by it.</summary>
-        public static void ReleaseLease(Guid lease)
+        /// <summary>Whether the lease holds the channel.</summary>
+        public static bool IsActivated(Guid lease, ChannelID id)
         {
             lock (sync)
-                leases.Remove(lease);
+                return leases.TryGetValue(lease, out Lease l) && l.Channels.Contains(id);
+        }
+
+        /// <summary>Whether any lease holds the channel.</summary>
+        public static bool IsActivated(ChannelID id)
+        {
+            lock (sync)
+                return leases.Values.Any(l => l.Channels.Contains(id));
+        }
+
+        /// <summary>Ends a lease: the channels it activated are no longer asked for by it. False if there was no such lease.</summary>
+        public static bool ReleaseLease(Guid lease)
+        {
+            lock (sync)
+                return leases.Remove(lease);
         }
 
         /// <summary>The channels of one source (type and index) that some lease has activated.</summary>
@@ -507,7 +608,7 @@ namespace DORLATIX.Channels
             DateTime now = HighAccuracyTimer.Now;
             int count;
             lock (sync)
-                count = available.TryGetValue(id, out Channel channel) ? channel.RecentTimes.Count(t => t <= now && (now - t).TotalMilliseconds < windowMillis) : 0;
+                count = available.TryGetValue(id, out Channel channel) ? channel.RecentSamples.Count(s => s.Time <= now && (now - s.Time).TotalMilliseconds < windowMillis) : 0;
             return count * 1000.0 / windowMillis;
         }
 
@@ -552,26 +653,8 @@ namespace DORLATIX.Channels
 
         #region Grid axis editor
 
-        /// <summary>The channel's name (as GetChannelName).</summary>
-        public static string FindChannelName(ChannelID id) => GetChannelName(id);
-
-        /// <summary>The lowest value of the channel's logged and latest samples; NaN when it has none.</summary>
-        public static double GetChannelMinSample(ChannelID id) => SampleValues(id).DefaultIfEmpty(double.NaN).Min();
-
-        /// <summary>The highest value of the channel's logged and latest samples; NaN when it has none.</summary>
-        public static double GetChannelMaxSample(ChannelID id) => SampleValues(id).DefaultIfEmpty(double.NaN).Max();
-
         /// <summary>The channel's decimal places; -1 when nothing describes the channel.</summary>
         public static int GetChannelPrecision(ChannelID id) => GetChannelInfo(id)?.Precision ?? -1;
-
-        private static IEnumerable<double> SampleValues(ChannelID id)
-        {
-            List<Sample> samples = GetAllChannelSamples(id);
-            Sample latest = GetChannelLatestSample(id);
-            if (latest != null)
-                samples.Add(latest);
-            return samples.Where(s => s.IsValid()).Select(s => s.Value).ToList();
-        }
 
         #endregion
 

@@ -15,23 +15,42 @@ namespace DORLATIX.Channels
             Time = time;
         }
 
-        public DateTime Time { get; }
+        /// <summary>A sample already in a known unit.</summary>
+        public Sample(double value, UnitID unitId, DateTime time)
+            : this(value, time)
+        {
+            UnitId = unitId;
+        }
+
+        /// <summary>An empty sample, filled in with Time and SetValue.</summary>
+        public Sample()
+        {
+        }
+
+        public DateTime Time { get; set; }
 
         /// <summary>The value in the channel's own unit.</summary>
-        public double UnconvertedValue { get; }
+        public double UnconvertedValue { get; set; }
 
         public UnitID UnitId { get; internal set; }
+
+        /// <summary>Sets the value and the unit it is in.</summary>
+        public void SetValue(double value, UnitID unit)
+        {
+            UnconvertedValue = value;
+            UnitId = unit;
+        }
+
+        public Sample Clone()
+        {
+            return (Sample)MemberwiseClone();
+        }
 
         /// <summary>The value in the user's selected unit.</summary>
         public double Value => UnitsManager.ConvertToSelected(UnitId, UnconvertedValue);
 
         /// <summary>How long ago (by the sample clock) the sample was taken.</summary>
         public double AgeMillis => (HighAccuracyTimer.Now - Time).TotalMilliseconds;
-
-        public bool IsValid()
-        {
-            return !double.IsNaN(UnconvertedValue) && !double.IsInfinity(UnconvertedValue);
-        }
 
         public override string ToString()
         {

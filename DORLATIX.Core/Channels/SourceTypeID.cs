@@ -10,6 +10,8 @@ namespace DORLATIX.Channels
         Dyno = 64,
         /// <summary>The dyno CPU unit as the connected device.</summary>
         Device = Dyno,
+        /// <summary>The dyno CPU unit, as gauges name the source of its channels.</summary>
+        CPU = Dyno,
         /// <summary>The dyno CPU unit, by the name of its device library.</summary>
         DynoRT = Dyno,
         /// <summary>Sources that are not devices of this suite (other makers' units, inputs, simulators).</summary>
@@ -31,12 +33,24 @@ namespace DORLATIX.Channels
         SnowMobile = 0x332,
         /// <summary>A unit on USB whose kind is not yet known.</summary>
         USB = 0xFFF0,
+        /// <summary>Channels a unit on USB reports by name; their numbers may differ from one connection to the next.</summary>
+        USBChannel = 0xFFF1,
         /// <summary>The Power Vision 3 handheld (device type PV3).</summary>
         PV = 105,
         /// <summary>The Power Vision CX / 12 (device type PowerVisionCX8).</summary>
         PowerVision12 = 102,
+        /// <summary>Channels the suite computes itself (power, torque, speed ...) and predefined ones (gear ratio ...).</summary>
+        Computed = 0x3000, Predefined = 0x3001,
+        /// <summary>Channels the user wrote as calculations.</summary>
+        UserCalculation = 0x3100,
         /// <summary>No source given.</summary>
         Undefined = 0,
+        /// <summary>No source (e.g. no load control channel chosen yet).</summary>
+        None = Undefined,
+        /// <summary>Channels read from a vehicle's CAN bus; their source index follows the bus they appear on.</summary>
+        CAN = 0x90A,
+        /// <summary>Channels served by the dyno's data server (its analogue inputs and outputs).</summary>
+        SvrData = 0x90B,
         /// <summary>PC5-family units by their device type numbers, as C3 networks name them.</summary>
         IGN = 3, PC6 = 809, PC5EX = 804, DFS = 805, PyroPak = 806, DYNAFUS = 803, DYNA3000 = 9, DYNA2000 = 8,
         CMDM_PC5 = 7, CMDM_SFM = 807, CMDM_IGN = 808,

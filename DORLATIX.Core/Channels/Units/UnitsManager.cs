@@ -19,7 +19,7 @@ namespace DORLATIX.Channels.Units
             // The first unit listed of each group is selected at start.
             foreach (Unit unit in new[] { Unit.Speed.mph, Unit.Speed.kph, Unit.Speed.fps, Unit.Speed.mps, Unit.RPM.rpm,
                 Unit.Accelleration.mphps, Unit.Accelleration.fpsps, Unit.Accel.NMpS2, Unit.Torque.FootPounds,
-                Unit.Force.lbf, Unit.Force.N, Unit.Time.ms, Unit.AFR.AfrGasoline })
+                Unit.Force.lbf, Unit.Force.N, Unit.Time.ms, Unit.Time.seconds, Unit.AFR.AfrGasoline, Unit.AFR.Lambda })
             {
                 units[unit.Id] = unit;
                 if (!selected.ContainsKey((UnitType)unit.Id.GenericType))
@@ -62,9 +62,27 @@ namespace DORLATIX.Channels.Units
                 OnSelectedUnitChanged?.Invoke((UnitType)id.GenericType, old, unit);
         }
 
+        /// <summary>The abbreviation of the group's selected unit; empty when the group has none.</summary>
+        public static string GetSelectedUnitAbreviation(UnitType type)
+        {
+            return GetSelectedUnit(type)?.Abbreviation ?? string.Empty;
+        }
+
+        /// <summary>The abbreviation of the selected unit of this unit's group; empty for no unit.</summary>
+        public static string GetSelectedUnitAbreviation(UnitID id)
+        {
+            return id == null ? string.Empty : GetSelectedUnitAbreviation((UnitType)id.GenericType);
+        }
+
         public static string GetUnitTypeName(UnitType type)
         {
             return type.ToString();
+        }
+
+        /// <summary>The name of this unit's group.</summary>
+        public static string GetUnitTypeName(UnitID id)
+        {
+            return id == null ? string.Empty : GetUnitTypeName((UnitType)id.GenericType);
         }
 
         public static string GetUnitName(UnitID id)
