@@ -16,8 +16,8 @@ namespace DevExpress.XtraGauges.Core.Base
             Y = y;
         }
 
-        public float X { get; }
-        public float Y { get; }
+        internal float X { get; }
+        internal float Y { get; }
     }
 
     /// <summary>A pair of scale factors for a shape; only kept.</summary>
@@ -29,8 +29,8 @@ namespace DevExpress.XtraGauges.Core.Base
             YFactor = yFactor;
         }
 
-        public float XFactor { get; }
-        public float YFactor { get; }
+        internal float XFactor { get; }
+        internal float YFactor { get; }
     }
 
     /// <summary>Marks an element of a gauge's element tree.</summary>
@@ -44,7 +44,7 @@ namespace DevExpress.XtraGauges.Core.Base
     /// </summary>
     public class BaseReadOnlyList<T> : IEnumerable<T> where T : class
     {
-        protected readonly List<T> Items = new List<T>();
+        internal readonly List<T> Items = new List<T>();
 
         public int Count
         {

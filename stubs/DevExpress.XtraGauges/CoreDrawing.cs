@@ -78,7 +78,7 @@ namespace DevExpress.XtraGauges.Core.Drawing
 
     public abstract class BaseColorShader
     {
-        protected BaseColorShader(string data)
+        internal BaseColorShader(string data)
         {
             Data = data;
         }

@@ -19,7 +19,7 @@ namespace DevExpress.XtraGauges.Core.Model
         private Rectangle bounds;
         private int lockCount;
 
-        protected BaseGauge()
+        internal BaseGauge()
         {
             Model = new BaseGaugeModel(this);
         }
@@ -206,7 +206,7 @@ namespace DevExpress.XtraGauges.Core.Model
             get { return Parent as BaseGauge ?? (Parent as BaseGaugeElement)?.Gauge; }
         }
 
-        protected void OnChanged()
+        internal void OnChanged()
         {
             Gauge?.Changed();
         }

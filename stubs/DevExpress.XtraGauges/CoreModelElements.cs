@@ -117,7 +117,7 @@ namespace DevExpress.XtraGauges.Core.Model
         private float startAngle = -240f;
         private float endAngle = 60f;
 
-        protected BaseArcScale()
+        internal BaseArcScale()
         {
             Ranges = new ComponentCollection<IRange>(this);
         }
@@ -399,7 +399,7 @@ namespace DevExpress.XtraGauges.Core.Model
         private int stateIndex;
         private PointF2D center = new PointF2D(125f, 125f);
 
-        public StateIndicator()
+        internal StateIndicator()
         {
             States = new ComponentCollection<IIndicatorState>(this);
         }

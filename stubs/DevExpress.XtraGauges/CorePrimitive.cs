@@ -10,7 +10,7 @@ namespace DevExpress.XtraGauges.Core.Primitive
 
     public class BasePrimitiveHitInfo
     {
-        public BasePrimitiveHitInfo(IRenderableElement element, PointF hitPoint)
+        internal BasePrimitiveHitInfo(IRenderableElement element, PointF hitPoint)
         {
             Element = element;
             HitPoint = hitPoint;

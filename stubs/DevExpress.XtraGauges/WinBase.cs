@@ -18,7 +18,7 @@ namespace DevExpress.XtraGauges.Win.Base
     /// <summary>A gauge of the Windows Forms control: it has labels, painted over its other parts.</summary>
     public abstract class BaseGaugeWin : BaseGauge
     {
-        protected BaseGaugeWin()
+        internal BaseGaugeWin()
         {
             Labels = new LabelComponentCollection(this);
         }

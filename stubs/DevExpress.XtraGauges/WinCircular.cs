@@ -58,7 +58,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Circular
     /// <summary>A dial: arc scales with their ranges and ticks, needles at the scales' values, markers and labels.</summary>
     public class CircularGauge : BaseGaugeWin
     {
-        public CircularGauge()
+        internal CircularGauge()
         {
             BackgroundLayers = new ComponentCollection<ArcScaleBackgroundLayerComponent>(this);
             Needles = new ComponentCollection<ArcScaleNeedleComponent>(this);

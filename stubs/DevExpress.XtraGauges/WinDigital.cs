@@ -30,7 +30,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Digital
         private string text = "";
         private int digitCount = 5;
 
-        public DigitalGauge()
+        internal DigitalGauge()
         {
             BackgroundLayers = new ComponentCollection<DigitalBackgroundLayerComponent>(this);
             EffectLayers = new ComponentCollection<DigitalEffectLayerComponent>(this);

@@ -84,7 +84,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Linear
     {
         private ScaleOrientation orientation;
 
-        public LinearGauge()
+        internal LinearGauge()
         {
             BackgroundLayers = new ComponentCollection<LinearScaleBackgroundLayerComponent>(this);
             Levels = new ComponentCollection<LinearScaleLevelComponent>(this);

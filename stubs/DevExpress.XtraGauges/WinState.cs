@@ -11,7 +11,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.State
 
     public class StateIndicatorGauge : BaseGaugeWin
     {
-        public StateIndicatorGauge()
+        internal StateIndicatorGauge()
         {
             Indicators = new ComponentCollection<StateIndicatorComponent>(this);
         }

@@ -240,7 +240,7 @@ namespace DevExpress.XtraBars
         public BarItem Item { get; }
     }
 
-    public partial class PopupMenu : ContextMenuStrip, ISupportInitialize
+    public class PopupMenu : ContextMenuStrip, ISupportInitialize
     {
         public PopupMenu()
         {

@@ -36,7 +36,7 @@ namespace DevExpress.XtraTab
         public PageAppearance Appearance { get; } = new PageAppearance();
     }
 
-    public enum TabOrientation { Default, Horizontal, Vertical }
+    public enum TabOrientation { Horizontal }
 
     public class PageAppearance
     {

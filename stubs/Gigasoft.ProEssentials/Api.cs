@@ -14,13 +14,7 @@ namespace Gigasoft.ProEssentials
             PeChart chart = PeChart.FromHandle(hObject);
             if (chart == null) return;
             PeArray2D<double> target = property == XData ? chart.PeData.XValues : property == YData ? chart.PeData.YValues : property == ZData ? chart.PeData.ZValues : null;
-            if (target == null)
-            {
-                float[] kept = new float[count];
-                Array.Copy(values, kept, count);
-                chart.KeptArrays[property] = kept;
-                return;
-            }
+            if (target == null) return;
             // The whole array is replaced, laid out by the Points last set.
             target.Clear();
             int points = Math.Max(1, chart.PeData.SetPoints);

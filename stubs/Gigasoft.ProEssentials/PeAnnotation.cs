@@ -85,7 +85,7 @@ namespace Gigasoft.ProEssentials
         /// <summary>The rectangle the table takes on the chart; empty while it is hidden or has no cells.</summary>
         public Rectangle GetRectTA() => chart.TableBounds(Working);
 
-        protected int LocationValue
+        internal int LocationValue
         {
             get { return Current.Location; }
             set

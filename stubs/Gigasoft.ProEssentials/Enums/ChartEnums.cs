@@ -18,7 +18,7 @@ namespace Gigasoft.ProEssentials.Enums
     public enum ShowBoundingBox { Use3DAxes }
     public enum GradientStyle { Rightward }
     public enum ManualScaleControl { MinMax }
-    public enum FontSize { Medium }
+    public enum FontSize { }
     public enum SimpleLegendStyle { LeftFormer }
     public enum LegendLocation { Right }
     public enum HotSpotSize { Large }

@@ -23,7 +23,7 @@ namespace Gigasoft.ProEssentials.EventArg
     {
         public int tableIndex;
 
-        public TAMovedEventArgs(int tableIndex)
+        internal TAMovedEventArgs(int tableIndex)
         {
             this.tableIndex = tableIndex;
         }
@@ -35,7 +35,7 @@ namespace Gigasoft.ProEssentials.EventArg
 
     public class YAxisLabelEventArgs : EventArgs
     {
-        public YAxisLabelEventArgs(int axisIndex, bool right)
+        internal YAxisLabelEventArgs(int axisIndex, bool right)
         {
             AxisIndex = axisIndex;
             Right = right;
