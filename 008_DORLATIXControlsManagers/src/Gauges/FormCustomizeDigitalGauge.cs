@@ -1,37 +1,22 @@
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace DORLATIX.Controls.Managers.Gauges
 {
     /// <summary>Titles, minimum, digits, decimals and the range colours of a digital gauge.</summary>
-    public class FormCustomizeDigitalGauge : FormCustomizeGauge
+    public class FormCustomizeDigitalGauge : FormCustomizeRangeGauge
     {
-        private readonly TextBox min, digits, precision, range1, range2, range3;
-        private readonly Button color1, color2, color3, color4;
+        private readonly TextBox min, digits, precision;
 
         public FormCustomizeDigitalGauge() : base("Customize Gauge")
         {
             min = AddNumber("Minimum");
             digits = AddNumber("Digits");
             precision = AddNumber("Decimals");
-            color1 = AddColor("Colour 1");
-            range1 = AddNumber("Range 1 to");
-            color2 = AddColor("Colour 2");
-            range2 = AddNumber("Range 2 to");
-            color3 = AddColor("Colour 3");
-            range3 = AddNumber("Range 3 to");
-            color4 = AddColor("Colour 4");
+            AddRanges();
         }
 
         public float? Min { get => GetNumber(min); set => SetNumber(min, value); }
         public int Digits { get => GetWhole(digits); set => SetNumber(digits, value); }
         public int Precision { get => GetWhole(precision); set => SetNumber(precision, value); }
-        public float? Range1 { get => GetNumber(range1); set => SetNumber(range1, value); }
-        public float? Range2 { get => GetNumber(range2); set => SetNumber(range2, value); }
-        public float? Range3 { get => GetNumber(range3); set => SetNumber(range3, value); }
-        public int Color1 { get => color1.BackColor.ToArgb(); set => color1.BackColor = Color.FromArgb(value); }
-        public int Color2 { get => color2.BackColor.ToArgb(); set => color2.BackColor = Color.FromArgb(value); }
-        public int Color3 { get => color3.BackColor.ToArgb(); set => color3.BackColor = Color.FromArgb(value); }
-        public int Color4 { get => color4.BackColor.ToArgb(); set => color4.BackColor = Color.FromArgb(value); }
     }
 }

@@ -211,18 +211,7 @@ namespace DORLATIX.Controls.Managers.Graph
                 channelDisplayMode = value;
                 LiveUpdateTimer.Enabled = value == GraphChannelMode.ModeLive;
                 SetMainTitleText();
-                if (value == GraphChannelMode.ModeLive)
-                {
-                    SetLiveChannelsActive(true);
-                    ResetLiveTrace();
-                    SetupGraphAxesAndSubsetsForLiveMode();
-                    AddAfrReferenceLine();
-                }
-                else
-                {
-                    PutChannelsOnGraph();
-                    AutoScaleAxes();
-                }
+                ShowChannels(value == GraphChannelMode.ModeLive);
                 OnPropertyChanged("ChannelDisplayMode");
             }
         }
@@ -645,6 +634,13 @@ namespace DORLATIX.Controls.Managers.Graph
                 }
             }
 
+            ShowChannels(live);
+            GraphChannelChanged();
+        }
+
+        /// <summary>Live: activates the channels and restarts the traces; replay: plots the runs and scales the axes.</summary>
+        private void ShowChannels(bool live)
+        {
             if (live)
             {
                 SetLiveChannelsActive(true);
@@ -657,7 +653,6 @@ namespace DORLATIX.Controls.Managers.Graph
                 PutChannelsOnGraph();
                 AutoScaleAxes();
             }
-            GraphChannelChanged();
         }
         #endregion
     }

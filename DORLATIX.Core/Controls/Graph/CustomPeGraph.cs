@@ -193,7 +193,7 @@ namespace DORLATIX.Controls.Graph
         }
 
         /// <summary>The X value at a horizontal pixel of the plot (from the first graph's range).</summary>
-        public double XAt(int x)
+        private double XAt(int x)
         {
             PeGrid.WorkingAxis = 0;
             Rectangle r = PeFunction.GetRectAxis();

@@ -1,9 +1,8 @@
 namespace DORLATIX.Controls.Graph
 {
-    /// <summary>What a left press on the plot does in normal mode: place the cursor, or start a zoom box.</summary>
+    /// <summary>The graph's mouse mode as a graph template stores it (a whole number); Cursor is the default.</summary>
     public enum GraphMouseMode
     {
         Cursor = 0,
-        Zoom = 1,
     }
 }
