@@ -48,14 +48,20 @@ namespace DORLATIX.Tests.Managers
             return manager;
         }
 
-        [Fact]
-        public void LiveSamplesAreBinnedIntoTheCellsAroundThemAndHeadersSetTheLoad()
+        /// <summary>The three channels available, engine speed 1000-3000 and pressure 0-100 as their axis templates.</summary>
+        static void AddChannelsAndAxes()
         {
             ChannelManager.AddAvailableChannel(Rpm, new ChannelInfo { SourceName = "Grid Server", Name = "Engine Speed" });
             ChannelManager.AddAvailableChannel(Pressure, new ChannelInfo { SourceName = "Grid Server", Name = "Throttle Pressure" });
             ChannelManager.AddAvailableChannel(Afr, new ChannelInfo { SourceName = "Grid Wideband", Name = "AFR" });
             AxisTemplateManager.SetGridAxis(Rpm, new float[] { 1000, 2000, 3000 });
             AxisTemplateManager.SetGridAxis(Pressure, new float[] { 0, 50, 100 });
+        }
+
+        [Fact]
+        public void LiveSamplesAreBinnedIntoTheCellsAroundThemAndHeadersSetTheLoad()
+        {
+            AddChannelsAndAxes();
             Ui.Run(async () =>
             {
                 using (GridManager manager = ShowGrid(out DevXGrid grid))
@@ -89,11 +95,7 @@ namespace DORLATIX.Tests.Managers
         [Fact]
         public void APointOnABreakPointLeavesTheOppositeCellFreeForLaterPoints()
         {
-            ChannelManager.AddAvailableChannel(Rpm, new ChannelInfo { SourceName = "Grid Server", Name = "Engine Speed" });
-            ChannelManager.AddAvailableChannel(Pressure, new ChannelInfo { SourceName = "Grid Server", Name = "Throttle Pressure" });
-            ChannelManager.AddAvailableChannel(Afr, new ChannelInfo { SourceName = "Grid Wideband", Name = "AFR" });
-            AxisTemplateManager.SetGridAxis(Rpm, new float[] { 1000, 2000, 3000 });
-            AxisTemplateManager.SetGridAxis(Pressure, new float[] { 0, 50, 100 });
+            AddChannelsAndAxes();
             Ui.Run(async () =>
             {
                 using (GridManager manager = ShowGrid(out DevXGrid grid))
