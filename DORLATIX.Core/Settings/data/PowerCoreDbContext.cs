@@ -12,7 +12,7 @@ namespace DORLATIX.Settings.data
     public class PowerCoreDbContext : DbContext
     {
         /// <summary>The tables and columns the model below maps to.</summary>
-        public const string Schema =
+        private const string Schema =
             "CREATE TABLE IF NOT EXISTS DimensionedQuantities (" +
             "Id INTEGER PRIMARY KEY AUTOINCREMENT, Value REAL NOT NULL, UnitGenericType INTEGER, UnitSpecificType INTEGER);" +
             "CREATE TABLE IF NOT EXISTS GaugeProperties (" +
