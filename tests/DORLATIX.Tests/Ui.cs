@@ -54,5 +54,22 @@ namespace DORLATIX.Tests
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
+
+        /// <summary>Waits (without holding the UI thread) until the value is there.</summary>
+        public static async Task<T> Until<T>(Func<T> value, int seconds = 10) where T : class
+        {
+            for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; await Task.Delay(50))
+            {
+                T found = value();
+                if (found != null)
+                    return found;
+            }
+            throw new TimeoutException("waited in vain");
+        }
+
+        public static Task Until(Func<bool> condition, int seconds = 10)
+        {
+            return Until(() => condition() ? "" : null, seconds);
+        }
     }
 }

@@ -27,13 +27,6 @@ namespace DORLATIX.Tests.C3
     {
         public static MemoryImage Image(BoardID board, Guid guid, string serial, int cylinders, Action<DataFile> setup, NetworkDeviceId[] partners)
         {
-            var image = new MemoryImage();
-            image.Write(BaseDevice.FramStartAddress, new byte[BaseDevice.FramSize], true);
-            byte[] record = new Manufacturing { PartNumber = "PC5-NET", SerialNumber = serial, MapType = 3, Guid = guid }.SerializeBinary();
-            image.Write(0x20000, record.Take(24).ToArray(), true);
-            image.Write(0x6100, record.Skip(24).ToArray(), true);
-            image.Write(0x4000, Units.BootInfo(board), true);
-
             var info = new SystemInfo { NumChannels = 4, NumCylinders = (byte)cylinders, NumGears = 6 };
             SystemInfoChannel[] channels = { info.SystemInfo1, info.SystemInfo2, info.SystemInfo3, info.SystemInfo4 };
             for (int i = 0; i < cylinders; i++)
@@ -57,17 +50,7 @@ namespace DORLATIX.Tests.C3
                 file.AddConfiguration(config);
             }
             setup?.Invoke(file);
-            using (var probe = new BaseDevice(0, false))
-            {
-                probe.InstallDriver(new BaseMemDriver(probe, image, board));
-                var fram = new List<MemoryBlock>();
-                var flash = new List<MemoryBlock>();
-                probe.PrepareForWriteDataFile(file, fram, flash, new List<MemorySector>());
-                foreach (MemoryBlock block in fram.Concat(flash))
-                    image.Write(block.Address, block.Data, true);
-            }
-            image.Write(0x5000, table.SerializeBinary(), true);
-            return image;
+            return Units.FactoryImage("PC5-NET", guid, serial, board, Units.BootInfo(board), file, table);
         }
 
         /// <summary>A stand-in unit (not yet plugged in) with that memory.</summary>

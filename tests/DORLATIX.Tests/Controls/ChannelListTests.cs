@@ -39,16 +39,14 @@ namespace DORLATIX.Tests.Controls
                     ChannelManager.AddChannelSample(Torque, new Sample(95.25, HighAccuracyTimer.Now));
                     var tree = (TreeList)list.Controls.Find("treeList1", true).Single();
                     // The list reads the latest sample without waiting for the channel lock, so a tick may skip it.
-                    for (int i = 0; i < 20 && (string.IsNullOrEmpty(Row(tree, tree.Nodes[0])[1]) || string.IsNullOrEmpty(Row(tree, tree.Nodes[1])[1])); i++)
-                        await Task.Delay(150);
+                    await Ui.Until(() => !string.IsNullOrEmpty(Row(tree, tree.Nodes[0])[1]) && !string.IsNullOrEmpty(Row(tree, tree.Nodes[1])[1]), 3);
                     // Units without set decimals show three; one sample in the 3 s window is 0.3 per second.
                     Assert.Equal(new[] { "LD.Engine Speed", "2500.400", "0.3" }, Row(tree, tree.Nodes[0]));
                     Assert.Equal(new[] { "LD.Torque [2]", "95.250", "0.3" }, Row(tree, tree.Nodes[1]));
 
                     list.ShowHierarchy = true;
                     TreeListNode source = tree.Nodes.Single();
-                    for (int i = 0; i < 20 && Row(tree, source.Nodes[0])[1] != "95.250"; i++)
-                        await Task.Delay(150);
+                    await Ui.Until(() => Row(tree, source.Nodes[0])[1] == "95.250", 3);
                     Assert.Equal("List Dyno", source.GetValue(tree.Columns["treeListColumnChannelName"]));
                     // Under the source the channels come by category ("Drum" before "Engine").
                     Assert.Equal(new[] { "Torque [2]", "Engine Speed" }, source.Nodes.Select(n => Row(tree, n)[0]).ToArray());

@@ -35,14 +35,14 @@ namespace DORLATIX.Tests.Gauges
                     {
                         // Holding torque marks the drum torque gauge at set point 1 (ft-lb), not the speed gauge.
                         LoadManager.SetLoadControl(LoadControlSource.Torque, 120, 120);
-                        await GaugePanelTests.Until(() => torque.SetPointIndicatorEnabled);
+                        await Ui.Until(() => torque.SetPointIndicatorEnabled, 4);
                         Assert.True(torque.SetPointIndicatorEnabled);
                         Assert.Equal(new DimensionedQuantity(120, Unit.Torque.FootPounds), torque.SetPointIndicatorValue);
                         Assert.False(speed.SetPointIndicatorEnabled);
 
                         // Holding speed moves the marker to the roller speed gauge.
                         LoadManager.SetLoadControl(LoadControlSource.Speed, 35, 35);
-                        await GaugePanelTests.Until(() => speed.SetPointIndicatorEnabled);
+                        await Ui.Until(() => speed.SetPointIndicatorEnabled, 4);
                         Assert.True(speed.SetPointIndicatorEnabled);
                         Assert.Equal(35, speed.SetPointIndicatorValue.Value);
                         Assert.False(torque.SetPointIndicatorEnabled);
@@ -99,7 +99,7 @@ namespace DORLATIX.Tests.Gauges
                 try
                 {
                     ChannelManager.AirFuelType = new AirFuelType { StoichValue = 14.7, MinAfr = 10, MaxAfr = 18 };
-                    await GaugePanelTests.Until(() => circular.Range.Max.Value == 18);
+                    await Ui.Until(() => circular.Range.Max.Value == 18, 4);
                     // 10..18 with 4 to 25 ticks: whole steps of 2 (5 ticks) and 1 (9 ticks) fit; the smaller wins.
                     Assert.Equal((10.0, 18.0, 9, 0), (circular.Range.Min.Value, circular.Range.Max.Value, circular.Range.Ticks, circular.Range.Precision));
                     Assert.Equal(new DimensionedQuantity(14.7, Unit.AFR.AfrGasoline), circular.Range.ReferenceValue);

@@ -65,12 +65,6 @@ namespace DORLATIX.Tests.Gauges
             return panel;
         }
 
-        internal static async Task Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 40 && !condition(); i++)
-                await Task.Delay(100);
-        }
-
         [Fact]
         public void PanelShowsTheLatestSampleOfEachGaugesChannel()
         {
@@ -84,7 +78,7 @@ namespace DORLATIX.Tests.Gauges
                 var gauge = panel.Gauges.OfType<CLCircularGauge>().Single();
 
                 ChannelManager.AddChannelSample(rpm, new Sample(3500, HighAccuracyTimer.Now));
-                await Until(() => gauge.Value.Value == 3500);
+                await Ui.Until(() => gauge.Value.Value == 3500, 4);
                 Assert.Equal(3500, gauge.Value.Value);
                 Assert.True(ChannelManager.IsActivated(rpm));
             });
@@ -109,7 +103,7 @@ namespace DORLATIX.Tests.Gauges
 
                 // A sample older than the gauge timeout is not shown; nor is anything for a channel that is not available.
                 ChannelManager.AddChannelSample(rpm, new Sample(4200, HighAccuracyTimer.Now - TimeSpan.FromMilliseconds(ChannelManager.DefaultGaugeTimeoutMillis + 1000)));
-                await Until(() => double.IsNaN(gauges[0].Value.Value) && double.IsNaN(gauges[1].Value.Value));
+                await Ui.Until(() => double.IsNaN(gauges[0].Value.Value) && double.IsNaN(gauges[1].Value.Value), 4);
                 Assert.True(double.IsNaN(gauges[0].Value.Value));
                 Assert.True(double.IsNaN(gauges[1].Value.Value));
             });
@@ -185,7 +179,7 @@ namespace DORLATIX.Tests.Gauges
                 Assert.Equal(new RectangleF(100, 300, 200, 80), added.Rect);
                 Assert.Same(added, panel.SelectedGauge);
                 // The new gauge has no channel yet: the panel's updates blank it rather than fail.
-                await Until(() => double.IsNaN(added.Value.Value));
+                await Ui.Until(() => double.IsNaN(added.Value.Value), 4);
                 Assert.True(double.IsNaN(added.Value.Value));
 
                 // Dragging the gauge by its middle moves it by the mouse's travel.

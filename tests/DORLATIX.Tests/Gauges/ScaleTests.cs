@@ -54,7 +54,7 @@ namespace DORLATIX.Tests.Gauges
                 panel.LoadGaugeTemplate(path);
                 var gauge = panel.Gauges.OfType<CLCircularGauge>().Single();
                 // Numbered ticks at 0 and 1200 rpm: the gap is cut in five, minor ticks at 240, 480, 720 and 960.
-                await GaugePanelTests.Until(() => gauge.SubTics != null);
+                await Ui.Until(() => gauge.SubTics != null, 4);
                 Assert.Equal(new[] { 240.0, 480.0, 720.0, 960.0 }, gauge.SubTics.Select(t => t.Value).ToArray());
             });
         }

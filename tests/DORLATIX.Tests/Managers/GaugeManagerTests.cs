@@ -45,12 +45,6 @@ namespace DORLATIX.Tests.Managers
 
         internal static string TempFile(string kind) => Path.Combine(Path.GetTempPath(), kind + "-" + Guid.NewGuid().ToString("N") + ".xml");
 
-        internal static async Task Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 50 && !condition(); i++)
-                await Task.Delay(100);
-        }
-
         [Fact]
         public void GaugesFromATemplateFollowTheirLiveChannels()
         {
@@ -85,7 +79,7 @@ namespace DORLATIX.Tests.Managers
                         manager.active = true;
                         ChannelManager.AddChannelSample(Speed, new Sample(55, HighAccuracyTimer.Now));
                         ChannelManager.AddChannelSample(Temperature, new Sample(42.5, HighAccuracyTimer.Now));
-                        await Until(() => circular.Scales[0].Value == 55 && digital.Text == "42.5");
+                        await Ui.Until(() => circular.Scales[0].Value == 55 && digital.Text == "42.5", 5);
                         Assert.Equal(55, circular.Scales[0].Value);
                         Assert.Equal("42.5", digital.Text);
                         // 42.5 lies between the first and second range limits (40, 80): the second colour.
@@ -93,7 +87,7 @@ namespace DORLATIX.Tests.Managers
 
                         // Below the minimum the digital gauge reads UND, greyed.
                         ChannelManager.AddChannelSample(Temperature, new Sample(-3, HighAccuracyTimer.Now));
-                        await Until(() => digital.Text == "UND");
+                        await Ui.Until(() => digital.Text == "UND", 5);
                         Assert.Equal("UND", digital.Text);
                         Assert.Equal(Color.DarkGray.ToArgb(), ((SolidBrushObject)digital.AppearanceOn.ContentBrush).Color.ToArgb());
                     }

@@ -34,13 +34,6 @@ namespace DORLATIX.Tests.PC5
         /// </summary>
         public static MemoryImage FactoryImage(Guid guid, string serial)
         {
-            var image = new MemoryImage();
-            image.Write(BaseDevice.FramStartAddress, new byte[BaseDevice.FramSize], true);
-            var manufacturing = new Manufacturing { PartNumber = "PC5-TEST", SerialNumber = serial, MapType = 3, Guid = guid };
-            byte[] record = manufacturing.SerializeBinary();
-            image.Write(0x20000, record.Take(24).ToArray(), true);
-            image.Write(0x6100, record.Skip(24).ToArray(), true);
-
             var file = new DataFile();
             var table = new DefaultAddressTable { TableListAddress = TableListAddress };
             table.Default();
@@ -51,10 +44,26 @@ namespace DORLATIX.Tests.PC5
                 file.AddConfiguration(config);
             }
             ((RevLimiter)file.GetConfigurationByName("Rev Limiter")).RPM = 8000;
+            return FactoryImage("PC5-TEST", guid, serial, BoardID.PC5, null, file, table);
+        }
+
+        /// <summary>
+        /// As FactoryImage, for any part number and board: the boot info (if given) at 0x4000, then
+        /// the data file written by the code's own writer and its address table at 0x5000.
+        /// </summary>
+        public static MemoryImage FactoryImage(string partNumber, Guid guid, string serial, BoardID board, byte[] bootInfo, DataFile file, DefaultAddressTable table)
+        {
+            var image = new MemoryImage();
+            image.Write(BaseDevice.FramStartAddress, new byte[BaseDevice.FramSize], true);
+            byte[] record = new Manufacturing { PartNumber = partNumber, SerialNumber = serial, MapType = 3, Guid = guid }.SerializeBinary();
+            image.Write(0x20000, record.Take(24).ToArray(), true);
+            image.Write(0x6100, record.Skip(24).ToArray(), true);
+            if (bootInfo != null)
+                image.Write(0x4000, bootInfo, true);
 
             using (var probe = new BaseDevice(0, false))
             {
-                probe.InstallDriver(new BaseMemDriver(probe, image, BoardID.PC5));
+                probe.InstallDriver(new BaseMemDriver(probe, image, board));
                 var fram = new List<MemoryBlock>();
                 var flash = new List<MemoryBlock>();
                 probe.PrepareForWriteDataFile(file, fram, flash, new List<MemorySector>());

@@ -31,29 +31,13 @@ namespace DORLATIX.Tests.PV12
         public static Task<PV12Device> Plug(PV12Unit unit)
         {
             unit.Plug();
-            return Until(() => DeviceService.GetConnectedDevices().OfType<PV12Device>().FirstOrDefault(d => d.DeviceGuid == unit.Guid));
+            return Ui.Until(() => DeviceService.GetConnectedDevices().OfType<PV12Device>().FirstOrDefault(d => d.DeviceGuid == unit.Guid));
         }
 
         /// <summary>The unit's device on its HID side (bootloader or application).</summary>
         public static PVCXBootDevice BootDevice(PV12Unit unit)
         {
             return DeviceService.GetConnectedDevices().OfType<PVCXBootDevice>().FirstOrDefault(d => d.Guid == unit.Guid);
-        }
-
-        public static async Task<T> Until<T>(Func<T> value, int seconds = 10) where T : class
-        {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; await Task.Delay(50))
-            {
-                T found = value();
-                if (found != null)
-                    return found;
-            }
-            throw new TimeoutException("waited in vain");
-        }
-
-        public static Task Until(Func<bool> condition, int seconds = 10)
-        {
-            return Until(() => condition() ? "" : null, seconds);
         }
     }
 }

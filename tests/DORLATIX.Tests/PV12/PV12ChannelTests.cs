@@ -42,7 +42,7 @@ namespace DORLATIX.Tests.PV12
             try
             {
                 unit.Wideband((1000, true, false, 3), (33000, false, true, 9));
-                await PV12Bench.Until(() => ChannelManager.IsAvailable(PV12ChannelProvider.WidebandO2Channel2DiagnosticCode));
+                await Ui.Until(() => ChannelManager.IsAvailable(PV12ChannelProvider.WidebandO2Channel2DiagnosticCode));
                 Assert.Equal(14.7, Latest(PV12ChannelProvider.WidebandO2Channel1AFR), 3);
                 Assert.Equal((33000 - 29492) / 100.0 * 14.7, Latest(PV12ChannelProvider.WidebandO2Channel2AFR), 3);
                 Assert.Equal(new double[] { 1, 0, 3, 0, 1, 9 }, new[] { PV12ChannelProvider.WidebandO2Channel1SensorReady, PV12ChannelProvider.WidebandO2Channel1SensorError,
@@ -51,7 +51,7 @@ namespace DORLATIX.Tests.PV12
                 Assert.Equal(new UnitID((byte)UnitType.AirFuelRatio, 0), ChannelManager.GetAvailableChannel(PV12ChannelProvider.WidebandO2Channel1AFR).Info.UnitId);
 
                 // Engine speed: (0x1A * 256 + 0xF8) / 4. The first answers only bring the ECU's identity and the channel in.
-                await PV12Bench.Until(() =>
+                await Ui.Until(() =>
                 {
                     unit.PassThrough(0x7E8, 0x41, 0x0C, 0x1A, 0xF8);
                     return ChannelManager.GetChannelLatestSample(Rpm) != null;
@@ -73,17 +73,17 @@ namespace DORLATIX.Tests.PV12
             try
             {
                 unit.Wideband((1000, true, false, 0));
-                await PV12Bench.Until(() =>
+                await Ui.Until(() =>
                 {
                     unit.PassThrough(0x7E8, 0x41, 0x0C, 0x0B, 0xB8);
                     return ChannelManager.GetChannelLatestSample(Rpm) != null;
                 });
                 Assert.True(ChannelManager.IsAvailable(PV12ChannelProvider.WidebandO2Channel1AFR));
                 int pings = unit.GuidRequests;
-                await PV12Bench.Until(() => unit.GuidRequests > pings + 2);
+                await Ui.Until(() => unit.GuidRequests > pings + 2);
 
                 // Ten seconds without wideband packets or OBD answers: both kinds of channels go, and the ECU with them.
-                await PV12Bench.Until(() => !ChannelManager.IsAvailable(Rpm), 15);
+                await Ui.Until(() => !ChannelManager.IsAvailable(Rpm), 15);
                 Assert.False(ChannelManager.IsAvailable(PV12ChannelProvider.WidebandO2Channel1AFR));
                 Assert.Equal(CommandResult.ERR_OBD_IO, device.GetConnectedEcuID(out EcuID id));
                 Assert.True(device.Connected);

@@ -33,7 +33,7 @@ namespace DORLATIX.Tests.PV12
                 Assert.Equal(CommandResult.ERR_OBD_IO, device.GetConnectedEcuID(out EcuID none));
                 unit.PassThrough(0x7E8, 0x41, 0x0D, 0x20);
                 EcuID id = null;
-                await PV12Bench.Until(() => device.GetConnectedEcuID(out id) == CommandResult.OK);
+                await Ui.Until(() => device.GetConnectedEcuID(out id) == CommandResult.OK);
                 Assert.Equal("TC-CX1", id.TuneCompat);
 
                 File.WriteAllBytes(tune, new byte[] { 1, 2, 3, 4 });
@@ -48,8 +48,8 @@ namespace DORLATIX.Tests.PV12
                 Assert.Equal(CommandResult.ERR_INVALID_UNLOCK_KEY, device.SendUnmarriageKey(Convert.ToBase64String(seed)));
 
                 device.JumpToBoot();
-                await PV12Bench.Until(() => unit.InBootloader && !device.Connected);
-                Assert.Equal(DORLATIX.Devices.Drivers.DeviceDriverMode.Bootloader, (await PV12Bench.Until(() => PV12Bench.BootDevice(unit))).BootupMode);
+                await Ui.Until(() => unit.InBootloader && !device.Connected);
+                Assert.Equal(DORLATIX.Devices.Drivers.DeviceDriverMode.Bootloader, (await Ui.Until(() => PV12Bench.BootDevice(unit))).BootupMode);
             }
             finally
             {

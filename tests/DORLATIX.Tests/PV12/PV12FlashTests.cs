@@ -20,7 +20,7 @@ namespace DORLATIX.Tests.PV12
             await PV12Bench.Plug(unit);
             try
             {
-                PVCXBootDevice running = await PV12Bench.Until(() => PV12Bench.BootDevice(unit));
+                PVCXBootDevice running = await Ui.Until(() => PV12Bench.BootDevice(unit));
                 Assert.Equal(DeviceDriverMode.Main, running.BootupMode);
                 byte[] firmware = Enumerable.Range(0, 10000).Select(i => (byte)(i * 13)).ToArray();
                 var image = new MemoryImage();
@@ -33,7 +33,7 @@ namespace DORLATIX.Tests.PV12
                 Assert.Equal(1, unit.EncryptionType);
                 Assert.Equal(27, progress.Count(p => p.Item2.StartsWith("Erasing block")));
                 Assert.Equal(new[] { 16, 50, 83 }, progress.Where(p => p.Item2.StartsWith("Writing memory")).Select(p => p.Item1));
-                await PV12Bench.Until(() => DORLATIX.Devices.DeviceService.GetConnectedDevices().OfType<DORLATIX.Devices.PV12.PV12Device>().Any(d => d.DeviceGuid == unit.Guid));
+                await Ui.Until(() => DORLATIX.Devices.DeviceService.GetConnectedDevices().OfType<DORLATIX.Devices.PV12.PV12Device>().Any(d => d.DeviceGuid == unit.Guid));
             }
             finally
             {
@@ -49,7 +49,7 @@ namespace DORLATIX.Tests.PV12
             unit.Plug();
             try
             {
-                PVCXBootDevice boot = await PV12Bench.Until(() => PV12Bench.BootDevice(unit));
+                PVCXBootDevice boot = await Ui.Until(() => PV12Bench.BootDevice(unit));
                 var image = new MemoryImage();
                 image.Write(0x3000, new byte[512 * 1000 + 1]);
                 Assert.Throws<InvalidOperationException>(() => PV12Bench.BootProvider.UpdateFirmware(boot, image, 0, null));
@@ -69,7 +69,7 @@ namespace DORLATIX.Tests.PV12
             unit.Plug();
             try
             {
-                PVCXBootDevice boot = await PV12Bench.Until(() => PV12Bench.BootDevice(unit));
+                PVCXBootDevice boot = await Ui.Until(() => PV12Bench.BootDevice(unit));
                 var driver = (PVCXBootDriver)boot.GetDriver();
                 using (var key = new RSACryptoServiceProvider(512))
                 {

@@ -42,29 +42,12 @@ namespace DORLATIX.Tests.PV3
         public static Task<PV3Device> Plug(PV3Unit unit)
         {
             unit.Plug();
-            return Until(() => Connected(unit));
+            return Ui.Until(() => Connected(unit));
         }
 
         public static PV3Device Connected(PV3Unit unit)
         {
             return DeviceService.GetConnectedDevices().OfType<PV3Device>().FirstOrDefault(d => d.DeviceGuid == unit.Guid);
-        }
-
-        /// <summary>Waits (without holding the UI thread) until the value is there.</summary>
-        public static async Task<T> Until<T>(Func<T> value, int seconds = 10) where T : class
-        {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; await Task.Delay(50))
-            {
-                T found = value();
-                if (found != null)
-                    return found;
-            }
-            throw new TimeoutException("waited in vain");
-        }
-
-        public static Task Until(Func<bool> condition, int seconds = 10)
-        {
-            return Until(() => condition() ? "" : null, seconds);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace DORLATIX.Tests.PV3
                 var throttle = new ChannelID(SourceTypeID.PV, 0, 11, ChannelTypeID.Scalar, ChannelID.LiveFileIndex);
                 try
                 {
-                    await PV3Bench.Until(() => ChannelManager.IsAvailable(rpm));
+                    await Ui.Until(() => ChannelManager.IsAvailable(rpm));
                     Assert.Equal(vehicle.Vin, device.GetConnectedVIN());
                     Assert.Equal("TC-0042", device.GetConnectedTuneCompat());
                     Assert.Contains("TC-0042", ChannelManager.GetTuneCompatsSeen());
@@ -40,7 +40,7 @@ namespace DORLATIX.Tests.PV3
                     ChannelManager.RegisterForOnChangedEvent(rpm, changed);
                     unit.Stream((10, 3250), (11, 12.5));
                     Assert.Equal(3250, (await sample.Task).UnconvertedValue);
-                    await PV3Bench.Until(() => ChannelManager.GetChannelLatestSample(throttle) != null);
+                    await Ui.Until(() => ChannelManager.GetChannelLatestSample(throttle) != null);
                     Assert.Equal(12.5, ChannelManager.GetChannelLatestSample(throttle).UnconvertedValue);
                     ChannelManager.UnregisterForOnChangedEvent(rpm, changed);
                 }

@@ -158,14 +158,14 @@ namespace DORLATIX.Tests.PV3
                 try
                 {
                     unit.Log("OBD: ECU answered");
-                    await PV3Bench.Until(() => text.Text.Contains("PV3 Message: OBD: ECU answered"));
+                    await Ui.Until(() => text.Text.Contains("PV3 Message: OBD: ECU answered"));
                     Assert.Contains("[PV3 CONNECTED]", text.Text);
                 }
                 finally
                 {
                     unit.Unplug();
                 }
-                await PV3Bench.Until(() => text.Text.Contains("[PV3 DISCONNECTED]"));
+                await Ui.Until(() => text.Text.Contains("[PV3 DISCONNECTED]"));
                 form.Close();
             });
         }

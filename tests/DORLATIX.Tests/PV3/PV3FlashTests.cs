@@ -73,7 +73,7 @@ namespace DORLATIX.Tests.PV3
                     Assert.Contains("100 Writing External Flash...", progress);
 
                     // The unit restarts into its application and is connected again.
-                    await PV3Bench.Until(() => PV3Bench.Connected(unit) != null && PV3Bench.Connected(unit) != device);
+                    await Ui.Until(() => PV3Bench.Connected(unit) != null && PV3Bench.Connected(unit) != device);
                     Assert.False(unit.InBootloader);
                 }
                 finally
