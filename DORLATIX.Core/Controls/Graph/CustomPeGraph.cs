@@ -192,11 +192,20 @@ namespace DORLATIX.Controls.Graph
             Invalidate();
         }
 
+        /// <summary>The first graph's plot area; the working axis is left as it was.</summary>
+        private Rectangle FirstPlotRectangle()
+        {
+            int working = PeGrid.WorkingAxis;
+            PeGrid.WorkingAxis = 0;
+            Rectangle r = PeFunction.GetRectAxis();
+            PeGrid.WorkingAxis = working;
+            return r;
+        }
+
         /// <summary>The X value at a horizontal pixel of the plot (from the first graph's range).</summary>
         private double XAt(int x)
         {
-            PeGrid.WorkingAxis = 0;
-            Rectangle r = PeFunction.GetRectAxis();
+            Rectangle r = FirstPlotRectangle();
             if (r.Width <= 0)
                 return axisBounds[0].MinX;
             return axisBounds[0].MinX + (x - r.Left) * (axisBounds[0].MaxX - axisBounds[0].MinX) / r.Width;
@@ -204,10 +213,7 @@ namespace DORLATIX.Controls.Graph
 
         private int PixelAt(double value)
         {
-            int working = PeGrid.WorkingAxis;
-            PeGrid.WorkingAxis = 0;
-            Rectangle r = PeFunction.GetRectAxis();
-            PeGrid.WorkingAxis = working;
+            Rectangle r = FirstPlotRectangle();
             double span = axisBounds[0].MaxX - axisBounds[0].MinX;
             return span == 0 ? r.Left : r.Left + (int)((value - axisBounds[0].MinX) * r.Width / span);
         }
@@ -221,9 +227,7 @@ namespace DORLATIX.Controls.Graph
             base.OnMouseDown(e);
             if (e.Button != MouseButtons.Left)
                 return;
-            int working = PeGrid.WorkingAxis;
             double x = XAt(e.X);
-            PeGrid.WorkingAxis = working;
             switch (ActionData.EditMode)
             {
                 case eEditMode.Trim:
