@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using DORLATIX.Channels;
 using DORLATIX.Devices;
 using DORLATIX.Devices.Configs;
@@ -76,15 +75,7 @@ namespace DORLATIX.Tests.C3
         /// <summary>Waits (up to 20 s) until probe gives something other than null.</summary>
         public static T WaitFor<T>(Func<T> probe) where T : class
         {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            for (T found = probe(); ; found = probe())
-            {
-                if (found != null)
-                    return found;
-                if (DateTime.Now > end)
-                    throw new TimeoutException("Gave up waiting for a " + typeof(T).Name + ".");
-                Thread.Sleep(50);
-            }
+            return Units.WaitFor(probe, 20);
         }
 
         /// <summary>The connected C3 device of type T whose contributers are exactly these units.</summary>
@@ -96,7 +87,7 @@ namespace DORLATIX.Tests.C3
         /// <summary>The connected device of type T on the unit, over a driver of type D.</summary>
         public static T Connected<T, D>(PC5Unit unit) where T : BaseDevice where D : class
         {
-            return WaitFor(() => DeviceService.GetConnectedDevices().OfType<T>().FirstOrDefault(d => d.Guid == unit.Guid && d.GetDriver() is D));
+            return Units.Connected<T, D>(unit.Guid, 20);
         }
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using DORLATIX.Channels;
 using DORLATIX.Devices.PC5;
 using DORLATIX.Devices.PC5.Channels;
@@ -40,16 +39,6 @@ namespace DORLATIX.Tests.PC5
             }
         }
 
-        static double Latest(ChannelID id)
-        {
-            for (int i = 0; i < 500; i++)
-            {
-                Sample sample = ChannelManager.GetChannelLatestSample(id);
-                if (sample != null)
-                    return sample.UnconvertedValue;
-                Thread.Sleep(20);
-            }
-            throw new TimeoutException("No sample of " + id);
-        }
+        static double Latest(ChannelID id) => Units.WaitFor(() => ChannelManager.GetChannelLatestSample(id)).UnconvertedValue;
     }
 }

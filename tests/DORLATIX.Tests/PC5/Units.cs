@@ -99,17 +99,23 @@ namespace DORLATIX.Tests.PC5
         }
 
         /// <summary>Waits until a connected device of type T has the unit's GUID and a driver of type D.</summary>
-        public static T Connected<T, D>(Guid guid, int timeoutMs = 10000) where T : BaseDevice where D : class
+        public static T Connected<T, D>(Guid guid, int seconds = 10) where T : BaseDevice where D : class
         {
-            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
-            while (DateTime.Now < end)
+            return WaitFor(() => DeviceService.GetConnectedDevices().OfType<T>().FirstOrDefault(d => d.Guid == guid && d.GetDriver() is D), seconds);
+        }
+
+        /// <summary>Waits (blocking; up to the seconds given) until probe gives something other than null.</summary>
+        public static T WaitFor<T>(Func<T> probe, int seconds = 10) where T : class
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            for (T found = probe(); ; found = probe())
             {
-                T device = DeviceService.GetConnectedDevices().OfType<T>().FirstOrDefault(d => d.Guid == guid && d.GetDriver() is D);
-                if (device != null)
-                    return device;
+                if (found != null)
+                    return found;
+                if (DateTime.Now > end)
+                    throw new TimeoutException("Gave up waiting for a " + typeof(T).Name + ".");
                 Thread.Sleep(20);
             }
-            throw new TimeoutException(typeof(T).Name + " with " + typeof(D).Name + " did not connect.");
         }
     }
 }
