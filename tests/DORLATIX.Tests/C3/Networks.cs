@@ -62,11 +62,7 @@ namespace DORLATIX.Tests.C3
         public static PC5Unit Unit(BoardID board, ProductID product, CanID canId, int cylinders, Action<DataFile> setup, params NetworkDeviceId[] partners)
         {
             var guid = Guid.NewGuid();
-            var unit = new PC5Unit(guid, (int)product, Units.BootInfo(board), (byte)canId);
-            unit.ChannelSize = id => DORLATIX.Devices.PC5.Channels.DeviceChannelStatus.GetResponseSize((DORLATIX.Devices.PC5.Channels.DeviceChannelID)id);
-            foreach (MemoryBlock block in Image(board, guid, "SN" + guid.ToString("N").Substring(0, 6), cylinders, setup, partners).Blocks)
-                unit.Write(block.Address, block.Data);
-            return unit;
+            return Units.Unit(guid, board, product, canId, Image(board, guid, "SN" + guid.ToString("N").Substring(0, 6), cylinders, setup, partners));
         }
     
         /// <summary>The C3 provider, made once as the program loads its plug-ins.</summary>

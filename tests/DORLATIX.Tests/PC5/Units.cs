@@ -91,9 +91,15 @@ namespace DORLATIX.Tests.PC5
         public static PC5Unit Unit(BoardID board, ProductID product = ProductID.PC5, CanID canId = CanID.PC5)
         {
             var guid = Guid.NewGuid();
+            return Unit(guid, board, product, canId, FactoryImage(guid, "SN" + guid.ToString("N").Substring(0, 8)));
+        }
+
+        /// <summary>A stand-in unit (not yet plugged in) holding the image.</summary>
+        public static PC5Unit Unit(Guid guid, BoardID board, ProductID product, CanID canId, MemoryImage image)
+        {
             var unit = new PC5Unit(guid, (int)product, BootInfo(board), (byte)canId);
             unit.ChannelSize = id => DeviceChannelStatus.GetResponseSize((DeviceChannelID)id);
-            foreach (MemoryBlock block in FactoryImage(guid, "SN" + guid.ToString("N").Substring(0, 8)).Blocks)
+            foreach (MemoryBlock block in image.Blocks)
                 unit.Write(block.Address, block.Data);
             return unit;
         }
