@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using DORLATIX.Channels;
 using DORLATIX.Design.Delegates;
@@ -47,8 +46,7 @@ namespace DORLATIX.Tests.Portal
                     Assert.True(PowerVisionPortal.GetDataLoggingAlwaysEnabled());
                     PowerVisionPortal.SetDataLoggingState(true);
                     PowerVisionPortal.SetDataLoggingState(false);
-                    for (int i = 0; i < 50 && !PowerVisionPortal.GetDataLoggingState(); i++)
-                        await Task.Delay(20);
+                    await Ui.Until(() => PowerVisionPortal.GetDataLoggingState(), 1);
                     Assert.True(PowerVisionPortal.GetDataLoggingState());
                     Assert.Equal(1, alwaysChanged);
                 }
