@@ -31,7 +31,12 @@ namespace DORLATIX.Tests.PV12
         public static Task<PV12Device> Plug(PV12Unit unit)
         {
             unit.Plug();
-            return Ui.Until(() => DeviceService.GetConnectedDevices().OfType<PV12Device>().FirstOrDefault(d => d.DeviceGuid == unit.Guid));
+            return Ui.Until(() => Connected(unit));
+        }
+
+        public static PV12Device Connected(PV12Unit unit)
+        {
+            return DeviceService.GetConnectedDevices().OfType<PV12Device>().FirstOrDefault(d => d.DeviceGuid == unit.Guid);
         }
 
         /// <summary>The unit's device on its HID side (bootloader or application).</summary>

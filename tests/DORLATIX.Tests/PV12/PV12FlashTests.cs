@@ -33,7 +33,7 @@ namespace DORLATIX.Tests.PV12
                 Assert.Equal(1, unit.EncryptionType);
                 Assert.Equal(27, progress.Count(p => p.Item2.StartsWith("Erasing block")));
                 Assert.Equal(new[] { 16, 50, 83 }, progress.Where(p => p.Item2.StartsWith("Writing memory")).Select(p => p.Item1));
-                await Ui.Until(() => DORLATIX.Devices.DeviceService.GetConnectedDevices().OfType<DORLATIX.Devices.PV12.PV12Device>().Any(d => d.DeviceGuid == unit.Guid));
+                await Ui.Until(() => PV12Bench.Connected(unit));
             }
             finally
             {
