@@ -45,6 +45,8 @@ namespace DORLATIX.Devices.PC5.Configs
 			Channel6 = new AnalogChannelConfig();
 		}
 
+		private AnalogChannelConfig[] Channels => new[] { Channel1, Channel2, Channel3, Channel4, Channel5, Channel6 };
+
 		public override void Default()
 		{
 			Size = DefaultSize;
@@ -55,7 +57,7 @@ namespace DORLATIX.Devices.PC5.Configs
 		/// </summary>
 		public override void DeserializeBinary(byte[] data)
 		{
-			AnalogChannelConfig[] channels = { Channel1, Channel2, Channel3, Channel4, Channel5, Channel6 };
+			AnalogChannelConfig[] channels = Channels;
 			for (int i = 0; i < channels.Length && data.Length >= 14 + 10 * i; i++)
 			{
 				byte[] channel = new byte[10];
@@ -68,7 +70,7 @@ namespace DORLATIX.Devices.PC5.Configs
 		{
 			byte[] data = new byte[DefaultSize];
 			BitConverter.GetBytes(Size).CopyTo(data, 0);
-			AnalogChannelConfig[] channels = { Channel1, Channel2, Channel3, Channel4, Channel5, Channel6 };
+			AnalogChannelConfig[] channels = Channels;
 			for (int i = 0; i < channels.Length; i++)
 				channels[i].SerializeBinary().CopyTo(data, 4 + 10 * i);
 			return data;
