@@ -91,25 +91,37 @@ namespace DORLATIX.Tests.PC5
         public static PC5Unit Unit(BoardID board, ProductID product = ProductID.PC5, CanID canId = CanID.PC5)
         {
             var guid = Guid.NewGuid();
+            return Unit(guid, board, product, canId, FactoryImage(guid, "SN" + guid.ToString("N").Substring(0, 8)));
+        }
+
+        /// <summary>A stand-in unit (not yet plugged in) holding the image.</summary>
+        public static PC5Unit Unit(Guid guid, BoardID board, ProductID product, CanID canId, MemoryImage image)
+        {
             var unit = new PC5Unit(guid, (int)product, BootInfo(board), (byte)canId);
             unit.ChannelSize = id => DeviceChannelStatus.GetResponseSize((DeviceChannelID)id);
-            foreach (MemoryBlock block in FactoryImage(guid, "SN" + guid.ToString("N").Substring(0, 8)).Blocks)
+            foreach (MemoryBlock block in image.Blocks)
                 unit.Write(block.Address, block.Data);
             return unit;
         }
 
         /// <summary>Waits until a connected device of type T has the unit's GUID and a driver of type D.</summary>
-        public static T Connected<T, D>(Guid guid, int timeoutMs = 10000) where T : BaseDevice where D : class
+        public static T Connected<T, D>(Guid guid, int seconds = 10) where T : BaseDevice where D : class
         {
-            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
-            while (DateTime.Now < end)
+            return WaitFor(() => DeviceService.GetConnectedDevices().OfType<T>().FirstOrDefault(d => d.Guid == guid && d.GetDriver() is D), seconds);
+        }
+
+        /// <summary>Waits (blocking; up to the seconds given) until probe gives something other than null.</summary>
+        public static T WaitFor<T>(Func<T> probe, int seconds = 10) where T : class
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            for (T found = probe(); ; found = probe())
             {
-                T device = DeviceService.GetConnectedDevices().OfType<T>().FirstOrDefault(d => d.Guid == guid && d.GetDriver() is D);
-                if (device != null)
-                    return device;
+                if (found != null)
+                    return found;
+                if (DateTime.Now > end)
+                    throw new TimeoutException("Gave up waiting for a " + typeof(T).Name + ".");
                 Thread.Sleep(20);
             }
-            throw new TimeoutException(typeof(T).Name + " with " + typeof(D).Name + " did not connect.");
         }
     }
 }
