@@ -101,7 +101,7 @@ namespace DORLATIX.Channels
         /// </summary>
         private static ChannelID Copy(ChannelID id)
         {
-            return new ChannelID(id.SourceType, id.SourceIndex, id.SourceChannel, id.ChannelType, id.FileIndex);
+            return new ChannelID(id);
         }
 
         #region Available channels
