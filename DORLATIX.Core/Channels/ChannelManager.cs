@@ -287,7 +287,7 @@ namespace DORLATIX.Channels
         /// <summary>The info of the supported channel (the definition) with this ID's source type and channel number.</summary>
         public static ChannelInfo GetSupportedChannelInfo(ChannelID id)
         {
-            return SupportedInfos(id).FirstOrDefault();
+            return GetSupportedChannel(id)?.Info;
         }
 
         /// <summary>The IDs of all supported channels.</summary>
