@@ -383,12 +383,18 @@ namespace DORLATIX.Channels
         /// </summary>
         public static void AddChannelSample(ChannelID id, Sample sample)
         {
+            TryAddChannelSample(id, sample);
+        }
+
+        /// <summary>As AddChannelSample; false (and nothing added) when the channel is not available.</summary>
+        public static bool TryAddChannelSample(ChannelID id, Sample sample)
+        {
             Channel channel;
             ChannelChangedEvent idHandlers;
             lock (sync)
             {
-                if (!available.TryGetValue(id, out channel))
-                    return;
+                if (id == null || !available.TryGetValue(id, out channel))
+                    return false;
                 sample.UnitId = channel.Info.UnitId;
                 channel.Latest = sample;
                 channel.RecentSamples.Enqueue(sample);
@@ -402,14 +408,6 @@ namespace DORLATIX.Channels
             channel.RaiseChanged(sample);
             idHandlers?.Invoke(channel.ID, sample);
             ChannelChanged?.Invoke(channel.ID, sample);
-        }
-
-        /// <summary>As AddChannelSample; false (and nothing added) when the channel is not available.</summary>
-        public static bool TryAddChannelSample(ChannelID id, Sample sample)
-        {
-            if (!IsAvailable(id))
-                return false;
-            AddChannelSample(id, sample);
             return true;
         }
 
