@@ -430,14 +430,32 @@ namespace DORLATIX.Channels
         /// </summary>
         public static double GetChannelValueAtTime(ChannelID id, DateTime time)
         {
-            Sample[] samples = GetAllChannelSamples(id);
-            Sample after = samples.FirstOrDefault(s => s.Time >= time);
-            Sample before = samples.LastOrDefault(s => s.Time <= time);
-            if (before == null || after == null)
-                return (before ?? after ?? GetChannelLatestSample(id))?.Value ?? double.NaN;
-            if (after.Time == before.Time)
-                return after.Value;
-            return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
+            lock (sync)
+            {
+                if (!available.TryGetValue(id, out Channel channel))
+                    return double.NaN;
+                List<Sample> samples = channel.LoggedSamples;
+                if (samples.Count == 0)
+                    return channel.Latest?.Value ?? double.NaN;
+                // Callers ask this once per sample of a run, so the logged samples (in time order)
+                // are searched in place: the first one at or after the time.
+                int lo = 0, hi = samples.Count;
+                while (lo < hi)
+                {
+                    int mid = (lo + hi) / 2;
+                    if (samples[mid].Time < time)
+                        lo = mid + 1;
+                    else
+                        hi = mid;
+                }
+                if (lo == samples.Count)
+                    return samples[lo - 1].Value;
+                Sample after = samples[lo];
+                if (lo == 0 || after.Time == time)
+                    return after.Value;
+                Sample before = samples[lo - 1];
+                return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
+            }
         }
 
         /// <summary>
