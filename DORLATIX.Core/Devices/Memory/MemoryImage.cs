@@ -72,7 +72,7 @@ namespace DORLATIX.Devices.Memory
                 Array.Copy(data, 0, merged, address - start, data.Length);
                 Blocks.Add(new MemoryBlock((uint)start, merged));
             }
-            Blocks.Sort((a, b) => a.Address.CompareTo(b.Address));
+            Sort();
         }
 
         public byte[] Read(uint address, uint count)
