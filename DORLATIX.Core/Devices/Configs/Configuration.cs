@@ -36,20 +36,23 @@ namespace DORLATIX.Devices.Configs
         /// <summary>The value of the named property, boxed as its own type.</summary>
         public object GetValue(string name)
         {
-            PropertyInfo property = GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)
-                ?? throw new ArgumentException(string.Format("{0} has no value {1}.", DisplayName, name), nameof(name));
-            return property.GetValue(this);
+            return GetProperty(name).GetValue(this);
         }
 
         /// <summary>Sets the named property, converting the value to the property's type (e.g. a float to a UInt16).</summary>
         public void SetValue(string name, object value)
         {
-            PropertyInfo property = GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)
-                ?? throw new ArgumentException(string.Format("{0} has no value {1}.", DisplayName, name), nameof(name));
+            PropertyInfo property = GetProperty(name);
             Type type = property.PropertyType;
             if (value != null && !type.IsInstanceOfType(value))
                 value = type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type);
             property.SetValue(this, value);
+        }
+
+        private PropertyInfo GetProperty(string name)
+        {
+            return GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)
+                ?? throw new ArgumentException(string.Format("{0} has no value {1}.", DisplayName, name), nameof(name));
         }
 
         /// <summary>0 when the other section is of the same type and holds equal values, else non-zero.</summary>
