@@ -45,15 +45,7 @@ namespace DORLATIX.Channels
         /// <summary>The selected unit of the value's group; null for a value with no unit.</summary>
         public Unit SelectedUnit => StorageUnit == null ? null : UnitsManager.GetSelectedUnit((UnitType)StorageUnit.Id.GenericType);
 
-        public string SelectedUnitAbbreviation
-        {
-            get
-            {
-                if (StorageUnit == null)
-                    return string.Empty;
-                return (UnitsManager.GetSelectedUnit((UnitType)StorageUnit.Id.GenericType) ?? StorageUnit).Abbreviation;
-            }
-        }
+        public string SelectedUnitAbbreviation => StorageUnit == null ? string.Empty : (SelectedUnit ?? StorageUnit).Abbreviation;
 
         public static bool operator <(DimensionedQuantity a, DimensionedQuantity b) => a.Value < b.AsUnit(a.StorageUnit);
 
