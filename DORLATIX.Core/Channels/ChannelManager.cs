@@ -101,7 +101,7 @@ namespace DORLATIX.Channels
         /// </summary>
         private static ChannelID Copy(ChannelID id)
         {
-            return new ChannelID(id.SourceType, id.SourceIndex, id.SourceChannel, id.ChannelType, id.FileIndex);
+            return new ChannelID(id);
         }
 
         #region Available channels
@@ -287,7 +287,7 @@ namespace DORLATIX.Channels
         /// <summary>The info of the supported channel (the definition) with this ID's source type and channel number.</summary>
         public static ChannelInfo GetSupportedChannelInfo(ChannelID id)
         {
-            return SupportedInfos(id).FirstOrDefault();
+            return GetSupportedChannel(id)?.Info;
         }
 
         /// <summary>The IDs of all supported channels.</summary>
@@ -383,12 +383,18 @@ namespace DORLATIX.Channels
         /// </summary>
         public static void AddChannelSample(ChannelID id, Sample sample)
         {
+            TryAddChannelSample(id, sample);
+        }
+
+        /// <summary>As AddChannelSample; false (and nothing added) when the channel is not available.</summary>
+        public static bool TryAddChannelSample(ChannelID id, Sample sample)
+        {
             Channel channel;
             ChannelChangedEvent idHandlers;
             lock (sync)
             {
-                if (!available.TryGetValue(id, out channel))
-                    return;
+                if (id == null || !available.TryGetValue(id, out channel))
+                    return false;
                 sample.UnitId = channel.Info.UnitId;
                 channel.Latest = sample;
                 channel.RecentSamples.Enqueue(sample);
@@ -402,14 +408,6 @@ namespace DORLATIX.Channels
             channel.RaiseChanged(sample);
             idHandlers?.Invoke(channel.ID, sample);
             ChannelChanged?.Invoke(channel.ID, sample);
-        }
-
-        /// <summary>As AddChannelSample; false (and nothing added) when the channel is not available.</summary>
-        public static bool TryAddChannelSample(ChannelID id, Sample sample)
-        {
-            if (!IsAvailable(id))
-                return false;
-            AddChannelSample(id, sample);
             return true;
         }
 
@@ -432,14 +430,32 @@ namespace DORLATIX.Channels
         /// </summary>
         public static double GetChannelValueAtTime(ChannelID id, DateTime time)
         {
-            Sample[] samples = GetAllChannelSamples(id);
-            Sample after = samples.FirstOrDefault(s => s.Time >= time);
-            Sample before = samples.LastOrDefault(s => s.Time <= time);
-            if (before == null || after == null)
-                return (before ?? after ?? GetChannelLatestSample(id))?.Value ?? double.NaN;
-            if (after.Time == before.Time)
-                return after.Value;
-            return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
+            lock (sync)
+            {
+                if (!available.TryGetValue(id, out Channel channel))
+                    return double.NaN;
+                List<Sample> samples = channel.LoggedSamples;
+                if (samples.Count == 0)
+                    return channel.Latest?.Value ?? double.NaN;
+                // Callers ask this once per sample of a run, so the logged samples (in time order)
+                // are searched in place: the first one at or after the time.
+                int lo = 0, hi = samples.Count;
+                while (lo < hi)
+                {
+                    int mid = (lo + hi) / 2;
+                    if (samples[mid].Time < time)
+                        lo = mid + 1;
+                    else
+                        hi = mid;
+                }
+                if (lo == samples.Count)
+                    return samples[lo - 1].Value;
+                Sample after = samples[lo];
+                if (lo == 0 || after.Time == time)
+                    return after.Value;
+                Sample before = samples[lo - 1];
+                return before.Value + (after.Value - before.Value) * (time - before.Time).TotalMilliseconds / (after.Time - before.Time).TotalMilliseconds;
+            }
         }
 
         /// <summary>
