@@ -8,17 +8,12 @@ using DevExpress.XtraEditors;
 using DORLATIX.Controls.DevX.Grids;
 using DORLATIX.Reflash.definition;
 using Xunit;
+using static DORLATIX.Tests.ControlEvents;
 
 namespace DORLATIX.Tests.Controls
 {
     public class GridCalibrationTests
     {
-        static void Send(Control control, string method, System.EventArgs e)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
-                .Invoke(control, new object[] { e });
-        }
-
         static CalibrationEditorGrid ShowGrid()
         {
             var form = new Form { Size = new Size(500, 300) };

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -11,18 +10,12 @@ using DORLATIX.Controls.Grids;
 using DORLATIX.Controls.Grids.Cells;
 using DORLATIX.Maps;
 using Xunit;
+using static DORLATIX.Tests.ControlEvents;
 
 namespace DORLATIX.Tests.Controls
 {
     public class GridTests
     {
-        /// <summary>Delivers a key or mouse event to a control the way Windows Forms does (its On... method).</summary>
-        static void Send(Control control, string method, EventArgs e)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
-                .Invoke(control, new object[] { e });
-        }
-
         static void Key(Control control, Keys key) => Send(control, "OnKeyDown", new KeyEventArgs(key));
 
         /// <summary>Types text into the grid (which opens its editor) and presses Enter or Escape in the editor.</summary>

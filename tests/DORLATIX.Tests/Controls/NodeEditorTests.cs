@@ -11,6 +11,7 @@ using DevExpress.XtraVerticalGrid;
 using DORLATIX.Controls.DevX.Nodes;
 using DORLATIX.Maps.Nodes;
 using Xunit;
+using static DORLATIX.Tests.ControlEvents;
 
 namespace DORLATIX.Tests.Controls
 {
@@ -31,26 +32,23 @@ namespace DORLATIX.Tests.Controls
             public string GetTableDisplayName(string tableId) => tableId == "T1" ? "Fuel Table" : "Spark Table";
         }
 
-        static void Raise(Control control, string method, EventArgs e) =>
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-
         static Point Center(Rectangle r) => new Point(r.Left + r.Width / 2, r.Top + r.Height / 2);
 
         /// <summary>Presses an item of a list and drops it on the canvas at a point of the editor (DoDragDrop itself waits for a real mouse).</summary>
         static void DragItemTo(NodeEditorControl editor, ListBoxControl list, int index, Point at)
         {
-            Raise(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, Center(list.GetItemRectangle(index)).X, Center(list.GetItemRectangle(index)).Y, 0));
+            Send(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, Center(list.GetItemRectangle(index)).X, Center(list.GetItemRectangle(index)).Y, 0));
             Point screen = editor.PointToScreen(at);
             var e = new DragEventArgs(new DataObject(), 1, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.None);
-            Raise(editor.DragPanel, "OnDragEnter", e);
-            Raise(editor.DragPanel, "OnDragDrop", e);
+            Send(editor.DragPanel, "OnDragEnter", e);
+            Send(editor.DragPanel, "OnDragDrop", e);
         }
 
         static void Mouse(Control panel, Point from, Point to)
         {
-            Raise(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
-            Raise(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
-            Raise(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+            Send(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            Send(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+            Send(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
         }
 
         static Point Output(NodeEditorDragPanel panel, Point node) => Center(panel.CalcHitInfo(node.X, node.Y).DisplayInfo.NodeOutputDimensions);

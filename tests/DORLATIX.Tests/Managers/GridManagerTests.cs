@@ -12,6 +12,7 @@ using DORLATIX.LoadControl;
 using DORLATIX.Tests.LoadControl;
 using DORLATIX.Tests.Portal;
 using Xunit;
+using static DORLATIX.Tests.ControlEvents;
 
 namespace DORLATIX.Tests.Managers
 {
@@ -21,13 +22,6 @@ namespace DORLATIX.Tests.Managers
         static readonly ChannelID Rpm = new ChannelID(SourceTypeID.SvrData, 0, (uint)GridChannels.AiaEngSpeed);
         static readonly ChannelID Pressure = new ChannelID(SourceTypeID.SvrData, 0, (uint)GridChannels.AiaOutPrsChan);
         static readonly ChannelID Afr = new ChannelID((SourceTypeID)0x7B2, 0, 1);
-
-        /// <summary>Delivers a mouse event to a control the way Windows Forms does (its On... method).</summary>
-        static void Send(Control control, string method, EventArgs e)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
-                .Invoke(control, new object[] { e });
-        }
 
         /// <summary>One operating point: engine speed, pressure, then the data value, as the channels post them.</summary>
         static void Post(double rpm, double pressure, double afr)

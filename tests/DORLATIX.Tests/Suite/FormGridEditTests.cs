@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -11,6 +10,7 @@ using DORLATIX.Controls.DevX.Grids;
 using DORLATIX.Files.AxisTemplate;
 using DORLATIX.Suite.SharedForms;
 using Xunit;
+using static DORLATIX.Tests.ControlEvents;
 
 namespace DORLATIX.Tests.Suite
 {
@@ -18,13 +18,6 @@ namespace DORLATIX.Tests.Suite
     {
         static readonly ChannelID Rpm = new ChannelID(SourceTypeID.Dyno, 0, 931);
         static readonly ChannelID Throttle = new ChannelID(SourceTypeID.Dyno, 0, 932);
-
-        /// <summary>Delivers a key or validating event to a control the way Windows Forms does (its On... method).</summary>
-        static void Send(Control control, string method, EventArgs e)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
-                .Invoke(control, new object[] { e });
-        }
 
         static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
