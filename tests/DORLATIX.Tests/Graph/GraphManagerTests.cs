@@ -27,7 +27,7 @@ namespace DORLATIX.Tests.Graph
         static ChannelID Id(uint number) => new ChannelID(Source, 0, number);
 
         /// <summary>A logged run (one sample a second) opened in the channel registry, as the program opens a log.</summary>
-        static BaseLogfile OpenRun(string fileName, params (ChannelID id, string name, double[] values)[] channels)
+        internal static BaseLogfile OpenRun(string fileName, params (ChannelID id, string name, double[] values)[] channels)
         {
             BaseLogfile log = Run(fileName, channels);
             ChannelManager.AddFile(log);

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DORLATIX.Channels;
 using DORLATIX.Controls.Managers.Graph3d;
 using DORLATIX.Files.LogFiles;
+using DORLATIX.Tests.Graph;
 using Gigasoft.ProEssentials;
 using Xunit;
 
@@ -14,30 +15,11 @@ namespace DORLATIX.Tests.Managers
         // A source no device uses, with channel numbers of its own (the registry is shared).
         const SourceTypeID Source = (SourceTypeID)0x7B3;
 
-        /// <summary>A logged run (one sample a second) opened in the channel registry, as the program opens a log.</summary>
-        internal static BaseLogfile OpenRun(params (ChannelID id, string name, double[] values)[] channels)
-        {
-            var log = new CsvLogfile { FileName = "map.csv", Title = "Map run" };
-            var start = new DateTime(2026, 12, 14, 10, 0, 0);
-            foreach (var (id, name, values) in channels)
-            {
-                var logged = new LoggedChannel { Id = id.ToString(), Name = name };
-                for (int i = 0; i < values.Length; i++)
-                {
-                    logged.Times.Add(start.AddSeconds(i));
-                    logged.Values.Add(values[i]);
-                }
-                log.Channels.Add(logged);
-            }
-            ChannelManager.AddFile(log);
-            return log;
-        }
-
         [Fact]
         public void SurfaceHoldsTheMeanOfEachCellOfTheSelectedRun()
         {
             ChannelID rpm = new ChannelID(Source, 0, 1), load = new ChannelID(Source, 0, 2), afr = new ChannelID(Source, 0, 3);
-            BaseLogfile run = OpenRun(
+            BaseLogfile run = GraphManagerTests.OpenRun("map.csv",
                 (rpm, "Engine Speed", new double[] { 1000, 1100, 2900, 3500 }),
                 (load, "Load", new double[] { 0, 10, 95, 50 }),
                 (afr, "AFR", new double[] { 10, 12, 30, 99 }));
