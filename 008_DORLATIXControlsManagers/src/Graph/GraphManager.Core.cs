@@ -371,13 +371,10 @@ namespace DORLATIX.Controls.Managers.Graph
         #region Channel registry notices
         private void OnChannelListChanged(IEnumerable<ChannelID> ids, bool added)
         {
-            OnGraphThread(() =>
-            {
-                if (!disposed && ChannelDisplayMode != GraphChannelMode.ModeLive)
-                    PutChannelsOnGraph();
-            });
+            OnChannelSelectionChanged();
         }
 
+        /// <summary>Replay: the opened runs' channels are plotted again.</summary>
         private void OnChannelSelectionChanged()
         {
             OnGraphThread(() =>
