@@ -58,12 +58,13 @@ namespace DORLATIX.Tests.Controls
                 Field<CheckEdit>(dlg, "chkUseRange").Checked = true;
                 Field<TextEdit>(dlg, "txtValueStartOfRange").EditValue = "10";
                 Field<TextEdit>(dlg, "txtValueEndOfRange").EditValue = "300";
-                await Task.Delay(400);
                 SimpleButton ok = Field<SimpleButton>(dlg, "btnOk");
+                // The dialog checks the entries on its timer.
+                await Ui.Until(() => !ok.Enabled);
                 Assert.False(ok.Enabled);
 
                 Field<TextEdit>(dlg, "txtValueEndOfRange").EditValue = "30";
-                await Task.Delay(400);
+                await Ui.Until(() => ok.Enabled);
                 ok.PerformClick();
 
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);
