@@ -25,8 +25,7 @@ namespace DORLATIX.Tests.Controls
                     dialog.Show();
                     var list = (ListView)dialog.Controls.Find("propertyListView", true).Single();
                     // The folders are read on the first paint.
-                    for (int i = 0; i < 100 && list.Items.Count == 0; i++)
-                        await Task.Delay(20);
+                    await Ui.Until(() => list.Items.Count > 0, 2);
                     ListViewItem item = list.Items.Cast<ListViewItem>().Single();
                     Assert.Equal("stock.bin", item.Text);
                     Assert.Equal("Binary Image", item.SubItems[1].Text);

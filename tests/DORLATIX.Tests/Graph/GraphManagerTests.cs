@@ -149,8 +149,7 @@ namespace DORLATIX.Tests.Graph
                     async Task Feed(double value, DateTime time, int point)
                     {
                         ChannelManager.AddChannelSample(rpm, new Sample(value, time));
-                        for (int i = 0; i < 100 && graph.PeData.Yii[0, point] == double.MaxValue; i++)
-                            await Task.Delay(50);
+                        await Ui.Until(() => graph.PeData.Yii[0, point] != double.MaxValue, 5);
                     }
                     await Feed(1000, t0, 0);
                     await Feed(3000, t0.AddSeconds(10), 1);

@@ -27,8 +27,7 @@ namespace DORLATIX.Tests.Suite
                 form.Close();
 
                 Host.LaunchApplicationByArgument("--test-app");
-                for (int i = 0; i < 50 && !Application.OpenForms.OfType<TestAppForm>().Any(); i++)
-                    await Task.Delay(20);
+                await Ui.Until(() => Application.OpenForms.OfType<TestAppForm>().Any(), 1);
                 Assert.Single(Application.OpenForms.OfType<TestAppForm>());
             });
         }

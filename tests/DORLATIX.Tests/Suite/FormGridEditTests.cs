@@ -42,8 +42,7 @@ namespace DORLATIX.Tests.Suite
             var form = new FormGridEdit { XAxisChannelID = Rpm, YAxisChannelID = Throttle, YAxisVals = throttleAxis, SelectedChannel = Rpm };
             form.Show();
             var combo = Find<ComboBoxEdit>(form, "comboBoxEditChannel");
-            for (int i = 0; i < 100 && combo.Properties.Items.Count < 2; i++)
-                await Task.Delay(20);
+            await Ui.Until(() => combo.Properties.Items.Count >= 2, 2);
             Assert.Equal(2, combo.Properties.Items.Count);
             return form;
         }
