@@ -9,6 +9,7 @@ using DORLATIX.Channels;
 using DORLATIX.Channels.Units;
 using DORLATIX.Controls.Gauges;
 using DORLATIX.Controls.Gauges.CLGauges;
+using DORLATIX.Tests.Managers;
 using Xunit;
 
 namespace DORLATIX.Tests.Gauges
@@ -18,7 +19,7 @@ namespace DORLATIX.Tests.Gauges
         /// <summary>A gauge template as SaveGaugeTemplate writes it, one GaugeSettings per gauge.</summary>
         internal static string Template(params XElement[] gauges)
         {
-            string path = Path.Combine(Path.GetTempPath(), "gauges-" + Guid.NewGuid().ToString("N") + ".xml");
+            string path = GaugeManagerTests.TempFile("gauges");
             new XDocument(new XElement("GaugeTemplate", gauges)).Save(path);
             return path;
         }
@@ -210,7 +211,7 @@ namespace DORLATIX.Tests.Gauges
             ChannelManager.AddAvailableChannel(rpm, new ChannelInfo { SourceName = "Gauge Dyno", Name = "Saved Speed", UnitId = Unit.RPM.rpm });
             string path = Template(Gauge(GaugeAddType.LinearHorizontal, rpm, "0", "8000", 7, 0.1f, 0.5f, 0.4f, 0.2f, (Color.Green.ToArgb(), "0"), (Color.Red.ToArgb(), "6000")),
                 Gauge(GaugeAddType.HalfCircular, null, "10 7:0", "20 7:0", 0.55f, 0.1f, 0.4f, 0.3f));
-            string saved = Path.Combine(Path.GetTempPath(), "gauges-" + Guid.NewGuid().ToString("N") + ".xml");
+            string saved = GaugeManagerTests.TempFile("gauges");
             Ui.Run(async () =>
             {
                 var panel = ShowPanel();
