@@ -8,17 +8,12 @@ using DevExpress.XtraEditors;
 using DORLATIX.Controls.DevX.Grids;
 using DORLATIX.Reflash.definition;
 using Xunit;
+using static DORLATIX.Tests.ControlEvents;
 
 namespace DORLATIX.Tests.Controls
 {
     public class GridCalibrationTests
     {
-        static void Send(Control control, string method, System.EventArgs e)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
-                .Invoke(control, new object[] { e });
-        }
-
         static CalibrationEditorGrid ShowGrid()
         {
             var form = new Form { Size = new Size(500, 300) };
@@ -63,12 +58,13 @@ namespace DORLATIX.Tests.Controls
                 Field<CheckEdit>(dlg, "chkUseRange").Checked = true;
                 Field<TextEdit>(dlg, "txtValueStartOfRange").EditValue = "10";
                 Field<TextEdit>(dlg, "txtValueEndOfRange").EditValue = "300";
-                await Task.Delay(400);
                 SimpleButton ok = Field<SimpleButton>(dlg, "btnOk");
+                // The dialog checks the entries on its timer.
+                await Ui.Until(() => !ok.Enabled);
                 Assert.False(ok.Enabled);
 
                 Field<TextEdit>(dlg, "txtValueEndOfRange").EditValue = "30";
-                await Task.Delay(400);
+                await Ui.Until(() => ok.Enabled);
                 ok.PerformClick();
 
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);

@@ -27,7 +27,7 @@ namespace DORLATIX.Tests.Graph
         static ChannelID Id(uint number) => new ChannelID(Source, 0, number);
 
         /// <summary>A logged run (one sample a second) opened in the channel registry, as the program opens a log.</summary>
-        static BaseLogfile OpenRun(string fileName, params (ChannelID id, string name, double[] values)[] channels)
+        internal static BaseLogfile OpenRun(string fileName, params (ChannelID id, string name, double[] values)[] channels)
         {
             BaseLogfile log = Run(fileName, channels);
             ChannelManager.AddFile(log);
@@ -149,8 +149,7 @@ namespace DORLATIX.Tests.Graph
                     async Task Feed(double value, DateTime time, int point)
                     {
                         ChannelManager.AddChannelSample(rpm, new Sample(value, time));
-                        for (int i = 0; i < 100 && graph.PeData.Yii[0, point] == double.MaxValue; i++)
-                            await Task.Delay(50);
+                        await Ui.Until(() => graph.PeData.Yii[0, point] != double.MaxValue, 5);
                     }
                     await Feed(1000, t0, 0);
                     await Feed(3000, t0.AddSeconds(10), 1);
