@@ -73,7 +73,7 @@ namespace DORLATIX.Files.LogFiles
 
         /// <summary>
         /// Copies the samples logged in the ChannelManager since logging started, one entry per
-        /// available channel that has samples.
+        /// available channel that has samples, in each channel's own unit (as AddFile reads them).
         /// </summary>
         public void CaptureChannelData(WriteXMLfileActionType action)
         {
@@ -84,7 +84,7 @@ namespace DORLATIX.Files.LogFiles
                 foreach (Sample sample in ChannelManager.GetAllChannelSamples(id))
                 {
                     logged.Times.Add(sample.Time);
-                    logged.Values.Add(sample.Value);
+                    logged.Values.Add(sample.UnconvertedValue);
                 }
                 if (logged.Times.Count > 0)
                     Channels.Add(logged);
