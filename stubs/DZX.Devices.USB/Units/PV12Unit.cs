@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using DORLATIX.Devices.Comms.Hid;
 using DORLATIX.Files.Binary;
 
@@ -158,8 +157,7 @@ namespace DZX.Devices.USB.Units
                     Reply(packet[0], ErrInvalidUnlockKey);
                     break;
                 case GetEcuId:
-                    Reply(packet[0], vehicle == null ? ErrObdIo : OK, BitConverter.GetBytes(1u).Concat(Field(vehicle?.Vin, 20)).Concat(Field(vehicle?.TuneCompat, 20))
-                        .Concat(Field(vehicle?.Model, 20)).Concat(Field(vehicle?.EcuSerialNumber, 20)).Concat(Field(vehicle?.PatchNumber, 8)).Concat(Field(vehicle?.EcuModel, 11)).ToArray());
+                    Reply(packet[0], vehicle == null ? ErrObdIo : OK, VehicleInfo(vehicle));
                     break;
                 case TellWriteFile:
                     string name = Encoding.ASCII.GetString(packet, 1, packet.Length - 1).TrimEnd('\0');
@@ -262,26 +260,9 @@ namespace DZX.Devices.USB.Units
             Send(new[] { command, result }.Concat(data ?? new byte[0]).ToArray());
         }
 
-        /// <summary>Work the unit does after answering, so the program is listening for what follows.</summary>
-        private static void Later(Action work)
-        {
-            Task.Run(() =>
-            {
-                Thread.Sleep(100);
-                work();
-            });
-        }
-
         private static IEnumerable<byte> Numbers(Version v)
         {
             return new[] { v.Major, v.Minor, v.Build, v.Revision }.SelectMany(n => BitConverter.GetBytes((short)n));
-        }
-
-        private static byte[] Field(string text, int size)
-        {
-            var field = new byte[size];
-            Encoding.ASCII.GetBytes(text ?? "").Take(size).ToArray().CopyTo(field, 0);
-            return field;
         }
     }
 }

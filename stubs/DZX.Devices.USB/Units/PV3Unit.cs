@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using DORLATIX.Devices.PV3;
 using Google.Protobuf;
 
@@ -234,12 +233,6 @@ namespace DZX.Devices.USB.Units
             }
         }
 
-        private static byte[] VehicleInfo(PV3Vehicle v)
-        {
-            return BitConverter.GetBytes(1u).Concat(Field(v.Vin, 20)).Concat(Field(v.TuneCompat, 20)).Concat(Field(v.Model, 20))
-                .Concat(Field(v.EcuSerialNumber, 20)).Concat(Field(v.PatchNumber, 8)).Concat(Field(v.EcuModel, 11)).ToArray();
-        }
-
         private static byte[] ChannelInfo(PV3Vehicle v)
         {
             var list = new PVChannelInfoList();
@@ -350,23 +343,6 @@ namespace DZX.Devices.USB.Units
                 for (int i = 0; i < count; i++)
                     Send(new byte[] { command, result }.Concat(BitConverter.GetBytes(i)).Concat(data.Skip(i * chunk).Take(chunk)).ToArray());
             }
-        }
-
-        /// <summary>Work the unit does after answering, so the host is listening for its reports.</summary>
-        private static void Later(Action work)
-        {
-            Task.Run(() =>
-            {
-                Thread.Sleep(100);
-                work();
-            });
-        }
-
-        private static byte[] Field(string text, int size)
-        {
-            var field = new byte[size];
-            Encoding.ASCII.GetBytes(text ?? "").Take(size).ToArray().CopyTo(field, 0);
-            return field;
         }
 
         private static string Text(byte[] data, int offset)

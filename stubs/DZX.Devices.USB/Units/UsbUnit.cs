@@ -1,4 +1,9 @@
 // Stands in for the devices behind the DZX WinUSB library: a unit on the stand-in USB bus.
+using System;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using DORLATIX.Devices.Discovery;
 
 namespace DZX.Devices.USB.Units
@@ -75,6 +80,31 @@ namespace DZX.Devices.USB.Units
         internal virtual void Detach()
         {
             throw new USBException("The device is not in its bootloader.");
+        }
+
+        /// <summary>Work the unit does after answering, so the host is listening for what follows.</summary>
+        protected static void Later(Action work)
+        {
+            Task.Run(() =>
+            {
+                Thread.Sleep(100);
+                work();
+            });
+        }
+
+        /// <summary>The ECU identity record the units answer with (format 1, then fixed-size ASCII fields); with no vehicle the fields are blank.</summary>
+        protected static byte[] VehicleInfo(PV3Vehicle v)
+        {
+            return BitConverter.GetBytes(1u).Concat(Field(v?.Vin, 20)).Concat(Field(v?.TuneCompat, 20)).Concat(Field(v?.Model, 20))
+                .Concat(Field(v?.EcuSerialNumber, 20)).Concat(Field(v?.PatchNumber, 8)).Concat(Field(v?.EcuModel, 11)).ToArray();
+        }
+
+        /// <summary>A text as a fixed-size ASCII field, cut or padded with zeros.</summary>
+        protected static byte[] Field(string text, int size)
+        {
+            var field = new byte[size];
+            Encoding.ASCII.GetBytes(text ?? "").Take(size).ToArray().CopyTo(field, 0);
+            return field;
         }
     }
 }
