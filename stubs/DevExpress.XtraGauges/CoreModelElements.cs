@@ -374,7 +374,7 @@ namespace DevExpress.XtraGauges.Core.Model
             var color = AppearanceText.TextBrush?.PaintColor ?? Color.Black;
             if (string.IsNullOrEmpty(text) || color.A == 0)
                 return;
-            var font = AppearanceText.Font ?? System.Windows.Forms.Control.DefaultFont;
+            var font = AppearanceText.Font;
             var box = new RectangleF(position.X - Size.Width / 2f, position.Y - Size.Height / 2f, Size.Width, Size.Height);
             using (var brush = new SolidBrush(color))
             using (var format = AppearanceText.Format?.ToStringFormat() ?? new StringFormat())

@@ -152,7 +152,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Circular
                     g.DrawArc(pen, s.Center.X - s.RadiusX - r, s.Center.Y - s.RadiusY - r, 2 * (s.RadiusX + r), 2 * (s.RadiusY + r), a0, a1 - a0);
             }
             var textColor = s.AppearanceTickmarkText.TextBrush?.PaintColor ?? Color.White;
-            var font = s.AppearanceTickmarkText.Font ?? System.Windows.Forms.Control.DefaultFont;
+            var font = s.AppearanceTickmarkText.Font;
             var ticks = s.MajorTickValues();
             using (var pen = new Pen(textColor, 2))
             using (var brush = new SolidBrush(textColor))

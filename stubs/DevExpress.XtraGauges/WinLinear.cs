@@ -185,7 +185,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Linear
         private void PaintScale(Graphics g, LinearScale s)
         {
             var textColor = s.AppearanceTickmarkText.TextBrush?.PaintColor ?? Color.White;
-            var font = s.AppearanceTickmarkText.Font ?? System.Windows.Forms.Control.DefaultFont;
+            var font = s.AppearanceTickmarkText.Font;
             var ticks = s.MajorTickValues();
             using (var pen = new Pen(textColor, 2))
             using (var brush = new SolidBrush(textColor))
