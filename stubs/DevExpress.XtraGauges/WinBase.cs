@@ -30,5 +30,30 @@ namespace DevExpress.XtraGauges.Win.Base
             foreach (var label in Labels)
                 label.Paint(g);
         }
+
+        /// <summary>A background layer's face: dark, with a silver rim; round when asked.</summary>
+        internal static void PaintFace(Graphics g, RectangleF box, bool round)
+        {
+            using (var brush = new SolidBrush(Color.FromArgb(30, 30, 30)))
+            using (var pen = new Pen(Color.Silver, 4))
+            {
+                if (round)
+                {
+                    g.FillEllipse(brush, box);
+                    g.DrawEllipse(pen, box);
+                }
+                else
+                {
+                    g.FillRectangle(brush, box);
+                    g.DrawRectangle(pen, box.X, box.Y, box.Width, box.Height);
+                }
+            }
+        }
+
+        /// <summary>A marker: a yellow dot centred on the point.</summary>
+        internal static void PaintMarker(Graphics g, PointF p)
+        {
+            g.FillEllipse(Brushes.Yellow, p.X - 6, p.Y - 6, 12, 12);
+        }
     }
 }

@@ -93,20 +93,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Circular
             foreach (var layer in BackgroundLayers)
             {
                 var box = layer.ViewInfo.BoundBox;
-                using (var brush = new SolidBrush(Color.FromArgb(30, 30, 30)))
-                using (var pen = new Pen(Color.Silver, 4))
-                {
-                    if (Math.Abs(box.Width - box.Height) < 1)
-                    {
-                        g.FillEllipse(brush, box);
-                        g.DrawEllipse(pen, box);
-                    }
-                    else
-                    {
-                        g.FillRectangle(brush, box);
-                        g.DrawRectangle(pen, box.X, box.Y, box.Width, box.Height);
-                    }
-                }
+                PaintFace(g, box, Math.Abs(box.Width - box.Height) < 1);
             }
             foreach (var scale in Scales)
                 PaintScale(g, scale);
@@ -129,8 +116,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Circular
                 var s = marker.ArcScale ?? Scales[0];
                 if (s == null || !marker.Renderable || marker.Value == null)
                     continue;
-                var p = s.PointAt(s.ValueToAngle(marker.Value.Value), marker.ShapeOffset);
-                g.FillEllipse(Brushes.Yellow, p.X - 6, p.Y - 6, 12, 12);
+                PaintMarker(g, s.PointAt(s.ValueToAngle(marker.Value.Value), marker.ShapeOffset));
             }
             PaintLabels(g);
         }

@@ -147,15 +147,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Linear
         internal override void PaintFrame(Graphics g)
         {
             foreach (var layer in BackgroundLayers)
-            {
-                var box = Shown(layer.ViewInfo.BoundBox);
-                using (var brush = new SolidBrush(Color.FromArgb(30, 30, 30)))
-                using (var pen = new Pen(Color.Silver, 4))
-                {
-                    g.FillRectangle(brush, box);
-                    g.DrawRectangle(pen, box.X, box.Y, box.Width, box.Height);
-                }
-            }
+                PaintFace(g, Shown(layer.ViewInfo.BoundBox), false);
             foreach (var bar in RangeBars)
             {
                 var s = bar.LinearScale ?? Scales[0];
@@ -176,8 +168,7 @@ namespace DevExpress.XtraGauges.Win.Gauges.Linear
                 var s = marker.LinearScale ?? Scales[0];
                 if (s == null || !marker.Renderable || marker.Value == null)
                     continue;
-                var p = Across(s.PointAt(s.ValueToPercent(marker.Value.Value)), marker.ShapeOffset);
-                g.FillEllipse(Brushes.Yellow, p.X - 6, p.Y - 6, 12, 12);
+                PaintMarker(g, Across(s.PointAt(s.ValueToPercent(marker.Value.Value)), marker.ShapeOffset));
             }
             PaintLabels(g);
         }
