@@ -186,13 +186,18 @@ namespace DevExpress.XtraTreeList
             {
                 CurrentCell = row.Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
                 // The row may have been current already (made so while the rows were filled).
-                if (CurrentRow == row && focusedNode != node)
-                {
-                    TreeListNode old = focusedNode;
-                    focusedNode = node;
-                    FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
-                }
+                if (CurrentRow == row)
+                    SetFocused(node);
             }
+        }
+
+        private void SetFocused(TreeListNode node)
+        {
+            if (node == focusedNode)
+                return;
+            TreeListNode old = focusedNode;
+            focusedNode = node;
+            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
         }
 
         public void BeginUnboundLoad() => BeginUpdate();
@@ -295,14 +300,8 @@ namespace DevExpress.XtraTreeList
         protected override void OnCurrentCellChanged(EventArgs e)
         {
             base.OnCurrentCellChanged(e);
-            if (filling)
-                return;
-            var node = CurrentRow?.Tag as TreeListNode;
-            if (node == focusedNode)
-                return;
-            TreeListNode old = focusedNode;
-            focusedNode = node;
-            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
+            if (!filling)
+                SetFocused(CurrentRow?.Tag as TreeListNode);
         }
 
         protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
