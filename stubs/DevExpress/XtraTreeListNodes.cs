@@ -158,9 +158,9 @@ namespace DevExpress.XtraTreeList
             RefreshRows();
         }
 
-        public void ExpandAll() => SetExpanded(Nodes, true);
+        public void ExpandAll() => WhileUpdating(() => SetExpanded(Nodes, true));
 
-        public void CollapseAll() => SetExpanded(Nodes, false);
+        public void CollapseAll() => WhileUpdating(() => SetExpanded(Nodes, false));
 
         private static void SetExpanded(TreeListNodes list, bool expanded)
         {
@@ -171,10 +171,24 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        public void UncheckAll()
+        public void UncheckAll() => WhileUpdating(() =>
         {
             foreach (TreeListNode node in AllNodes(Nodes))
                 node.CheckState = CheckState.Unchecked;
+        });
+
+        /// <summary>Changes many nodes and fills the rows once, at the end, rather than after each node.</summary>
+        private void WhileUpdating(Action change)
+        {
+            BeginUpdate();
+            try
+            {
+                change();
+            }
+            finally
+            {
+                EndUpdate();
+            }
         }
 
         private static IEnumerable<TreeListNode> AllNodes(TreeListNodes list) => list.SelectMany(n => new[] { n }.Concat(AllNodes(n.Nodes)));
