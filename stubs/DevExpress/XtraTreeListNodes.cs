@@ -158,9 +158,9 @@ namespace DevExpress.XtraTreeList
             RefreshRows();
         }
 
-        public void ExpandAll() => SetExpanded(Nodes, true);
+        public void ExpandAll() => WhileUpdating(() => SetExpanded(Nodes, true));
 
-        public void CollapseAll() => SetExpanded(Nodes, false);
+        public void CollapseAll() => WhileUpdating(() => SetExpanded(Nodes, false));
 
         private static void SetExpanded(TreeListNodes list, bool expanded)
         {
@@ -171,10 +171,24 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        public void UncheckAll()
+        public void UncheckAll() => WhileUpdating(() =>
         {
             foreach (TreeListNode node in AllNodes(Nodes))
                 node.CheckState = CheckState.Unchecked;
+        });
+
+        /// <summary>Changes many nodes and fills the rows once, at the end, rather than after each node.</summary>
+        private void WhileUpdating(Action change)
+        {
+            BeginUpdate();
+            try
+            {
+                change();
+            }
+            finally
+            {
+                EndUpdate();
+            }
         }
 
         private static IEnumerable<TreeListNode> AllNodes(TreeListNodes list) => list.SelectMany(n => new[] { n }.Concat(AllNodes(n.Nodes)));
@@ -186,13 +200,18 @@ namespace DevExpress.XtraTreeList
             {
                 CurrentCell = row.Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
                 // The row may have been current already (made so while the rows were filled).
-                if (CurrentRow == row && focusedNode != node)
-                {
-                    TreeListNode old = focusedNode;
-                    focusedNode = node;
-                    FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
-                }
+                if (CurrentRow == row)
+                    SetFocused(node);
             }
+        }
+
+        private void SetFocused(TreeListNode node)
+        {
+            if (node == focusedNode)
+                return;
+            TreeListNode old = focusedNode;
+            focusedNode = node;
+            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
         }
 
         public void BeginUnboundLoad() => BeginUpdate();
@@ -295,14 +314,8 @@ namespace DevExpress.XtraTreeList
         protected override void OnCurrentCellChanged(EventArgs e)
         {
             base.OnCurrentCellChanged(e);
-            if (filling)
-                return;
-            var node = CurrentRow?.Tag as TreeListNode;
-            if (node == focusedNode)
-                return;
-            TreeListNode old = focusedNode;
-            focusedNode = node;
-            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
+            if (!filling)
+                SetFocused(CurrentRow?.Tag as TreeListNode);
         }
 
         protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
