@@ -22,7 +22,7 @@ namespace DORLATIX.Maps.PVM
                     map.Tables.Add(new Table2D
                     {
                         Type = (TableType)table.TableClass,
-                        Channel = (byte)(table.Channel & ~0x07),
+                        Channel = (byte)(table.Channel - PVMTable.GetDeviceChannelIndex(table.Channel)),
                         MapPosition = (MapPosition)table.Position,
                         Cylinders = (Cylinder)cylinders,
                         Gears = (Gear)gears,

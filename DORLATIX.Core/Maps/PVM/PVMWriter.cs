@@ -39,7 +39,7 @@ namespace DORLATIX.Maps.PVM
                             DataAddress = data,
                             XAxisAddress = xAxis,
                             YAxisAddress = yAxis,
-                            Channel = (byte)((table.Channel & ~0x07) | channel),
+                            Channel = (byte)(table.Channel - PVMTable.GetDeviceChannelIndex(table.Channel) + channel),
                             TableClass = table.TableClass,
                             Dimension = table.YAxis == null ? TableDimension.X_AXIS_ONLY : TableDimension.X_AXIS_AND_Y_AXIS,
                             Position = (byte)table.Position,
@@ -95,9 +95,11 @@ namespace DORLATIX.Maps.PVM
                         case TableChannelType.FLOAT:
                             bytes.AddRange(BitConverter.GetBytes((uint)Math.Round(value * scale)));
                             break;
-                        default:
+                        case TableChannelType.SIGNED_INT_32:
                             bytes.AddRange(BitConverter.GetBytes((int)Math.Round(value * scale)));
                             break;
+                        default:
+                            throw new PVMException("Unsupported table channel type");
                     }
                 }
             }

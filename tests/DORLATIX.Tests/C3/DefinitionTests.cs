@@ -1,7 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using DORLATIX.Channels;
+using DORLATIX.Devices;
+using DORLATIX.Devices.Maps;
 using DORLATIX.Devices.PC5;
 using DORLATIX.Devices.PC5.C3;
 using DORLATIX.Devices.PC5.C3.PC5Network;
@@ -9,6 +10,7 @@ using DORLATIX.Devices.PC5.Configs;
 using DORLATIX.Devices.PC5.Devices;
 using DORLATIX.Devices.PC5.Drivers;
 using DORLATIX.Devices.PC5.Units;
+using DORLATIX.Maps;
 using DORLATIX.Maps.PVM;
 using DORLATIX.Reflash.data;
 using DORLATIX.Reflash.definition;
@@ -19,39 +21,30 @@ namespace DORLATIX.Tests.C3
     [Collection("C3 networks")]
     public class DefinitionTests
     {
-        /// <summary>
-        /// Stores, as a unit keeps its tables, one fuel table of map position 1 for cylinders 1 and 2
-        /// (a header for each, fuel adjustment channels 0xD0 and 0xD1, all six gears): X axis at FRAM
-        /// 0 (throttle 0, 50, 100), Y axis at 0xC0 (1000, 6000 rpm), tenths of percent at 0x180.
-        /// </summary>
-        static void StoreFuelTable(PC5Unit unit, params short[] tenths)
+        /// <summary>SolutionTests.FuelMap (fuel adjustment code 0xD0, cylinders 1 and 2) with cells 1.5, -2.5 and 12 and a last cell.</summary>
+        static ExportableMapCollection FuelMap(float lastCell)
         {
-            unit.Write(0x80000000, new byte[] { 3, 197, 0, 0 }.Concat(new[] { 0f, 50f, 100f }.SelectMany(BitConverter.GetBytes)).ToArray());
-            unit.Write(0x800000C0, new byte[] { 2, 28, 0, 0 }.Concat(new[] { 1000f, 6000f }.SelectMany(BitConverter.GetBytes)).ToArray());
-            unit.Write(0x80000180, tenths.SelectMany(BitConverter.GetBytes).ToArray());
-            var list = new List<byte>();
-            list.AddRange(BitConverter.GetBytes(2));
-            list.AddRange(BitConverter.GetBytes(0x80006008));
-            foreach (byte channel in new byte[] { 0xD0, 0xD1 })
-            {
-                list.AddRange(new byte[] { 0x80 | 0x40 | 1, (byte)TableClass.TableFuelAdjustType, 0x3F, channel });
-                list.AddRange(new[] { 0x80000000, 0x800000C0, 0x80000180 }.SelectMany(BitConverter.GetBytes));
-            }
-            unit.Write(0x80006000, list.ToArray());
+            ExportableMapCollection maps = SolutionTests.FuelMap(1.5f);
+            float[,] values = ((Table2D)maps[1].Tables.Single()).Values;
+            values[1, 0] = -2.5f;
+            values[2, 0] = 12;
+            values[2, 1] = lastCell;
+            return maps;
         }
 
         [Fact]
         public void NetworkImageAndDefinitionAreBuiltAndWritten()
         {
-            var pc5 = Networks.Unit(BoardID.PC5, ProductID.PC5, CanID.PC5, 2, NetworkDeviceId.SFM);
-            var sfm = Networks.Unit(BoardID.SFM, ProductID.SFM, CanID.SFM, 2);
-            StoreFuelTable(pc5, 15, 20, 30, 40, 50, 60);
+            var pc5 = Networks.Unit(BoardID.PC5, ProductID.PC5, CanID.PC5, 2, f => f.GetConfigurationByType<SystemInfo>().NumGears = 5, NetworkDeviceId.SFM);
+            var sfm = Networks.Unit(BoardID.SFM, ProductID.SFM, CanID.SFM, 2, f => f.GetConfigurationByType<SystemInfo>().NumGears = 4);
             pc5.PlugUsb();
             sfm.PlugUsb();
             try
             {
                 PC5Device pc5Device = Networks.Connected<PC5Device, BaseMainUsbDriver>(pc5);
                 SFMDevice sfmDevice = Networks.Connected<SFMDevice, BaseMainUsbDriver>(sfm);
+                foreach (BaseDevice unit in new BaseDevice[] { pc5Device, sfmDevice })
+                    ((IMapProvider)DeviceService.getAssociatedProvider(unit)).WriteMap(unit, FuelMap(6));
                 var adapter = new PC5DefinitionAdapter(Networks.Network<C3DevicePC5Net>(pc5Device, sfmDevice));
 
                 BaseFile stk = adapter.CreateStk();
@@ -60,21 +53,25 @@ namespace DORLATIX.Tests.C3
                 Assert.False(PC5DefinitionAdapter.IsModulePresent(SourceTypeID.IM5, stk.Image));
 
                 ECUDefinition definition = PC5DefinitionAdapter.CreateDefinition(stk);
-                TableDefinition fuel = definition.TableDefinitions["tbl_1_1_TableFuelAdjustType_180"];
-                Assert.Equal("Map Position 1.Fuel (Primary)", fuel.Group);
-                Assert.Equal(new[] { 0d, 50, 100 }, Enumerable.Range(0, 3).Select(x => fuel.X_Axis.GetValue(x, definition, stk.Image)));
-                Assert.Equal(1.5, fuel.GetValue(0, 0, definition, stk.ConfigTables, stk.Image), 3);
-                Assert.Equal(6.0, fuel.GetValue(2, 1, definition, stk.ConfigTables, stk.Image), 3);
-                // The SFM's setup tables are the PC5's, read at its part of the image.
-                Assert.Equal(2, definition.Query("@ after tbl_sfm_num_cylinders[0,0]", stk.Image));
+                // Each module's setup and tables are read at its own part of the image.
+                Assert.Equal(5, definition.Query("@ after tbl_pc5_num_gears[0,0]", stk.Image));
+                Assert.Equal(4, definition.Query("@ after tbl_sfm_num_gears[0,0]", stk.Image));
+                foreach (string module in new[] { "Fuel (Primary)", "Fuel (Secondary)" })
+                {
+                    TableDefinition fuel = definition.VisibleTableDefinitions.Single(t => t.Group.StartsWith("Map Position 1." + module));
+                    Assert.Equal(new[] { 0d, 50, 100 }, Enumerable.Range(0, 3).Select(x => fuel.X_Axis.GetValue(x, definition, stk.Image)));
+                    Assert.Equal(new[] { 1.5, -2.5, 12, 6 }, new[] { (0, 0), (1, 0), (2, 0), (2, 1) }.Select(c => fuel.GetValue(c.Item1, c.Item2, definition, stk.ConfigTables, stk.Image)));
+                }
                 Assert.StartsWith("PC5-3-1.0-", PC5DefinitionAdapter.SetupTuneCompat(definition, stk, new Version(1, 0)));
 
-                fuel.SetValue(0, 0, 9.5, definition, stk.ConfigTables, stk.Image);
-                adapter.WriteImage(stk.Image);
-                Assert.Equal(95, BitConverter.ToInt16(pc5.Read(0x80000180, 2), 0));
+                // A tune's map is copied into the image's matching table and written to the unit.
+                var doc = new FlashDocument(definition, stk);
+                PC5DefinitionAdapter.ImportMaps(doc, FuelMap(9.5f));
+                adapter.WriteImage(doc.Image);
+                Assert.Equal(((Table2D)FuelMap(9.5f)[1].Tables.Single()).Values, ((Table2D)pc5Device.ReadMap()[1].Tables.Single()).Values);
 
                 // A driver serving the image in place of the unit reads its map.
-                PVMDevice map = PC5DefinitionAdapter.ExportPvmMap(new FlashDocument(definition, stk)).Devices.Single(d => d.Tables.Count > 0);
+                PVMDevice map = PC5DefinitionAdapter.ExportPvmMap(doc).Devices.Single(d => d.Tables.Count > 0);
                 Assert.Equal(1, map.Tables.Single().Position);
                 Assert.Equal(new[] { 0f, 50, 100 }, map.Tables.Single().XAxis.Values);
             }

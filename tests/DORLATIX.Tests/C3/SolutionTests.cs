@@ -12,7 +12,6 @@ using DORLATIX.Devices.PC5.Drivers;
 using DORLATIX.Devices.Providers;
 using DORLATIX.Devices.Solutions;
 using DORLATIX.Maps;
-using DORLATIX.Maps.PVM;
 using DORLATIX.Tests.PC5;
 using Xunit;
 
@@ -21,13 +20,13 @@ namespace DORLATIX.Tests.C3
     [Collection("C3 networks")]
     public class SolutionTests
     {
-        /// <summary>A fuel table (signed 16-bit cells, one decimal) of map position 1 for cylinders 1 and 2.</summary>
+        /// <summary>A fuel table (fuel adjustment code 0xD0) of map position 1 for cylinders 1 and 2.</summary>
         internal static ExportableMapCollection FuelMap(float firstCell)
         {
             var table = new Table2D
             {
                 Type = TableType.FuelMain,
-                Channel = (byte)(((int)TableChannelType.SIGNED_INT_16 << 3) | (1 << 6)),
+                Channel = 0xD0,
                 MapPosition = (MapPosition)1,
                 Cylinders = Cylinder.Cylinder1 | Cylinder.Cylinder2,
                 XAxis = new TableAxis { Channel = AxisChannel.TPS, Values = new float[] { 0, 50, 100 } },

@@ -3,7 +3,6 @@ using System.Linq;
 using DORLATIX.Devices.Maps;
 using DORLATIX.Devices.PC5;
 using DORLATIX.Maps;
-using DORLATIX.Maps.PVM;
 using Xunit;
 
 namespace DORLATIX.Tests.PC5
@@ -18,8 +17,8 @@ namespace DORLATIX.Tests.PC5
             var table = new Table2D
             {
                 Type = (TableType)1,
-                // Signed 16-bit cells with one decimal place, output channel 0.
-                Channel = (byte)(((int)TableChannelType.SIGNED_INT_16 << 3) | (1 << 6)),
+                // Fuel adjustment, output channel 0.
+                Channel = 0xD0,
                 MapPosition = (MapPosition)1,
                 XAxis = new TableAxis { Channel = (AxisChannel)1, Values = new float[] { 1000, 4000 } },
                 YAxis = new TableAxis { Channel = (AxisChannel)2, Values = new float[] { 0, 50, 100 } },
