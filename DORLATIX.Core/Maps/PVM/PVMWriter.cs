@@ -95,11 +95,9 @@ namespace DORLATIX.Maps.PVM
                         case TableChannelType.FLOAT:
                             bytes.AddRange(BitConverter.GetBytes((uint)Math.Round(value * scale)));
                             break;
-                        case TableChannelType.SIGNED_INT_32:
+                        default:
                             bytes.AddRange(BitConverter.GetBytes((int)Math.Round(value * scale)));
                             break;
-                        default:
-                            throw new PVMException("Unsupported table channel type");
                     }
                 }
             }
