@@ -39,7 +39,7 @@ namespace DORLATIX.Maps.PVM
                             DataAddress = data,
                             XAxisAddress = xAxis,
                             YAxisAddress = yAxis,
-                            Channel = (byte)((table.Channel & ~0x07) | channel),
+                            Channel = (byte)(table.Channel - PVMTable.GetDeviceChannelIndex(table.Channel) + channel),
                             TableClass = table.TableClass,
                             Dimension = table.YAxis == null ? TableDimension.X_AXIS_ONLY : TableDimension.X_AXIS_AND_Y_AXIS,
                             Position = (byte)table.Position,
