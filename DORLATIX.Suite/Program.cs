@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using DORLATIX.Controls.DevX;
 using DORLATIX.Devices.PC5;
@@ -7,6 +8,8 @@ using DORLATIX.Devices.Providers;
 using DORLATIX.Devices.PV12;
 using DORLATIX.Devices.PV3;
 using DORLATIX.Suite.Shared;
+
+[assembly: InternalsVisibleTo("DORLATIX.Tests")]
 
 namespace DORLATIX.Suite
 {

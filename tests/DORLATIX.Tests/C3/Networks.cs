@@ -12,6 +12,7 @@ using DORLATIX.Devices.PC5.Channels;
 using DORLATIX.Devices.PC5.Drivers;
 using DORLATIX.Devices.PC5.Units;
 using DORLATIX.Tests.PC5;
+using DORLATIX.Tests.Suite;
 using Xunit;
 
 namespace DORLATIX.Tests.C3
@@ -65,8 +66,8 @@ namespace DORLATIX.Tests.C3
             return Units.Unit(guid, board, product, canId, Image(board, guid, "SN" + guid.ToString("N").Substring(0, 6), cylinders, setup, partners));
         }
     
-        /// <summary>The C3 provider, made once as the program loads its plug-ins.</summary>
-        public static readonly C3DeviceProvider Provider = new C3DeviceProvider();
+        /// <summary>The C3 provider the program's start made.</summary>
+        public static readonly C3DeviceProvider Provider = Started.Provider<C3DeviceProvider>();
 
         /// <summary>Waits (up to 20 s) until probe gives something other than null.</summary>
         public static T WaitFor<T>(Func<T> probe) where T : class

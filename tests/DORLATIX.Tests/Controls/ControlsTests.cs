@@ -8,6 +8,7 @@ using DORLATIX.Controls.DevX;
 using DORLATIX.Controls.DevX.Behavior;
 using DORLATIX.DevicePortal;
 using DORLATIX.Devices.DynoRT.Pendant;
+using DORLATIX.Tests.Suite;
 using Xunit;
 
 namespace DORLATIX.Tests.Controls
@@ -85,7 +86,7 @@ namespace DORLATIX.Tests.Controls
             Ui.Run(async () =>
             {
                 // The program clears the designer flag at start; only then is the list filled.
-                _PackageState.IsDesigner = false;
+                Started.Run();
                 var popup = new UnitPickerPopupEditor();
                 var picker = popup.UnitSelect;
                 Assert.Contains(UnitType.Speed, picker.SelectedUnitTypeItems());

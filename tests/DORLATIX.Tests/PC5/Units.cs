@@ -10,20 +10,19 @@ using DORLATIX.Devices.PC5.Channels;
 using DORLATIX.Devices.PC5.Configs;
 using DORLATIX.Devices.PC5.Drivers;
 using DORLATIX.Devices.PC5.Units;
+using DORLATIX.Tests.Suite;
 
 namespace DORLATIX.Tests.PC5
 {
     /// <summary>
-    /// Test helper: the PC5-family providers (made once, as the program loads its plug-ins), the
+    /// Test helper: the PC5-family providers (made once, by the program's start), the
     /// memory a unit leaves the factory with, and the units themselves (the code's own simulated
     /// unit over a MemoryImage, and the USB/CAN stand-in).
     /// </summary>
     static class Units
     {
-        public static readonly PC5Provider PC5 = new PC5Provider();
-        public static readonly UnknownProvider Unknown = new UnknownProvider();
-        public static readonly SFMProvider SFM = new SFMProvider();
-        public static readonly PC5FamilyProvider Family = new PC5FamilyProvider();
+        public static readonly PC5Provider PC5 = Started.Provider<PC5Provider>();
+        public static readonly SFMProvider SFM = Started.Provider<SFMProvider>();
 
         public const uint TableListAddress = 0x80006000;
 

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using DORLATIX.Devices;
 using DORLATIX.Devices.PV12;
 using DORLATIX.Devices.PV12.boot;
+using DORLATIX.Tests.Suite;
 using DZX.Devices.USB.Units;
 
 namespace DORLATIX.Tests.PV12
@@ -14,8 +15,8 @@ namespace DORLATIX.Tests.PV12
     /// </summary>
     static class PV12Bench
     {
-        public static readonly PV12Provider Provider = new PV12Provider();
-        public static readonly PVCXBootProvider BootProvider = new PVCXBootProvider();
+        public static readonly PV12Provider Provider = Started.Provider<PV12Provider>();
+        public static readonly PVCXBootProvider BootProvider = Started.Provider<PVCXBootProvider>();
 
         // Makes the providers before any unit is plugged in.
         static PV12Bench()

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using DORLATIX.Devices;
 using DORLATIX.Devices.PV3;
 using DORLATIX.Devices.PV3.Boot;
+using DORLATIX.Tests.Suite;
 using DZX.Devices.USB.Units;
 using Xunit;
 
@@ -16,8 +17,8 @@ namespace DORLATIX.Tests.PV3
     /// </summary>
     static class PV3Bench
     {
-        public static readonly PV3Provider Provider = new PV3Provider();
-        public static readonly PV3BootProvider BootProvider = new PV3BootProvider();
+        public static readonly PV3Provider Provider = Started.Provider<PV3Provider>();
+        public static readonly PV3BootProvider BootProvider = Started.Provider<PV3BootProvider>();
         private static int units;
 
         public static PV3Unit NewUnit(PV3Vehicle vehicle = null)
