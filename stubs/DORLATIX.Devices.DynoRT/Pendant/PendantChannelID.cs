@@ -10,11 +10,11 @@ namespace DORLATIX.Devices.DynoRT.Pendant
         SELECT = 1,
         LEFT = 2,
         RIGHT = 3,
-        /// <summary>The rocker switch positions, by their channel numbers.</summary>
-        Pendant_Rocker_08 = 8,
-        Pendant_Rocker_09 = 9,
-        Pendant_Rocker_10 = 10,
-        Pendant_Rocker_11 = 11,
-        Pendant_Rocker_12 = 12,
+        /// <summary>The rocker switch positions; like every pendant channel, numbered within 0..9.</summary>
+        Pendant_Rocker_08 = 5,
+        Pendant_Rocker_09 = 6,
+        Pendant_Rocker_10 = 7,
+        Pendant_Rocker_11 = 8,
+        Pendant_Rocker_12 = 9,
     }
 }

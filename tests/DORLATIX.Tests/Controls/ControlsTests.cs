@@ -8,6 +8,7 @@ using DORLATIX.Controls.DevX;
 using DORLATIX.Controls.DevX.Behavior;
 using DORLATIX.DevicePortal;
 using DORLATIX.Devices.DynoRT.Pendant;
+using DORLATIX.Tests.Portal;
 using Xunit;
 
 namespace DORLATIX.Tests.Controls
@@ -39,9 +40,15 @@ namespace DORLATIX.Tests.Controls
                 form.Show();
 
                 DynoPortal.FirePendantButton(PendantChannelID.Pendant_Rocker_08, true, null);
-                DynoPortal.FirePendantButton(PendantChannelID.Pendant_Rocker_12, true, null);
                 Assert.Equal(1, ups);
-                Assert.True(accepted);
+                // OK comes as the pendant sends it: a sample of its rocker 12 channel.
+                using (var dyno = new ConnectedDyno())
+                {
+                    dyno.Post(PendantChannelID.Pendant_Rocker_12, 0, SourceTypeID.Pendant);
+                    dyno.Post(PendantChannelID.Pendant_Rocker_12, 1, SourceTypeID.Pendant);
+                    await Ui.Until(() => accepted);
+                    dyno.Post(PendantChannelID.Pendant_Rocker_12, 0, SourceTypeID.Pendant);
+                }
 
                 // Once the form is closed the pendant no longer reaches it.
                 form.Close();
@@ -152,6 +159,36 @@ namespace DORLATIX.Tests.Controls
                 // A parent without a window gets no toast.
                 Assert.Null(ToastNotification.ShowMessage("x", 1000, new Form(), DisplayPosition.IN_CENTER));
                 await Task.Yield();
+            });
+        }
+
+        [Fact]
+        public void ConnectingAndDisconnectingADynoIsToastedInTheFocusedWindow()
+        {
+            Ui.Run(async () =>
+            {
+                var form = new Form();
+                var box = new TextBox();
+                form.Controls.Add(box);
+                form.Show();
+                box.Focus();
+                DeviceConnectionNotifier.Instance.RegisterSubscriber(form);
+                Task Toast(string text) => Ui.Until(() => Application.OpenForms.OfType<ToastNotification>().FirstOrDefault(t => t.Message.EndsWith(text)));
+                try
+                {
+                    using (new ConnectedDyno())
+                    {
+                        await Toast(" Connected");
+                        // Under Mono the toast takes the focus: the user clicks back into the window.
+                        form.Activate();
+                        box.Focus();
+                    }
+                    await Toast(" Disconnected");
+                }
+                finally
+                {
+                    DeviceConnectionNotifier.Instance.UnregisterSubscriber(form);
+                }
             });
         }
     }
