@@ -18,7 +18,9 @@ namespace DORLATIX.Devices.DynoRT.CPU
 
         public override IDeviceInfo GetInfo()
         {
-            return new CPUDeviceInfo { Guid = Guid };
+            var info = new CPUDeviceInfo { Guid = Guid };
+            GetDeviceInfo(info);
+            return info;
         }
     }
 }
