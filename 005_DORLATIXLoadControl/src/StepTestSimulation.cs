@@ -104,13 +104,6 @@ namespace DORLATIX.LoadControl
 			var mode = stepTest.Source;
 			Thread.MemoryBarrier();
 			var setpoint = setPoint1;
-			if (mode == LoadControlSource.Speed)
-			{
-				// For speed the raw set point is treated as mph and converted to ft/s before it is
-				// sent.
-				setpoint = (float)UnitsManager.Convert(Unit.Speed.mph, Unit.Speed.fps, setpoint, true);
-			}
-
 			if (IsValidSetPoint(setpoint, mode))
 			{
 				LoadManager.SetLoadControlRaw(mode, setpoint, setpoint);

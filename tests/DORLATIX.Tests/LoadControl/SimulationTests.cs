@@ -67,21 +67,20 @@ namespace DORLATIX.Tests.LoadControl
         [Fact]
         public void StepTestRaisesTheTargetOnceTheSpeedHeldWithinFivePercent()
         {
-            ChannelID speed = NewChannel(3, Unit.Speed.mph);
-            var test = new LoadStepTest();
-            test.InitUnconverted(LoadControlSource.Speed, 30, 10, 100);
+            ChannelID speed = NewChannel(3, Unit.Speed.fps);
+            // From 30 mph in 10 mph steps (kept in ft/s: 44 and 14.667), held 100 ms.
+            var test = new LoadStepTest { Source = LoadControlSource.Speed, StartValue = 30, StepValue = 10, HoldTime = 100 };
             Run(new StepTestSimulation(speed, test), () =>
             {
                 Assert.Equal(LoadTestMode.Step, LoadManager.TestMode);
-                // The raw target 30 is taken as mph and sent in ft/s: 44.
                 Eventually(() => WasSent(LoadControlSource.Speed, 44));
-                Feed(speed, 27); // 10 % off: the hold does not start (else 29 below would end it)
+                Feed(speed, 39.6); // 10 % off: the hold does not start (else 43 below would end it)
                 Thread.Sleep(150);
-                Feed(speed, 29); // within 5 %: the hold starts
-                Feed(speed, 31);
+                Feed(speed, 43); // within 5 %: the hold starts
+                Feed(speed, 45);
                 Assert.True(WasSent(LoadControlSource.Speed, 44));
                 Thread.Sleep(150);
-                Feed(speed, 30.5); // held past 100 ms: next step, 40 mph = 58.667 ft/s
+                Feed(speed, 44.5); // held past 100 ms: next step, 40 mph = 58.667 ft/s
                 Eventually(() => WasSent(LoadControlSource.Speed, 58.666667));
             }, speed);
         }
