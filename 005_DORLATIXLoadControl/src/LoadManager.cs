@@ -448,6 +448,7 @@ namespace DORLATIX.LoadControl
             Settings.Default.Reset();
             if (save)
             {
+                LoadSettings();
                 SaveSettings();
             }
         }

@@ -180,7 +180,7 @@ namespace DORLATIX.Tests.LoadControl
             }
             finally
             {
-                LoadManager.ResetLCSettings(false);
+                LoadManager.ResetLCSettings();
                 LoadManager.LoadSettings();
             }
             Assert.Equal(100, LoadManager.RpmIncrement.AsUnit(Unit.RPM.rpm));
