@@ -15,6 +15,9 @@ namespace DORLATIX.Controls.DevX.Dialogs {
 
         public FormDatatypeProperties() {
             InitializeComponent();
+            FieldWidths = (FieldWidth[])Enum.GetValues(typeof(FieldWidth));
+            comboBoxEditFieldWidth.Properties.Items.AddRange(FieldWidths.Cast<object>().ToArray());
+            comboBoxEditSkipWidth.Properties.Items.AddRange(FieldWidths.Cast<object>().ToArray());
         }
 
         public Datatype EditValue {

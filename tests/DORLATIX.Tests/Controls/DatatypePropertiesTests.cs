@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -19,7 +20,8 @@ namespace DORLATIX.Tests.Controls
                 var dlg = new FormDatatypeProperties();
                 dlg.Show();
                 dlg.EditValue = datatype;
-                TextEdit Edit(string name) => (TextEdit)typeof(FormDatatypeProperties).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg);
+                T Field<T>(string name) => (T)typeof(FormDatatypeProperties).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg);
+                TextEdit Edit(string name) => Field<TextEdit>(name);
 
                 Edit("textEditFactor").Text = "0.5";
                 Edit("textEditPrecision").Text = "20";
@@ -28,6 +30,13 @@ namespace DORLATIX.Tests.Controls
 
                 Assert.Equal(0.5, datatype.Factor);
                 Assert.Equal(2, datatype.Precision);
+
+                // The widths are offered; a picked one lands in the datatype.
+                var width = Field<ComboBoxEdit>("comboBoxEditFieldWidth");
+                Assert.Equal(new object[] { FieldWidth.VARIABLE_BYTE_LENGTH, FieldWidth.BYTE, FieldWidth.WORD, FieldWidth.DWORD }, width.Properties.Items.Cast<object>());
+                width.SelectedItem = FieldWidth.WORD;
+                Field<ComboBoxEdit>("comboBoxEditSkipWidth").SelectedItem = FieldWidth.DWORD;
+                Assert.Equal((FieldWidth.WORD, FieldWidth.DWORD), (datatype.Width, datatype.SkipWidth));
                 await Task.Yield();
             });
         }
