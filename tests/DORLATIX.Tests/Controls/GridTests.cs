@@ -114,6 +114,27 @@ namespace DORLATIX.Tests.Controls
         }
 
         [Fact]
+        public void PageUpAddsItsIncrementToTheSelectedCellsAndTheWheelMovesTheSelectedCell()
+        {
+            Ui.Run(async () =>
+            {
+                DevXGrid grid = ShowGrid(new Form { Size = new Size(500, 300) });
+                grid.Values = new float[,] { { 4.5f }, { 6 } };
+                var modified = new List<string>();
+                grid.CellValueModified += (s, e) => modified.Add($"{e.ColumnIndex},{e.RowIndex} {e.OriginalValue}->{e.Value}");
+                Send(grid, "OnKeyDown", new KeyEventArgs(Keys.A | Keys.Control));
+                Key(grid, Keys.PageUp);
+                Assert.Equal(new[] { "1,1 4.5->5.5", "2,1 6->7" }, modified);
+
+                // Two notches of the wheel down move the selected cell two rows down.
+                grid.YValues = new float[] { 10, 20, 30 };
+                Send(grid, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, -240));
+                Assert.Equal(new[] { grid.GetCell(1, 3) }, grid.GetSelected());
+                await Task.Yield();
+            });
+        }
+
+        [Fact]
         public void EditorChangesNothingOnEscapeOrTextThatIsNoNumber()
         {
             Ui.Run(async () =>
