@@ -1,4 +1,5 @@
 using DORLATIX.Channels;
+using DORLATIX.Channels.Units;
 
 namespace DORLATIX.Devices.PV3
 {
@@ -13,5 +14,20 @@ namespace DORLATIX.Devices.PV3
         public static readonly ChannelID SensorOneReadyID = new ChannelID(SourceTypeID.PV, 0, (uint)PV3ChannelID.Sensor1Ready, ChannelTypeID.Boolean, ChannelID.LiveFileIndex);
         public static readonly ChannelID SensorTwoReadyID = new ChannelID(SourceTypeID.PV, 0, (uint)PV3ChannelID.Sensor2Ready, ChannelTypeID.Boolean, ChannelID.LiveFileIndex);
         public static readonly ChannelID BeltTemperatureID = new ChannelID(SourceTypeID.PV, 0, (uint)PV3ChannelID.BeltTemperature, ChannelTypeID.Scalar, ChannelID.LiveFileIndex);
+
+        /// <summary>The channels above with their infos, for ChannelManager.AddSupported (PV3Provider does it once).</summary>
+        public static Channel[] CreateSupportedChannels()
+        {
+            var afr = new UnitID((byte)UnitTypeID.AirFuelRatio, (byte)AirFuelRatio.AFRUnitID.AFR);
+            ChannelInfo Info(string name, int precision, UnitID unit) => new ChannelInfo("Power Vision", "PV", name, "Power Vision", precision, false, unit, ChannelVisibility.Visible) { AlwaysLogged = true };
+            return new[]
+            {
+                new Channel(WidebandAFROneID, Info("Air Fuel Ratio 1", 2, afr)),
+                new Channel(WidebandAFRTwoID, Info("Air Fuel Ratio 2", 2, afr)),
+                new Channel(SensorOneReadyID, Info("Sensor 1 Ready", 0, null)),
+                new Channel(SensorTwoReadyID, Info("Sensor 2 Ready", 0, null)),
+                new Channel(BeltTemperatureID, Info("Belt Temperature", 1, null)),
+            };
+        }
     }
 }

@@ -42,6 +42,7 @@ namespace DORLATIX.Devices.PV3
             // With this false, the polling base keeps devices that have no driver, so
             // OnTimerCallback can retry InstallUSBDriver for them.
             removeDriverlessDevices = false; //don't allow this provider to remove the device when the driver is null, we need to own the driver handling for ourselves 
+            DORLATIX.Channels.ChannelManager.AddSupported(PV3ChannelProvider.CreateSupportedChannels());
             _notifier = WinusbNotifier.Instance;
             _notifier.DeviceConnectionChanged += new DeviceConnectionChangedHandler(WinusbNotifier_DeviceConnectionChanged);
             // Handles a device that was already plugged in before this provider subscribed, by

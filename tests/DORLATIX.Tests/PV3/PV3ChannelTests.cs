@@ -38,10 +38,13 @@ namespace DORLATIX.Tests.PV3
                     var sample = new TaskCompletionSource<Sample>();
                     ChannelChangedEvent changed = (id, s) => sample.TrySetResult(s);
                     ChannelManager.RegisterForOnChangedEvent(rpm, changed);
-                    unit.Stream((10, 3250), (11, 12.5));
+                    // The unit's own channels (wideband AFRs, sensor ready, belt temperature) come in the same packets.
+                    unit.Stream((10, 3250), (11, 12.5), (1, 13.2), (2, 14.6), (3, 1), (5, 41.5));
                     Assert.Equal(3250, (await sample.Task).UnconvertedValue);
-                    await Ui.Until(() => ChannelManager.GetChannelLatestSample(throttle) != null);
-                    Assert.Equal(12.5, ChannelManager.GetChannelLatestSample(throttle).UnconvertedValue);
+                    await Ui.Until(() => ChannelManager.GetChannelLatestSample(PV3ChannelProvider.BeltTemperatureID) != null);
+                    Assert.Equal(new[] { 12.5, 13.2, 14.6, 1, 41.5 }, new[] { throttle, PV3ChannelProvider.WidebandAFROneID, PV3ChannelProvider.WidebandAFRTwoID,
+                        PV3ChannelProvider.SensorOneReadyID, PV3ChannelProvider.BeltTemperatureID }.Select(id => ChannelManager.GetChannelLatestSample(id).UnconvertedValue));
+                    Assert.Equal("Air Fuel Ratio 1", ChannelManager.GetAvailableChannel(PV3ChannelProvider.WidebandAFROneID).Info.Name);
                     ChannelManager.UnregisterForOnChangedEvent(rpm, changed);
                 }
                 finally
