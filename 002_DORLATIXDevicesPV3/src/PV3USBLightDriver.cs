@@ -1045,9 +1045,9 @@ namespace DORLATIX.Devices.PV3
                 throw new DriverException("No Response from Device!");
             }
             
-            // This progress subscription is not disposed and times out after 10 s without a
-            // progress message, ending in an unhandled OnError.
-            this.MessageReceived
+            // The progress subscription is disposed once the flash completes or fails, as in
+            // WriteECU; until then a gap of over 10 s between progress messages ends in an unhandled OnError.
+            using var progressSubscription = this.MessageReceived
                 .Where((Pv3Message m) => m.Command == PV3USBCommand.UpdateProgress)
                 .Timeout(TimeSpan.FromSeconds(10))
                 .Subscribe((p) =>

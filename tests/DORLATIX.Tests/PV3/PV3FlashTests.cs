@@ -47,6 +47,10 @@ namespace DORLATIX.Tests.PV3
                     await device.FlashFile(stock, (percent, text) => steps.Enqueue(percent + " " + text));
                     Assert.Equal(stock, vehicle.EcuImage);
                     Assert.Contains("100 WRITING: Writing ECU", steps);
+
+                    // The flash's progress subscription ends with it (left open, its 10 s timeout ended the program).
+                    await device.ReadECU(report, CancellationToken.None);
+                    Assert.DoesNotContain(steps, s => s.Contains("READING"));
                 }
                 finally
                 {
