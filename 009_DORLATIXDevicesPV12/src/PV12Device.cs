@@ -62,10 +62,10 @@ namespace DORLATIX.Devices.PV12
 
     private static readonly Bitmap pv_icon_48 = Properties.Resources.pc_cx_icon48;
     /// <summary>
-    /// This is static, so it is read from the unit once per process and then shared by every
-    /// instance. A null result is retried on the next GetInfo call.
+    /// Read from this unit once, on the first GetInfo call. A null result is retried on the next
+    /// GetInfo call.
     /// </summary>
-    private static string SerialNumber = null;
+    private string SerialNumber = null;
 
     public PV12Device(byte index) : base(index)
     {

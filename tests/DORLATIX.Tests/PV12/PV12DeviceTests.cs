@@ -28,6 +28,10 @@ namespace DORLATIX.Tests.PV12
                 Assert.Equal(new Version(1, 0, 0, 3), info.BootloaderVersion);
                 Assert.Equal(48, info.Image.Width);
                 Assert.Equal("CX104233", device.GetSerialNumber());
+                // A second unit plugged in beside it shows its own serial number.
+                PV12Unit other = PV12Bench.NewUnit("CXB20002");
+                try { Assert.Equal("CXB20002", ((PV12DeviceInfo)(await PV12Bench.Plug(other)).GetInfo()).SerialNumber); }
+                finally { other.Unplug(); }
 
                 // The ECU is asked for its identity once OBD traffic is passed through.
                 Assert.Equal(CommandResult.ERR_OBD_IO, device.GetConnectedEcuID(out EcuID none));
