@@ -42,7 +42,11 @@ namespace DORLATIX.Reflash.control
                         {
                             ECUDefinition definition = ECUDefinition.Load(file);
                             if (!definitions.ContainsKey(definition.TuneCompatibility))
+                            {
                                 definitions.Add(definition.TuneCompatibility, definition);
+                                // Its monitors' channels are supported, so a device may post the ECU's values on them.
+                                ChannelManager.AddSupported(definition.Monitors.Values.Where(m => m.Channel != null).Select(m => new Channel(m.Channel, new ChannelInfo { Name = m.Name })).ToArray());
+                            }
                         }
                     }
                 }
@@ -52,9 +56,10 @@ namespace DORLATIX.Reflash.control
 
         private static bool filesLoaded;
 
-        /// <summary>The definition for the tune compatibility; false when none is known.</summary>
+        /// <summary>The definition for the tune compatibility (among all known, as GetAllDefinitions gives them); false when none is known.</summary>
         public static bool TryGetDefiniton(string tuneCompat, out ECUDefinition definition)
         {
+            GetAllDefinitions();
             lock (definitions)
                 return definitions.TryGetValue(tuneCompat, out definition);
         }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using DORLATIX.Channels;
 using DORLATIX.Reflash.definition.configuration;
 
 namespace DORLATIX.Reflash.definition
@@ -78,11 +79,25 @@ namespace DORLATIX.Reflash.definition
         /// max) and "table" elements (id, name, group, description, address or addressstring,
         /// rel, flags and children as space-separated lists, datatype, visible) whose optional "x"
         /// and "y" elements give the axes (id, name, length, address, datatype, flags, virtual).
+        /// The format is the project's own, extended for the live values (PV12Driver): the
+        /// "definition" element also names the ECU (vehiclemanufacturer, vehiclemodel,
+        /// ecumanufacturer, ecumodel) and holds "monitor" elements (id, name, type as a MonitorType
+        /// name, _OBD_Live_Monitor_ if none, pid: the OBD identifier, datatype, source and channel:
+        /// the SourceTypeID name and number of the channel posted on, components: the ids of
+        /// monitors listed before it).
         /// </summary>
         public static ECUDefinition Load(string path)
         {
             XElement root = XDocument.Load(path).Root;
-            var def = new ECUDefinition { SourceFilePath = path, Revision = (string)root.Attribute("revision"), TuneCompatibility = (string)root.Attribute("tunecompat") };
+            var def = new ECUDefinition
+            {
+                SourceFilePath = path, Revision = (string)root.Attribute("revision"),
+                EcuID = new EcuID
+                {
+                    TuneCompat = (string)root.Attribute("tunecompat"), VehicleManufacturer = (string)root.Attribute("vehiclemanufacturer"),
+                    VehicleModel = (string)root.Attribute("vehiclemodel"), EcuManufacturer = (string)root.Attribute("ecumanufacturer"), EcuModel = (string)root.Attribute("ecumodel"),
+                },
+            };
             foreach (XElement e in root.Elements("datatype"))
             {
                 def.Datatypes.Add((string)e.Attribute("id"), new Datatype
@@ -118,6 +133,21 @@ namespace DORLATIX.Reflash.definition
                 table.X_Axis = LoadAxis(def, e.Element("x"));
                 table.Y_Axis = LoadAxis(def, e.Element("y"));
                 def.TableDefinitions.Add(table.IDName, table);
+            }
+            foreach (XElement e in root.Elements("monitor"))
+            {
+                var monitor = new ChannelMonitor
+                {
+                    IDName = (string)e.Attribute("id"),
+                    Name = (string)e.Attribute("name") ?? (string)e.Attribute("id"),
+                    MonitorType = (MonitorType)Enum.Parse(typeof(MonitorType), (string)e.Attribute("type") ?? nameof(MonitorType._OBD_Live_Monitor_)),
+                    IndexAddr = (uint)ParseInt((string)e.Attribute("pid") ?? "0"),
+                    Channel = e.Attribute("channel") == null ? null : new ChannelID((SourceTypeID)Enum.Parse(typeof(SourceTypeID), (string)e.Attribute("source")), 0, (uint)ParseInt((string)e.Attribute("channel"))),
+                };
+                if (e.Attribute("datatype") != null)
+                    monitor.Datatype = def.Datatypes[(string)e.Attribute("datatype")];
+                monitor.Components.AddRange(Words(e.Attribute("components")).Select(c => def.Monitors[c]));
+                def.Monitors.Add(monitor.IDName, monitor);
             }
             return def;
         }

@@ -37,7 +37,9 @@ namespace DORLATIX.Tests.PV12
         [Fact]
         public async Task WidebandPacketsAndObdAnswersBecomeChannelValues()
         {
-            PV12Unit unit = UnitInAHonda("TC-HONDA1");
+            // The ECU's definition is the file Definitions/HondaDefinition.xml beside the program.
+            PV12Unit unit = PV12Bench.NewUnit();
+            unit.Vehicle = new PV3Vehicle { TuneCompat = "TC-HONDA1" };
             await PV12Bench.Plug(unit);
             try
             {
@@ -50,13 +52,15 @@ namespace DORLATIX.Tests.PV12
                     PV12ChannelProvider.WidebandO2Channel2SensorError, PV12ChannelProvider.WidebandO2Channel2DiagnosticCode }.Select(Latest));
                 Assert.Equal(new UnitID((byte)UnitType.AirFuelRatio, 0), ChannelManager.GetAvailableChannel(PV12ChannelProvider.WidebandO2Channel1AFR).Info.UnitId);
 
-                // Engine speed: (0x1A * 256 + 0xF8) / 4. The first answers only bring the ECU's identity and the channel in.
+                // Vehicle speed, engine load (128 / 2.55) and their sum. The first answers only bring the ECU's identity and the channels in.
+                ChannelID[] ids = new uint[] { 0x100D, 0x1004, 0x1100 }.Select(c => new ChannelID(SourceTypeID.PowerVision12, 0, c)).ToArray();
                 await Ui.Until(() =>
                 {
-                    unit.PassThrough(0x7E8, 0x41, 0x0C, 0x1A, 0xF8);
-                    return ChannelManager.GetChannelLatestSample(Rpm) != null;
+                    unit.PassThrough(0x7E8, 0x41, 0x0D, 42);
+                    unit.PassThrough(0x7E8, 0x41, 0x04, 128);
+                    return ChannelManager.GetChannelLatestSample(ids[2]) != null;
                 });
-                Assert.Equal(1726, Latest(Rpm));
+                Assert.Equal(new[] { 42, 50.196, 92.196 }, ids.Select(id => Math.Round(Latest(id), 3)));
                 Assert.Contains("TC-HONDA1", ChannelManager.GetTuneCompatsSeen());
             }
             finally
