@@ -41,9 +41,10 @@ namespace DORLATIX.Maps.PVM
             {
                 if (((int)table.Cylinders & (1 << bit)) != 0)
                     result.ApplyChannels(bit);
-                if (((int)table.Gears & (1 << bit)) != 0)
-                    result.ApplyGears((PVMTableGear)bit);
             }
+            // Gear g (bit g of Gears) is flag bit g-1; with no gear (or AllGears alone) the writer stores all the unit's gears.
+            if ((int)table.Gears >> 1 != 0)
+                result.ApplyGears((PVMTableGear)((int)table.Gears >> 1));
             return result;
         }
     }

@@ -18,7 +18,7 @@ namespace DORLATIX.Maps.PVM
                 foreach (PVMTable table in position)
                 {
                     var cylinders = table.Channels.Aggregate(0, (mask, c) => mask | (1 << c));
-                    var gears = table.Gears.Aggregate(0, (mask, g) => mask | (1 << (int)g));
+                    var gears = table.Gears.Aggregate(0, (mask, g) => mask | ((int)g << 1));
                     map.Tables.Add(new Table2D
                     {
                         Type = (TableType)table.TableClass,

@@ -4,7 +4,7 @@ namespace DORLATIX.Maps.PVM
 {
     /// <summary>
     /// A stored table: Values[x, y] over XAxis and, for a two-axis table, YAxis. One table can
-    /// serve several output channels and gears (one header each).
+    /// serve several output channels (one header each) and gears (flags in each header).
     /// </summary>
     public class PVMTable
     {

@@ -5,7 +5,7 @@ namespace DORLATIX.Maps.PVM
     /// <summary>
     /// A stored table's 16-byte header, as the unit (and PC5DefinitionAdapter) reads it: byte 0 holds
     /// the map Position in bits 0-5, an in-use flag in bit 6 and the Y-axis (Dimension) flag in
-    /// bit 7; then TableClass, TableId (the gear) and Channel one byte each; then the X axis, Y
+    /// bit 7; then TableClass, TableId (the gear flags) and Channel one byte each; then the X axis, Y
     /// axis and data device addresses (FRAM ones with the top bit set) at 4, 8 and 12.
     /// </summary>
     public struct PVMTableHeader

@@ -29,7 +29,7 @@ namespace DORLATIX.Maps.PVM
                 int yAxis = table.YAxis == null ? 0 : place(table.YAxis.ToBinary());
                 int data = place(EncodeValues(device, table));
                 var channels = table.Channels.Count > 0 ? table.Channels : new List<int> { PVMTable.GetDeviceChannelIndex(table.Channel) };
-                var gears = table.Gears.Count > 0 ? table.Gears : new List<PVMTableGear> { 0 };
+                var gears = table.Gears.Count > 0 ? table.Gears : new List<PVMTableGear> { (PVMTableGear)((1 << device.SystemInfo.NumberOfGears) - 1) };
                 foreach (int channel in channels)
                 {
                     foreach (PVMTableGear gear in gears)

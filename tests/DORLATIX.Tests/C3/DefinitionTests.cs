@@ -21,10 +21,11 @@ namespace DORLATIX.Tests.C3
     [Collection("C3 networks")]
     public class DefinitionTests
     {
-        /// <summary>SolutionTests.FuelMap (fuel adjustment code 0xD0, cylinders 1 and 2) with cells 1.5, -2.5 and 12 and a last cell.</summary>
-        static ExportableMapCollection FuelMap(float lastCell)
+        /// <summary>SolutionTests.FuelMap (fuel adjustment code 0xD0, cylinders 1 and 2) with cells 1.5, -2.5 and 12 and a last cell, for the given gears (none: all).</summary>
+        static ExportableMapCollection FuelMap(float lastCell, Gear gears = 0)
         {
             ExportableMapCollection maps = SolutionTests.FuelMap(1.5f);
+            ((Table2D)maps[1].Tables.Single()).Gears = gears;
             float[,] values = ((Table2D)maps[1].Tables.Single()).Values;
             values[1, 0] = -2.5f;
             values[2, 0] = 12;
@@ -44,7 +45,7 @@ namespace DORLATIX.Tests.C3
                 PC5Device pc5Device = Networks.Connected<PC5Device, BaseMainUsbDriver>(pc5);
                 SFMDevice sfmDevice = Networks.Connected<SFMDevice, BaseMainUsbDriver>(sfm);
                 foreach (BaseDevice unit in new BaseDevice[] { pc5Device, sfmDevice })
-                    ((IMapProvider)DeviceService.getAssociatedProvider(unit)).WriteMap(unit, FuelMap(6));
+                    ((IMapProvider)DeviceService.getAssociatedProvider(unit)).WriteMap(unit, FuelMap(6, unit == sfmDevice ? Gear.Gear1 | Gear.Gear3 : 0));
                 var adapter = new PC5DefinitionAdapter(Networks.Network<C3DevicePC5Net>(pc5Device, sfmDevice));
 
                 BaseFile stk = adapter.CreateStk();
@@ -56,17 +57,20 @@ namespace DORLATIX.Tests.C3
                 // Each module's setup and tables are read at its own part of the image.
                 Assert.Equal(5, definition.Query("@ after tbl_pc5_num_gears[0,0]", stk.Image));
                 Assert.Equal(4, definition.Query("@ after tbl_sfm_num_gears[0,0]", stk.Image));
-                foreach (string module in new[] { "Fuel (Primary)", "Fuel (Secondary)" })
+                // The PC5's table is for all its gears, the SFM's for gears 1 and 3.
+                foreach (var (module, group, gears) in new[] { ("Fuel (Primary)", "", "all gears"), ("Fuel (Secondary)", ".Gear Specific", "Gear 1,3") })
                 {
                     TableDefinition fuel = definition.VisibleTableDefinitions.Single(t => t.Group.StartsWith("Map Position 1." + module));
+                    Assert.Equal("Map Position 1." + module + group, fuel.Group);
+                    Assert.EndsWith(" and " + gears + ".", fuel.Description);
                     Assert.Equal(new[] { 0d, 50, 100 }, Enumerable.Range(0, 3).Select(x => fuel.X_Axis.GetValue(x, definition, stk.Image)));
                     Assert.Equal(new[] { 1.5, -2.5, 12, 6 }, new[] { (0, 0), (1, 0), (2, 0), (2, 1) }.Select(c => fuel.GetValue(c.Item1, c.Item2, definition, stk.ConfigTables, stk.Image)));
                 }
                 Assert.StartsWith("PC5-3-1.0-", PC5DefinitionAdapter.SetupTuneCompat(definition, stk, new Version(1, 0)));
 
-                // A tune's map is copied into the image's matching table and written to the unit.
+                // A tune's map for the PC5's five gears is copied into the image's matching table and written to the unit.
                 var doc = new FlashDocument(definition, stk);
-                PC5DefinitionAdapter.ImportMaps(doc, FuelMap(9.5f));
+                PC5DefinitionAdapter.ImportMaps(doc, FuelMap(9.5f, Gears.setAllGears(5)));
                 adapter.WriteImage(doc.Image);
                 Assert.Equal(((Table2D)FuelMap(9.5f)[1].Tables.Single()).Values, ((Table2D)pc5Device.ReadMap()[1].Tables.Single()).Values);
 
