@@ -90,7 +90,7 @@ namespace DORLATIX.DevicePortal {
             if (down) {
                 lock (_pendantDownHandlers) {
                     PendantButtonEventArgs e = new PendantButtonEventArgs(button);
-                    foreach (PendantButtonHandler handler in _pendantDownHandlers) {
+                    foreach (PendantButtonHandler handler in _pendantDownHandlers.ToArray()) {
                         handler(sender, e);
                         if (e.Handled) return;
                     }
@@ -98,7 +98,7 @@ namespace DORLATIX.DevicePortal {
             } else {
                 lock (_pendantUpHandlers) {
                     PendantButtonEventArgs e = new PendantButtonEventArgs(button);
-                    foreach (PendantButtonHandler handler in _pendantUpHandlers) {
+                    foreach (PendantButtonHandler handler in _pendantUpHandlers.ToArray()) {
                         handler(sender, e);
                         if (e.Handled) return;
                     }
