@@ -20,11 +20,11 @@ namespace DORLATIX.Controls.DevX.Behavior
         public IntTextEditBehavior(DevExpress.XtraEditors.TextEdit edit, object target, string propertyName)
             : base(edit, target, propertyName)
         {
-            // The property is written only for text that parses and lies within the bounds; in
-            // every other case the result is AllowNullValue.
+            // The property is written only for text that parses and lies within the bounds; empty
+            // text yields AllowNullValue and any other text yields false.
             this.DoValidate = (text) =>
             {
-                var success = this.AllowNullValue;
+                var success = string.IsNullOrEmpty(text) && this.AllowNullValue;
                 int result;
                 if (text != null
                     && Int32.TryParse(text, out result)
