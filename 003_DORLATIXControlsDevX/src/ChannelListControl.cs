@@ -65,7 +65,7 @@ namespace DORLATIX.Controls.DevX
                     }
                     else
                     {
-                        InternalSetChannels(_inputChannels);
+                        SetChannels(_inputChannels.ToArray());
                     }
                 }
 
