@@ -100,6 +100,13 @@ namespace DORLATIX.Controls.DevX.Dialogs
                         current = current.Parent;
                     }
 
+                    if (!current.IsSame(RootDirectory))
+                    {
+                        directoryList.Clear();
+                    }
+
+                    directoryList.AddFirst(RootDirectory);
+
                     var lastNode = rootNode;
                     for (var node = directoryList.First; node != null; node = node.Next)
                     {
