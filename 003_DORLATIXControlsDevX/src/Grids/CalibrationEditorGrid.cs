@@ -556,6 +556,7 @@ namespace DORLATIX.Controls.DevX.Grids
             // With no skin, the system colors set above remain.
             ApplyColors();
 
+            mTmrHeaderModFlash.SynchronizingObject = this;
             mTmrHeaderModFlash.Elapsed += TmrHeaderModFlash_Elapsed;
 
             base.MultipleCellValuesChanged += CalibrationEditorGrid_MultipleCellValuesChanged;
@@ -1198,7 +1199,7 @@ namespace DORLATIX.Controls.DevX.Grids
 
 				// The Z label sits one corner height above the bottom, under the grid, and has the
 				// same width as the X label.
-				labelZ.Top = Bottom - cornerRect.Height;
+				labelZ.Top = ClientRectangle.Height - cornerRect.Height;
 				labelZ.Left = cornerRect.Left + cornerRect.Width;
 				labelZ.Height = cornerRect.Height;
 				labelZ.Width = ClientRectangle.Width - cornerRect.Width - Padding.Horizontal - headerPadding.Horizontal;
