@@ -263,12 +263,20 @@ namespace DORLATIX.Controls.DevX.Grids
                             tOutOfRange = true;
                         }
                     }
+                    else
+                    {
+                        tOutOfRange = true;
+                    }
                     if (float.TryParse(txtValueEndOfRange.EditValue.ToString(), out tTextValue))
                     {
                         if (tTextValue > mMaxValue || tTextValue < mMinValue)
                         {
                             tOutOfRange = true;
                         }
+                    }
+                    else
+                    {
+                        tOutOfRange = true;
                     }
                 }
                 if (tOutOfRange)
