@@ -222,7 +222,7 @@ namespace DORLATIX.Controls.DevX.Nodes {
           // The drop point is converted to client coordinates, and the node is centred on it using
           // integer halves. Example: a 120x60 node dropped at (400,300) gets the rectangle
           // (340,270,120,60).
-          Point relativeLocation = PointToClient(new Point(e.X, e.Y));
+          Point relativeLocation = DragPanel.PointToClient(new Point(e.X, e.Y));
           DragPanel.SetNodeDimensions(newNode, new Rectangle(relativeLocation.X - NodeDisplayInfo.NodeSize.Width / 2, relativeLocation.Y - NodeDisplayInfo.NodeSize.Height / 2, NodeDisplayInfo.NodeSize.Width, NodeDisplayInfo.NodeSize.Height));
           DragPanel.Invalidate();
         }
