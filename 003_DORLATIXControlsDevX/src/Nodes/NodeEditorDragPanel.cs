@@ -669,7 +669,7 @@ namespace DORLATIX.Controls.DevX.Nodes
                 bool hideHint = false;
                 // The null check stops empty space from matching a null LastErrorNode when there
                 // is no error.
-                if (hitInfo.Node == this.Nodes.LastErrorNode && this.Nodes.LastErrorNode != null)
+                if (this.Nodes != null && hitInfo.Node == this.Nodes.LastErrorNode && this.Nodes.LastErrorNode != null)
                 {
                     toolTipController1.ShowHint(this.Nodes.LastError.Message, this.PointToScreen(e.Location));
                 }
