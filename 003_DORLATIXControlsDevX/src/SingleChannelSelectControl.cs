@@ -333,6 +333,7 @@ namespace DORLATIX.Controls.DevX
             imageListBoxControlSources.Items.Clear();
             CultureInfo cultureInfo = Thread.CurrentThread.CurrentUICulture;
             int closestSourceScore = int.MaxValue;
+            if (Channels != null)
             foreach (var source in Channels)
             {
                 // Case-insensitive substring match under the current UI culture; an empty search
