@@ -20,7 +20,7 @@ namespace DORLATIX.Controls.DevX
         /// -1 means the decimal count comes from the user's selected unit for the value's type.
         /// </summary>
         [System.ComponentModel.DefaultValue(-1)]
-        public int Precision { get; set; }
+        public int Precision { get; set; } = -1;
         public bool ShowLabel { get; set; }
         public Color SliderColor { get; set; }
         public Color SliderBackColor { get; set; }
