@@ -231,15 +231,15 @@ namespace DORLATIX.Controls.DevX {
 					var workingArea = Screen.FromControl(this).WorkingArea;
 					var loc = Location;
 
-					if(loc.X < 0)
-						loc.X = 0;
+					if(loc.X < workingArea.X)
+						loc.X = workingArea.X;
 					if(loc.X + Width > workingArea.X + workingArea.Width)
-						loc.X = workingArea.Width - (Width + 20);
+						loc.X = workingArea.X + workingArea.Width - (Width + 20);
 
-					if(loc.Y < 0)
-						loc.Y = 0;
+					if(loc.Y < workingArea.Y)
+						loc.Y = workingArea.Y;
 					if(loc.Y + Height > workingArea.Y + workingArea.Height)
-						loc.Y = workingArea.Height - (Height + 20);
+						loc.Y = workingArea.Y + workingArea.Height - (Height + 20);
 
 					Location = loc;
 
