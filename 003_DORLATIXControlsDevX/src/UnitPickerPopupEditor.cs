@@ -84,11 +84,14 @@ namespace DORLATIX.Controls.DevX {
 					// The handler is unsubscribed so the event raised by SelectUnit does not come
 					// back into this editor.
 					UnitsManager.OnSelectedUnitChanged -= UnitsManager_OnUnitChanged;
-					UnitsManager.SelectUnit(UnitSelect.SelectedUnit.Id);
-					UnitsManager.OnSelectedUnitChanged += UnitsManager_OnUnitChanged;
-					// If SelectUnit throws, EndChangingChannelList is never called and the
-					// UnitsManager handler is not resubscribed.
-					ChannelManager.EndChangingChannelList();
+					try {
+						UnitsManager.SelectUnit(UnitSelect.SelectedUnit.Id);
+					} finally {
+						UnitsManager.OnSelectedUnitChanged += UnitsManager_OnUnitChanged;
+						// EndChangingChannelList is called and the UnitsManager handler is
+						// resubscribed even when SelectUnit throws.
+						ChannelManager.EndChangingChannelList();
+					}
 				} catch(Exception ex) {
 					XtraMessageBox.Show(this, "An error occurred while changing the selected unit: " + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					Logger.Log(ex, "Error changing unit selection from Data Center");
