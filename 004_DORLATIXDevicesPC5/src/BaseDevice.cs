@@ -511,8 +511,7 @@ namespace DORLATIX.Devices.PC5
                 {
                     foreach (MemorySector flashSector in flashSectorArr.Sectors)
                     {
-                        // EndAddress is compared inclusively here, but BufferNewFlashData treats
-                        // it as exclusive. The first match wins.
+                        // EndAddress is compared inclusively here. The first match wins.
                         if (address >= flashSector.Address && address <= flashSector.EndAddress)
                         {
                             return flashSector;
@@ -834,8 +833,8 @@ namespace DORLATIX.Devices.PC5
                     uint memStartAddress = memoryImage.Blocks[i].Address;
                     // This loop walks sector by sector from the block start until the block end is
                     // covered. It adds each sector not yet in the list, so sectors shared by
-                    // several blocks are erased once. It stops as soon as it meets a sector
-                    // already listed.
+                    // several blocks are erased once. Sectors already listed are passed over and
+                    // the walk goes on to the next sector.
                     while (didIHaveAllTheSectors == 1)
                     {
                         // This returns null for an address past the last defined flash sector
@@ -846,23 +845,21 @@ namespace DORLATIX.Devices.PC5
                             if (sectorToErase.Address == tmpsector.Address)
                             {
                                 didIBlockDataChange = 1;
-                                didIHaveAllTheSectors = 0;
                                 break;
                             }
                         }
                         if (didIBlockDataChange == 0)
                         {
                             sectors.Add(tmpsector);
-                            // A sector size is added to the block start rather than to the sector
-                            // start. A block that begins partway into a sector therefore steps in
-                            // sector-sized strides from that offset.
-                            if (memStartAddress + tmpsector.Size >= memoryImage.Blocks[i].EndAddress)
-                            {
-                                didIHaveAllTheSectors = 0;
-                            }
-                            else
-                                memStartAddress = memStartAddress + tmpsector.Size;
                         }
+                        // Each step moves to the start of the next sector, so a block that begins
+                        // partway into a sector still reaches every sector it covers.
+                        if (tmpsector.EndAddress >= memoryImage.Blocks[i].EndAddress)
+                        {
+                            didIHaveAllTheSectors = 0;
+                        }
+                        else
+                            memStartAddress = tmpsector.Address + tmpsector.Size;
                         didIBlockDataChange = 0;
                     }
                     flashMemory.Add(memoryImage.Blocks[i]);
@@ -892,37 +889,38 @@ namespace DORLATIX.Devices.PC5
                 if (sectorToErase.Access != MemorySectorAccess.ReadWrite)
                 {
                     byte[] sectorData = ReadMemory(sectorToErase.Address, sectorToErase.Size, null);
+                    sb.Data = sectorData;
 
                     for (int j = 0; j < flashMemory.Count; j++)
                     {
-                        if (flashMemory[j].Address >= sectorToErase.Address && flashMemory[j].Address < sectorToErase.EndAddress)
+                        if (flashMemory[j].Address < sectorToErase.Address + sectorToErase.Size && flashMemory[j].Address + (uint)flashMemory[j].Data.Length > sectorToErase.Address)
                         {
-                            uint offSet = flashMemory[j].Address - sectorToErase.Address;
-                            // The copy length is capped at the sector length, not at the space
-                            // left after the offset. A block that starts partway into the sector
-                            // must still end inside it, or Array.Copy throws.
-                            int length = flashMemory[j].Data.Length < sectorData.Length ? flashMemory[j].Data.Length : sectorData.Length;
-                            Array.Copy(flashMemory[j].Data, 0, sectorData, offSet, length);
-                            sb.Data = sectorData;
+                            // Only the part of the block that lies inside this sector is copied.
+                            uint start = Math.Max(flashMemory[j].Address, sectorToErase.Address);
+                            uint end = Math.Min(flashMemory[j].Address + (uint)flashMemory[j].Data.Length, sectorToErase.Address + sectorToErase.Size);
+                            Array.Copy(flashMemory[j].Data, start - flashMemory[j].Address, sectorData, start - sectorToErase.Address, end - start);
                         }
                     }
                 }
                 else
                 {
-                    // For ReadWrite sectors, only the last block that starts inside the sector is
-                    // kept as the sector's data. No old contents are read back.
+                    // For ReadWrite sectors, only the part of the last block overlapping the sector
+                    // is kept, at its own address. No old contents are read back.
                     for (int j = 0; j < flashMemory.Count; j++)
                     {
-                        if (flashMemory[j].Address >= sectorToErase.Address && flashMemory[j].Address < sectorToErase.EndAddress)
+                        if (flashMemory[j].Address < sectorToErase.Address + sectorToErase.Size && flashMemory[j].Address + (uint)flashMemory[j].Data.Length > sectorToErase.Address)
                         {
-                            sb.Data = new byte[flashMemory[j].Size];
-                            sb.Data = flashMemory[j].Data;
+                            uint start = Math.Max(flashMemory[j].Address, sectorToErase.Address);
+                            uint end = Math.Min(flashMemory[j].Address + (uint)flashMemory[j].Data.Length, sectorToErase.Address + sectorToErase.Size);
+                            sb.Address = start;
+                            sb.Data = new byte[end - start];
+                            Array.Copy(flashMemory[j].Data, start - flashMemory[j].Address, sb.Data, 0, end - start);
                         }
                     }
                 }
-                // This expects sb.Data to have been set. A sector with no block starting inside it
-                // leaves Data as whatever MemoryBlock initially holds.
-                if (sb.Data.Length != 0)
+                // A ReadWrite sector with no block overlapping it leaves Data as whatever
+                // MemoryBlock initially holds, and is skipped.
+                if (sb.Data != null && sb.Data.Length != 0)
                 {
                     blocksFlash.Add(sb);
                 }
@@ -1012,6 +1010,8 @@ namespace DORLATIX.Devices.PC5
                 // failure, the unit is left in boot mode.
                 this.ChangeInterface("Main");
             }
+            else
+                throw new DriverException("Flash erase or write failed.");
             }
         }
 
