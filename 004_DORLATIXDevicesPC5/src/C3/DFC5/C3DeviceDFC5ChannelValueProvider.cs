@@ -118,6 +118,8 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
             if (!InCallback)
             {
                 InCallback = true;
+                try
+                {
                 ChannelID[] newActivatedIDs = GetActivatedValues();
                 // A null previous set never compares equal, so the first tick always runs the
                 // sync; activatedIDs is only stored once a matching contributor is found, so with
@@ -188,8 +190,12 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
                         }
                     }
                 }
-                // If anything above throws, the flag stays set and every later tick is skipped.
+                }
+                finally
+                {
+                // The flag is cleared even if the sync above throws, so later ticks still run.
                 InCallback = false;
+                }
             }
         }
 
