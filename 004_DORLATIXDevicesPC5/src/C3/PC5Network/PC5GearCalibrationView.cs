@@ -336,7 +336,8 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
 
 							// The gear value is rpm divided by speed. For example, 3000 rpm at
 							// speed 60 gives 50.
-							latestGearSample = new Sample(latestRpmSample.Value / latestVehSpeedSample.Value, latestVehSpeedSample.Time);
+							if (latestVehSpeedSample.Value != 0)
+								latestGearSample = new Sample(latestRpmSample.Value / latestVehSpeedSample.Value, latestVehSpeedSample.Time);
 						}
 					}
 					break;
