@@ -232,13 +232,13 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
         }
 
         /// <summary>
-        /// The lease is released only from the finalizer, whose timing is left to the garbage
-        /// collector, so activations can outlive any use of this provider. Guid.Empty marks the
-        /// lease as released.
+        /// The lease is released on dispose, and the finalizer releases it if dispose never ran.
+        /// Guid.Empty marks the lease as released.
         /// </summary>
         ~PC5NetChannelValueProvider()
         {
-            ChannelManager.ReleaseLease(PC5LeaseId);
+            if (PC5LeaseId != Guid.Empty)
+                ChannelManager.ReleaseLease(PC5LeaseId);
             PC5LeaseId = Guid.Empty;
         }
 
@@ -585,6 +585,20 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
 
         protected override void DisposeManaged()
         {
+            this.channelRequestTimer.Enabled = false;
+            this.channelRequestTimer.Elapsed -= new ElapsedEventHandler(channelRequestTimer_Elapsed);
+            this.channelRequestTimer.Dispose();
+            if (sfmDevice != null)
+                sfmDevice.onChannelReceived -= new onPC5ChannelReceived(sfmDevice_onChannelReceived);
+            if (ignDevice != null)
+                ignDevice.onChannelReceived -= new onPC5ChannelReceived(ignDevice_onChannelReceived);
+            if (pc5Device != null)
+                pc5Device.onChannelReceived -= new onPC5ChannelReceived(pc5Device_onChannelReceived);
+            if (PC5LeaseId != Guid.Empty)
+            {
+                ChannelManager.ReleaseLease(PC5LeaseId);
+                PC5LeaseId = Guid.Empty;
+            }
         }
 
         public override ChannelID GetMapPositionId()
@@ -632,7 +646,9 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
         public override ChannelID BaseToC3Channel(DeviceChannelID baseId)
         {
             // This reads the data file on each call rather than using the cached GetSystemInfo,
-            // and it needs pc5Device to be set.
+            // and it returns null when pc5Device is not set.
+            if (pc5Device == null)
+                return null;
             SystemInfo systemInfo = (pc5Device.ReadDataFile(false)).GetConfigurationByType<SystemInfo>();
             // The mapping always uses source type 0x0001 regardless of the actual device class.
             PC5NetChannelID chanID = ChannelMapper.getNetChannel(0x0001, systemInfo, baseId);
