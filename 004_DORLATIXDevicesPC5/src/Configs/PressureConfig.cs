@@ -278,13 +278,13 @@ namespace DORLATIX.Devices.PC5.Configs
         public override byte[] SerializeBinary()
         {
             byte[] data = new byte[4];
-            // Rounds to three decimals before scaling so that float error cannot drop a millivolt.
+            // Rounds to three decimals and again after scaling so that float error cannot drop a millivolt.
             // The cast to ushort does not check its range, so a negative voltage or one above
             // 65.535 V wraps or is undefined rather than raising an error.
-            BitConverter.GetBytes((ushort)(Math.Round(Voltage, 3, MidpointRounding.AwayFromZero) * 1000)).CopyTo(data, 0);
+            BitConverter.GetBytes((ushort)Math.Round(Math.Round(Voltage, 3, MidpointRounding.AwayFromZero) * 1000, MidpointRounding.AwayFromZero)).CopyTo(data, 0);
             // The pressure is scaled by 100 into a short. Values outside -327.68..327.67 do not
             // fit into the field.
-            BitConverter.GetBytes((short)(Math.Round(Pressure, 2, MidpointRounding.AwayFromZero) * 100)).CopyTo(data, 2);
+            BitConverter.GetBytes((short)Math.Round(Math.Round(Pressure, 2, MidpointRounding.AwayFromZero) * 100, MidpointRounding.AwayFromZero)).CopyTo(data, 2);
 
             return data;
         }
