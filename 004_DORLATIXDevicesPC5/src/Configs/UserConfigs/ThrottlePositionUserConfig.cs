@@ -109,12 +109,11 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
                 tps2 = config.TPSTranslation10.TPS;
             }
 
-            // Whichever endpoint has the higher TPS or the higher voltage becomes "open". This
+            // Whichever endpoint has the higher TPS becomes "open". This
             // supports sensors whose voltage falls as the throttle opens. For example, point 1 at
-            // 4.5 V and 0% with last point 0.5 V and 100% gives open 4.5 and closed 0.5, since
-            // volt1 exceeds volt2.
-            if (tps1 > tps2 || 
-                volt1 > volt2)
+            // 4.5 V and 0% with last point 0.5 V and 100% gives open 0.5 and closed 4.5, since
+            // tps2 exceeds tps1.
+            if (tps1 > tps2)
             {
                 this.openVoltage = volt1;
                 this.closedVoltage = volt2;
@@ -185,7 +184,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
 
                 // Same open and closed rule as on load. The two must stay identical, or an
                 // unedited page would look changed and overwrite the table.
-                if (tps1 > tps2 || volt1 > volt2)
+                if (tps1 > tps2)
                 {
                     openV = volt1;
                     closedV = volt2;
