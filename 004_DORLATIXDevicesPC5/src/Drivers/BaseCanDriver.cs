@@ -139,20 +139,25 @@ namespace DORLATIX.Devices.PC5.Drivers
 					}
 				}
 			}
-			// When both regions are requested, only the FRAM results are returned, and addresses
-			// in neither region are skipped without an error.
-			if (framAddresses.Count > 0)
+			// Results follow the order of the requested addresses, and addresses in neither
+			// region are skipped without an error.
+			List<byte[]> framResults = framAddresses.Count > 0 ? ReadFram (framAddresses, framCounts, progressDelegate) : new List<byte[]> ();
+			List<byte[]> flashResults = flashAddresses.Count > 0 ? ReadFlash (flashAddresses, flashCounts, progressDelegate) : new List<byte[]> ();
+			List<byte[]> results = new List<byte[]> ();
+			int framIndex = 0;
+			int flashIndex = 0;
+			for (int i = 0; i < addresses.Count; i++)
 			{
-				return ReadFram (framAddresses, framCounts, progressDelegate);
+				if (addresses [i] >= PC5DeviceMemoryRegions.PC5FRAMAddressRangedStartAddress && addresses [i] < PC5DeviceMemoryRegions.PC5FRAMAddressRangedEndAddress)
+				{
+					results.Add (framResults [framIndex++]);
+				}
+				else if (addresses [i] >= PC5DeviceMemoryRegions.PC5FLASHAddressRangedStartAddress && addresses [i] < PC5DeviceMemoryRegions.PC5FLASHAddressRangedEndAddress)
+				{
+					results.Add (flashResults [flashIndex++]);
+				}
 			}
-			else if (flashAddresses.Count > 0)
-			{
-				return ReadFlash (flashAddresses, flashCounts, progressDelegate);
-			}
-			else
-			{
-				return new List<byte[]> ();
-			}
+			return results;
 		}
 
 		public byte[] ReadFram (uint address, int count, ProgressDelegate progressDelegate)
@@ -705,6 +710,7 @@ namespace DORLATIX.Devices.PC5.Drivers
 								retVal = false;
 								throw new DriverException(DisplayName, "SetAddress", "Device response frame was a invalid address");
 							}
+							retVal = true;
 						}
 						else
 						{
@@ -790,11 +796,12 @@ namespace DORLATIX.Devices.PC5.Drivers
 
 					switch (chType)
 					{
-						// U8 and S8 both read byte 1 as an unsigned byte, so an S8 value is never
-						// negative here.
+						// U8 reads byte 1 as an unsigned byte and S8 reads it as a signed byte.
 						case DeviceChannelType.U8:
-						case DeviceChannelType.S8:
 							data = responses[i].Data[1];
+							break;
+						case DeviceChannelType.S8:
+							data = (sbyte)responses[i].Data[1];
 							break;
 						case DeviceChannelType.U16:
 							data = BitConverter.ToUInt16(responses[i].Data, 1);
@@ -845,9 +852,8 @@ namespace DORLATIX.Devices.PC5.Drivers
 					Frame response = Communication.Exchange (request, CreateListenerKey (request), CommsTimeout);
 					if (response != null)
 					{
-						// Success tests the decimal constant 1000 against the reply ID, not bit 12
-						// of the listener key.
-						if ((response.ID & 1000) != 0)
+						// Success follows the acknowledge flag of the reply.
+						if (PC5CanProtocol.GetIsACK(response))
 						{
 							success = true;
 						}
@@ -872,7 +878,7 @@ namespace DORLATIX.Devices.PC5.Drivers
 					Frame response = Communication.Exchange (request, CreateListenerKey (request), CommsTimeout);
 					if (response != null)
 					{
-						if ((response.ID & 1000) != 0)
+						if (PC5CanProtocol.GetIsACK(response))
 						{
 							success = true;
 						}
@@ -896,7 +902,7 @@ namespace DORLATIX.Devices.PC5.Drivers
 					Frame response = Communication.Exchange (request, CreateListenerKey (request), CommsTimeout);
 					if (response != null)
 					{
-						if ((response.ID & 1000) != 0)
+						if (PC5CanProtocol.GetIsACK(response))
 						{
 							success = true;
 						}
@@ -936,7 +942,7 @@ namespace DORLATIX.Devices.PC5.Drivers
 						{
 							// Replies that fail this ID test are skipped without an error, so
 							// their part of the list stays zero.
-							if ((frame.ID & 1000) != 0)
+							if ((frame.ID & 0x1000) != 0)
 							{
 								MainCANCommand theCommand = (MainCANCommand)PC5CanProtocol.GetCommand(frame);
 								switch (theCommand)
@@ -986,7 +992,7 @@ namespace DORLATIX.Devices.PC5.Drivers
 					Frame response = Communication.Exchange (request, CreateListenerKey (request), CommsTimeout);
 					if (response != null)
 					{
-						if ((response.ID & 1000) != 0)
+						if (PC5CanProtocol.GetIsACK(response))
 						{
 							success = true;
 						}
