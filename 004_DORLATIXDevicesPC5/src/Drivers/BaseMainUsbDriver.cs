@@ -224,9 +224,9 @@ namespace DORLATIX.Devices.PC5.Drivers
                             {
                                 case DeviceChannelType.U8:
                                 case DeviceChannelType.S8:
-                                    // S8 is read as an unsigned byte, so a raw 0xFF becomes 255
-                                    // rather than -1.
-                                    value = response.Data[pos];
+                                    // S8 is read as a signed byte, so a raw 0xFF becomes -1
+                                    // rather than 255.
+                                    value = type == DeviceChannelType.S8 ? (sbyte)response.Data[pos] : (int)response.Data[pos];
                                     pos += 1;
                                     break;
                                 case DeviceChannelType.U16:
