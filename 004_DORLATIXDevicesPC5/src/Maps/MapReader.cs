@@ -32,7 +32,10 @@ namespace DORLATIX.Devices.PC5.Maps
 			var deviceConfig = dataFile.GetConfigurationByType(typeof(Configs.Device)) as Configs.Device;
 			
 			if(deviceConfig == null)
+			{
 				dataFile = device.ReadDataFile(deviceConfig == null); // only makes sense with devices connected because this logic tries finding what is missing
+				deviceConfig = dataFile.GetConfigurationByType(typeof(Configs.Device)) as Configs.Device;
+			}
 			
 			if (deviceConfig == null)
 				throw new Exception("Error Getting Map. The " + device.DisplayName + " datafile is missing the \"Device\" configuration.");
@@ -280,7 +283,7 @@ namespace DORLATIX.Devices.PC5.Maps
 										index += 2;
 										continue;
 									case TableChannelType.FLOAT:
-										table.Values[ix, iy] = (float)Math.Round(BitConverter.ToUInt32(tableData, index) / Math.Pow(10, channelInfo.Precision), channelInfo.Precision);
+										table.Values[ix, iy] = (float)Math.Round(BitConverter.ToSingle(tableData, index) / Math.Pow(10, channelInfo.Precision), channelInfo.Precision);
 										index += 4;
 										continue;
                                     case TableChannelType.SIGNED_INT_32:
