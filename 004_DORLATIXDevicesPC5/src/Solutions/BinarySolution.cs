@@ -197,12 +197,14 @@ namespace DORLATIX.Devices.PC5.Solutions
             ApplySolutionResult result = ApplySolutionResult.OK;
 
             // The counts must match first; each stored device is then paired with the first live
-            // contributer that has the same DeviceType.
+            // contributer not yet paired that has the same DeviceType.
             if (device.contributers.Count == Devices.Count)
             {
+                var pairedIDs = new List<DeviceID>();
                 foreach (var storedDevice in Devices)
                 {
-                    var devID1 = device.contributers.FirstOrDefault(d => d.Type == storedDevice.DeviceType);
+                    var devID1 = device.contributers.FirstOrDefault(d => d.Type == storedDevice.DeviceType && !pairedIDs.Contains(d));
+                    pairedIDs.Add(devID1);
                     var liveDevice = DeviceService.GetDevice(devID1) as BaseDevice;
                     if (liveDevice != null)
                     {
