@@ -54,8 +54,11 @@ namespace DORLATIX.LoadControl
 			// While the test is off, the step sequence is reset to the start value so the next run
 			// begins from the first step.
 			if (!LoadTestOn)
+			{
 				//init
 				setPoint1 = (float)stepTest.StartValue_Unconverted;
+				onTarget = false;
+			}
 			else if (sample != null)
 			{
 				var curSpeed = sample.UnconvertedValue;
