@@ -367,8 +367,8 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                 Font nameFont = Cache.GetFont(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
                 // The unit abbreviation follows on a second line in parentheses, only when the
                 // range has a storage unit and a selected abbreviation exists.
-                string name = Range.Name ?? "";
-                if (Range.Min.StorageUnit != null)
+                string name = (Range != null ? Range.Name : null) ?? "";
+                if (Range != null && Range.Min.StorageUnit != null)
                 {
                     string unit = Units.UnitsManager.GetSelectedUnitAbreviation((Units.UnitType)Range.Min.StorageUnit.GenericType);
                     if (unit != null)
@@ -589,12 +589,13 @@ namespace DORLATIX.Controls.Gauges.CLGauges
             if (Line.FindDistance(center, e.Location) <= radius) // Insides gauge
             {
                 float angle = Line.Degrees.FindAngleOfLine(center, e.Location);
-                angle += (360 - Degrees)/(1);
+                angle -= 90 + (360 - Degrees)/2;
+                angle = angle%360.0f;
                 while (angle < 0)
                     angle += 360;
 
                 // The click angle is clamped to 0..1 of the sweep, so clicks in the opening give
-                // Min or Max.
+                // Max.
                 float normalizedAngle = Math.Max(Math.Min((angle)/(Degrees), 1), 0);
                 double minD = Range.Min.AsSelectedUnit;
                 double maxD = Range.Max.AsSelectedUnit - minD;
