@@ -171,7 +171,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                 new PointF(layout.ContentRect.Left + layout.ContentRect.Width * 0.9f, layout.ContentRect.Top),
             });
 
-            string labelText = Range.Name;
+            string labelText = Range != null ? Range.Name : "";
             // Name and unit share the header: the name gets the left 75% and the unit the right
             // half, right-aligned, so long names can overlap the unit text.
             RectangleF headerRect = new RectangleF(layout.HeaderRect.X, layout.HeaderRect.Y + (0), layout.HeaderRect.Width * 0.75F, layout.HeaderRect.Height);
