@@ -2703,7 +2703,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
             Gauges.Remove(gauge);
             // After the removal the list is one shorter, so the Min keeps the insert index within
             // range when the gauge is already at the front.
-            Gauges.Insert(Math.Min(oldIndex + 1, Gauges.Count - 1), gauge);
+            Gauges.Insert(Math.Min(oldIndex + 1, Gauges.Count), gauge);
         }
 
         public void SendGaugeBackward(CLGauge gauge)
