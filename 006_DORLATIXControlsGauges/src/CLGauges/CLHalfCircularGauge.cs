@@ -436,8 +436,8 @@ namespace DORLATIX.Controls.Gauges.CLGauges
 
                     Font displayRegionFont      = Cache.GetFont(System.Drawing.FontFamily.GenericSansSerif, 10f, FontStyle.Bold);
                     // A missing name shows as an empty line, with only the unit if there is one.
-                    string dispName             = Range.Name ?? "";
-                    if (Range.Min.StorageUnit != null)
+                    string dispName             = Range?.Name ?? "";
+                    if (Range != null && Range.Min.StorageUnit != null)
                     {
                         string unitAbrv         = UnitsManager.GetSelectedUnitAbreviation((UnitType)Range.Min.StorageUnit.GenericType);
                         if (unitAbrv != null)
