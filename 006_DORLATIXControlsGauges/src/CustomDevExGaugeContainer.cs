@@ -706,7 +706,7 @@ namespace DORLATIX.Controls.Gauges
                 // The logo is scaled to a third of the control width and centred horizontally,
                 // REQUIRED_PADDING below the top. For example, on a control 900 px wide the logo
                 // is 300 px wide and starts at x = 900 - 150 - 450 = 300.
-                double imageRatio = (logoBitmap.Width / logoBitmap.Height);
+                double imageRatio = ((double)logoBitmap.Width / logoBitmap.Height);
                 const int padding = REQUIRED_PADDING;
                 var logoWidth = this.Width / 3;
                 System.Drawing.Size logoSize = new Size(logoWidth, (int)(this.Width / 3 / imageRatio));
@@ -1761,6 +1761,10 @@ namespace DORLATIX.Controls.Gauges
 			if (holder != null)
 			{
 				GaugeHolders.Remove(holder);
+			}
+			if (CopiedGauge == gauge)
+			{
+				CopiedGauge = null;
 			}
 			gauge.Dispose();
 			gauge = null;
