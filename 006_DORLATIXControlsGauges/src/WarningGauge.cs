@@ -242,6 +242,12 @@ namespace DORLATIX.Controls.Gauges
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                timer1.Stop();
+                timer1.Dispose();
+                Channel = null;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
