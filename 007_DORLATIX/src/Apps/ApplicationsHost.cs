@@ -144,7 +144,7 @@ namespace DORLATIX.Apps
                         // the licence check below is skipped for it.
                         if (plugin.InstanceStyle == ApplicationInstanceStyle.Single)
                             foreach (Form openForm in Application.OpenForms)
-                                if (openForm.GetType().IsAssignableFrom(plugin.MainFormType))
+                                if (plugin.MainFormType != null && plugin.MainFormType.IsAssignableFrom(openForm.GetType()))
                                 {
                                     // If minimized, restore. Bring to the front.
                                     if (openForm.WindowState == FormWindowState.Minimized)
