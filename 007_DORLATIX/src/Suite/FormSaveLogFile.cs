@@ -139,7 +139,9 @@ namespace DORLATIX.Suite
             Customer = textEditCustomer.Text;
 
             // Make sure that we are not going to overwrite an existing file...
-            for (string path = System.IO.Path.Combine(GetFullPath(), FileName); File.Exists(path); path = GetNextFileName_(path)) ;
+            string path = System.IO.Path.Combine(GetFullPath(), FileName);
+            for (; File.Exists(path); path = GetNextFileName_(path)) ;
+            FileName = System.IO.Path.GetFileName(path);
 
             // Save the current info in the SuiteInfo class
             SuiteInfo.LogPath = Path;
