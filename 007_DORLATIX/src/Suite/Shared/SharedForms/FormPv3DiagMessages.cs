@@ -83,14 +83,15 @@ namespace DORLATIX.Suite.Shared.SharedForms
         }
 
         /// <summary>
-        /// Caps the buffer near 4096 chars by trimming as many leading chars as are added. Example:
+        /// Caps the buffer near 4096 chars by trimming as many leading chars as are added, or all
+        /// held chars if fewer are held. Example:
         /// 4090 held plus 10 gives remove 10, leaving 4090. Trimming may cut mid-line.
         /// </summary>
         void Write(string str)
         {
             if (builder.Length + str.Length > 4096)
             {
-                builder.Remove(0, str.Length);
+                builder.Remove(0, Math.Min(str.Length, builder.Length));
             }
             builder.Append(str);
             textBox1.Text = builder.ToString();
