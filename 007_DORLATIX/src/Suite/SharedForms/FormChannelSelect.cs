@@ -536,6 +536,7 @@ namespace DORLATIX.Suite.SharedForms
             catch
             {
                 XtraMessageBox.Show("NumericValue".Localize(), "Error".Localize(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
 
             if (n != null)
@@ -595,6 +596,7 @@ namespace DORLATIX.Suite.SharedForms
             catch
             {
                 XtraMessageBox.Show("Invalid Entry".Localize(), "Error".Localize(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
 
             if (n != null)
@@ -631,6 +633,7 @@ namespace DORLATIX.Suite.SharedForms
             catch
             {
                 XtraMessageBox.Show("Invalid Entry".Localize(), "Error".Localize(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
 
             if (n != null)
@@ -667,6 +670,7 @@ namespace DORLATIX.Suite.SharedForms
             catch
             {
                 XtraMessageBox.Show("Invalid Entry".Localize(), "Error".Localize(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
 
             if (n != null)
@@ -782,6 +786,7 @@ namespace DORLATIX.Suite.SharedForms
             
             
             treeList1.EndUpdate();
+            treeList1.AfterCheckNode -= treeList1_AfterCheckNode;
             treeList1.AfterCheckNode += treeList1_AfterCheckNode;
 
         }
