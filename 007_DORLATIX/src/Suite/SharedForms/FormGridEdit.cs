@@ -234,10 +234,10 @@ namespace DORLATIX.Suite.SharedForms
                     this.comboBoxEditChannel.Properties.Items.Add(ChannelManager.FindChannelName(this.YAxisChannelID));
                     if (this.SelectedChannel != null)
                     {
-                        // Y sits at index 1 only when X was also added, hence the count check.
-                        if ((this.SelectedChannel == this.YAxisChannelID) && (this.comboBoxEditChannel.Properties.Items.Count > 1))
+                        // Y is the last item added, so it sits at index 1 when X was also added and at 0 otherwise.
+                        if (this.SelectedChannel == this.YAxisChannelID)
                         {
-                            this.comboBoxEditChannel.SelectedIndex = 1;
+                            this.comboBoxEditChannel.SelectedIndex = this.comboBoxEditChannel.Properties.Items.Count - 1;
                             selectedChannelName = ChannelManager.FindChannelName(this.YAxisChannelID);
                         }
                     }
@@ -423,6 +423,11 @@ namespace DORLATIX.Suite.SharedForms
                         double Hinterp_right = gridView1.GetCell(end, rowIndex).Value - gridView1.GetCell(start, rowIndex).Value;
                         double Vinterp_right = gridView1.GetCell(end, rowIndex - 1).Value - gridView1.GetCell(start, rowIndex - 1).Value;
                         double diff_right = Hinterp_right / Vinterp_right;
+                        if (double.IsNaN(diff_right) || double.IsInfinity(diff_right))
+                        {
+                            DevExpress.XtraEditors.XtraMessageBox.Show(this, "Interpolate Extrapolate Selection Error".Localize(), "Error".Localize(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            break;
+                        }
                         if (needExtrapolate_Left)
                         {
                             while (start > selectedCells.First())
@@ -460,7 +465,10 @@ namespace DORLATIX.Suite.SharedForms
                             int precision = ChannelManager.GetChannelPrecision(this.ActualSelectedChannel);
                             // Truncates toward zero at the channel precision rather than rounding.
                             // With precision 2, 3.456 becomes 3.45 and -3.456 becomes -3.45.
-                            finalValue = (double)(Math.Truncate((decimal)finalValue * (decimal)Math.Pow(10, precision)) / (decimal)Math.Pow(10, precision));
+                            if (precision != -1)
+                            {
+                                finalValue = (double)(Math.Truncate((decimal)finalValue * (decimal)Math.Pow(10, precision)) / (decimal)Math.Pow(10, precision));
+                            }
                         }
                         gridView1.SetCellValue(colIndex - 1, rowIndex - 1, (float)finalValue, false);
                     }
