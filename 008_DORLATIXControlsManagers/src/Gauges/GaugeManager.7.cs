@@ -811,7 +811,7 @@ namespace DORLATIX.Controls.Managers.Gauges
                             newTickCount /= 2;
                         }
                         tickCount = (int)Math.Round(newTickCount, MidpointRounding.AwayFromZero);
-                        maxTickNumber = (float)Math.Round((float)(Math.Round((max / tickCount), MidpointRounding.AwayFromZero) * (tickCount - 1)) + min, MidpointRounding.AwayFromZero);
+                        maxTickNumber = (float)Math.Round((float)(Math.Round(((max - min) / Math.Max(tickCount - 1, 1)), MidpointRounding.AwayFromZero) * (tickCount - 1)) + min, MidpointRounding.AwayFromZero);
                     }
                 }
                 SetTickCount(Gauges[gaugeIndex], tickCount);               
