@@ -485,8 +485,9 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
             }
             // maxAxisXValues is indexed by file index, not by row, so its first dimension is the
             // highest visible index plus one. For example, visible files 0 and 3 need four rows.
-            // It is reallocated only when the visible count differs from its current length.
-            if (list.Count != maxAxisXValues.GetLength(0))
+            // It is reallocated only when the highest visible index plus one differs from its
+            // current length.
+            if (num + 1 != maxAxisXValues.GetLength(0))
             {
                 maxAxisXValues = new double[num + 1, 6];
             }
@@ -507,7 +508,7 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                 Graph.PeGrid.WorkingAxis = i;
                 Graph.PeAnnotation.Table.Working = i;
                 Graph.PeAnnotation.Table.Moveable = TAMoveable.BothHome;
-                Graph.PeAnnotation.Table.Columns = 12;
+                Graph.PeAnnotation.Table.Columns = 13;
                 Graph.PeAnnotation.Table.Rows = list.Count;
                 Graph.PeAnnotation.Table.BackColor = Color.White;
                 bool flag = false;
