@@ -39,17 +39,17 @@ namespace DORLATIX.Controls.Managers.Graph
                 // the element we're looking for is either at position
                 // startIdx or endIdx
                 if (endIdx < Samples.Count() &&
-                    Samples[endIdx].Time > time && Samples[startIdx].Time < time)
+                    Samples[endIdx].Time > time && Samples[startIdx].Time <= time)
                 {
-                    // time falls strictly between two neighbouring samples, so the earlier one is
-                    // taken.
+                    // time falls at or after the earlier sample and before the later one, so the
+                    // earlier one is taken.
                     return startIdx;
                 }
                 else if (Math.Abs(Samples[endIdx].Time.Ticks - time.Ticks) <= 10000)
                 {
-                    // Also taken when the later sample is within 10000 ticks of time; one tick is
+                    // The later sample is taken when it is within 10000 ticks of time; one tick is
                     // 100 ns, so that is 1 ms either side.
-                    return startIdx;
+                    return endIdx;
                 }
                 else
                 {
