@@ -348,7 +348,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 							}
 							double yMin = Math.Min(axisInfo.YMin, xval);
 							axisInfo.YMin = yMin;
-							if (yMax == xval && val != double.MinValue && !double.IsNaN(val) && val != double.MaxValue) {
+							if (yMax == xval && xval != double.MaxValue && val != double.MinValue && !double.IsNaN(val) && val != double.MaxValue) {
 								axisInfo.XatYMax = val;
 							}
 							if (yMin == xval && val != double.MaxValue && !double.IsNaN(val) && val != double.MaxValue) {
