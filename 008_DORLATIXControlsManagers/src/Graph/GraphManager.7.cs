@@ -17,6 +17,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -619,7 +620,7 @@ namespace DORLATIX.Controls.Managers.Graph
                     double keyVal = keys[j];
                     if (!double.IsNaN(keyVal) && !double.IsInfinity(keyVal) && keyVal != double.MaxValue)
                     {
-                        sb.AppendFormat("{0}", keyVal.ToString(dataFormat));
+                        sb.AppendFormat("{0}", keyVal.ToString(dataFormat, CultureInfo.InvariantCulture));
                         for (int i = 0; i < vals[keyVal].Length; i++)
                         {
                             if (hasData[i])
@@ -647,7 +648,7 @@ namespace DORLATIX.Controls.Managers.Graph
                             if (yColWritten[i])
                             {
                                 if (!double.IsNaN(vals[keyVal][i]) && !double.IsInfinity(vals[keyVal][i]) && vals[keyVal][i] != double.MaxValue)
-                                    sb.AppendFormat(", {0}", vals[keyVal][i].ToString(dataFormat));
+                                    sb.AppendFormat(", {0}", vals[keyVal][i].ToString(dataFormat, CultureInfo.InvariantCulture));
                                 else
                                     sb.Append(", ");
                             }
