@@ -60,11 +60,11 @@ namespace DORLATIX.Controls.Managers.Graph
         }
 
         /// <summary>
-        /// Throws if the axis itself has no entry.
+        /// Returns false if the axis itself has no entry.
         /// </summary>
         public bool KeyExists(int axisIndex, byte fileIndex)
         {
-            return this[axisIndex].ContainsKey(fileIndex);
+            return this.ContainsKey(axisIndex) && this[axisIndex].ContainsKey(fileIndex);
         }
 
     }
