@@ -669,8 +669,8 @@ namespace DORLATIX.Controls.Managers.Graph3d
                     float[] xHeaders;
                     float[] zHeaders;
                     float[,] data;
-                    // Only the first selected file supplies the X and Z lookups and the axis
-                    // ranges. Y samples are gathered from every selected file.
+                    // Only the first selected file supplies the axis ranges. Y samples are
+                    // gathered from every selected file, with X and Z looked up in the same file.
                     GetChannelData(selectedFileIdx, ref yMinSamp, ref yMaxSamp, out xHeaders, out zHeaders, out data);
                     this.SetGraphColors(yMinSamp, yMaxSamp);
                     this.PutDataInGraph(xHeaders, zHeaders, data);
@@ -814,6 +814,8 @@ namespace DORLATIX.Controls.Managers.Graph3d
 			{
 				DORLATIX.Channels.ChannelID actualYID = this.YChannelID;
 				actualYID.FileIndex = fileindex;
+				actualXID.FileIndex = fileindex;
+				actualZID.FileIndex = fileindex;
 
 				// The samples are copied into a new list so that CustomFilterChannelData handlers
 				// can change them without touching the manager's own data.
