@@ -183,10 +183,17 @@ namespace DORLATIX.Controls.Managers.Grids
             get { return showCellTrace; }
             set
             {
-                // The whole recorded view is reprocessed so the trace change shows up immediately.
+                // In recorded mode the whole view is reprocessed so the trace change shows up immediately.
                 showCellTrace = value;
+                if (!value)
+                {
+                    this.grid.Appearance.CellTracing.ShowIndicator = false;
+                }
                 //Refresh the grid
-                this.PutChannelsOnGrid(false);
+                if (this.channelMode == ChannelMode.FileComplete)
+                {
+                    this.PutChannelsOnGrid(false);
+                }
                 this.grid.Refresh();
             }
         }
@@ -685,11 +692,23 @@ namespace DORLATIX.Controls.Managers.Grids
             {
                 if (this.channelMode != value)
                 {
+                    //Release the live channels when leaving live view
+                    if (this.channelMode == ChannelMode.LiveView)
+                    {
+                        this.SetLeaseChannelsActive(false);
+                    }
+
                     //Set the mode
                     this.channelMode = value;
 
                     //Fix up the indexes
                     this.FixDynoChannelSourceIndexes();
+
+                    //Activate the channels for live view
+                    if (this.channelMode == ChannelMode.LiveView)
+                    {
+                        this.SetLeaseChannelsActive(true);
+                    }
 
                     //Resetup cells/axes
                     if (this.channelMode == ChannelMode.LiveView)
@@ -852,6 +871,18 @@ namespace DORLATIX.Controls.Managers.Grids
             {
                 if (this.mDFCO_ChannelID != value)
                 {
+                    if (this.channelMode == ChannelMode.LiveView)
+                    {
+                        if (this.mDFCO_ChannelID != null)
+                        {
+                            ChannelManager.Deactivate(this.LeaseID, this.mDFCO_ChannelID);
+                        }
+                        if (value != null)
+                        {
+                            ChannelManager.Activate(this.LeaseID, value);
+                        }
+                    }
+
                     //Set it
                     this.mDFCO_ChannelID = value;
 
@@ -930,6 +961,24 @@ namespace DORLATIX.Controls.Managers.Grids
         }
 
         #region UTILITIES
+        private void SetLeaseChannelsActive(bool active)
+        {
+            foreach (ChannelID id in new ChannelID[] { this.XChannelID, this.YChannelID, this.DataChannelID, this.mDFCO_ChannelID })
+            {
+                if (id != null)
+                {
+                    if (active)
+                    {
+                        ChannelManager.Activate(this.LeaseID, id);
+                    }
+                    else
+                    {
+                        ChannelManager.Deactivate(this.LeaseID, id);
+                    }
+                }
+            }
+        }
+
         private void ResetData()
         {
             lock(this._gridDataSync)
@@ -1158,10 +1207,9 @@ namespace DORLATIX.Controls.Managers.Grids
                                         //top, right, most recent (can safely populate since only one recent point)
                                         float oldWeightedAvg = this.CellData[xIdx + x, yIdx + y] * this.CellWeight[xIdx + x, yIdx + y];
                                         float totalWeight = this.CellWeight[xIdx + x, yIdx + y] + sqrD[x, y];
-                                        // Rounding to 2 decimals on every update lets rounding
-                                        // error build up over many samples, because the rounded
-                                        // mean is fed back in next time.
-                                        this.CellData[xIdx + x, yIdx + y] = (float)Math.Round((double)((oldWeightedAvg + (dataValue * sqrD[x, y])) / (totalWeight)),2);
+                                        // The running mean is kept at full precision, because it
+                                        // is fed back in next time.
+                                        this.CellData[xIdx + x, yIdx + y] = (oldWeightedAvg + (dataValue * sqrD[x, y])) / (totalWeight);
                                         this.CellWeight[xIdx + x, yIdx + y] += sqrD[x, y];
                                         if(this.CellHighest[xIdx + x, yIdx + y] < dataValue)
                                         {
@@ -1699,6 +1747,10 @@ namespace DORLATIX.Controls.Managers.Grids
                 ChannelManager.ChannelChanged -= this.ChannelManager_ChannelChanged;
                 ChannelManager.SamplingChanged -= this.ChannelManager_SamplingChanged;
                 ChannelManager.AvailableAdded -= ChannelManager_AvailableAdded;
+                this.grid.Paint -= grid_Paint;
+                this.grid.MouseDown -= Grid_MouseDown;
+                this.grid.MouseUp -= Grid_MouseUp;
+                ChannelManager.ReleaseLease(this.LeaseID);
 
                 #region CONTROL CLEANUP
                 this.LiveUpdateTimer.Dispose();
@@ -2330,7 +2382,7 @@ namespace DORLATIX.Controls.Managers.Grids
                     }
                     else
                     {
-                        this.grid.Appearance.CellTracing.ShowIndicator = true;
+                        this.grid.Appearance.CellTracing.ShowIndicator = this.showCellTrace;
                         //Update the cell trace
                         this.grid.SetTraceValue(xValue, yValue);
 
@@ -2708,6 +2760,24 @@ namespace DORLATIX.Controls.Managers.Grids
                     }
 
                     this.grid.FreePoints.Clear();
+
+                    //Apply the axes to the grid and tables
+                    this.grid.XValues = xAxis;
+                    this.grid.YValues = yAxis;
+                    lock (_gridDataSync)
+                    {
+                        this.CellData = new Table2D(xAxis, yAxis);
+                        this.HitCount = new Table2D(xAxis, yAxis);
+                        this.CellWeight = new Table2D(xAxis, yAxis);
+                        this.CellHighest = new Table2D(xAxis, yAxis);
+                        this.CellLowest = new Table2D(xAxis, yAxis);
+                        this.CellMostRecent = new Table2D(xAxis, yAxis);
+                        this.CellAvg1 = new Table2D(xAxis, yAxis);
+                        this.CellCount1 = new Table2D(xAxis, yAxis);
+                        this.CellAvg2 = new Table2D(xAxis, yAxis);
+                        this.CellCount2 = new Table2D(xAxis, yAxis);
+                    }
+                    this.ResetData();
 
                     //Get the existing axes
                     float[] gridXAxis = this.grid.XValues,
