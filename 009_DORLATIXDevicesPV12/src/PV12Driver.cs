@@ -226,7 +226,7 @@ namespace DORLATIX.Devices.PV12
                     bool awaitingGuidResponses = false;
                     lock (SyncRoot)
                     {
-                        // GUID replies are queued only while a TryReadDeviceGuid call is waiting.
+                        // GUID replies are queued only while a GUID read or ping is waiting.
                         // Otherwise keep-alive replies would pile up in the queue.
                         awaitingGuidResponses = AwaitingGuidCount > 0;
                     }
@@ -718,8 +718,8 @@ namespace DORLATIX.Devices.PV12
                         monitors = currentDef.Monitors.Values.Where(m => m.MonitorType == MonitorType._OBD_Live_Monitor_).OrderBy(m => m.IndexAddr).ToArray();
                         var composites = currentDef.Monitors.Values.Where(m => m.MonitorType == MonitorType._composite_monitor_).ToArray();
 
-                        currentEcuManu = currentDef.EcuID.EcuManufacturer.ToUpper();
-                        currentEcuModel = currentDef.EcuID.EcuModel.ToUpper();
+                        currentEcuManu = currentDef.EcuID?.EcuManufacturer.ToUpper();
+                        currentEcuModel = currentDef.EcuID?.EcuModel.ToUpper();
 
                         Logger.Log("{0} monitors found for vehicle.".format(monitors.Length), "");
 
@@ -917,7 +917,7 @@ namespace DORLATIX.Devices.PV12
 
             string root = System.IO.Path.GetPathRoot(shortFileName);
 
-            string relativePath = shortFileName.Replace(root, "");
+            string relativePath = string.IsNullOrEmpty(root) ? shortFileName : shortFileName.Replace(root, "");
 
             relativePath = relativePath.TrimStart('\\');
 
@@ -1043,15 +1043,34 @@ namespace DORLATIX.Devices.PV12
 
         /// <summary>
         /// A ping succeeds when any GUID reply arrives within 1 s. Because replies are queued only
-        /// while AwaitingGuidCount is above zero, this relies on a GUID read being in progress.
+        /// while AwaitingGuidCount is above zero, the ping counts itself as a waiter meanwhile.
         /// </summary>
         internal CommandResult TryPing()
         {
             if (Thread.CurrentThread == readThread)
                 throw new InvalidOperationException("Do not call PVCX public facing commands from the read thread!");
 
-            CommandWrite_GetGuid();
-            return TryGetPong(1000);
+            lock (SyncRoot)
+            {
+                AwaitingGuidCount++;
+            }
+
+            try
+            {
+                CommandWrite_GetGuid();
+                return TryGetPong(1000);
+            }
+            finally
+            {
+                lock (SyncRoot)
+                {
+                    if (--AwaitingGuidCount == 0)
+                    {
+                        byte[] resp;
+                        while (getGuidResponses.TryTake(out resp)) ;
+                    }
+                }
+            }
         }
 
         private void CommandWrite_GetGuid()
