@@ -372,15 +372,19 @@ namespace DORLATIX.Devices.PV12.boot
                             if (listener != null)
                                 listener(0, Extensions.format("Erasing block {0:X8}, size: {1:X4}", addr, sectorSize));
 
-                            // The result of each erase is not checked, so a failed erase does not
-                            // stop the write.
-                            EraseMemory(addr, (int)sectorSize);
+                            // A failed erase stops the install before anything is written.
+                            if (EraseMemory(addr, (int)sectorSize) != DeviceResponse.OK)
+                            {
+                                Logger.Log(Extensions.format("PVCX EraseMemory @ {0:X} failed!", addr), "");
+                                success = false;
+                                break;
+                            }
                             bytesToErase += sectorSize;
                             addr = 0x3000 + (int)bytesToErase;
                         }
 
                         // This size check runs only after the whole erase has finished.
-                        if ((ulong)fwImage.Length > bytesToErase)
+                        if (success && (ulong)fwImage.Length > bytesToErase)
                             throw new InvalidOperationException("Cannot write firmware larger than the flash storage on device!");
 
                         int pos = 0, memAddr = 0x3000;
@@ -391,7 +395,7 @@ namespace DORLATIX.Devices.PV12.boot
 
                         Logger.Log("Beginning firmware write, size: {0}", fwImage.Length.ToString());
 
-                        bool abort = false;
+                        bool abort = !success;
                         while (pos < fwImage.Length && abort == false)
                         {
                             int size = (fwImage.Length - pos);
