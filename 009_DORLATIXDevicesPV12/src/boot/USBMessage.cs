@@ -49,10 +49,9 @@ namespace DORLATIX.Devices.PV12.boot
             tmp[0] = 0x1; // standard report number
             tmp[1] = (byte)Command;
             tmp[2] = (byte)Size;
-            // Copies three bytes fewer than Data holds, so the last three bytes of Data are not
-            // sent.
+            // Copies as much of Data as fits after the three header bytes.
             if(Size > 0)
-                Buffer.BlockCopy(Data, 0, tmp, 3, Data.Length - 3);
+                Buffer.BlockCopy(Data, 0, tmp, 3, Math.Min(Data.Length, len - 3));
             return tmp;
         }
 
