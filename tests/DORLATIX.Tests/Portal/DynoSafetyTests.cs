@@ -183,5 +183,26 @@ namespace DORLATIX.Tests.Portal
             }
             Assert.Equal(new[] { "newer down LEFT", "older down LEFT", "up LEFT", "newer down Enter", "up Enter" }, calls);
         }
+
+        [Fact]
+        public void AHandlerThatUnsubscribesDuringAFiredPressLetsTheOthersRun()
+        {
+            var calls = new List<string>();
+            PendantButtonHandler older = (s, e) => calls.Add("older");
+            PendantButtonHandler newer = null;
+            newer = (s, e) => { calls.Add("newer"); DynoPortal.PendantButtonDown -= newer; };
+            DynoPortal.PendantButtonDown += older;
+            DynoPortal.PendantButtonDown += newer;
+            try
+            {
+                DynoPortal.FirePendantButton(PendantChannelID.Enter, true, this);
+            }
+            finally
+            {
+                DynoPortal.PendantButtonDown -= older;
+                DynoPortal.PendantButtonDown -= newer;
+            }
+            Assert.Equal(new[] { "newer", "older" }, calls);
+        }
     }
 }
