@@ -73,6 +73,28 @@ namespace DORLATIX.Tests.Controls
         }
 
         [Fact]
+        public void AxisDialogRefusesARangeWithAClearedEnd()
+        {
+            Ui.Run(async () =>
+            {
+                var table = new TableDefinition();
+                table.X_Axis.Datatype = new Datatype { MaxValue = 255 };
+                var dlg = new FormCalibEditorAxisValue { MapData = new TableDefinitionAdapter(table), SelectedAxis = eAxisType.X, Precision = 0, Values = new float[5] };
+                dlg.Show();
+                Field<CheckEdit>(dlg, "chkUseRange").Checked = true;
+                Field<TextEdit>(dlg, "txtValueStartOfRange").EditValue = "300";
+                Field<TextEdit>(dlg, "txtValueEndOfRange").EditValue = "30";
+                SimpleButton ok = Field<SimpleButton>(dlg, "btnOk");
+                await Ui.Until(() => !ok.Enabled);
+
+                // Without a start the range would run from 0, so OK stays off.
+                Field<TextEdit>(dlg, "txtValueStartOfRange").EditValue = "";
+                await Task.Delay(500);
+                Assert.False(ok.Enabled);
+            });
+        }
+
+        [Fact]
         public void EnumEditorModePicksANamedValue()
         {
             Ui.Run(async () =>
