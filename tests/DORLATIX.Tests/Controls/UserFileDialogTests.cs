@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
 using DORLATIX.Controls.DevX.Dialogs;
 using Xunit;
 
@@ -33,6 +35,32 @@ namespace DORLATIX.Tests.Controls
                     item.Selected = true;
                     Assert.Equal(Path.Combine(tunes.FullName, "stock.bin"), dialog.SelectedFile.FullName);
                     Assert.True(dialog.Controls.Find("openButton", true).Single().Enabled);
+                });
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void TreeShowsTheRootsFoldersWithTheOpenFolderUnderItsParent()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "UserFileDialogTests-" + System.Guid.NewGuid().ToString("N"));
+            DirectoryInfo tunes = Directory.CreateDirectory(Path.Combine(root, "bike", "tunes"));
+            Directory.CreateDirectory(Path.Combine(root, "car"));
+            try
+            {
+                Ui.Run(async () =>
+                {
+                    var dialog = new UserFileDialog { RootDirectory = new DirectoryInfo(root), OpenDirectory = tunes };
+                    dialog.Show();
+                    var tree = (TreeList)dialog.Controls.Find("treeList1", true).Single();
+                    // The folders are read on the first paint.
+                    await Ui.Until(() => tree.Nodes.Count > 0 && tree.Nodes.Last().Nodes.Count > 0, 2);
+                    TreeListNode[] folders = tree.Nodes.Last().Nodes.OrderBy(n => ((DirectoryInfo)n.Tag).Name).ToArray();
+                    Assert.Equal(new[] { "bike", "car" }, folders.Select(n => ((DirectoryInfo)n.Tag).Name));
+                    Assert.Equal("tunes", ((DirectoryInfo)folders[0].Nodes.Single().Tag).Name);
                 });
             }
             finally
