@@ -60,7 +60,7 @@ namespace DORLATIX.Maps.PVM
 
         /// <summary>
         /// Values go out column by column (all X for the first Y point, then the next), each scaled
-        /// by 10^precision into the channel's integer kind.
+        /// by 10^precision into the channel's integer or float kind.
         /// </summary>
         private static byte[] EncodeValues(PVMDevice device, PVMTable table)
         {
@@ -93,7 +93,7 @@ namespace DORLATIX.Maps.PVM
                             bytes.AddRange(BitConverter.GetBytes((short)Math.Round(value * scale)));
                             break;
                         case TableChannelType.FLOAT:
-                            bytes.AddRange(BitConverter.GetBytes((uint)Math.Round(value * scale)));
+                            bytes.AddRange(BitConverter.GetBytes((float)Math.Round(value * scale)));
                             break;
                         default:
                             bytes.AddRange(BitConverter.GetBytes((int)Math.Round(value * scale)));
