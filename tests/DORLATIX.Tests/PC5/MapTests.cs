@@ -1,8 +1,11 @@
 using System;
 using System.Linq;
+using DORLATIX.Devices.Configs;
 using DORLATIX.Devices.Maps;
 using DORLATIX.Devices.PC5;
+using DORLATIX.Devices.PC5.Maps;
 using DORLATIX.Maps;
+using DORLATIX.Maps.PVM;
 using Xunit;
 
 namespace DORLATIX.Tests.PC5
@@ -35,6 +38,13 @@ namespace DORLATIX.Tests.PC5
             Assert.Equal(new float[] { 1000, 4000 }, read.XAxis.Values);
             Assert.Equal(new float[] { 0, 50, 100 }, read.YAxis.Values);
             Assert.Equal((MapPosition)1, read.MapPosition);
+        }
+
+        [Fact]
+        public void DataFileWithoutDeviceSetupIsReadAgainFromTheUnit()
+        {
+            BaseDevice unit = Units.Simulated(Units.FactoryImage(Guid.NewGuid(), "SN4"));
+            Assert.NotNull(MapReader.GetDeviceMap(new DataFile(), unit, PVMDeviceType.DYNA_PC5));
         }
     }
 }
