@@ -47,5 +47,20 @@ namespace DORLATIX.Tests.PC5
             Assert.Null(KeyCheck.Decode("1234", page.RevExtendKey));
             Assert.Empty(KeyCheck.DecodeToBytes("1234", page.RevExtendKey));
         }
+
+        [Fact]
+        public void FallingVoltageThrottleSensorKeepsItsEnds()
+        {
+            var tps = new Tps { NumTranslations = 2 };
+            tps.TPSTranslation1.Voltage = 4.5f;
+            tps.TPSTranslation2.Voltage = 0.5f;
+            tps.TPSTranslation2.TPS = 100;
+            var file = new DataFile();
+            file.AddConfiguration(tps);
+            var page = new ThrottlePositionUserConfig();
+            page.DataFileToUserConfig(file);
+            Assert.Equal(4.5f, page.ClosedVoltage);
+            Assert.Equal(0.5f, page.OpenVoltage);
+        }
     }
 }
