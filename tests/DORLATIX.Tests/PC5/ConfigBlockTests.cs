@@ -75,5 +75,14 @@ namespace DORLATIX.Tests.PC5
             Assert.False(clamped.Flags.AccelPump);
             Assert.NotEqual(0, copy.GetConfigurationByName("Feature Address Table").CompareTo(clamped));
         }
+
+        [Fact]
+        public void PressurePointKeepsItsValueOnSave()
+        {
+            var point = new PressureTableEntry { Voltage = 1.001f, Pressure = 0.29f };
+            point.DeserializeBinary(point.SerializeBinary());
+            Assert.Equal(1.001f, point.Voltage);
+            Assert.Equal(0.29f, point.Pressure);
+        }
     }
 }
