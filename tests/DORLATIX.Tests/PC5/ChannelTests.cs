@@ -39,6 +39,24 @@ namespace DORLATIX.Tests.PC5
             }
         }
 
+        [Fact]
+        public void NegativeSignedByteChannelStaysNegative()
+        {
+            var unit = Units.Unit(BoardID.PC5);
+            unit.SetChannel((byte)DeviceChannelID.Integrator0, -3);
+            unit.PlugUsb();
+            try
+            {
+                PC5Device device = Units.Connected<PC5Device, BaseMainUsbDriver>(unit.Guid);
+                var driver = (BaseMainUsbDriver)device.GetDriver();
+                Assert.Equal(-3f, driver.GetChannelStatus(new[] { DeviceChannelID.Integrator0 })[0].Value);
+            }
+            finally
+            {
+                unit.UnplugUsb();
+            }
+        }
+
         static double Latest(ChannelID id) => Units.WaitFor(() => ChannelManager.GetChannelLatestSample(id)).UnconvertedValue;
     }
 }
