@@ -33,6 +33,17 @@ namespace DORLATIX.Tests.Suite
         }
 
         [Fact]
+        public void SingleAppIsNotTakenForAnotherOpenWindow()
+        {
+            Ui.Run(async () =>
+            {
+                Host.InstallAll(new List<IPowerCoreApp> { new TestApp() });
+                new Form().Show();
+                Assert.IsType<TestAppForm>(await Host.RunApplication("Test App"));
+            });
+        }
+
+        [Fact]
         public void GatesRefuseUnknownExpiredLockedTechnicianAndUnlicensedApps()
         {
             Ui.Run(async () =>
