@@ -50,5 +50,31 @@ namespace DORLATIX.Tests.Suite
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void TypedNameOfAnExistingLogIsSavedUnderTheNextFreeName()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(root);
+            File.WriteAllText(Path.Combine(root, "run_4.wp8"), "");
+            SuiteInfo.LogPath = root;
+            SuiteInfo.Make = SuiteInfo.Model = SuiteInfo.Year = null;
+            try
+            {
+                Ui.Run(async () =>
+                {
+                    var form = new FormSaveLogFile { BaseFilename = "run" };
+                    form.Show();
+                    await Task.Yield();
+                    form.Controls["textEditFileName"].Text = "run_4.wp8";
+                    ((Button)form.Controls["simpleButtonOK"]).PerformClick();
+                    Assert.Equal("run_5.wp8", SuiteInfo.FileName);
+                });
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
