@@ -162,6 +162,24 @@ namespace DORLATIX.Tests.Gauges
         }
 
         [Fact]
+        public void ClickOnACircularDialGivesTheValueItsNeedleShowsThere()
+        {
+            string path = Template(Gauge(GaugeAddType.Circular, null, "0 2:0", "8000 2:0", 0.05f, 0.15f, 0.3f, 0.4f));
+            Ui.Run(async () =>
+            {
+                var panel = ShowPanel();
+                panel.LoadGaugeTemplate(path);
+                var gauge = panel.Gauges.OfType<CLCircularGauge>().Single();
+                DimensionedQuantity clicked = DimensionedQuantity.Empty;
+                gauge.RangeClicked += (s, e) => clicked = e.ClickedValue;
+                // Straight above the centre lies the middle of the 300° sweep.
+                panel.Down((int)(gauge.Location.X + gauge.Width / 2), (int)(gauge.Location.Y + gauge.Height / 4));
+                Assert.Equal(4000, clicked.Value, 0);
+                await Task.Yield();
+            });
+        }
+
+        [Fact]
         public void EditModeAddsMovesDuplicatesAndDeletesGauges()
         {
             Ui.Run(async () =>
