@@ -849,11 +849,9 @@ namespace DORLATIX.Controls.Managers.Graph3d
 						{
 							int currHits = hits[xidx, zidx];
 							float currData = data[xidx, zidx];
-							// Running mean kept per cell: new = (old * n + v) / (n + 1), rounded
-							// to two places. Example: old 10.00 over 3 hits plus a sample of 14
-							// gives (30 + 14) / 4 = 11.00. Rounding at every step means a long run
-							// of samples can drift from the exact mean.
-							data[xidx, zidx] = (float)Math.Round((currData * currHits + samp.Value) / (currHits + 1), 2);
+							// Running mean kept per cell: new = (old * n + v) / (n + 1). Example:
+							// old 10 over 3 hits plus a sample of 14 gives (30 + 14) / 4 = 11.
+							data[xidx, zidx] = (float)((currData * currHits + samp.Value) / (currHits + 1));
 							hits[xidx, zidx] = currHits + 1;
 						}
 

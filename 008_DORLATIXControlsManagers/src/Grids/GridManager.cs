@@ -1229,7 +1229,7 @@ namespace DORLATIX.Controls.Managers.Grids
                                                 //top, right, most recent (can safely populate since only one recent point)
                                                 oldWeightedAvg = this.CellAvg1[xIdx + x, yIdx + y] * this.CellCount1[xIdx + x, yIdx + y];
                                                 totalWeight = this.CellCount1[xIdx + x, yIdx + y] + sqrD[x, y];
-                                                this.CellAvg1[xIdx + x, yIdx + y] = (float)Math.Round((double)((oldWeightedAvg + (dataValue * sqrD[x, y])) / (totalWeight)), 2);
+                                                this.CellAvg1[xIdx + x, yIdx + y] = (oldWeightedAvg + (dataValue * sqrD[x, y])) / (totalWeight);
                                                 this.CellCount1[xIdx + x, yIdx + y] += sqrD[x, y];
                                             }
                                             else if (fileIdx == 1)
@@ -1237,7 +1237,7 @@ namespace DORLATIX.Controls.Managers.Grids
                                                 //top, right, most recent (can safely populate since only one recent point)
                                                 oldWeightedAvg = this.CellAvg2[xIdx + x, yIdx + y] * this.CellCount2[xIdx + x, yIdx + y];
                                                 totalWeight = this.CellCount2[xIdx + x, yIdx + y] + sqrD[x, y];
-                                                this.CellAvg2[xIdx + x, yIdx + y] = (float)Math.Round((double)((oldWeightedAvg + (dataValue * sqrD[x, y])) / (totalWeight)), 2);
+                                                this.CellAvg2[xIdx + x, yIdx + y] = (oldWeightedAvg + (dataValue * sqrD[x, y])) / (totalWeight);
                                                 this.CellCount2[xIdx + x, yIdx + y] += sqrD[x, y];
                                             }
                                         }
@@ -1435,7 +1435,7 @@ namespace DORLATIX.Controls.Managers.Grids
                                 float oldWeightedAvg = this.CellData[xIdx + x, 0] * this.CellWeight[xIdx + x, 0];
                                 float totalWeight =
                                     this.CellWeight[xIdx + x, 0] + xW[x];
-                                this.CellData[xIdx + x, 0] = (float)Math.Round((double)((oldWeightedAvg + (dataValue * xW[x])) / (totalWeight)), 2);
+                                this.CellData[xIdx + x, 0] = (oldWeightedAvg + (dataValue * xW[x])) / (totalWeight);
                                 this.CellWeight[xIdx + x, 0] += xW[x];
                                 if(this.CellHighest[xIdx + x, 0] < dataValue)
                                 {
@@ -1454,14 +1454,14 @@ namespace DORLATIX.Controls.Managers.Grids
                                     {
                                         oldWeightedAvg = this.CellAvg1[xIdx + x, 0] * this.CellCount1[xIdx + x, 0];
                                         totalWeight = this.CellCount1[xIdx + x, 0] + xW[x];
-                                        this.CellAvg1[xIdx + x, 0] = (float)Math.Round((double)((oldWeightedAvg + (dataValue * xW[x])) / (totalWeight)), 2);
+                                        this.CellAvg1[xIdx + x, 0] = (oldWeightedAvg + (dataValue * xW[x])) / (totalWeight);
                                         this.CellCount1[xIdx + x, 0] += xW[x];
                                     }
                                     else if (fileIdx == 1)
                                     {
                                         oldWeightedAvg = this.CellAvg2[xIdx + x, 0] * this.CellCount2[xIdx + x, 0];
                                         totalWeight = this.CellCount2[xIdx + x, 0] + xW[x];
-                                        this.CellAvg2[xIdx + x, 0] = (float)Math.Round((double)((oldWeightedAvg + (dataValue * xW[x])) / (totalWeight)), 2);
+                                        this.CellAvg2[xIdx + x, 0] = (oldWeightedAvg + (dataValue * xW[x])) / (totalWeight);
                                         this.CellCount2[xIdx + x, 0] += xW[x];
                                     }
                                 }
