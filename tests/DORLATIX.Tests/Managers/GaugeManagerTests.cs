@@ -143,5 +143,27 @@ namespace DORLATIX.Tests.Managers
                 }
             });
         }
+
+        [Fact]
+        public void GaugeScaleEndsAtTheMaximumAlsoAboveAZeroMinimum()
+        {
+            Ui.Run(async () =>
+            {
+                var form = new Form { ClientSize = new Size(800, 400) };
+                var container = new CustomDevExGaugeContainer { Dock = DockStyle.Fill };
+                form.Controls.Add(container);
+                form.Show();
+                using (var manager = new GaugeManager(container))
+                {
+                    container.GaugeAddType = GaugeAddType.Circular;
+                    var circular = (CircularGauge)container.CreateNewGauge(new Rectangle(100, 50, 300, 300));
+
+                    manager.SetGaugeMinMax(0, 100, 150);
+
+                    Assert.Equal(100, circular.Scales[0].MinValue);
+                    Assert.Equal(150, circular.Scales[0].MaxValue);
+                }
+            });
+        }
     }
 }
