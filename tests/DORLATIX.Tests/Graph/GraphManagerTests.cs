@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DORLATIX.Channels;
@@ -374,6 +376,36 @@ namespace DORLATIX.Tests.Graph
                 }
                 finally
                 {
+                    manager.Dispose();
+                    File.Delete(path);
+                }
+                await Task.Yield();
+            });
+        }
+
+        [Fact]
+        public void CsvExportKeepsDecimalPointsUnderACommaCulture()
+        {
+            Ui.Run(async () =>
+            {
+                var power = Id(70);
+                var run = OpenRun("run6.csv", (power, "Power", new[] { 10.5, 20.25 }));
+                var (form, graph, manager) = Show(run);
+                string path = Path.GetTempFileName();
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                try
+                {
+                    manager.SetYChannel(0, InRun(power, run));
+                    manager.ManualPutChannelsOnGraph();
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+
+                    Assert.True(manager.CSVExporter.ExportVisibleState(path, run.FileIndex));
+
+                    Assert.Equal(new[] { "time, Power", "0.00, 10.50", "1000.00, 20.25" }, File.ReadAllLines(path));
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
                     manager.Dispose();
                     File.Delete(path);
                 }
