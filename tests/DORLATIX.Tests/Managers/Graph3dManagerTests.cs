@@ -66,5 +66,41 @@ namespace DORLATIX.Tests.Managers
                 ChannelManager.SetSelectedFileIndices(new byte[0]);
             }
         }
+
+        [Fact]
+        public void EachRunsSamplesArePlacedByThatRunsOwnXAndZ()
+        {
+            ChannelID rpm = new ChannelID(Source, 0, 4), load = new ChannelID(Source, 0, 5), afr = new ChannelID(Source, 0, 6);
+            BaseLogfile first = GraphManagerTests.OpenRun("map2.csv", (rpm, "Engine Speed", new double[] { 1000, 3000 }), (load, "Load", new double[] { 0, 100 }), (afr, "AFR", new double[] { 10, 20 }));
+            BaseLogfile second = GraphManagerTests.OpenRun("map3.csv", (rpm, "Engine Speed", new double[] { 3000, 1000 }), (load, "Load", new double[] { 100, 0 }), (afr, "AFR", new double[] { 30, 50 }));
+            ChannelManager.SetSelectedFileIndices(new[] { first.FileIndex, second.FileIndex });
+            try
+            {
+                Ui.Run(async () =>
+                {
+                    var form = new Form { ClientSize = new Size(600, 400) };
+                    var graph = new Pe3do { Dock = DockStyle.Fill };
+                    form.Controls.Add(graph);
+                    form.Show();
+                    using (var manager = new Graph3dManager(graph))
+                    {
+                        manager.XChannelID = new ChannelID(rpm);
+                        manager.YChannelID = new ChannelID(afr);
+                        manager.ZChannelID = new ChannelID(load);
+                        manager.ManualXAxis = new float[] { 1000, 3000 };
+                        manager.ManualZAxis = new float[] { 0, 100 };
+                        manager.UseManualAxes = true;
+
+                        // (1000, 0): 10 from the first run, 50 from the second; (3000, 100): 20 and 30.
+                        Assert.Equal(30, graph.PeData.Y[0, 0]);
+                        Assert.Equal(25, graph.PeData.Y[1, 1]);
+                    }
+                });
+            }
+            finally
+            {
+                ChannelManager.SetSelectedFileIndices(new byte[0]);
+            }
+        }
     }
 }
