@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -9,6 +10,7 @@ using DORLATIX.Controls.Managers.Grids;
 using DORLATIX.Devices.DynoRT.CPU.Commands;
 using DORLATIX.Files.AxisTemplate;
 using DORLATIX.LoadControl;
+using DORLATIX.Tests.Graph;
 using DORLATIX.Tests.LoadControl;
 using DORLATIX.Tests.Portal;
 using Xunit;
@@ -104,6 +106,47 @@ namespace DORLATIX.Tests.Managers
                     Assert.Equal(13.33f, grid.Values[1, 1], 2);
                 }
             });
+        }
+
+        [Fact]
+        public void ChannelsSetBeforeLiveViewAreActivatedUntilTheGridIsDisposed()
+        {
+            AddChannelsAndAxes();
+            Ui.Run(async () =>
+            {
+                using (GridManager manager = ShowGrid(out DevXGrid grid))
+                    Assert.Equal(new[] { Afr }, ChannelManager.GetActivatedValues(Afr.SourceType, 0));
+                Assert.Empty(ChannelManager.GetActivatedValues(Afr.SourceType, 0));
+            });
+        }
+
+        [Fact]
+        public void RecordedRunWithoutAxisTemplatesIsBinnedOnItsOwnRange()
+        {
+            ChannelID speed = new ChannelID(Afr.SourceType, 0, 5), load = new ChannelID(Afr.SourceType, 0, 6), lambda = new ChannelID(Afr.SourceType, 0, 7);
+            var run = GraphManagerTests.OpenRun("grid-run.csv", (speed, "Speed", new double[] { 1000, 3000 }), (load, "Load", new double[] { 20, 40 }), (lambda, "Lambda", new double[] { 0.9, 1.1 }));
+            ChannelManager.SetSelectedFileIndices(new[] { run.FileIndex });
+            try
+            {
+                Ui.Run(async () =>
+                {
+                    var form = new Form { Size = new Size(600, 300) };
+                    var grid = new DevXGrid { Dock = DockStyle.Fill };
+                    form.Controls.Add(grid);
+                    form.Show();
+                    using (var manager = new GridManager(grid) { XChannelID = speed, YChannelID = load, DataChannelID = lambda })
+                    {
+                        manager.PutChannelsOnGrid();
+                        Assert.Equal(new[] { 1000f, 3000f }, new[] { grid.XValues.First(), grid.XValues.Last() });
+                        Assert.Equal(new[] { 20f, 40f }, new[] { grid.YValues.First(), grid.YValues.Last() });
+                        Assert.Equal(1.1f, grid.Values[grid.XValues.Length - 1, grid.YValues.Length - 1], 3);
+                    }
+                });
+            }
+            finally
+            {
+                ChannelManager.SetSelectedFileIndices(new byte[0]);
+            }
         }
 
         [Fact]
