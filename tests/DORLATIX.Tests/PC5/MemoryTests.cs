@@ -45,6 +45,34 @@ namespace DORLATIX.Tests.PC5
         }
 
         [Fact]
+        public void FlashBlocksStartingPartwayIntoASectorLandAtTheirOwnAddress()
+        {
+            var unit = Units.Unit(BoardID.PC5);
+            unit.Write(0x78000, new byte[0x2000]);
+            byte[] guidRecord = unit.Read(0x6100, 16);
+            unit.PlugUsb();
+            try
+            {
+                PC5Device device = Units.Connected<PC5Device, BaseMainUsbDriver>(unit.Guid);
+                byte[] bytes = Enumerable.Range(1, 0x1000).Select(i => (byte)(i * 7)).ToArray();
+                var image = new MemoryImage();
+                // One block runs from the middle of a kept sector into the next; the other runs
+                // from the middle of a read-write sector onto the first byte of the next.
+                image.Write(0x6800, bytes);
+                image.Write(0x78800, bytes.Take(0x801).ToArray());
+                ((IMemoryProvider)Units.PC5).WriteMemoryImage(device, image, null);
+                Units.Connected<PC5Device, BaseMainUsbDriver>(unit.Guid);
+                Assert.Equal(bytes, unit.Read(0x6800, 0x1000));
+                Assert.Equal(guidRecord, unit.Read(0x6100, 16));
+                Assert.Equal(bytes.Take(0x801), unit.Read(0x78800, 0x801));
+            }
+            finally
+            {
+                unit.UnplugUsb();
+            }
+        }
+
+        [Fact]
         public void WriteRunningPastTheEndOfFramIsRefused()
         {
             BaseDevice unit = Units.Simulated(Units.FactoryImage(System.Guid.NewGuid(), "SN3"));
