@@ -274,11 +274,13 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
         void channelRequestTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             // System.Timers fires on pool threads, so this flag stops a slow pass from overlapping
-            // the next tick. It is a plain bool, not a lock. An exception inside the pass leaves
-            // it set and stops all later passes.
+            // the next tick. It is a plain bool, not a lock, and it is cleared even when the pass
+            // throws, so later passes still run.
             if (!InCallback)
             {
                 InCallback = true;         
+                try
+                {
                 ChannelID[] c3ActivatedValues = base.GetActivatedValues();  //returns C3 Channel ID's      
                 //Check if the channel IDs have changed
                 if (!CompareActivatedIds(this.activatedIDs, c3ActivatedValues))    
@@ -348,7 +350,11 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
                         }
                     }
                 }
+                }
+                finally
+                {
                 InCallback = false;
+                }
             }
         }
 
