@@ -87,13 +87,13 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
                 dfc5Type = SourceTypeID.C3DevicePCFC6;
             }
             // No matching contributor leaves dfc5Device null and no readings are relayed;
-            // BaseToC3Channel would then throw.
+            // BaseToC3Channel then returns null.
             if (this.dfc5Device != null)
             {
                 this.dfc5Device.onChannelReceived += new onPC5ChannelReceived(dfc5Device_onChannelReceived);
             }
-            // The lease groups every activation made for contributors so the finalizer can release
-            // them together.
+            // The lease groups every activation made for contributors so dispose (or the
+            // finalizer) can release them together.
             DFC5LeaseId = ChannelManager.CreateLease(false);
         }
 
@@ -106,6 +106,15 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
             // Free our channel manager lease.
             DORLATIX.Channels.ChannelManager.ReleaseLease(DFC5LeaseId);
             // Resets to Guid.Empty so the released lease ID is not kept.
+            DFC5LeaseId = new Guid();
+        }
+
+        protected override void DisposeManaged()
+        {
+            channelRequestTimer.Dispose();
+            if (dfc5Device != null)
+                dfc5Device.onChannelReceived -= new onPC5ChannelReceived(dfc5Device_onChannelReceived);
+            ChannelManager.ReleaseLease(DFC5LeaseId);
             DFC5LeaseId = new Guid();
         }
 
@@ -409,6 +418,8 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
         /// </summary>
         public override DORLATIX.Channels.ChannelID BaseToC3Channel(DeviceChannelID baseId)
         {
+            if (dfc5Device == null)
+                return null;
             // Get the system info.
             Configs.SystemInfo info = dfc5Device.ReadDataFile(false).GetConfigurationByType<Configs.SystemInfo>();
             C3DeviceDFC5ChannelID c3 = ChannelMapper.getC3Channel(info, baseId);
