@@ -53,5 +53,33 @@ namespace DORLATIX.Tests.C3
                 sfm.UnplugUsb();
             }
         }
+
+        [Fact]
+        public void DisposedNetworkNoLongerAsksItsUnitsForChannels()
+        {
+            var pc5 = Networks.Unit(BoardID.PC5, ProductID.PC5, CanID.PC5, 2, NetworkDeviceId.SFM);
+            var sfm = Networks.Unit(BoardID.SFM, ProductID.SFM, CanID.SFM, 2);
+            pc5.PlugUsb();
+            sfm.PlugUsb();
+            Guid lease = ChannelManager.CreateLease(false);
+            try
+            {
+                PC5Device pc5Device = Networks.Connected<PC5Device, BaseMainUsbDriver>(pc5);
+                SFMDevice sfmDevice = Networks.Connected<SFMDevice, BaseMainUsbDriver>(sfm);
+                C3DevicePC5Net network = Networks.Network<C3DevicePC5Net>(pc5Device, sfmDevice);
+                ChannelManager.Activate(lease, new ChannelID((SourceTypeID)network.ID.Type, network.ID.Index, (uint)PC5NetChannelID.EngineRPM));
+                var unitRpm = new ChannelID((SourceTypeID)pc5Device.ID.Type, pc5Device.ID.Index, (uint)DeviceChannelID.EngineRPM);
+                Networks.WaitFor(() => ChannelManager.IsActivated(unitRpm) ? "asked" : null);
+
+                network.ChannelValueProvider.Dispose();
+                Assert.False(ChannelManager.IsActivated(unitRpm));
+            }
+            finally
+            {
+                ChannelManager.ReleaseLease(lease);
+                pc5.UnplugUsb();
+                sfm.UnplugUsb();
+            }
+        }
     }
 }
