@@ -669,8 +669,8 @@ namespace DORLATIX.Controls.Managers.Graph3d
                     float[] xHeaders;
                     float[] zHeaders;
                     float[,] data;
-                    // Only the first selected file supplies the X and Z lookups and the axis
-                    // ranges. Y samples are gathered from every selected file.
+                    // Only the first selected file supplies the axis ranges. Y samples are
+                    // gathered from every selected file, with X and Z looked up in the same file.
                     GetChannelData(selectedFileIdx, ref yMinSamp, ref yMaxSamp, out xHeaders, out zHeaders, out data);
                     this.SetGraphColors(yMinSamp, yMaxSamp);
                     this.PutDataInGraph(xHeaders, zHeaders, data);
@@ -814,6 +814,8 @@ namespace DORLATIX.Controls.Managers.Graph3d
 			{
 				DORLATIX.Channels.ChannelID actualYID = this.YChannelID;
 				actualYID.FileIndex = fileindex;
+				actualXID.FileIndex = fileindex;
+				actualZID.FileIndex = fileindex;
 
 				// The samples are copied into a new list so that CustomFilterChannelData handlers
 				// can change them without touching the manager's own data.
@@ -847,11 +849,9 @@ namespace DORLATIX.Controls.Managers.Graph3d
 						{
 							int currHits = hits[xidx, zidx];
 							float currData = data[xidx, zidx];
-							// Running mean kept per cell: new = (old * n + v) / (n + 1), rounded
-							// to two places. Example: old 10.00 over 3 hits plus a sample of 14
-							// gives (30 + 14) / 4 = 11.00. Rounding at every step means a long run
-							// of samples can drift from the exact mean.
-							data[xidx, zidx] = (float)Math.Round((currData * currHits + samp.Value) / (currHits + 1), 2);
+							// Running mean kept per cell: new = (old * n + v) / (n + 1). Example:
+							// old 10 over 3 hits plus a sample of 14 gives (30 + 14) / 4 = 11.
+							data[xidx, zidx] = (float)((currData * currHits + samp.Value) / (currHits + 1));
 							hits[xidx, zidx] = currHits + 1;
 						}
 

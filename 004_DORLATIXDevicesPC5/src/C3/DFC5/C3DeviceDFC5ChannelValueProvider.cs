@@ -87,13 +87,13 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
                 dfc5Type = SourceTypeID.C3DevicePCFC6;
             }
             // No matching contributor leaves dfc5Device null and no readings are relayed;
-            // BaseToC3Channel would then throw.
+            // BaseToC3Channel then returns null.
             if (this.dfc5Device != null)
             {
                 this.dfc5Device.onChannelReceived += new onPC5ChannelReceived(dfc5Device_onChannelReceived);
             }
-            // The lease groups every activation made for contributors so the finalizer can release
-            // them together.
+            // The lease groups every activation made for contributors so dispose (or the
+            // finalizer) can release them together.
             DFC5LeaseId = ChannelManager.CreateLease(false);
         }
 
@@ -109,6 +109,15 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
             DFC5LeaseId = new Guid();
         }
 
+        protected override void DisposeManaged()
+        {
+            channelRequestTimer.Dispose();
+            if (dfc5Device != null)
+                dfc5Device.onChannelReceived -= new onPC5ChannelReceived(dfc5Device_onChannelReceived);
+            ChannelManager.ReleaseLease(DFC5LeaseId);
+            DFC5LeaseId = new Guid();
+        }
+
         // Need to get the channels we're interested in associated with the values.
 
         private void channelRequestTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
@@ -118,6 +127,8 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
             if (!InCallback)
             {
                 InCallback = true;
+                try
+                {
                 ChannelID[] newActivatedIDs = GetActivatedValues();
                 // A null previous set never compares equal, so the first tick always runs the
                 // sync; activatedIDs is only stored once a matching contributor is found, so with
@@ -188,8 +199,12 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
                         }
                     }
                 }
-                // If anything above throws, the flag stays set and every later tick is skipped.
+                }
+                finally
+                {
+                // The flag is cleared even if the sync above throws, so later ticks still run.
                 InCallback = false;
+                }
             }
         }
 
@@ -403,6 +418,8 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
         /// </summary>
         public override DORLATIX.Channels.ChannelID BaseToC3Channel(DeviceChannelID baseId)
         {
+            if (dfc5Device == null)
+                return null;
             // Get the system info.
             Configs.SystemInfo info = dfc5Device.ReadDataFile(false).GetConfigurationByType<Configs.SystemInfo>();
             C3DeviceDFC5ChannelID c3 = ChannelMapper.getC3Channel(info, baseId);
