@@ -158,7 +158,7 @@ namespace DORLATIX.Controls.Managers.Graph
                 }
             }
         }
-#if EDITMODE_IN_THIS_PIECE // EditMode is built from its copy in GraphManager.7.cs.
+#if EDITMODE_IN_THIS_PIECE // EditMode is built from its copy in GraphManager.GearRatiosAndExport.cs.
         public eEditMode EditMode
         {
             get => Graph.EditModeType;
