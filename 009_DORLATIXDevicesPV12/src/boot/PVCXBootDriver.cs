@@ -86,7 +86,7 @@ namespace DORLATIX.Devices.PV12.boot
         {
             DeviceResponse result = DeviceResponse.ERR_NO_RESPONSE;
 
-            USBMessage message = new USBMessage(DeviceMeldevo.ResetHashPointer, 1);
+            USBMessage message = new USBMessage(DeviceCommand.ResetHashPointer, 1);
             message.Data[0] = (byte)type;
 
             WriteMessage(message);
@@ -94,7 +94,7 @@ namespace DORLATIX.Devices.PV12.boot
             USBMessage rsp;
             while (messageQueue.TryTake(out rsp, TIMEOUT))
             {
-                if (rsp.Command == DeviceMeldevo.ResetHashPointer)
+                if (rsp.Command == DeviceCommand.ResetHashPointer)
                 {
                     result = (DeviceResponse)rsp.Data[0];
                     break;
@@ -117,7 +117,7 @@ namespace DORLATIX.Devices.PV12.boot
             if (addr >= SECTOR_SIZE_CHANGE_ADDR && size != (int)LARGE_SECTOR_SIZE)
                 throw new ArgumentException(String.Format("Memory above 0x{0:X} must be erased in {1:X} byte chunks.", SECTOR_SIZE_CHANGE_ADDR, LARGE_SECTOR_SIZE));
 
-            USBMessage message = new USBMessage(DeviceMeldevo.EraseMemory, 8);
+            USBMessage message = new USBMessage(DeviceCommand.EraseMemory, 8);
             BitConverter.GetBytes((UInt32)addr).CopyTo(message.Data, 0);
             BitConverter.GetBytes((UInt32)size).CopyTo(message.Data, 4);
             WriteMessage(message);
@@ -125,7 +125,7 @@ namespace DORLATIX.Devices.PV12.boot
             USBMessage rsp;
             while (messageQueue.TryTake(out rsp, TIMEOUT))
             {
-                if (rsp.Command == DeviceMeldevo.EraseMemory)
+                if (rsp.Command == DeviceCommand.EraseMemory)
                 {
                     result = (DeviceResponse)rsp.Data[0];
                     break;
@@ -154,7 +154,7 @@ namespace DORLATIX.Devices.PV12.boot
                 if (len > USBMessage.MaxSize)
                     len = USBMessage.MaxSize;
 
-                USBMessage message = new USBMessage(DeviceMeldevo.WriteBuffer, (uint)len);
+                USBMessage message = new USBMessage(DeviceCommand.WriteBuffer, (uint)len);
                 Buffer.BlockCopy(data, index+countWritten, message.Data, 0, len);
                 WriteMessage(message);
                 result = DeviceResponse.ERR_NO_RESPONSE;
@@ -162,7 +162,7 @@ namespace DORLATIX.Devices.PV12.boot
                 USBMessage rsp;
                 while (messageQueue.TryTake(out rsp, TIMEOUT))
                 {
-                    if (rsp.Command == DeviceMeldevo.WriteBuffer)
+                    if (rsp.Command == DeviceCommand.WriteBuffer)
                     {
                         DeviceResponse tmp = (DeviceResponse)rsp.Data[0];
                         if (tmp == DeviceResponse.OK)
@@ -187,14 +187,14 @@ namespace DORLATIX.Devices.PV12.boot
         {
             DeviceResponse result = DeviceResponse.ERR_NO_RESPONSE;
 
-            USBMessage message = new USBMessage(DeviceMeldevo.FlashBuffer, 4);
+            USBMessage message = new USBMessage(DeviceCommand.FlashBuffer, 4);
             BitConverter.GetBytes(addr).CopyTo(message.Data, 0);
             WriteMessage(message);
 
             USBMessage rsp;
             while (messageQueue.TryTake(out rsp, TIMEOUT))
             {
-                if (rsp.Command == DeviceMeldevo.FlashBuffer)
+                if (rsp.Command == DeviceCommand.FlashBuffer)
                 {
                     result = (DeviceResponse)rsp.Data[0];
                     break;
@@ -208,13 +208,13 @@ namespace DORLATIX.Devices.PV12.boot
         {
             DeviceResponse result = DeviceResponse.ERR_NO_RESPONSE;
 
-            USBMessage message = new USBMessage(DeviceMeldevo.ClearBuffer, 0);
+            USBMessage message = new USBMessage(DeviceCommand.ClearBuffer, 0);
             WriteMessage(message);
 
             USBMessage rsp;
             while (messageQueue.TryTake(out rsp, TIMEOUT))
             {
-                if (rsp.Command == DeviceMeldevo.ClearBuffer)
+                if (rsp.Command == DeviceCommand.ClearBuffer)
                 {
                     result = (DeviceResponse)rsp.Data[0];
                     break;
@@ -279,7 +279,7 @@ namespace DORLATIX.Devices.PV12.boot
                 {
                     if (i > 0)
                         Logger.WriteLine("Attempting PVCX jump to main {0}", i);
-                    USBMessage message = new USBMessage(DeviceMeldevo.ExecuteUser, 0);
+                    USBMessage message = new USBMessage(DeviceCommand.ExecuteUser, 0);
                     WriteMessage(message);
                     Thread.Sleep(TIMEOUT);
                 }
@@ -289,7 +289,7 @@ namespace DORLATIX.Devices.PV12.boot
 
         public void ExecuteBootApp()
         {
-            USBMessage message = new USBMessage(DeviceMeldevo.ExecuteBoot, 0);
+            USBMessage message = new USBMessage(DeviceCommand.ExecuteBoot, 0);
             WriteMessage(message);
             Thread.Sleep(TIMEOUT);
         }
@@ -302,7 +302,7 @@ namespace DORLATIX.Devices.PV12.boot
         {
             DeviceResponse result = DeviceResponse.ERR_NO_RESPONSE;
 
-            USBMessage message = new USBMessage(DeviceMeldevo.WriteConfig, (uint)count);
+            USBMessage message = new USBMessage(DeviceCommand.WriteConfig, (uint)count);
 
             // Load data into the buffer
             Buffer.BlockCopy(data, 0, message.Data, 0, count);
@@ -313,7 +313,7 @@ namespace DORLATIX.Devices.PV12.boot
             // last WriteConfig result, so this call always takes at least one second.
             while (messageQueue.TryTake(out rsp, TIMEOUT))
             {
-                if (rsp.Command == DeviceMeldevo.WriteConfig)
+                if (rsp.Command == DeviceCommand.WriteConfig)
                 {
                     result = (DeviceResponse)rsp.Data[0];
                     // Only exit this loop after the queue times out.

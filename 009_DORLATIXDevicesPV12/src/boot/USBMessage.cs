@@ -10,22 +10,22 @@ namespace DORLATIX.Devices.PV12.boot
         /// </summary>
         public const int MaxSize = 61;
 
-        public DeviceMeldevo Command { get; set; }
+        public DeviceCommand Command { get; set; }
         public byte[] Data { get; set; }
         public int Size { get { return (Data != null) ? Data.Length : 0; } }
 
         public USBMessage() {}
-        public USBMessage(DeviceMeldevo meldevo)
+        public USBMessage(DeviceCommand command)
         {
-            Command = meldevo;
+            Command = command;
         }
         public USBMessage(uint size)
         {
             Data = new byte[size];
         }
-        public USBMessage(DeviceMeldevo meldevo, uint size)
+        public USBMessage(DeviceCommand command, uint size)
         {
-            Command = meldevo;
+            Command = command;
             Data = new byte[size];
         }
 
@@ -59,7 +59,7 @@ namespace DORLATIX.Devices.PV12.boot
         public static USBMessage FromBytes(byte[] buf)
         {
             USBMessage tmp = new USBMessage();
-            tmp.Command = (DeviceMeldevo)buf[1];
+            tmp.Command = (DeviceCommand)buf[1];
             byte size = buf[2];
             // When the size is zero or greater than 61, Data stays null, so reading Data[0] on
             // such a reply throws.

@@ -11,7 +11,7 @@ namespace DORLATIX.Devices.PV12.boot
     /// <summary>
     /// Command byte sent in byte 1 of every bootloader report and echoed back in its reply.
     /// </summary>
-    public enum DeviceMeldevo : byte
+    public enum DeviceCommand : byte
     {
         ExecuteBoot   = 0x02,
         ExecuteUser   = 0x03,
