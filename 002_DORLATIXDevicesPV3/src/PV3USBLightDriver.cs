@@ -124,11 +124,11 @@ namespace DORLATIX.Devices.PV3
         /// <summary>
         /// Exchange a command for a response (but don't send the response as a message.
         /// </summary>
-        /// <param name="meldevo"></param>
+        /// <param name="command"></param>
         /// <param name="data"></param>
         /// <returns></returns>
         private async Task<Pv3Message> Exchange(
-            PV3USBCommand meldevo, 
+            PV3USBCommand command, 
             PV3CommandResult status, 
             byte[] data, 
             int timeout)
@@ -136,17 +136,17 @@ namespace DORLATIX.Devices.PV3
             DateTime start = DateTime.UtcNow;
             IObservable<Pv3Message> resultPlay;
             // Multicast is like our Subject and gets the AwaitOnCompleted calls
-            resultPlay = this.MessageReceived.Where((Pv3Message m) => m.Command == meldevo).Take(1).Replay(1).RefCount();
+            resultPlay = this.MessageReceived.Where((Pv3Message m) => m.Command == command).Take(1).Replay(1).RefCount();
             // This subscription keeps the replay connected; disposing it in finally tears down the
             // filter whether the await succeeds, times out or throws.
             IDisposable resultSubscription = resultPlay.Subscribe((i) => { });
             try
             {
-                Console.WriteLine($"PV3 SEND DATA: {meldevo}");
-                SendData(data, meldevo, status);
+                Console.WriteLine($"PV3 SEND DATA: {command}");
+                SendData(data, command, status);
 
                 // Subscribe to hot AsyncSubject and wait for result
-                Console.WriteLine($"PV3 WAIT FOR RESPONSE: {meldevo}");
+                Console.WriteLine($"PV3 WAIT FOR RESPONSE: {command}");
                 // Timeout raises TimeoutException after the given milliseconds rather than
                 // returning null. If the subject completes first (device disconnected) with no
                 // match, the await throws instead of yielding a message.

@@ -105,7 +105,7 @@ namespace DORLATIX.Devices.PV12
     internal struct USB_DEVICE_INFO_RESPONSE
     {
         [MarshalAs(UnmanagedType.U1)]
-        public PV12Driver.PV12DriverCommand meldevo;
+        public PV12Driver.PV12DriverCommand command;
         [MarshalAs(UnmanagedType.U1)]
         public CommandResult result; 
 

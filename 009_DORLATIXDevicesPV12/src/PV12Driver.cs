@@ -54,7 +54,7 @@ namespace DORLATIX.Devices.PV12
         private struct USB_J1939_PACKET
         {
             [MarshalAs(UnmanagedType.U1)]
-            public PV12DriverCommand meldevo;
+            public PV12DriverCommand command;
 
             [MarshalAs(UnmanagedType.U4)]
             public uint ID;
