@@ -84,8 +84,8 @@ namespace DORLATIX.Devices.PC5.Configs
             ProcessorChannel = (AnalogProcessorChannel)data[1];
             // Tick counts and voltages are read with the host's byte order through BitConverter,
             // which matches the writes in SerializeBinary.
-            MinimumTicks = (ushort)BitConverter.ToUInt16(data, 2);
-            MaximumTicks = (ushort)BitConverter.ToUInt16(data, 4);
+            MinimumTicks = BitConverter.ToUInt16(data, 2);
+            MaximumTicks = BitConverter.ToUInt16(data, 4);
             // Voltages are stored as whole millivolts, so 3300 in bytes 6 and 7 gives 3.3 volts.
             MinimumVoltage = BitConverter.ToUInt16(data, 6) / 1000f;
             MaximumVoltage = BitConverter.ToUInt16(data, 8) / 1000f;

@@ -345,9 +345,9 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
 					PVMTableChannel chan = (PVMTableChannel)header[3];
 					// All three addresses go through ToFileOffset, so they index the combined
 					// image directly.
-					int headerAddress = (int)ToFileOffset(ty ,(uint)BitConverter.ToUInt32(header, 4));
-					int xLink = (int)ToFileOffset(ty, (uint)BitConverter.ToUInt32(header, 8));
-					int yLink = (int)ToFileOffset(ty, (uint)BitConverter.ToUInt32(header, 12));
+					int headerAddress = (int)ToFileOffset(ty ,BitConverter.ToUInt32(header, 4));
+					int xLink = (int)ToFileOffset(ty, BitConverter.ToUInt32(header, 8));
+					int yLink = (int)ToFileOffset(ty, BitConverter.ToUInt32(header, 12));
 
 					var numXAxis = file.Image[headerAddress];
 					var xType = file.Image[headerAddress + 1];

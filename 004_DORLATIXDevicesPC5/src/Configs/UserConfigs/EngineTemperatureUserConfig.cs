@@ -36,7 +36,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         public override void DataFileToUserConfig(DataFile dataFile)
         {
             //Get the input configuration
-            Configuration engTempCfg = (Configuration)dataFile.GetConfigurationByName("Engine Temperature");
+            Configuration engTempCfg = dataFile.GetConfigurationByName("Engine Temperature");
 
             //Extract the input configuration parameters
             Mode = (EngineTempMode)engTempCfg.GetValue("Mode");
@@ -123,7 +123,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         public override void UserConfigToDataFile(DataFile dataFile)
         {
             //Get the input configuration
-            Configuration engTempCfg = (Configuration)dataFile.GetConfigurationByName("Engine Temperature");
+            Configuration engTempCfg = dataFile.GetConfigurationByName("Engine Temperature");
 
             //Store the input configuration parameters
             if (engTempCfg != null)

@@ -69,7 +69,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         public override void DataFileToUserConfig(DataFile dataFile)
         {
             //Get the parameter set.
-            Configuration globalTrim = (Configuration)dataFile.GetConfigurationByName("Global Trim");
+            Configuration globalTrim = dataFile.GetConfigurationByName("Global Trim");
 
             //Extract the parameters
             AdjustmentLow = Convert.ToSingle(globalTrim.GetValue("AdjustmentLow"));
@@ -88,7 +88,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         /// <param name="dataFile">Binary device data file to store the translation.</param>
         public override void UserConfigToDataFile(DataFile dataFile)
         {
-            Configuration globalTrim = (Configuration)dataFile.GetConfigurationByName("Global Trim");
+            Configuration globalTrim = dataFile.GetConfigurationByName("Global Trim");
             // When the data file has no "Global Trim" configuration, nothing is written and the
             // edits are dropped without error.
             if (globalTrim != null)

@@ -50,7 +50,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         public override void DataFileToUserConfig(DataFile dataFile)
         {
             //Extract the configuration for the J1850 module
-            Configuration j1850Config = (Configuration)dataFile.GetConfigurationByName("J1850");
+            Configuration j1850Config = dataFile.GetConfigurationByName("J1850");
 
             //Extract the parameters from the parameter set.
             J1850Flags flags = (J1850Flags)j1850Config.GetValue("Flags");
@@ -89,7 +89,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         public override void UserConfigToDataFile(DataFile dataFile)
         {
             //Store to flags
-            Configuration j1850Config = (Configuration)dataFile.GetConfigurationByName("J1850");
+            Configuration j1850Config = dataFile.GetConfigurationByName("J1850");
             // Nothing is stored when the data file lacks a "J1850" configuration.
             if (j1850Config != null)
             {

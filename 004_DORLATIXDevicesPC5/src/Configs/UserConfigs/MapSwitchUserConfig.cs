@@ -61,13 +61,13 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         public override void DataFileToUserConfig(DataFile dataFile)
         {
             //Get the parameters
-            FeatureFlags flags = (FeatureFlags)((Configuration)dataFile.GetConfigurationByName("Feature Address Table")).GetValue("Flags");
+            FeatureFlags flags = (FeatureFlags)dataFile.GetConfigurationByName("Feature Address Table").GetValue("Flags");
             // Assigning through the property can raise the change event while InputChannel still
             // holds its previous value.
             Enabled = (Boolean)flags.GetValue("MapSwitch");
 
             //Get the input configuration
-            Configuration mapSwitchCfg = (Configuration)dataFile.GetConfigurationByName("Map Switch");
+            Configuration mapSwitchCfg = dataFile.GetConfigurationByName("Map Switch");
 
             //Extract the input configuration parameters
             InputChannel = (InputSwitch)mapSwitchCfg.GetValue("InputChannel");
@@ -79,11 +79,11 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         /// <param name="dataFile">Binary device data file to store the translation.</param>
         public override void UserConfigToDataFile(DataFile dataFile)
         {
-            ((FeatureFlags)((Configuration)dataFile.GetConfigurationByName("Feature Address Table")).GetValue("Flags"))
+            ((FeatureFlags)dataFile.GetConfigurationByName("Feature Address Table").GetValue("Flags"))
                 .SetValue("MapSwitch", Enabled);
 
             //Get the input configuration
-            Configuration mapSwitchCfg = (Configuration)dataFile.GetConfigurationByName("Map Switch");
+            Configuration mapSwitchCfg = dataFile.GetConfigurationByName("Map Switch");
 
             //Store the input configuration parameters
             if (mapSwitchCfg != null)

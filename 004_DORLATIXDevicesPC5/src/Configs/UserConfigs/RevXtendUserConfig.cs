@@ -44,7 +44,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
             var featureFlags = (FeatureFlags)dataFile.GetConfigurationByName("Feature Address Table").GetValue("Flags");
             Enabled = (bool)(featureFlags.GetValue("RevXtend"));
 
-            var revLimiter = (Configuration)dataFile.GetConfigurationByName("Rev Limiter");
+            var revLimiter = dataFile.GetConfigurationByName("Rev Limiter");
             RevLimit = (UInt16)revLimiter.GetValue("RPM");
         }
 

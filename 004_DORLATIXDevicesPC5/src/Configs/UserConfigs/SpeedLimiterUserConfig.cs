@@ -142,7 +142,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
                                 .GetValue("Flags"));
             Enabled = ((bool)((Configuration)featureTable).GetValue("SpeedLimiter"));
 
-            var config = (Configuration)dataFile.GetConfigurationByName("Speed Limiter");
+            var config = dataFile.GetConfigurationByName("Speed Limiter");
             InputChannel = (InputSwitch)config.GetValue("InputChannel");
             var flags = (SpeedLimiterFlags)config.GetValue("Flags");
             // Only the TriggerByRPM bit is consulted. When it is false, Source becomes Speed.
@@ -184,7 +184,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
                                 .GetValue("Flags"));
             ((Configuration)featureTable).SetValue("SpeedLimiter", Enabled);
 
-            var config = (Configuration)dataFile.GetConfigurationByName("Speed Limiter");
+            var config = dataFile.GetConfigurationByName("Speed Limiter");
             if (config != null)
             {
                 config.SetValue("InputChannel", (DigitalProcessorChannel)InputChannel);

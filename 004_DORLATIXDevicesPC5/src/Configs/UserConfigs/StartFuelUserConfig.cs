@@ -53,7 +53,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
 			var flags = (FeatureFlags)dataFile.GetConfigurationByName("Feature Address Table").GetValue("Flags");
 			this.Enabled = (bool)(flags.GetValue("StartFuel"));
 
-			var CC = (Configuration)dataFile.GetConfigurationByName("Start Fuel");
+			var CC = dataFile.GetConfigurationByName("Start Fuel");
 
 			ModeStartFuel = (StartFuelMode)CC.GetValue("Mode");
 
@@ -140,7 +140,7 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
 			var flags = (FeatureFlags)dataFile.GetConfigurationByName("Feature Address Table").GetValue("Flags");
 			flags.SetValue("StartFuel", Enabled);
 
-			var startFuel = (Configuration)dataFile.GetConfigurationByName("Start Fuel");
+			var startFuel = dataFile.GetConfigurationByName("Start Fuel");
 
 			if (startFuel != null)
 			{
