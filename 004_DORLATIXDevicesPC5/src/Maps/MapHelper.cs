@@ -39,7 +39,7 @@ namespace DORLATIX.Devices.PC5.Maps
 			device.MapType = (dataFile.GetConfigurationByType(typeof(Manufacturing)) as Manufacturing).MapType;
 
 			// Only CMDM devices export with the CMDM extension; every other type exports as PVM.
-			if ((int)deviceType == (int)PVMDeviceType.CMDM)
+			if (deviceType == PVMDeviceType.CMDM)
 				exportData.TargetExtension = PVMExportExtension.CMDM;
 			else
 				exportData.TargetExtension = PVMExportExtension.PVM;
