@@ -171,7 +171,7 @@ namespace DORLATIX.Devices.PC5.Configs
         /// </summary>
         public override Byte[] SerializeBinary()
         {
-            var data = new Byte[745];
+            var data = new Byte[DefaultSize];
 
             BitConverter.GetBytes(this.Size).CopyTo(data, 0);
             BitConverter.GetBytes(this.CanEvents.Value).CopyTo(data, 4);

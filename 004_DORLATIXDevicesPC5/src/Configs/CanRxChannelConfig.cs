@@ -95,7 +95,7 @@ namespace DORLATIX.Devices.PC5.Configs
 
         public override Byte[] SerializeBinary()
         {
-            var data = new Byte[46];
+            var data = new Byte[DefaultSize];
 
             // Order fixes the layout: mask at 0, filter at 12, transform at 24, timeout at 44.
             this.Mask.SerializeBinary().CopyTo(data, 0);

@@ -116,7 +116,7 @@ namespace DORLATIX.Devices.PC5.Configs
         /// </summary>
         public override Byte[] SerializeBinary()
         {
-            var data = new Byte[42];
+            var data = new Byte[DefaultSize];
 
             BitConverter.GetBytes(this.Size).CopyTo(data, 0);
             BitConverter.GetBytes(this.CanEvents.Value).CopyTo(data, 4);

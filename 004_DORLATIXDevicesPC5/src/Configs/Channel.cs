@@ -169,7 +169,7 @@ namespace DORLATIX.Devices.PC5.Configs
         /// </summary>
         public override byte[] SerializeBinary()
         {
-            byte[] data = new byte[120];
+            byte[] data = new byte[DefaultSize];
 
             BitConverter.GetBytes(Size).CopyTo(data, 0);
             // Each channel block is assumed to be 25 bytes. A longer array would overlap the next

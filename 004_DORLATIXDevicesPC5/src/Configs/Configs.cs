@@ -286,7 +286,7 @@ namespace DORLATIX.Devices.PC5.Configs
 		/// </summary>
 		public override byte[] SerializeBinary()
 		{
-			byte[] bytes = new byte[52];
+			byte[] bytes = new byte[DefaultSize];
 			byte[] tpsTableBytes = new byte[4];
 
 			// Size is written here but DeserializeBinary does not read it back. After a load it
@@ -466,7 +466,7 @@ namespace DORLATIX.Devices.PC5.Configs
 		public override byte[] SerializeBinary()
 		{
 			// Always 41 bytes, which is 5 + 3 * 12, matching DefaultSize.
-			byte[] bytes = new byte[41];
+			byte[] bytes = new byte[DefaultSize];
 
 			BitConverter.GetBytes(Size).CopyTo(bytes, 0); //Offset 0, size 4
 			bytes[4] = NumberOfChannels; //Offset 4, size 1

@@ -312,7 +312,7 @@ namespace DORLATIX.Devices.PC5.Configs
     /// </summary>
     public override byte[] SerializeBinary()
     {
-      byte[] data = new byte[50];
+      byte[] data = new byte[DefaultSize];
       byte[] temp;
       BitConverter.GetBytes(Size).CopyTo(data, 0);
       data[4] = (byte)Mode;

@@ -67,7 +67,7 @@ namespace DORLATIX.Devices.PC5.Configs
 		public override byte[] SerializeBinary()
 		{
 			// Always 8 bytes, whatever Size holds; Size is written but never read back.
-			var data = new byte[8];
+			var data = new byte[DefaultSize];
 
 			BitConverter.GetBytes(Size).CopyTo(data, 0);
             

@@ -113,7 +113,7 @@ namespace DORLATIX.Devices.PC5.Configs
 		public override byte[] SerializeBinary()
 		{
 			// Always writes all 16 bytes, even when Size is smaller.
-			var data = new byte[16];
+			var data = new byte[DefaultSize];
 
 			BitConverter.GetBytes(Size).CopyTo(data, 0);
 			data[4] = (byte)Mode;

@@ -141,7 +141,7 @@ namespace DORLATIX.Devices.PC5.Configs
         {
             // Offsets: Size 0-3, three single-byte settings at 4-6, two UInt16 values at 7-10,
             // five UInt32 kill times at 11-30 and four channel modes at 31-34.
-            byte[] data = new byte[35];
+            byte[] data = new byte[DefaultSize];
             BitConverter.GetBytes(Size).CopyTo(data, 0);
             data[4] = (byte)InputChannel;
             data[5] = (byte)TriggerEdge;

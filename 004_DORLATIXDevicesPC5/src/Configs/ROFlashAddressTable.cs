@@ -104,7 +104,7 @@ namespace DORLATIX.Devices.PC5.Configs
     {
       // Always 20 bytes, however small Size is, so a table read with a small Size writes zeros for
       // the missing addresses.
-      byte[] data = new byte[20];
+      byte[] data = new byte[DefaultSize];
 
       BitConverter.GetBytes(Size).CopyTo(data, 0);
       BitConverter.GetBytes(SystemInfoConfigurationAddress).CopyTo(data, 4);

@@ -93,7 +93,7 @@ namespace DORLATIX.Devices.PC5.Configs
         {
             // Offsets: Size 0-3, RPM 4-5, four enable bytes at 6-9 and four UInt16 offsets at
             // 10-17. This is always the full length, even when the incoming data was shorter.
-            byte[] data = new byte[18];
+            byte[] data = new byte[DefaultSize];
             BitConverter.GetBytes(Size).CopyTo(data, 0);
             BitConverter.GetBytes(RPM).CopyTo(data, 4);
             data[6] = RevLimiter1.Enabled ? (byte)0x01 : (byte)0x00;

@@ -283,7 +283,7 @@ namespace DORLATIX.Devices.PC5.Configs
         public override byte[] SerializeBinary()
         {
             // Always 49 bytes, the full current layout, whatever value Size holds.
-            byte[] data = new byte[49];
+            byte[] data = new byte[DefaultSize];
 
             // The Size property is written as-is. It is not forced to match the length of this
             // array.

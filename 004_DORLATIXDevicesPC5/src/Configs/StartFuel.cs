@@ -289,7 +289,7 @@ namespace DORLATIX.Devices.PC5.Configs
         public override byte[] SerializeBinary()
         {
             // Always 41 bytes, with all ten entries written whatever NumTranslations says.
-            byte[] data = new byte[41];
+            byte[] data = new byte[DefaultSize];
 
             BitConverter.GetBytes(Size).CopyTo(data, 0);
             data[4] = (byte)Mode;

@@ -87,7 +87,7 @@ namespace DORLATIX.Devices.PC5.Configs
 
         public override Byte[] SerializeBinary()
         {
-            Byte[] data = new Byte[0x20];
+            Byte[] data = new Byte[DefaultSize];
 
             Int32 offset = 0;
 

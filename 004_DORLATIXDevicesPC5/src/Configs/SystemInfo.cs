@@ -152,7 +152,7 @@ namespace DORLATIX.Devices.PC5.Configs
 
         public override Byte[] SerializeBinary()
         {
-            Byte[] data = new Byte[0x17];
+            Byte[] data = new Byte[DefaultSize];
 
 
             // Size
