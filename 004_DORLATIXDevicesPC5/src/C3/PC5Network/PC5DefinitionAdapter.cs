@@ -158,7 +158,7 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
 				}
 				// FRAM is read from 0x80000000, so ToFileOffset places it at the base of this
 				// module's slice.
-				var fram = dev.ReadMemory(0x80000000, 0x8000);
+				var fram = dev.ReadMemory(0x80000000, FRAM_SIZE);
 				lock (pbmStk)
 				{
 					pbmStk.PutBlock(fram, (int)ToFileOffset((SourceTypeID)deviceId.Type, 0x80000000));
