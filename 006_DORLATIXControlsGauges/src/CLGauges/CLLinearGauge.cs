@@ -160,8 +160,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                 if (IsHorizontal)
                     baseWidth = (float)g.Height / 2;
                 // Scale from mm to units
-                float scale = baseWidth / 100;
-                return scale;
+                return baseWidth / 100;
             }
         }
 

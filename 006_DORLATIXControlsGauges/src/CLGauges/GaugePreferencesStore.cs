@@ -33,8 +33,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
         {
             using (PowerCoreDbContext context = new PowerCoreDbContext(_dbFilePath))
             {
-                var count = context.GaugeProperties.Count();
-                return count;
+                return context.GaugeProperties.Count();
             }
         }
 
