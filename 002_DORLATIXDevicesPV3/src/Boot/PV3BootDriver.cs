@@ -138,7 +138,7 @@ namespace DORLATIX.Devices.PV3.Boot
 
                 case PV3USBCommand.UpdateComplete:
                     // Show what the results of this update are
-                    if (message[1] == (byte)0)
+                    if (message[1] == 0)
                     {
                         _updateSuccessful.Set(true);
                     }

@@ -185,7 +185,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
             RectangleF g = GetGaugeRectangle();
 
             // The content area is split into three equal bands: ticks, bar, then ticks again.
-            float gaugeHdFraction = (float)4 / 12F;
+            float gaugeHdFraction = 4 / 12F;
 
             RectangleF header = new RectangleF();
             RectangleF content = new RectangleF();
