@@ -152,7 +152,7 @@ namespace DORLATIX.Devices.PV3
         /// Command not supported
         /// </summary>
         [Description("Command not supported")]
-        SW_ERROR_MELDEVO_NOT_SUPPORTED,
+        SW_ERROR_COMMAND_NOT_SUPPORTED,
 
         /// <summary>
         /// No connection to the vehicle

@@ -29,7 +29,7 @@ namespace DORLATIX.Devices.PV3
         PairToConnectedVehicle = 0x10,
         GetFactoryResetSeed = 0x11,
         FactorResetDevice = 0x12,
-        USB_MELDEVO_TAKE_SCREENSHOT = 0x15,
+        USB_COMMAND_TAKE_SCREENSHOT = 0x15,
         SetChannels = 0x16,
         LogMessage = 0x17,
 		ReadEcu = 0x19,

@@ -452,7 +452,7 @@ namespace DORLATIX.Devices.PV3
         internal async Task<Bitmap> TakeScreenCapture()
         {
             var result = await Exchange(
-                PV3USBCommand.USB_MELDEVO_TAKE_SCREENSHOT,
+                PV3USBCommand.USB_COMMAND_TAKE_SCREENSHOT,
                 PV3CommandResult.OK,
                 null,
                 1000);

@@ -55,8 +55,8 @@ namespace DORLATIX.Devices.PV12
         /// Unmarriage and trouble-code calls are optional; the defaults report the command as not
         /// supported and leave the seed null.
         /// </summary>
-        public virtual CommandResult RequestUnmarriageSeed(out string seed) { seed = null; return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
-        public virtual CommandResult SendUnmarriageKey(string key) { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
-        public virtual CommandResult ReadTroubleCodes(List<string> codes) { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
+        public virtual CommandResult RequestUnmarriageSeed(out string seed) { seed = null; return CommandResult.SW_ERROR_COMMAND_NOT_SUPPORTED; }
+        public virtual CommandResult SendUnmarriageKey(string key) { return CommandResult.SW_ERROR_COMMAND_NOT_SUPPORTED; }
+        public virtual CommandResult ReadTroubleCodes(List<string> codes) { return CommandResult.SW_ERROR_COMMAND_NOT_SUPPORTED; }
     }
 }

@@ -78,7 +78,7 @@ namespace DORLATIX.Devices.PV12
         SW_ERROR_SERIAL_EXISTS = 0x15,
 
         [Description("Command not supported")]
-        SW_ERROR_MELDEVO_NOT_SUPPORTED = 0x16,
+        SW_ERROR_COMMAND_NOT_SUPPORTED = 0x16,
 
         [Description("An unknown error occurred.")]
         ERR_UNKNOWN = 0xFF,

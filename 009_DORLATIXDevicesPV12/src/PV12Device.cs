@@ -241,10 +241,10 @@ namespace DORLATIX.Devices.PV12
     /// The unit streams its own channels in channel packets; it has no command to list, pick,
     /// start or stop them.
     /// </summary>
-    public override CommandResult GetSupportedChannels(List<string> supported) { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
-    public override CommandResult GetSelectedChannels(List<string> selected) { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
-    public override CommandResult BeginStreamingChannels() { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
-    public override CommandResult EndStreamingChannels() { return CommandResult.SW_ERROR_MELDEVO_NOT_SUPPORTED; }
+    public override CommandResult GetSupportedChannels(List<string> supported) { return CommandResult.SW_ERROR_COMMAND_NOT_SUPPORTED; }
+    public override CommandResult GetSelectedChannels(List<string> selected) { return CommandResult.SW_ERROR_COMMAND_NOT_SUPPORTED; }
+    public override CommandResult BeginStreamingChannels() { return CommandResult.SW_ERROR_COMMAND_NOT_SUPPORTED; }
+    public override CommandResult EndStreamingChannels() { return CommandResult.SW_ERROR_COMMAND_NOT_SUPPORTED; }
 
     public CommandResult GetSeed(out byte[] seed)
     {
