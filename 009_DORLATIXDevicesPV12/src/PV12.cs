@@ -78,7 +78,7 @@ namespace DORLATIX.Devices.PV12
         SW_ERROR_SERIAL_EXISTS = 0x15,
 
         [Description("Command not supported")]
-        SW_ERROR_MELDEVO_NOT_SUPPORTED = 0x16,
+        SW_ERROR_COMMAND_NOT_SUPPORTED = 0x16,
 
         [Description("An unknown error occurred.")]
         ERR_UNKNOWN = 0xFF,
@@ -105,7 +105,7 @@ namespace DORLATIX.Devices.PV12
     internal struct USB_DEVICE_INFO_RESPONSE
     {
         [MarshalAs(UnmanagedType.U1)]
-        public PV12Driver.PV12DriverCommand meldevo;
+        public PV12Driver.PV12DriverCommand command;
         [MarshalAs(UnmanagedType.U1)]
         public CommandResult result; 
 

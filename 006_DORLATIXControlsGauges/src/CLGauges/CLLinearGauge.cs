@@ -160,8 +160,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                 if (IsHorizontal)
                     baseWidth = (float)g.Height / 2;
                 // Scale from mm to units
-                float scale = baseWidth / 100;
-                return scale;
+                return baseWidth / 100;
             }
         }
 
@@ -186,7 +185,7 @@ namespace DORLATIX.Controls.Gauges.CLGauges
             RectangleF g = GetGaugeRectangle();
 
             // The content area is split into three equal bands: ticks, bar, then ticks again.
-            float gaugeHdFraction = (float)4 / 12F;
+            float gaugeHdFraction = 4 / 12F;
 
             RectangleF header = new RectangleF();
             RectangleF content = new RectangleF();
