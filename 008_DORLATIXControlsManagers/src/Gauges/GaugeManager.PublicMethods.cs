@@ -339,7 +339,7 @@ namespace DORLATIX.Controls.Managers.Gauges
 								Gauges[i].BeginUpdate();
 
 								SetTitle2(Gauges[i], UpdatedTitle2);
-                                #region CR1781
+                                #region Rounded scale ends
                                 //With whole numbers, when we increase the range, the units were getting converted to very high numbers
                                 //(like scale max of 150 became 314.xx) and then since it would be, for example, 325 PSI / 1.142 bar
                                 //the user would switch and the max value would show 132.  This was because we weren't rounding, so the gauge 
@@ -488,13 +488,13 @@ namespace DORLATIX.Controls.Managers.Gauges
             {
                 // A value outside a known scale range hides the marker instead of placing it. A
                 // null value skips this check.
-                GaugeContainer.SetMarkerVisibility(gauge, false); // CR1761 wizard bug fix need to be able to restore turned off marker.
+                GaugeContainer.SetMarkerVisibility(gauge, false); // Wizard fix: need to be able to restore turned off marker.
                 return;
             }
             
             // The marker is made visible again on every in-range value, which undoes an earlier
             // hide.
-            GaugeContainer.SetMarkerVisibility(gauge, true); // CR1761 wizard bug fix need to be able to restore turned off marker.
+            GaugeContainer.SetMarkerVisibility(gauge, true); // Wizard fix: need to be able to restore turned off marker.
             // Circular gauges need at least one marker and linear gauges two. Other gauge types
             // only get the visibility change.
             if (gauge is CircularGauge)
@@ -532,7 +532,7 @@ namespace DORLATIX.Controls.Managers.Gauges
             }
             else if (chan == 28675 /*CHANNEL_ID_ACCEL_RT*/)
             {
-                // added because the same units aren't used across all acceleration channels see #833
+                // added because the same units aren't used across all acceleration channels
                 incDec = accelIncDec;
             }
             else if (chan == 0x700E || chan == 0x700E)
@@ -565,7 +565,6 @@ namespace DORLATIX.Controls.Managers.Gauges
                 }
                 else
                 {
-                    //CR2085
                     //copied algorithm whole cloth from above,
                     //made the same difference in each case.
                     //the lv (integer below) and then
