@@ -25,17 +25,17 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
     /// </summary>
     private bool DisplayAxisMaxValueAnnotations(int axisIdx, int graphIndex, byte fileIndex, int rowIdx, bool showPlaceholder)
     {
-        string text = Extensions.Localize("Max");
-        string text2 = Extensions.Localize("Min");
-        string text3 = Extensions.Localize("Avg");
-        string text4 = Extensions.Localize("At");
-        string text5 = "---";
+        string maxLabel = Extensions.Localize("Max");
+        string minLabel = Extensions.Localize("Min");
+        string avgLabel = Extensions.Localize("Avg");
+        string atLabel = Extensions.Localize("At");
+        string noValue = "---";
         bool result = false;
-        string @string = null;
-        string text6 = Extensions.Localize("Time");
+        string channelName = null;
+        string xName = Extensions.Localize("Time");
         // Axes come in pairs per graph (2i left, 2i+1 right), so an odd index selects the
         // right-axis columns and the right Y bounds.
-        bool flag = axisIdx % 2 != 0;
+        bool isRightAxis = axisIdx % 2 != 0;
         // Digital and text channels have no meaningful max, min or average, so their cells are
         // cleared in the final else.
         if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[axisIdx] != null && YChannelIDs[axisIdx].ChannelType != ChannelTypeID.Digital && YChannelIDs[axisIdx].ChannelType != ChannelTypeID.Text)
@@ -44,56 +44,56 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
             // Points the channel at this file before the name lookup, so the name resolves for the
             // run being annotated.
             channelID.FileIndex = fileIndex;
-            if (ChannelManager.TryGetChannelName(YChannelIDs[axisIdx], ref @string))
+            if (ChannelManager.TryGetChannelName(YChannelIDs[axisIdx], ref channelName))
             {
                 if (channelID != null && channelID.SourceType == SourceTypeID.UserCalculation)
                 {
                     // The superscript plus marks a user-calculated channel in the label.
-                    @string = $"⁺({@string})";
+                    channelName = $"⁺({channelName})";
                 }
             }
             else
             {
-                @string = YChannelIDs[axisIdx].GetNameFromSupported();
+                channelName = YChannelIDs[axisIdx].GetNameFromSupported();
                 if (YChannelIDs[axisIdx] != null && YChannelIDs[axisIdx].SourceType == SourceTypeID.UserCalculation)
                 {
-                    @string = $"⁺({@string})";
+                    channelName = $"⁺({channelName})";
                 }
             }
             // The "At" label defaults to the localized "Time" and uses the X channel's name only
             // when one is plotted and resolves.
             if (XChannelID != null && ChannelManager.TryGetChannelNameWithSupportedFallback(XChannelID, out var s))
             {
-                text6 = s;
+                xName = s;
             }
             if (axisValues[axisIdx][fileIndex].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[axisIdx][fileIndex].YChannel) > 0)
             {
-                double num = axisValues[axisIdx][fileIndex].XatYMax;
-                double num2 = axisValues[axisIdx][fileIndex].YMax;
-                double num3 = axisValues[axisIdx][fileIndex].XatYMin;
-                double num4 = axisValues[axisIdx][fileIndex].YMin;
-                double num5 = axisValues[axisIdx][fileIndex].AverageY;
+                double xAtMax = axisValues[axisIdx][fileIndex].XatYMax;
+                double maxY = axisValues[axisIdx][fileIndex].YMax;
+                double xAtMin = axisValues[axisIdx][fileIndex].XatYMin;
+                double minY = axisValues[axisIdx][fileIndex].YMin;
+                double averageY = axisValues[axisIdx][fileIndex].AverageY;
                 // Local mode recomputes the statistics over only the points inside the current
                 // zoomed bounds, instead of using the whole-run values in axisValues.
                 if (DisplayLocalMaxValues)
                 {
                     // double.MaxValue marks "no point found yet" for positions and min. The max
                     // starts at double.MinValue so the first accepted point always replaces it.
-                    num = double.MaxValue;
-                    num2 = double.MinValue;
-                    num3 = double.MaxValue;
-                    num4 = double.MaxValue;
-                    num5 = double.MaxValue;
-                    double num6 = 0.0;
-                    int num7 = 0;
+                    xAtMax = double.MaxValue;
+                    maxY = double.MinValue;
+                    xAtMin = double.MaxValue;
+                    minY = double.MaxValue;
+                    averageY = double.MaxValue;
+                    double sumY = 0.0;
+                    int pointCount = 0;
                     int peGraphSubsetIndex = GetPeGraphSubsetIndex(axisIdx, fileIndex);
-                    DateTime d = new DateTime(1, 1, 1);
+                    DateTime timeZero = new DateTime(1, 1, 1);
                     for (int i = 0; i < Graph.PeData.Points; i++)
                     {
-                        double num8 = Graph.PeData.Yii[peGraphSubsetIndex, i];
+                        double y = Graph.PeData.Yii[peGraphSubsetIndex, i];
                         // double.MaxValue in the plotted data is a gap with no sample, so it never
                         // counts towards the statistics.
-                        if (num8 == double.MaxValue)
+                        if (y == double.MaxValue)
                         {
                             continue;
                         }
@@ -103,47 +103,47 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                             {
                                 continue;
                             }
-                            double num9 = Graph.PeData.Xii[peGraphSubsetIndex, i];
+                            double x = Graph.PeData.Xii[peGraphSubsetIndex, i];
                             // The comparisons are strict, so a point lying exactly on a zoom edge
                             // is excluded. Ranges are checked against axis 0's X bounds, because X
                             // is shared.
-                            if (!(num9 > Graph.AxisBounds[0].MinX) || !(num9 < Graph.AxisBounds[0].MaxX))
+                            if (!(x > Graph.AxisBounds[0].MinX) || !(x < Graph.AxisBounds[0].MaxX))
                             {
                                 continue;
                             }
                             // A right-axis value is tested against the right Y bounds
                             // (MinRY/MaxRY) of this graph; a left-axis value uses MinY/MaxY.
-                            if (flag)
+                            if (isRightAxis)
                             {
-                                if (num8 > Graph.AxisBounds[graphIndex].MinRY && num8 < Graph.AxisBounds[graphIndex].MaxRY)
+                                if (y > Graph.AxisBounds[graphIndex].MinRY && y < Graph.AxisBounds[graphIndex].MaxRY)
                                 {
-                                    num6 += num8;
-                                    num7++;
-                                    if (num8 > num2)
+                                    sumY += y;
+                                    pointCount++;
+                                    if (y > maxY)
                                     {
-                                        num = num9;
-                                        num2 = num8;
+                                        xAtMax = x;
+                                        maxY = y;
                                     }
-                                    if (num8 < num4)
+                                    if (y < minY)
                                     {
-                                        num3 = num9;
-                                        num4 = num8;
+                                        xAtMin = x;
+                                        minY = y;
                                     }
                                 }
                             }
-                            else if (num8 > Graph.AxisBounds[graphIndex].MinY && num8 < Graph.AxisBounds[graphIndex].MaxY)
+                            else if (y > Graph.AxisBounds[graphIndex].MinY && y < Graph.AxisBounds[graphIndex].MaxY)
                             {
-                                num6 += num8;
-                                num7++;
-                                if (num8 > num2)
+                                sumY += y;
+                                pointCount++;
+                                if (y > maxY)
                                 {
-                                    num = num9;
-                                    num2 = num8;
+                                    xAtMax = x;
+                                    maxY = y;
                                 }
-                                if (num8 < num4)
+                                if (y < minY)
                                 {
-                                    num3 = num9;
-                                    num4 = num8;
+                                    xAtMin = x;
+                                    minY = y;
                                 }
                             }
                         }
@@ -155,42 +155,42 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                                 // Subtracting DateTime(1,1,1) turns the timestamp into seconds
                                 // since DateTime.MinValue. These are then converted to the
                                 // selected time unit so they compare with the X bounds.
-                                TimeSpan timeSpan = channelSampleAtIndex.Time - d;
-                                double num10 = timeSpan.TotalSeconds;
-                                num10 = UnitsManager.ConvertToSelected(Unit.Time.seconds, num10);
-                                if (num10 > Graph.AxisBounds[0].MinX && num10 < Graph.AxisBounds[0].MaxX)
+                                TimeSpan timeSpan = channelSampleAtIndex.Time - timeZero;
+                                double sampleTime = timeSpan.TotalSeconds;
+                                sampleTime = UnitsManager.ConvertToSelected(Unit.Time.seconds, sampleTime);
+                                if (sampleTime > Graph.AxisBounds[0].MinX && sampleTime < Graph.AxisBounds[0].MaxX)
                                 {
-                                    if (flag)
+                                    if (isRightAxis)
                                     {
-                                        if (num8 > Graph.AxisBounds[graphIndex].MinRY && num8 < Graph.AxisBounds[graphIndex].MaxRY)
+                                        if (y > Graph.AxisBounds[graphIndex].MinRY && y < Graph.AxisBounds[graphIndex].MaxRY)
                                         {
-                                            num6 += num8;
-                                            num7++;
-                                            if (num8 > num2)
+                                            sumY += y;
+                                            pointCount++;
+                                            if (y > maxY)
                                             {
-                                                num2 = num8;
-                                                num = num10;
+                                                maxY = y;
+                                                xAtMax = sampleTime;
                                             }
-                                            if (num8 < num4)
+                                            if (y < minY)
                                             {
-                                                num3 = num10;
-                                                num4 = num8;
+                                                xAtMin = sampleTime;
+                                                minY = y;
                                             }
                                         }
                                     }
-                                    else if (num8 > Graph.AxisBounds[graphIndex].MinY && num8 < Graph.AxisBounds[graphIndex].MaxY)
+                                    else if (y > Graph.AxisBounds[graphIndex].MinY && y < Graph.AxisBounds[graphIndex].MaxY)
                                     {
-                                        num6 += num8;
-                                        num7++;
-                                        if (num8 > num2)
+                                        sumY += y;
+                                        pointCount++;
+                                        if (y > maxY)
                                         {
-                                            num2 = num8;
-                                            num = num10;
+                                            maxY = y;
+                                            xAtMax = sampleTime;
                                         }
-                                        if (num8 < num4)
+                                        if (y < minY)
                                         {
-                                            num3 = num10;
-                                            num4 = num8;
+                                            xAtMin = sampleTime;
+                                            minY = y;
                                         }
                                     }
                                 }
@@ -199,224 +199,224 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                     }
                     // With no point in range, the average keeps its double.MaxValue sentinel and
                     // is shown as "---" below.
-                    if (num7 != 0)
+                    if (pointCount != 0)
                     {
-                        num5 = num6 / num7;
+                        averageY = sumY / pointCount;
                     }
                 }
                 // Builds a fixed-point format from the precision. For example, precision 2 gives
                 // "F2", and 12.346 shows as "12.35".
-                string text7 = "F" + AnnotationPrecision.ToString();
-                string text8 = Math.Round(num2, AnnotationPrecision).ToString(text7);
+                string format = "F" + AnnotationPrecision.ToString();
+                string maxText = Math.Round(maxY, AnnotationPrecision).ToString(format);
                 // A max still at double.MinValue means no point fell in range. It is switched to
                 // the MaxValue sentinel so the later checks print "---".
-                if (num2 == double.MinValue)
+                if (maxY == double.MinValue)
                 {
-                    num2 = double.MaxValue;
-                    text8 = "---";
+                    maxY = double.MaxValue;
+                    maxText = "---";
                 }
-                string text12 = Math.Round(num, AnnotationPrecision).ToString(text7);
-                string text9 = Math.Round(num4, AnnotationPrecision).ToString(text7);
-                if (num4 == double.MinValue)
+                string xAtMaxText = Math.Round(xAtMax, AnnotationPrecision).ToString(format);
+                string minText = Math.Round(minY, AnnotationPrecision).ToString(format);
+                if (minY == double.MinValue)
                 {
-                    num4 = double.MaxValue;
-                    text9 = "---";
+                    minY = double.MaxValue;
+                    minText = "---";
                 }
-                string text10 = Math.Round(num3, AnnotationPrecision).ToString(text7);
-                string text11 = Math.Round(num5, AnnotationPrecision).ToString(text7);
-                if (num5 == double.MaxValue)
+                string xAtMinText = Math.Round(xAtMin, AnnotationPrecision).ToString(format);
+                string averageText = Math.Round(averageY, AnnotationPrecision).ToString(format);
+                if (averageY == double.MaxValue)
                 {
-                    text11 = "---";
+                    averageText = "---";
                 }
                 // maxAxisXValues keeps left axes in columns 0–2 and right axes in 3–5. For
                 // example, graph 1's right axis writes column 4.
-                int num11 = 0;
+                int xValuesColumnOffset = 0;
                 if (axisIdx % 2 != 0)
                 {
-                    num11 = 3;
+                    xValuesColumnOffset = 3;
                 }
                 // With no position found, NaN is stored instead of the sentinel, so readers of
                 // maxAxisXValues can tell there is no value.
-                if (num == double.MaxValue || num == double.MinValue)
+                if (xAtMax == double.MaxValue || xAtMax == double.MinValue)
                 {
-                    text12 = "---";
-                    maxAxisXValues[rowIdx, graphIndex + num11] = double.NaN;
+                    xAtMaxText = "---";
+                    maxAxisXValues[rowIdx, graphIndex + xValuesColumnOffset] = double.NaN;
                 }
                 else
                 {
-                    maxAxisXValues[rowIdx, graphIndex + num11] = num;
+                    maxAxisXValues[rowIdx, graphIndex + xValuesColumnOffset] = xAtMax;
                 }
-                if (num3 == double.MaxValue || num3 == double.MinValue)
+                if (xAtMin == double.MaxValue || xAtMin == double.MinValue)
                 {
-                    text10 = "---";
+                    xAtMinText = "---";
                 }
                 if (DisplayMaxValues)
                 {
-                    int num12 = 4;
-                    if (flag)
+                    int maxColumn = 4;
+                    if (isRightAxis)
                     {
-                        num12 = 9;
+                        maxColumn = 9;
                     }
                     // A trailing comma is added only when a min or average cell follows in the
                     // same row.
-                    string value = "  ";
+                    string maxSeparator = "  ";
                     if (DisplayMinValues || DisplayAvgValues)
                     {
-                        value = ",  ";
+                        maxSeparator = ",  ";
                     }
-                    Graph.PeAnnotation.Table.Text[rowIdx, num12] = $"{text} {@string} = {text8} {text4} {text6} = {text12}{value}";
+                    Graph.PeAnnotation.Table.Text[rowIdx, maxColumn] = $"{maxLabel} {channelName} = {maxText} {atLabel} {xName} = {xAtMaxText}{maxSeparator}";
                     // Either sentinel remaining means no in-range point, so the whole cell becomes
                     // "Max name = ---".
-                    if (num == double.MaxValue || num2 == double.MaxValue)
+                    if (xAtMax == double.MaxValue || maxY == double.MaxValue)
                     {
-                        Graph.PeAnnotation.Table.Text[rowIdx, num12] = $"{text} {@string} = {text5}{value}";
+                        Graph.PeAnnotation.Table.Text[rowIdx, maxColumn] = $"{maxLabel} {channelName} = {noValue}{maxSeparator}";
                     }
                 }
                 else
                 {
-                    int num13 = 4;
-                    if (flag)
+                    int maxColumn = 4;
+                    if (isRightAxis)
                     {
-                        num13 = 9;
+                        maxColumn = 9;
                     }
-                    Graph.PeAnnotation.Table.Text[rowIdx, num13] = "";
+                    Graph.PeAnnotation.Table.Text[rowIdx, maxColumn] = "";
                 }
                 if (DisplayMinValues)
                 {
-                    int num14 = 5;
-                    if (flag)
+                    int minColumn = 5;
+                    if (isRightAxis)
                     {
-                        num14 = 10;
+                        minColumn = 10;
                     }
-                    string value2 = "  ";
+                    string minSeparator = "  ";
                     if (DisplayAvgValues)
                     {
-                        value2 = ",  ";
+                        minSeparator = ",  ";
                     }
-                    Graph.PeAnnotation.Table.Text[rowIdx, num14] = $"{text2} {@string} = {text9} {text4} {text6} = {text10}{value2}";
-                    if (num3 == double.MaxValue || num4 == double.MaxValue)
+                    Graph.PeAnnotation.Table.Text[rowIdx, minColumn] = $"{minLabel} {channelName} = {minText} {atLabel} {xName} = {xAtMinText}{minSeparator}";
+                    if (xAtMin == double.MaxValue || minY == double.MaxValue)
                     {
-                        Graph.PeAnnotation.Table.Text[rowIdx, num14] = $"{text2} {@string} = {text5}{value2}";
+                        Graph.PeAnnotation.Table.Text[rowIdx, minColumn] = $"{minLabel} {channelName} = {noValue}{minSeparator}";
                     }
                 }
                 else
                 {
-                    int num15 = 5;
-                    if (flag)
+                    int minColumn = 5;
+                    if (isRightAxis)
                     {
-                        num15 = 10;
+                        minColumn = 10;
                     }
-                    Graph.PeAnnotation.Table.Text[rowIdx, num15] = "";
+                    Graph.PeAnnotation.Table.Text[rowIdx, minColumn] = "";
                 }
                 if (DisplayAvgValues)
                 {
-                    int num16 = 6;
-                    if (flag)
+                    int avgColumn = 6;
+                    if (isRightAxis)
                     {
-                        num16 = 11;
+                        avgColumn = 11;
                     }
-                    Graph.PeAnnotation.Table.Text[rowIdx, num16] = text3 + " " + @string + " = " + text11 + " ";
-                    if (num3 == double.MaxValue || num4 == double.MaxValue)
+                    Graph.PeAnnotation.Table.Text[rowIdx, avgColumn] = avgLabel + " " + channelName + " = " + averageText + " ";
+                    if (xAtMin == double.MaxValue || minY == double.MaxValue)
                     {
-                        Graph.PeAnnotation.Table.Text[rowIdx, num16] = $"{text3} {@string} = {text5} {" "}";
+                        Graph.PeAnnotation.Table.Text[rowIdx, avgColumn] = $"{avgLabel} {channelName} = {noValue} {" "}";
                     }
                 }
                 else
                 {
-                    int num17 = 6;
-                    if (flag)
+                    int avgColumn = 6;
+                    if (isRightAxis)
                     {
-                        num17 = 11;
+                        avgColumn = 11;
                     }
-                    Graph.PeAnnotation.Table.Text[rowIdx, num17] = "";
+                    Graph.PeAnnotation.Table.Text[rowIdx, avgColumn] = "";
                 }
                 result = true;
             }
             else if (showPlaceholder)
             {
-                int num18 = 4;
-                if (flag)
+                int column = 4;
+                if (isRightAxis)
                 {
-                    num18 = 9;
+                    column = 9;
                 }
                 if (DisplayMaxValues)
                 {
-                    Graph.PeAnnotation.Table.Text[rowIdx, num18] = $"{text} {@string} = {text5} {" "}";
+                    Graph.PeAnnotation.Table.Text[rowIdx, column] = $"{maxLabel} {channelName} = {noValue} {" "}";
                 }
                 else
                 {
-                    Graph.PeAnnotation.Table.Text[rowIdx, num18] = " ";
+                    Graph.PeAnnotation.Table.Text[rowIdx, column] = " ";
                 }
-                num18 = 5;
-                if (flag)
+                column = 5;
+                if (isRightAxis)
                 {
-                    num18 = 10;
+                    column = 10;
                 }
                 if (DisplayMinValues)
                 {
-                    Graph.PeAnnotation.Table.Text[rowIdx, num18] = $"{text2} {@string} = {text5} {" "}";
+                    Graph.PeAnnotation.Table.Text[rowIdx, column] = $"{minLabel} {channelName} = {noValue} {" "}";
                 }
                 else
                 {
-                    Graph.PeAnnotation.Table.Text[rowIdx, num18] = " ";
+                    Graph.PeAnnotation.Table.Text[rowIdx, column] = " ";
                 }
-                num18 = 6;
-                if (flag)
+                column = 6;
+                if (isRightAxis)
                 {
-                    num18 = 11;
+                    column = 11;
                 }
                 if (DisplayAvgValues)
                 {
-                    Graph.PeAnnotation.Table.Text[rowIdx, num18] = $"{text3} {@string} = {text5}{" "}";
+                    Graph.PeAnnotation.Table.Text[rowIdx, column] = $"{avgLabel} {channelName} = {noValue}{" "}";
                 }
                 else
                 {
-                    Graph.PeAnnotation.Table.Text[rowIdx, num18] = " ";
+                    Graph.PeAnnotation.Table.Text[rowIdx, column] = " ";
                 }
                 result = true;
             }
             else
             {
-                int num19 = 4;
-                if (flag)
+                int column = 4;
+                if (isRightAxis)
                 {
-                    num19 = 9;
+                    column = 9;
                 }
-                Graph.PeAnnotation.Table.Text[rowIdx, num19] = "";
-                num19 = 5;
-                if (flag)
+                Graph.PeAnnotation.Table.Text[rowIdx, column] = "";
+                column = 5;
+                if (isRightAxis)
                 {
-                    num19 = 10;
+                    column = 10;
                 }
-                Graph.PeAnnotation.Table.Text[rowIdx, num19] = " ";
-                num19 = 6;
-                if (flag)
+                Graph.PeAnnotation.Table.Text[rowIdx, column] = " ";
+                column = 6;
+                if (isRightAxis)
                 {
-                    num19 = 11;
+                    column = 11;
                 }
-                Graph.PeAnnotation.Table.Text[rowIdx, num19] = " ";
+                Graph.PeAnnotation.Table.Text[rowIdx, column] = " ";
             }
         }
         else
         {
-            int num20 = 4;
-            if (flag)
+            int column = 4;
+            if (isRightAxis)
             {
-                num20 = 9;
+                column = 9;
             }
-            Graph.PeAnnotation.Table.Text[rowIdx, num20] = "";
-            num20 = 5;
-            if (flag)
+            Graph.PeAnnotation.Table.Text[rowIdx, column] = "";
+            column = 5;
+            if (isRightAxis)
             {
-                num20 = 10;
+                column = 10;
             }
-            Graph.PeAnnotation.Table.Text[rowIdx, num20] = "";
-            num20 = 6;
-            if (flag)
+            Graph.PeAnnotation.Table.Text[rowIdx, column] = "";
+            column = 6;
+            if (isRightAxis)
             {
-                num20 = 11;
+                column = 11;
             }
-            Graph.PeAnnotation.Table.Text[rowIdx, num20] = "";
+            Graph.PeAnnotation.Table.Text[rowIdx, column] = "";
         }
         return result;
     }
@@ -436,8 +436,8 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                 result = true;
                 if (axisValues[axisIdx][fileIndex].YChannel.IsAvailable())
                 {
-                    string text = Math.Round(axisValues[axisIdx][fileIndex].Auc, 2).ToString("F2");
-                    Graph.PeAnnotation.Table.Text[rowIdx, aucCol] = $"{Extensions.Localize("AUC")}: {text}{" "}";
+                    string aucText = Math.Round(axisValues[axisIdx][fileIndex].Auc, 2).ToString("F2");
+                    Graph.PeAnnotation.Table.Text[rowIdx, aucCol] = $"{Extensions.Localize("AUC")}: {aucText}{" "}";
                 }
                 else
                 {
@@ -464,32 +464,32 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
             return;
         }
         Graph.PeLegend.SimplePoint = true;
-        // Only files that are not hidden get a row; list order sets the row order.
-        List<byte> list = new List<byte>();
+        // Only files that are not hidden get a row; visibleFiles order sets the row order.
+        List<byte> visibleFiles = new List<byte>();
         if (OpenLogs != null && OpenLogs.Count > 0)
         {
             foreach (BaseLogfile openLog in OpenLogs)
             {
                 if (!ChannelManager.GetFileIsHidden(openLog.FileIndex))
                 {
-                    list.Add(openLog.FileIndex);
+                    visibleFiles.Add(openLog.FileIndex);
                 }
             }
-            int num = 0;
-            foreach (byte item in list)
+            int highestFileIndex = 0;
+            foreach (byte fileIndex in visibleFiles)
             {
-                if (item > num)
+                if (fileIndex > highestFileIndex)
                 {
-                    num = item;
+                    highestFileIndex = fileIndex;
                 }
             }
             // maxAxisXValues is indexed by file index, not by row, so its first dimension is the
             // highest visible index plus one. For example, visible files 0 and 3 need four rows.
             // It is reallocated only when the highest visible index plus one differs from its
             // current length.
-            if (num + 1 != maxAxisXValues.GetLength(0))
+            if (highestFileIndex + 1 != maxAxisXValues.GetLength(0))
             {
-                maxAxisXValues = new double[num + 1, 6];
+                maxAxisXValues = new double[highestFileIndex + 1, 6];
             }
         }
         Graph.PeLegend.SimplePoint = true;
@@ -509,92 +509,92 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                 Graph.PeAnnotation.Table.Working = i;
                 Graph.PeAnnotation.Table.Moveable = TAMoveable.BothHome;
                 Graph.PeAnnotation.Table.Columns = 13;
-                Graph.PeAnnotation.Table.Rows = list.Count;
+                Graph.PeAnnotation.Table.Rows = visibleFiles.Count;
                 Graph.PeAnnotation.Table.BackColor = Color.White;
-                bool flag = false;
+                bool tableHasContent = false;
                 if (UpdateDisplayNothing())
                 {
                     Graph.PeAnnotation.Table.Show = false;
                 }
                 else
                 {
-                    // num2 is this graph's left axis and num3 its right axis.
-                    int num2 = i * 2;
-                    int num3 = i * 2 + 1;
-                    int num4 = 0;
-                    bool flag2 = false;
-                    bool flag3 = false;
+                    // leftAxis is this graph's left axis and rightAxis its right axis.
+                    int leftAxis = i * 2;
+                    int rightAxis = i * 2 + 1;
+                    int row = 0;
+                    bool leftAxisHasData = false;
+                    bool rightAxisHasData = false;
                     // The first pass only records whether any file has data on each axis. That
                     // decides whether files without data get "---" placeholders.
-                    foreach (byte item2 in list)
+                    foreach (byte fileIndex in visibleFiles)
                     {
-                        if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[num2] != null && axisValues[num2][item2].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[num2][item2].YChannel) > 0)
+                        if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[leftAxis] != null && axisValues[leftAxis][fileIndex].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[leftAxis][fileIndex].YChannel) > 0)
                         {
-                            flag2 = true;
+                            leftAxisHasData = true;
                         }
-                        if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[num3] != null && axisValues[num3][item2].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[num3][item2].YChannel) > 0)
+                        if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[rightAxis] != null && axisValues[rightAxis][fileIndex].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[rightAxis][fileIndex].YChannel) > 0)
                         {
-                            flag3 = true;
+                            rightAxisHasData = true;
                         }
                     }
-                    foreach (byte item3 in list)
+                    foreach (byte fileIndex in visibleFiles)
                     {
                         // Resets both of this graph's X positions for the file before the axis
                         // routines overwrite them.
-                        maxAxisXValues[item3, i] = double.MaxValue;
-                        maxAxisXValues[item3, i + 3] = double.MaxValue;
+                        maxAxisXValues[fileIndex, i] = double.MaxValue;
+                        maxAxisXValues[fileIndex, i + 3] = double.MaxValue;
                         for (int j = 0; j < 12; j++)
                         {
                             // Every cell of the row is made a hot spot so the table responds to
                             // clicks anywhere in it.
-                            Graph.PeAnnotation.Table.HotSpot[num4, j] = true;
+                            Graph.PeAnnotation.Table.HotSpot[row, j] = true;
                         }
-                        string text = null;
+                        string runName = null;
                         if (DisplayRunName)
                         {
-                            flag = true;
-                            string fileNameFromIndex = ChannelManager.GetFileNameFromIndex(item3);
+                            tableHasContent = true;
+                            string fileNameFromIndex = ChannelManager.GetFileNameFromIndex(fileIndex);
                             if (fileNameFromIndex != null)
                             {
-                                text = Path.GetFileName(fileNameFromIndex);
+                                runName = Path.GetFileName(fileNameFromIndex);
                             }
                             else
                             {
                                 // Used when the file index has no name on record.
-                                text = "UNKNOWN.wp8*";
+                                runName = "UNKNOWN.wp8*";
                             }
                         }
                         else
                         {
-                            text = "";
+                            runName = "";
                         }
-                        Graph.PeAnnotation.Table.Text[num4, 0] = text + " ";
-                        string text2 = null;
+                        Graph.PeAnnotation.Table.Text[row, 0] = runName + " ";
+                        string title = null;
                         if (DisplayTitle)
                         {
-                            flag = true;
+                            tableHasContent = true;
                             // The title is taken from OpenLogs using the file index as the list
                             // position.
-                            text2 = OpenLogs[item3].Title;
+                            title = OpenLogs[fileIndex].Title;
                         }
                         else
                         {
-                            text2 = "";
+                            title = "";
                         }
-                        Graph.PeAnnotation.Table.Text[num4, 1] = text2 + " ";
-                        string text3 = null;
+                        Graph.PeAnnotation.Table.Text[row, 1] = title + " ";
+                        string conditions = null;
                         if (DisplayConditions)
                         {
                             // The condition channels are shared fields, so they are pointed at
                             // this file before each read.
-                            temp1Chan.FileIndex = item3;
-                            pressureChan.FileIndex = item3;
-                            humidityChan.FileIndex = item3;
-                            correctionChan.FileIndex = item3;
+                            temp1Chan.FileIndex = fileIndex;
+                            pressureChan.FileIndex = fileIndex;
+                            humidityChan.FileIndex = fileIndex;
+                            correctionChan.FileIndex = fileIndex;
                             // Reuses the shared builder and releases its buffer between rows.
                             annotationBuilder.Length = 0;
                             annotationBuilder.Capacity = 0;
-                            string text4 = null;
+                            string unitAbbreviation = null;
                             // The ": " prefix separates the conditions from the name or title
                             // shown before them.
                             if (DisplayRunName || DisplayTitle)
@@ -604,28 +604,28 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                             if (ChannelManager.IsAvailable(temp1Chan))
                             {
                                 annotationBuilder.Append(makeConditionString(temp1Chan));
-                                text4 = UnitsManager.GetSelectedUnit(UnitType.Temperature).Abbreviation;
-                                annotationBuilder.Append(text4);
+                                unitAbbreviation = UnitsManager.GetSelectedUnit(UnitType.Temperature).Abbreviation;
+                                annotationBuilder.Append(unitAbbreviation);
                                 annotationBuilder.Append(", ");
-                                flag = true;
+                                tableHasContent = true;
                             }
                             if (ChannelManager.IsAvailable(pressureChan))
                             {
                                 annotationBuilder.Append(makeConditionString(pressureChan));
-                                text4 = UnitsManager.GetSelectedUnit(UnitType.Pressure).Abbreviation;
-                                annotationBuilder.Append(text4);
+                                unitAbbreviation = UnitsManager.GetSelectedUnit(UnitType.Pressure).Abbreviation;
+                                annotationBuilder.Append(unitAbbreviation);
                                 annotationBuilder.Append(", ");
-                                flag = true;
+                                tableHasContent = true;
                             }
                             if (ChannelManager.IsAvailable(humidityChan))
                             {
                                 annotationBuilder.Append(Extensions.Localize("Humidity"));
                                 annotationBuilder.Append(": ");
                                 annotationBuilder.Append(makeConditionString(humidityChan));
-                                text4 = UnitsManager.GetSelectedUnit(UnitType.Percent).Abbreviation;
-                                annotationBuilder.Append(text4);
+                                unitAbbreviation = UnitsManager.GetSelectedUnit(UnitType.Percent).Abbreviation;
+                                annotationBuilder.Append(unitAbbreviation);
                                 annotationBuilder.Append(", ");
-                                flag = true;
+                                tableHasContent = true;
                             }
                             if (ChannelManager.IsAvailable(correctionChan))
                             {
@@ -633,70 +633,70 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                                 annotationBuilder.Append(":");
                                 annotationBuilder.Append(makeConditionString(correctionChan));
                                 annotationBuilder.Append("  ");
-                                flag = true;
+                                tableHasContent = true;
                             }
-                            text3 = annotationBuilder.ToString();
+                            conditions = annotationBuilder.ToString();
                         }
                         else
                         {
-                            text3 = "";
+                            conditions = "";
                         }
-                        Graph.PeAnnotation.Table.Text[num4, 2] = text3 + " ";
-                        // Both axes are filled for this row; flag2 and flag3 decide whether a
+                        Graph.PeAnnotation.Table.Text[row, 2] = conditions + " ";
+                        // Both axes are filled for this row; leftAxisHasData and rightAxisHasData decide whether a
                         // missing value shows as a placeholder.
-                        bool flag4 = DisplayAxisMaxValueAnnotations(num2, i, item3, num4, flag2);
-                        bool flag5 = DisplayAxisMaxValueAnnotations(num3, i, item3, num4, flag3);
-                        if (flag4 || flag5)
+                        bool leftHasValues = DisplayAxisMaxValueAnnotations(leftAxis, i, fileIndex, row, leftAxisHasData);
+                        bool rightHasValues = DisplayAxisMaxValueAnnotations(rightAxis, i, fileIndex, row, rightAxisHasData);
+                        if (leftHasValues || rightHasValues)
                         {
-                            flag = true;
+                            tableHasContent = true;
                         }
-                        bool flag6 = false;
-                        bool flag7 = false;
+                        bool leftHasAuc = false;
+                        bool rightHasAuc = false;
                         if (DisplayAuc)
                         {
-                            flag6 = DisplayAxisAucAnnotations(num2, item3, num4, 7);
-                            flag7 = DisplayAxisAucAnnotations(num3, item3, num4, 12);
-                            if (flag6 || flag7)
+                            leftHasAuc = DisplayAxisAucAnnotations(leftAxis, fileIndex, row, 7);
+                            rightHasAuc = DisplayAxisAucAnnotations(rightAxis, fileIndex, row, 12);
+                            if (leftHasAuc || rightHasAuc)
                             {
-                                flag = true;
+                                tableHasContent = true;
                             }
                         }
                         else
                         {
-                            Graph.PeAnnotation.Table.Text[num4, 7] = "";
-                            Graph.PeAnnotation.Table.Text[num4, 12] = "";
+                            Graph.PeAnnotation.Table.Text[row, 7] = "";
+                            Graph.PeAnnotation.Table.Text[row, 12] = "";
                         }
-                        bool flag8 = DisplayMaxValues || DisplayMinValues || DisplayAvgValues;
+                        bool showsStatistics = DisplayMaxValues || DisplayMinValues || DisplayAvgValues;
                         // The left colour swatch (column 3) is shown when the row has left-axis
                         // content, a name, a title or conditions. It is hidden when only the right
                         // axis has content, so that row shows just the right swatch.
-                        if (((flag8 && flag4) || flag6 || DisplayRunName || DisplayTitle || text3 != "") && (flag4 || flag6 || !(flag5 || flag7)))
+                        if (((showsStatistics && leftHasValues) || leftHasAuc || DisplayRunName || DisplayTitle || conditions != "") && (leftHasValues || leftHasAuc || !(rightHasValues || rightHasAuc)))
                         {
-                            Graph.PeAnnotation.Table.Type[num4, 3] = LegendAnnotationType.ColorLine;
-                            Graph.PeAnnotation.Table.Color[num4, 3] = GetLeftAxisColor(item3);
+                            Graph.PeAnnotation.Table.Type[row, 3] = LegendAnnotationType.ColorLine;
+                            Graph.PeAnnotation.Table.Color[row, 3] = GetLeftAxisColor(fileIndex);
                         }
                         else
                         {
-                            Graph.PeAnnotation.Table.Type[num4, 3] = LegendAnnotationType.Empty;
+                            Graph.PeAnnotation.Table.Type[row, 3] = LegendAnnotationType.Empty;
                         }
                         // The right colour swatch (column 8) appears only when the right axis has
                         // values or an AUC in this row.
-                        if ((flag8 && flag5) || flag7)
+                        if ((showsStatistics && rightHasValues) || rightHasAuc)
                         {
-                            Graph.PeAnnotation.Table.Type[num4, 8] = LegendAnnotationType.ColorLine;
-                            Graph.PeAnnotation.Table.Color[num4, 8] = GetRightAxisColor(item3);
+                            Graph.PeAnnotation.Table.Type[row, 8] = LegendAnnotationType.ColorLine;
+                            Graph.PeAnnotation.Table.Color[row, 8] = GetRightAxisColor(fileIndex);
                         }
                         else
                         {
-                            Graph.PeAnnotation.Table.Type[num4, 8] = LegendAnnotationType.Empty;
+                            Graph.PeAnnotation.Table.Type[row, 8] = LegendAnnotationType.Empty;
                         }
-                        num4++;
+                        row++;
                     }
                     Graph.PeAnnotation.Table.Show = true;
                 }
-                // flag stays false when no row produced anything visible, so the table for this
+                // tableHasContent stays false when no row produced anything visible, so the table for this
                 // graph is hidden.
-                if (!flag)
+                if (!tableHasContent)
                 {
                     Graph.PeAnnotation.Table.Show = false;
                 }
@@ -723,7 +723,7 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
         correctionChan.FileIndex = fileIndex;
         stringBuilder.Length = 0;
         stringBuilder.Capacity = 0;
-        string @string = null;
+        string unitAbbreviation = null;
         if (DisplayRunName || DisplayTitle)
         {
             stringBuilder.Append(": ");
@@ -731,15 +731,15 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
         if (ChannelManager.IsAvailable(temp1Chan))
         {
             stringBuilder.Append(makeConditionString(temp1Chan));
-            @string = UnitsManager.GetSelectedUnit(UnitType.Temperature).Abbreviation;
-            stringBuilder.Append(@string);
+            unitAbbreviation = UnitsManager.GetSelectedUnit(UnitType.Temperature).Abbreviation;
+            stringBuilder.Append(unitAbbreviation);
             stringBuilder.Append(", ");
         }
         if (ChannelManager.IsAvailable(pressureChan))
         {
             stringBuilder.Append(makeConditionString(pressureChan));
-            @string = UnitsManager.GetSelectedUnit(UnitType.Pressure).Abbreviation;
-            stringBuilder.Append(@string);
+            unitAbbreviation = UnitsManager.GetSelectedUnit(UnitType.Pressure).Abbreviation;
+            stringBuilder.Append(unitAbbreviation);
             stringBuilder.Append(", ");
         }
         if (ChannelManager.IsAvailable(humidityChan))
@@ -747,8 +747,8 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
             stringBuilder.Append(Extensions.Localize("Humidity"));
             stringBuilder.Append(": ");
             stringBuilder.Append(makeConditionString(humidityChan));
-            @string = UnitsManager.GetSelectedUnit(UnitType.Percent).Abbreviation;
-            stringBuilder.Append(@string);
+            unitAbbreviation = UnitsManager.GetSelectedUnit(UnitType.Percent).Abbreviation;
+            stringBuilder.Append(unitAbbreviation);
             stringBuilder.Append(", ");
         }
         if (ChannelManager.IsAvailable(correctionChan))
