@@ -82,7 +82,7 @@ namespace DORLATIX.Controls.Managers.Gauges
 			Sample sample = null;
 			try
 			{
-				bool flag = SmoothingUpdateSpeed > UPDATE_SPEED_INSTANT || this.isDoingShow;
+				bool useAnimation = SmoothingUpdateSpeed > UPDATE_SPEED_INSTANT || this.isDoingShow;
 				for (int i = 0; i < this.Gauges.Count; i++)
 				{
 					if (this.GaugeChannels[i] != null && this.active)
@@ -93,45 +93,45 @@ namespace DORLATIX.Controls.Managers.Gauges
 							{
 								if (ChannelManager.TryGetChannelLatestSample(this.GaugeChannels[i], 1, out sample))
 								{
-									bool flag2 = true;
+									bool sendValue = true;
 									// Resend an unchanged value only every 500 ms; the stored
 									// sample's time is refreshed so the next resend waits another
 									// 500 ms.
 									if (this.GaugeSamples[i] != null && sample != null)
 									{
-										flag2 = !this.GaugeSamples[i].Value.Equals(sample.Value);
-										if (!flag2)
+										sendValue = !this.GaugeSamples[i].Value.Equals(sample.Value);
+										if (!sendValue)
 										{
-											flag2 = (HighAccuracyTimer.Now - this.GaugeSamples[i].Time >= TimeSpan.FromMilliseconds(500.0));
-											if (flag2)
+											sendValue = (HighAccuracyTimer.Now - this.GaugeSamples[i].Time >= TimeSpan.FromMilliseconds(500.0));
+											if (sendValue)
 											{
 												this.GaugeSamples[i].Time = HighAccuracyTimer.Now;
 											}
 										}
 									}
-									if (flag2)
+									if (sendValue)
 									{
 										if (sample != null)
 										{
-											double num = sample.Value;
+											double gaugeValue = sample.Value;
 											// double.MaxValue is remapped to MinValue so it shows
 											// as NaN on digital gauges instead of being exempted
 											// from the under-range and over-range checks.
-											if (num == double.MaxValue)
+											if (gaugeValue == double.MaxValue)
 											{
-												num = double.MinValue;
+												gaugeValue = double.MinValue;
 											}
-											// Once any gauge takes the animation path, flag stays
+											// Once any gauge takes the animation path, useAnimation stays
 											// true for the rest of the loop so
 											// UpdateGaugeAnimations runs this tick.
-											if (flag || (this.Gauges[i] is DigitalGauge && GaugeManager.DigitalUpdateRate != 0f && !(this.Gauges[i] is StateIndicatorGauge)))
+											if (useAnimation || (this.Gauges[i] is DigitalGauge && GaugeManager.DigitalUpdateRate != 0f && !(this.Gauges[i] is StateIndicatorGauge)))
 											{
-												flag = true;
-												this.SetGaugeAnimationTarget(this.Gauges[i], num);
+												useAnimation = true;
+												this.SetGaugeAnimationTarget(this.Gauges[i], gaugeValue);
 											}
 											else
 											{
-												this.SetGaugeValue(this.Gauges[i], num);
+												this.SetGaugeValue(this.Gauges[i], gaugeValue);
 											}
 											sample.Time = HighAccuracyTimer.Now;
 											this.GaugeSamples[i] = sample;
@@ -161,7 +161,7 @@ namespace DORLATIX.Controls.Managers.Gauges
 				}
 				// Animations are advanced while any gauge has not reached its target, even on
 				// ticks with no new samples.
-				if (flag || !this.allAnimationsAtTarget)
+				if (useAnimation || !this.allAnimationsAtTarget)
 				{
 					this.UpdateGaugeAnimations();
 				}
@@ -218,41 +218,41 @@ namespace DORLATIX.Controls.Managers.Gauges
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		private void UpdateGaugeAnimations()
 		{
-			bool flag = true;
-			bool flag2 = true;
+			bool allAtTarget = true;
+			bool noDialOrBarGauge = true;
 			foreach (BaseGauge baseGauge in this.GaugeAnimationStates.Keys)
 			{
 				if (!baseGauge.IsDisposing)
 				{
 					if (!this.GaugeAnimationStates[baseGauge].isFinished)
 					{
-						double num = this.calculateAnimationValue(baseGauge, this.GaugeAnimationStates[baseGauge]);
-						if (num != this.GaugeAnimationStates[baseGauge].targetValue)
+						double animatedValue = this.calculateAnimationValue(baseGauge, this.GaugeAnimationStates[baseGauge]);
+						if (animatedValue != this.GaugeAnimationStates[baseGauge].targetValue)
 						{
-							flag = false;
+							allAtTarget = false;
 						}
 						else
 						{
 							this.GaugeAnimationStates[baseGauge].isFinished = true;
 						}
-						this.SetGaugeValue(baseGauge, num);
+						this.SetGaugeValue(baseGauge, animatedValue);
 					}
 					if (baseGauge is CircularGauge || baseGauge is LinearGauge)
 					{
-						flag2 = false;
+						noDialOrBarGauge = false;
 					}
 				}
 			}
 			// During a show, the cycle event is signalled once every animation has reached its
 			// target.
-			this.allAnimationsAtTarget = flag;
-			if (this.isDoingShow & flag)
+			this.allAnimationsAtTarget = allAtTarget;
+			if (this.isDoingShow & allAtTarget)
 			{
 				this.showCycleEvent.Set();
 			}
 			// Also signal when there are no animated gauges or none are dial or bar gauges, since
 			// only those move visibly.
-			if (this.isDoingShow && (this.GaugeAnimationStates.Keys.Count == 0 | flag2))
+			if (this.isDoingShow && (this.GaugeAnimationStates.Keys.Count == 0 | noDialOrBarGauge))
 			{
 				this.showCycleEvent.Set();
 			}
@@ -263,45 +263,45 @@ namespace DORLATIX.Controls.Managers.Gauges
 		{
 			state.gaugeRange = this.GetGaugeRange(gauge);
 			double result = state.startValue;
-			double num = (double)(this.animationStopwatch.ElapsedMilliseconds - state.startTimeTicks);
+			double elapsedMs = (double)(this.animationStopwatch.ElapsedMilliseconds - state.startTimeTicks);
 			// Animation progress grows linearly with elapsed time over a duration scaled by the
 			// jump's share of the gauge range, e.g. range 100, jump 50: share 0.5, speed 10 gives
 			// 0.5*100*10*(1.7-0.5) = 600 ms.
-			if (num > 0.0)
+			if (elapsedMs > 0.0)
 			{
 				if (gauge is DigitalGauge)
 				{
 					// Digital gauges do not interpolate; they hold the start value until
 					// DigitalUpdateRate milliseconds pass, then jump to the target.
-					if (num > (double)GaugeManager.DigitalUpdateRate)
+					if (elapsedMs > (double)GaugeManager.DigitalUpdateRate)
 					{
 						result = state.targetValue;
 					}
 				}
 				else
 				{
-					double num2 = Math.Max(state.startValue, state.targetValue) - Math.Min(state.startValue, state.targetValue);
-					if (num2 > 0.0)
+					double jump = Math.Max(state.startValue, state.targetValue) - Math.Min(state.startValue, state.targetValue);
+					if (jump > 0.0)
 					{
-						double num3 = num2 / state.gaugeRange;
-						double num4 = num3 * 100.0 * (double)GaugeManager.SmoothingUpdateSpeed;
+						double rangeShare = jump / state.gaugeRange;
+						double durationMs = rangeShare * 100.0 * (double)GaugeManager.SmoothingUpdateSpeed;
 						// The 1.7 - share factor shortens large jumps relative to small ones; a
 						// full-range jump runs 0.7 of its linear duration.
-						num4 *= 1.7 - num3;
-						double num5 = 0.0;
-						if (num4 <= num)
+						durationMs *= 1.7 - rangeShare;
+						double progress = 0.0;
+						if (durationMs <= elapsedMs)
 						{
-							num5 = 1.0;
+							progress = 1.0;
 						}
 						else
 						{
-							num5 = num / num4;
+							progress = elapsedMs / durationMs;
 						}
-						double num6 = num5 * (state.targetValue - state.startValue);
-						result += num6;
+						double step = progress * (state.targetValue - state.startValue);
+						result += step;
 						// Clamp in the direction of travel so an overshoot never passes the
 						// target.
-						if (num6 >= 0.0)
+						if (step >= 0.0)
 						{
 							if (result > state.targetValue)
 							{
@@ -333,125 +333,125 @@ namespace DORLATIX.Controls.Managers.Gauges
 						gauge.BeginUpdate();
 						if (gauge is DigitalGauge)
 						{
-							bool flag = false;
-							bool flag2 = false;
-							string text = "{0:0.00}";
-							int num = this.GetPrecision(gauge);
-							switch (num)
+							bool isUnderRange = false;
+							bool isOverRange = false;
+							string format = "{0:0.00}";
+							int precision = this.GetPrecision(gauge);
+							switch (precision)
 							{
 							case 0:
-								text = "{0:0}";
+								format = "{0:0}";
 								break;
 							case 1:
-								text = "{0:0.0}";
+								format = "{0:0.0}";
 								break;
 							case 2:
-								text = "{0:0.00}";
+								format = "{0:0.00}";
 								break;
 							case 3:
-								text = "{0:0.000}";
+								format = "{0:0.000}";
 								break;
 							case 4:
-								text = "{0:0.0000}";
+								format = "{0:0.0000}";
 								break;
 							case 5:
-								text = "{0:0.00000}";
+								format = "{0:0.00000}";
 								break;
 							case 6:
-								text = value.ToString("0.000000");
+								format = value.ToString("0.000000");
 								break;
 							}
 							float? scaleMin = this.GetScaleMin(gauge);
-							double num2 = 0.0;
+							double lowerLimit = 0.0;
 							if (scaleMin != null)
 							{
-								num2 = (double)scaleMin.Value;
+								lowerLimit = (double)scaleMin.Value;
 							}
 							// Any value below the scale minimum, or below 0 when no minimum is
 							// set, shows UND.
-							if (value < num2 && value != double.MaxValue)
+							if (value < lowerLimit && value != double.MaxValue)
 							{
-								flag = true;
+								isUnderRange = true;
 							}
-							string text2 = "";
+							string displayText = "";
 							// MinValue, MaxValue and NaN mark an invalid reading and display as
 							// NaN.
 							if (value == double.MinValue || value == double.MaxValue || double.IsNaN(value))
 							{
-								text2 = "NaN";
+								displayText = "NaN";
 							}
 							else
 							{
-								if (flag)
+								if (isUnderRange)
 								{
-									text2 = "UND";
+									displayText = "UND";
 								}
 								else
 								{
-									if (num != 6)
+									if (precision != 6)
 									{
-										text2 = string.Format(text, value);
+										displayText = string.Format(format, value);
 									}
 									else
 									{
-										text2 = text;
+										displayText = format;
 									}
 								}
 							}
-							if (!flag)
+							if (!isUnderRange)
 							{
 								// Allowed width is digits plus decimals; the decimal point is not
 								// counted when precision is above zero, e.g. 3 digits and 2
 								// decimals allow "123.45" but show "1234.56" as OVR.
-								int num3 = this.GetDigits(gauge) + this.GetPrecision(gauge);
+								int maxLength = this.GetDigits(gauge) + this.GetPrecision(gauge);
 								int length;
-								if (num > 0)
+								if (precision > 0)
 								{
-									length = text2.Length - 1;
+									length = displayText.Length - 1;
 								}
 								else
 								{
-									length = text2.Length;
+									length = displayText.Length;
 								}
-								if (length > num3 && value != double.MaxValue)
+								if (length > maxLength && value != double.MaxValue)
 								{
-									flag2 = true;
-									text2 = "OVR";
+									isOverRange = true;
+									displayText = "OVR";
 								}
 							}
-							double num4 = this.GetRange1(gauge).Value;
-							double num5 = this.GetRange2(gauge).Value;
-							double num6 = this.GetRange3(gauge).Value;
+							double range1Limit = this.GetRange1(gauge).Value;
+							double range2Limit = this.GetRange2(gauge).Value;
+							double range3Limit = this.GetRange3(gauge).Value;
 							// Under-range and over-range readings are greyed; otherwise the colour
 							// comes from the band between consecutive range limits.
-							if (value < num2 | flag2)
+							if (value < lowerLimit | isOverRange)
 							{
 								(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(Color.DarkGray);
 							}
 							else
 							{
-								if (value >= num2 && value < num4)
+								if (value >= lowerLimit && value < range1Limit)
 								{
 									Color cachedColor = Color.FromArgb(this.GetColor1(gauge));
 									(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(cachedColor);
 								}
 								else
 								{
-									if (value >= num4 && value < num5)
+									if (value >= range1Limit && value < range2Limit)
 									{
 										Color cachedColor2 = Color.FromArgb(this.GetColor2(gauge));
 										(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(cachedColor2);
 									}
 									else
 									{
-										if (value >= num5 && value < num6)
+										if (value >= range2Limit && value < range3Limit)
 										{
 											Color cachedColor3 = Color.FromArgb(this.GetColor3(gauge));
 											(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(cachedColor3);
 										}
 										else
 										{
-											if (value >= num6)
+											if (value >= range3Limit)
 											{
 												Color cachedColor4 = Color.FromArgb(this.GetColor4(gauge));
 												(gauge as DigitalGauge).AppearanceOn.ContentBrush = GetOrCreateBrush(cachedColor4);
@@ -460,30 +460,30 @@ namespace DORLATIX.Controls.Managers.Gauges
 									}
 								}
 							}
-							(gauge as DigitalGauge).Text = text2;
+							(gauge as DigitalGauge).Text = displayText;
 						}
 						else
 						{
 							if (gauge is LinearGauge)
 							{
-								double value2 = this.GetRange1(gauge).Value;
-								double value3 = this.GetRange2(gauge).Value;
-								double value4 = this.GetRange3(gauge).Value;
-								double value5 = this.GetScaleMin(gauge).Value;
-								double value6 = this.GetScaleMax(gauge).Value;
+								double range1Limit = this.GetRange1(gauge).Value;
+								double range2Limit = this.GetRange2(gauge).Value;
+								double range3Limit = this.GetRange3(gauge).Value;
+								double scaleMinimum = this.GetScaleMin(gauge).Value;
+								double scaleMaximum = this.GetScaleMax(gauge).Value;
 								// Clamp to the scale so the bar stays within its drawn limits.
-								if (value < value5)
+								if (value < scaleMinimum)
 								{
-									value = value5;
+									value = scaleMinimum;
 								}
-								if (value > value6)
+								if (value > scaleMaximum)
 								{
-									value = value6;
+									value = scaleMaximum;
 								}
 								// The bar is split into four segments; segments below the value's
 								// band are held at their band anchors and the band holding the
 								// value tracks it.
-								if (value <= value2)
+								if (value <= range1Limit)
 								{
 									(gauge as LinearGauge).Scales[0].Value = (float)value;
 									(gauge as LinearGauge).Scales[1].Value = (gauge as LinearGauge).RangeBars[1].AnchorValue;
@@ -492,7 +492,7 @@ namespace DORLATIX.Controls.Managers.Gauges
 								}
 								else
 								{
-									if (value > value2 && value <= value3)
+									if (value > range1Limit && value <= range2Limit)
 									{
 										(gauge as LinearGauge).Scales[0].Value = (gauge as LinearGauge).RangeBars[1].AnchorValue;
 										(gauge as LinearGauge).Scales[1].Value = (float)value;
@@ -501,7 +501,7 @@ namespace DORLATIX.Controls.Managers.Gauges
 									}
 									else
 									{
-										if (value > value3 && value <= value4)
+										if (value > range2Limit && value <= range3Limit)
 										{
 											(gauge as LinearGauge).Scales[0].Value = (gauge as LinearGauge).RangeBars[1].AnchorValue;
 											(gauge as LinearGauge).Scales[1].Value = (gauge as LinearGauge).RangeBars[2].AnchorValue;
@@ -510,7 +510,7 @@ namespace DORLATIX.Controls.Managers.Gauges
 										}
 										else
 										{
-											if (value > value4)
+											if (value > range3Limit)
 											{
 												(gauge as LinearGauge).Scales[0].Value = (gauge as LinearGauge).RangeBars[1].AnchorValue;
 												(gauge as LinearGauge).Scales[1].Value = (gauge as LinearGauge).RangeBars[2].AnchorValue;
@@ -529,31 +529,31 @@ namespace DORLATIX.Controls.Managers.Gauges
 								}
 								else if (gauge is StateIndicatorGauge)
 								{
-									double value7 = this.GetScaleMin(gauge).Value;
-									double value8 = this.GetRange1(gauge).Value;
-									double value9 = this.GetRange2(gauge).Value;
-									double value10 = this.GetRange3(gauge).Value;
+									double scaleMinimum = this.GetScaleMin(gauge).Value;
+									double range1Limit = this.GetRange1(gauge).Value;
+									double range2Limit = this.GetRange2(gauge).Value;
+									double range3Limit = this.GetRange3(gauge).Value;
 									// State indices do not follow band order: band 1 maps to 0,
 									// band 2 to 3, band 3 to 2, above band 3 to 1.
-									if (value < value7 || value <= value8)
+									if (value < scaleMinimum || value <= range1Limit)
 									{
 										(gauge as StateIndicatorGauge).Indicators[0].StateIndex = 0;
 									}
 									else
 									{
-										if (value > value8 && value <= value9)
+										if (value > range1Limit && value <= range2Limit)
 										{
 											(gauge as StateIndicatorGauge).Indicators[0].StateIndex = 3;
 										}
 										else
 										{
-											if (value > value9 && value <= value10)
+											if (value > range2Limit && value <= range3Limit)
 											{
 												(gauge as StateIndicatorGauge).Indicators[0].StateIndex = 2;
 											}
 											else
 											{
-												if (value > value10)
+												if (value > range3Limit)
 												{
 													(gauge as StateIndicatorGauge).Indicators[0].StateIndex = 1;
 												}
@@ -563,10 +563,10 @@ namespace DORLATIX.Controls.Managers.Gauges
 													// value or range limits.
 													Logger.Log(string.Format("Invalid state indicator gauge state! min:{0} range1:{1} range2:{2} range3:{3} value:{4}", new object[]
 													{
-														value7,
-														value8,
-														value9,
-														value10,
+														scaleMinimum,
+														range1Limit,
+														range2Limit,
+														range3Limit,
 														value
 													}), "");
 												}
