@@ -272,7 +272,7 @@ namespace DORLATIX.Controls.Managers.Graph
             // 1.7500000001 compares equal to 1.75.
             double stepSize = Graph.PeGrid.Configure.ManualXAxisTick;
             int nbrDecimalPlaces = NbrDecimalPlaces(stepSize);
-            bool flag = false;
+            bool handled = false;
 
             // Keyboard movement works only in Normal and TrimOffsets modes. In any other mode the
             // method returns false and the caller handles the key itself.
@@ -283,23 +283,23 @@ namespace DORLATIX.Controls.Managers.Graph
                 // RIGHT ARROW
                 if (keys == Keys.Right && Graph.CursorPosition + stepSize <= Graph.AxisBounds[0].MaxX)
                 {
-                    flag = true;
+                    handled = true;
                     if (Graph.EditModeType == eEditMode.Normal)
                     {
                         Graph.CursorPosition += stepSize;
                         Graph.CustomGraphDrawCursor();
-                        return flag;
+                        return handled;
                     }
 
                     // In TrimOffsets the arrows move the second marker, and only once the first
-                    // marker is set. Before that, flag is already true, so the key is treated as
+                    // marker is set. Before that, handled is already true, so the key is treated as
                     // handled even though nothing moves.
                     if (Graph.EditModeType == eEditMode.TrimOffsets)
                     {
                         if (Graph.EditState.State == eEditState.FirstMarkerIsSet)
                         {
                             Graph.MoveShiftModeSecondMarker(eCursorShiftDirection.Right, stepSize);
-                            return flag;
+                            return handled;
                         }
                     }
 
@@ -308,12 +308,12 @@ namespace DORLATIX.Controls.Managers.Graph
                 // LEFT ARROW
                 if (keys == Keys.Left && Graph.CursorPosition - stepSize >= Graph.AxisBounds[0].MinX)
                 {
-                    flag = true;
+                    handled = true;
                     if (Graph.EditModeType == eEditMode.Normal)
                     {
                         Graph.CursorPosition -= stepSize;
                         Graph.CustomGraphDrawCursor();
-                        return flag;
+                        return handled;
                     }
 
                     if (Graph.EditModeType == eEditMode.TrimOffsets)
@@ -321,7 +321,7 @@ namespace DORLATIX.Controls.Managers.Graph
                         if (Graph.EditState.State == eEditState.FirstMarkerIsSet)
                         {
                             Graph.MoveShiftModeSecondMarker(eCursorShiftDirection.Left, stepSize);
-                            return flag;
+                            return handled;
                         }
                     }
 
@@ -330,7 +330,7 @@ namespace DORLATIX.Controls.Managers.Graph
                 // FAST RIGHT ARROW
                 if (keys == (Keys.LButton | Keys.RButton | Keys.MButton | Keys.Space | Keys.Shift) && Graph.CursorPosition + stepSize <= Graph.AxisBounds[0].MaxX)
                 {
-                    flag = true;
+                    handled = true;
                     if (Graph.EditModeType == eEditMode.Normal)
                     {
                         // If the cursor already sits on a tick, it jumps a full tick. Otherwise it
@@ -346,7 +346,7 @@ namespace DORLATIX.Controls.Managers.Graph
                         }
 
                         Graph.CustomGraphDrawCursor();
-                        return flag;
+                        return handled;
                     }
 
                     if (Graph.EditModeType == eEditMode.TrimOffsets)
@@ -363,7 +363,7 @@ namespace DORLATIX.Controls.Managers.Graph
                             {
                                 Graph.SetShiftModeSecondMarker(eCursorShiftDirection.Right, RoundUpToNearest(Graph.EditState.SecondMarkerTime, stepSize));
                             }
-                            return flag;
+                            return handled;
                         }
                     }
                 }
@@ -371,7 +371,7 @@ namespace DORLATIX.Controls.Managers.Graph
                 // FAST LEFT ARROW
                 if (keys == (Keys.LButton | Keys.MButton | Keys.Space | Keys.Shift) && Graph.CursorPosition - stepSize >= Graph.AxisBounds[0].MinX)
                 {
-                    flag = true;
+                    handled = true;
                     if (Graph.EditModeType == eEditMode.Normal)
                     {
                         // This mirrors the fast right move. With a tick of 0.5, a cursor at 1.2
@@ -385,7 +385,7 @@ namespace DORLATIX.Controls.Managers.Graph
                             Graph.CursorPosition = RoundDownToNearest(Graph.CursorPosition, stepSize);
                         }
                         Graph.CustomGraphDrawCursor();
-                        return flag;
+                        return handled;
                     }
 
                     if (Graph.EditModeType == eEditMode.TrimOffsets)
@@ -400,7 +400,7 @@ namespace DORLATIX.Controls.Managers.Graph
                             {
                                 Graph.SetShiftModeSecondMarker(eCursorShiftDirection.Left, RoundDownToNearest(Graph.EditState.SecondMarkerTime, stepSize));
                             }
-                            return flag;
+                            return handled;
                         }
                     }
                 }
@@ -408,16 +408,16 @@ namespace DORLATIX.Controls.Managers.Graph
                 // FASTER RIGHT ARROW
                 if (keys == (Keys.LButton | Keys.RButton | Keys.MButton | Keys.Space | Keys.Control) && Graph.CursorPosition + (stepSize / 10) <= Graph.AxisBounds[0].MaxX)
                 {
-                    flag = true;
+                    handled = true;
                     if (Graph.EditModeType == eEditMode.Normal)
                     {
                         Graph.CursorPosition = Graph.CursorPosition + (stepSize / 10);
                         Graph.CustomGraphDrawCursor();
-                        return flag;
+                        return handled;
                     }
 
                     // This branch has no early return. The later key checks cannot match, so the
-                    // call ends at the final return with flag true.
+                    // call ends at the final return with handled true.
                     if (Graph.EditModeType == eEditMode.TrimOffsets)
                     {
                         if (Graph.EditState.State == eEditState.FirstMarkerIsSet)
@@ -431,12 +431,12 @@ namespace DORLATIX.Controls.Managers.Graph
                 // FASTER LEFT ARROW
                 if (keys == (Keys.LButton | Keys.MButton | Keys.Space | Keys.Control) && Graph.CursorPosition - (stepSize / 10) >= Graph.AxisBounds[0].MinX)
                 {
-                    flag = true;
+                    handled = true;
                     if (Graph.EditModeType == eEditMode.Normal)
                     {
                         Graph.CursorPosition -= (stepSize / 10);
                         Graph.CustomGraphDrawCursor();
-                        return flag;
+                        return handled;
                     }
 
                     if (Graph.EditModeType == eEditMode.TrimOffsets)
@@ -451,7 +451,7 @@ namespace DORLATIX.Controls.Managers.Graph
             }
 
             // Returns true only when a branch matched the key and its bound check passed.
-            return flag;
+            return handled;
 
         }
 

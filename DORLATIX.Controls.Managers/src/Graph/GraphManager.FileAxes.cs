@@ -483,7 +483,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 		/// because data[0] is read.
 		/// </summary>
 		private double[] SmoothDataRC(Sample[] data) {
-			double[] numArray = new double[data.Length];
+			double[] smoothed = new double[data.Length];
 			if (smoothing > 0) {
 				double recentVal = double.MaxValue;
 				DateTime time = data[0].Time;
@@ -501,14 +501,14 @@ namespace DORLATIX.Controls.Managers.Graph {
 						recentVal = data[index].UnconvertedValue;
 						time = data[index].Time;
 					}
-					numArray[index] = recentVal;
+					smoothed[index] = recentVal;
 				}
 			}
 			else {
 				for (int index = 0; index < data.Length; ++index)
-					numArray[index] = data[index].UnconvertedValue;
+					smoothed[index] = data[index].UnconvertedValue;
 			}
-			return numArray;
+			return smoothed;
 		}
 
 
@@ -519,17 +519,17 @@ namespace DORLATIX.Controls.Managers.Graph {
 		/// gives almost no smoothing.
 		/// </summary>
 		private double lowPassFilter(double recentVal, double currentVal, double interval) {
-			double num1 = 0.005;
+			double tau = 0.005;
 			if (smoothing == 2)
-				num1 = 1.0 / 100.0;
+				tau = 1.0 / 100.0;
 			else if (smoothing == 3)
-				num1 = 0.025;
+				tau = 0.025;
 			else if (smoothing == 4)
-				num1 = 0.05;
+				tau = 0.05;
 			else if (smoothing == 5)
-				num1 = 0.1;
-			double num2 = interval / (num1 + interval);
-			return recentVal + num2 * (currentVal - recentVal);
+				tau = 0.1;
+			double weight = interval / (tau + interval);
+			return recentVal + weight * (currentVal - recentVal);
 		}
 
 		#region Time axis controls
