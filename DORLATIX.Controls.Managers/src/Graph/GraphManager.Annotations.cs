@@ -518,9 +518,9 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                 }
                 else
                 {
-                    // leftAxis is this graph's left axis and rightAxis its right axis.
-                    int leftAxis = i * 2;
-                    int rightAxis = i * 2 + 1;
+                    // leftAxisIdx is this graph's left axis and rightAxisIdx its right axis.
+                    int leftAxisIdx = i * 2;
+                    int rightAxisIdx = i * 2 + 1;
                     int row = 0;
                     bool leftAxisHasData = false;
                     bool rightAxisHasData = false;
@@ -528,11 +528,11 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                     // decides whether files without data get "---" placeholders.
                     foreach (byte fileIndex in visibleFiles)
                     {
-                        if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[leftAxis] != null && axisValues[leftAxis][fileIndex].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[leftAxis][fileIndex].YChannel) > 0)
+                        if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[leftAxisIdx] != null && axisValues[leftAxisIdx][fileIndex].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[leftAxisIdx][fileIndex].YChannel) > 0)
                         {
                             leftAxisHasData = true;
                         }
-                        if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[rightAxis] != null && axisValues[rightAxis][fileIndex].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[rightAxis][fileIndex].YChannel) > 0)
+                        if ((DisplayMaxValues || DisplayMinValues || DisplayAvgValues) && YChannelIDs[rightAxisIdx] != null && axisValues[rightAxisIdx][fileIndex].YChannel.IsAvailable() && ChannelManager.GetChannelNumSamples(axisValues[rightAxisIdx][fileIndex].YChannel) > 0)
                         {
                             rightAxisHasData = true;
                         }
@@ -644,8 +644,8 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                         Graph.PeAnnotation.Table.Text[row, 2] = conditions + " ";
                         // Both axes are filled for this row; leftAxisHasData and rightAxisHasData decide whether a
                         // missing value shows as a placeholder.
-                        bool leftHasValues = DisplayAxisMaxValueAnnotations(leftAxis, i, fileIndex, row, leftAxisHasData);
-                        bool rightHasValues = DisplayAxisMaxValueAnnotations(rightAxis, i, fileIndex, row, rightAxisHasData);
+                        bool leftHasValues = DisplayAxisMaxValueAnnotations(leftAxisIdx, i, fileIndex, row, leftAxisHasData);
+                        bool rightHasValues = DisplayAxisMaxValueAnnotations(rightAxisIdx, i, fileIndex, row, rightAxisHasData);
                         if (leftHasValues || rightHasValues)
                         {
                             tableHasContent = true;
@@ -654,8 +654,8 @@ public partial class GraphManager : INotifyPropertyChanged, IDisposable
                         bool rightHasAuc = false;
                         if (DisplayAuc)
                         {
-                            leftHasAuc = DisplayAxisAucAnnotations(leftAxis, fileIndex, row, 7);
-                            rightHasAuc = DisplayAxisAucAnnotations(rightAxis, fileIndex, row, 12);
+                            leftHasAuc = DisplayAxisAucAnnotations(leftAxisIdx, fileIndex, row, 7);
+                            rightHasAuc = DisplayAxisAucAnnotations(rightAxisIdx, fileIndex, row, 12);
                             if (leftHasAuc || rightHasAuc)
                             {
                                 tableHasContent = true;
