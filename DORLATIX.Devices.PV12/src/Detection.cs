@@ -122,7 +122,7 @@ namespace DORLATIX.Devices.PV12
         internal bool DetectRunning(out string runningInfo)
         {
             //check the list of suspicious instruments
-            bool flag = false;
+            bool found = false;
             StringBuilder buffer = new StringBuilder();
             foreach (SD.Process process in SD.Process.GetProcesses())
             {
@@ -134,7 +134,7 @@ namespace DORLATIX.Devices.PV12
                     string procName = process.ProcessName;
                     if (suspiciousProcesses.Any(p => p.Equals(procName, StringComparison.OrdinalIgnoreCase)))
                     {
-                        flag = true;
+                        found = true;
                         buffer.AppendFormat("NAME={0},WINDOWTITLE={1},", procName, process.MainWindowTitle);
                     }
                 }
@@ -148,18 +148,18 @@ namespace DORLATIX.Devices.PV12
             runningInfo = null;
             if (SD.Debugger.IsAttached)
             {
-                flag = true;
+                found = true;
                 buffer.Append("DEBUGGER_ATTACHED=TRUE,");
             }
 
-            if (flag)
+            if (found)
             {
                 // The user and domain names are appended once, and only when something was found.
                 buffer.AppendFormat("USERNAME={0},DOMAINNAME={1}", System.Environment.UserName, System.Environment.UserDomainName);
                 runningInfo = buffer.ToString();
             }
 
-            return flag;
+            return found;
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace DORLATIX.Devices.PV12
         /// </summary>
         internal bool DetectConnected(List<HidInfo> detectedDevices)
         {
-            bool flag = false;
+            bool found = false;
             foreach (var info in GetHidInfo(GetUSBDevices()))
             {
                 // A match needs the same vendor ID, and either the same product ID or a list entry
@@ -176,10 +176,10 @@ namespace DORLATIX.Devices.PV12
                 if (suspiciousDevices.FirstOrDefault(d => d.VendorId == info.VendorId && (d.ProductId == info.ProductId || d.ProductId == 0)) != null)
                 {
                     detectedDevices.Add(info);
-                    flag = true;
+                    found = true;
                 }
             }
-            return flag;
+            return found;
         }
 
         /// <summary>
