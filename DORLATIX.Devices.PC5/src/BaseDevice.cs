@@ -207,8 +207,8 @@ namespace DORLATIX.Devices.PC5
 
 
                 Manufacturing manufacturingConfig = new Manufacturing();
-                var s2 = this.ReadManufacturing();
-                manufacturingConfig.DeserializeBinary(s2);
+                var manufacturingBytes = this.ReadManufacturing();
+                manufacturingConfig.DeserializeBinary(manufacturingBytes);
 
 
                 info.SerialNumber = manufacturingConfig.SerialNumber;
@@ -1398,29 +1398,29 @@ namespace DORLATIX.Devices.PC5
                 // starting at offset 4: a 32-bit code word followed by a 32-bit timestamp in
                 // milliseconds. With a count of 2, entries are read from offsets 4 and 12, so the
                 // buffer must hold at least 4 + 8 * count bytes.
-                uint num = Convert.ToUInt32(errArr[0]);
-                ErrorEntry[] errorInfo = new ErrorEntry[num];
-                int keyForCommonObjects = 4;
+                uint entryCount = Convert.ToUInt32(errArr[0]);
+                ErrorEntry[] errorInfo = new ErrorEntry[entryCount];
+                int offset = 4;
                 // Entries are stored into the result array from the end backwards, so the last
                 // entry read from the device becomes element 0. With 3 entries, the reads fill
                 // slots 2, 1 and 0 in that order.
-                int numberOfErrors = (int)num - 1;
-                for (int i = 0; i < (int)num; i++)
+                int slot = (int)entryCount - 1;
+                for (int i = 0; i < (int)entryCount; i++)
                 {
                     ErrorEntry errorObj = new ErrorEntry();
-                    uint value = BitConverter.ToUInt32(errArr, keyForCommonObjects);
+                    uint value = BitConverter.ToUInt32(errArr, offset);
                     // Only the low 27 bits form the error code. The full word, including the upper
                     // bits, is passed to GetSeverity.
                     errorObj.ErrorCode = value & 0x07FFFFFF;
-                    keyForCommonObjects += 4;
+                    offset += 4;
                     // The raw value is in milliseconds and is divided by 1000 to give seconds, so
                     // 2500 becomes 2.5.
-                    errorObj.Timestamp = Convert.ToSingle(BitConverter.ToUInt32(errArr, keyForCommonObjects)) / 1000; //this is in seconds; 
-                    keyForCommonObjects += 4;
+                    errorObj.Timestamp = Convert.ToSingle(BitConverter.ToUInt32(errArr, offset)) / 1000; //this is in seconds; 
+                    offset += 4;
                     errorObj.Severity = PC5FamilyDeviceErrorInfo.GetSeverity(value);
                     errorObj.Description = PC5FamilyDeviceErrorInfo.GetDescription(errorObj.ErrorCode);
-                    errorInfo[numberOfErrors] = errorObj;
-                    numberOfErrors--;
+                    errorInfo[slot] = errorObj;
+                    slot--;
                 }
 
                 deviceErrorInfo.Errors = errorInfo;

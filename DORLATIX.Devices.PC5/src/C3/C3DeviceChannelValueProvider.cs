@@ -54,7 +54,7 @@ namespace DORLATIX.Devices.PC5.C3
         /// <returns></returns>
         protected float CalcTargetAfr(int channel, int mapPosition)
         {
-            Sample s, s1;
+            Sample xSample, ySample;
 
             float toRet = 0;
 
@@ -86,14 +86,14 @@ namespace DORLATIX.Devices.PC5.C3
                         // Each axis reads the latest sample with argument 10 and converts from the
                         // user's selected unit; an unavailable or invalid sample leaves NaN and
                         // skips the table.
-                        if (t.XAxis.ChannelID != null && ChannelManager.TryGetChannelLatestSample(t.XAxis.ChannelID, 10, out s) && s.IsValid())
+                        if (t.XAxis.ChannelID != null && ChannelManager.TryGetChannelLatestSample(t.XAxis.ChannelID, 10, out xSample) && xSample.IsValid())
                         {
-                            x = (float)s.Value;
+                            x = (float)xSample.Value;
                             if (t.XAxis.ValueUnit != null) x = (float)UnitsManager.ConvertFromSelected(t.XAxis.ValueUnit, x);
                         }
-                        if (t.YAxis.ChannelID != null && ChannelManager.TryGetChannelLatestSample(t.YAxis.ChannelID, 10, out s1) && s1.IsValid())
+                        if (t.YAxis.ChannelID != null && ChannelManager.TryGetChannelLatestSample(t.YAxis.ChannelID, 10, out ySample) && ySample.IsValid())
                         {
-                            y = (float)s1.Value;
+                            y = (float)ySample.Value;
                             if (t.YAxis.ValueUnit != null) y = (float)UnitsManager.ConvertFromSelected(t.YAxis.ValueUnit, y);
                         }
                         if (double.IsNaN(x) == false && double.IsInfinity(x) == false && double.IsNaN(y) == false && double.IsInfinity(y) == false)

@@ -96,16 +96,16 @@ namespace DORLATIX.Devices.PC5.C3
 		/// </summary>
 		public static List<SourceTypeID> GetAllC3Devices()
 		{
-			List<SourceTypeID> list = new List<SourceTypeID>();
+			List<SourceTypeID> devices = new List<SourceTypeID>();
 			foreach (SourceTypeID id in GetPC5TypeDevices())
 			{
-				list.Add(id);
+				devices.Add(id);
 			}
-			foreach (SourceTypeID id2 in GetDFC5TypeDevices())
+			foreach (SourceTypeID id in GetDFC5TypeDevices())
 			{
-				list.Add(id2);
+				devices.Add(id);
 			}
-			return list;
+			return devices;
 		}
 
 		/// <summary>
@@ -114,16 +114,16 @@ namespace DORLATIX.Devices.PC5.C3
 		/// </summary>
 		public static List<SourceTypeID> GetAllAssociatedDevices()
 		{
-			List<SourceTypeID> list = new List<SourceTypeID>();
+			List<SourceTypeID> devices = new List<SourceTypeID>();
 			foreach (SourceTypeID id in GetAssociatedPC5TypeDevices())
 			{
-				list.Add(id);
+				devices.Add(id);
 			}
-			foreach (SourceTypeID id2 in GetAssociatedDFC5TypeDevices())
+			foreach (SourceTypeID id in GetAssociatedDFC5TypeDevices())
 			{
-				list.Add(id2);
+				devices.Add(id);
 			}
-			return list;
+			return devices;
 		}
 
 		/// <summary>

@@ -56,18 +56,18 @@ namespace DORLATIX.Devices.PC5.Drivers
         private void Communication_MessageReceived(object sender, Comms.MessageReceivedEventArgs<UsbV3Message> e)
         {
             // If the device is not a BaseDevice, stream messages are dropped silently.
-            BaseDevice obj = Device as BaseDevice;
-            if (obj != null)
+            BaseDevice baseDevice = Device as BaseDevice;
+            if (baseDevice != null)
             {
                 foreach (UsbV3Message message in e.Messages)
                 {
                     switch ((MainUsbCommand)message.Command)
                     {
                         case MainUsbCommand.Stream0:
-                            obj.HandleStreamData(StreamID.Stream0, message.Data, message.Timestamp);
+                            baseDevice.HandleStreamData(StreamID.Stream0, message.Data, message.Timestamp);
                             break;
                         case MainUsbCommand.Stream1:
-                            obj.HandleStreamData(StreamID.Stream1, message.Data, message.Timestamp);
+                            baseDevice.HandleStreamData(StreamID.Stream1, message.Data, message.Timestamp);
                             break;
                     }
                 }

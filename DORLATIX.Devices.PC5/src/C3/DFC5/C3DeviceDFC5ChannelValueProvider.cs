@@ -213,24 +213,24 @@ namespace DORLATIX.Devices.PC5.C3.DFC5
         /// ignored. Example: [A,A,B] vs [A,B,B] has equal length but differing counts, so it
         /// returns false. Either array null returns false.
         /// </summary>
-        private bool CompareActivatedIds(ChannelID[] array1, ChannelID[] array2)
+        private bool CompareActivatedIds(ChannelID[] previousIds, ChannelID[] currentIds)
         {
-            if (array1 != null && array2 != null)
+            if (previousIds != null && currentIds != null)
             {
-                if (array1.Length != array2.Length)
+                if (previousIds.Length != currentIds.Length)
                     return false;
 
                 var query1 =
-                    from s in array1
+                    from s in previousIds
                     group s by s into groupItem
                     select new { key = groupItem.Key, count = groupItem.Count() };
 
                 var query2 =
-                    from s in array2
+                    from s in currentIds
                     group s by s into groupItem
                     select new { key = groupItem.Key, count = groupItem.Count() };
 
-                // Equal lengths plus every (key,count) pair of array1 present in array2 implies
+                // Equal lengths plus every (key,count) pair of previousIds present in currentIds implies
                 // the reverse too, so one Except is enough.
                 return !(query1.Except(query2).Any());
             }

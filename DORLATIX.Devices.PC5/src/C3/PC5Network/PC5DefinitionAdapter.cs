@@ -892,17 +892,17 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
 		/// </summary>
 		static public bool IsModulePresent(SourceTypeID type, IList<byte> file)
         {
-			bool flag = true;
+			bool absent = true;
 			for (int i = 0; i < SYS_BOOT_INFO_SIZE; i++)
 			{
 				if (file[(int)ToFileOffset(type, SYS_BOOT_INFO_MODULE_ADDRESS)] != 0xFF)
 				{
-					flag = false;
+					absent = false;
 					break;
 				}
 			}
 
-			return !flag;
+			return !absent;
 		}
 
 		/// <summary>

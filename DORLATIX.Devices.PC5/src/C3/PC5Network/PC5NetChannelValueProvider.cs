@@ -247,19 +247,19 @@ namespace DORLATIX.Devices.PC5.C3.PC5Network
         /// example, [A,A,B] equals [A,B,A] but not [A,B,B]. A null on either side counts as
         /// changed, which forces a resync on the first tick.
         /// </summary>
-        private bool CompareActivatedIds(ChannelID[] array1, ChannelID[] array2)
+        private bool CompareActivatedIds(ChannelID[] previousIds, ChannelID[] currentIds)
         {
-            if (array1 != null && array2 != null)
+            if (previousIds != null && currentIds != null)
             {
-                if(array1.Length != array2.Length)
+                if(previousIds.Length != currentIds.Length)
                 {
                     return false;
                 }
 
-                var elementsCount1 = array1.GroupBy(s => s)
+                var elementsCount1 = previousIds.GroupBy(s => s)
                                 .Select(group => new { Item = group.Key, Count = group.Count() });
 
-                var elementsCount2 = array2.GroupBy(s => s)
+                var elementsCount2 = currentIds.GroupBy(s => s)
                                 .Select(group => new { Item = group.Key, Count = group.Count() });
 
                 // With equal lengths and equal per-item counts, a one-way Except is enough to
