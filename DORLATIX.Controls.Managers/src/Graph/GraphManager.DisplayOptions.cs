@@ -764,13 +764,13 @@ namespace DORLATIX.Controls.Managers.Graph
         private int GetWorkingAxisFromAxisIndex(int index) // 0,1,2,3,4,5 is passed to this.
         {
             int workingAxis = 0;
-            int index2 = 0;
-            index2 = index % 6;
-            if (index2 >= 2 && index2 < 4)
+            int wrappedIndex = 0;
+            wrappedIndex = index % 6;
+            if (wrappedIndex >= 2 && wrappedIndex < 4)
             {
                 workingAxis = 1;
             }
-            else if (index2 >= 4 && index2 < 6)
+            else if (wrappedIndex >= 4 && wrappedIndex < 6)
             {
                 workingAxis = 2;
             }

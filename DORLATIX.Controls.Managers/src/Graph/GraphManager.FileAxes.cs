@@ -175,9 +175,9 @@ namespace DORLATIX.Controls.Managers.Graph {
 							return;
 						}
 
-						string s = axisInfo.XChannelName;
-						if (XChannelID != null && XChannelID.SourceType == SourceTypeID.UserCalculation && s != null) {
-							s = string.Format(USER_CHANNEL_FORMAT, s);
+						string xName = axisInfo.XChannelName;
+						if (XChannelID != null && XChannelID.SourceType == SourceTypeID.UserCalculation && xName != null) {
+							xName = string.Format(USER_CHANNEL_FORMAT, xName);
 						}
 
 						string xUnitString = "";   //0.9.4a to fix "XXXXXX" issue
@@ -196,12 +196,12 @@ namespace DORLATIX.Controls.Managers.Graph {
 						}
 
 						if (xUnitString != string.Empty) {
-							s += " (" + xUnitString + ")";
+							xName += " (" + xUnitString + ")";
 						}
 						if (yUnitString != string.Empty) {
 							yName += " (" + yUnitString + ")";
 						}
-						Graph.PeString.XAxisLabel = s;
+						Graph.PeString.XAxisLabel = xName;
 						if (rightAxis) {
 							Graph.PeString.RYAxisLabel = yName;
 						}
@@ -228,11 +228,11 @@ namespace DORLATIX.Controls.Managers.Graph {
 					} else {
 						UnitID xUnits = Unit.Time.ms;
 						string xUnitString = DORLATIX.Channels.Units.UnitsManager.GetSelectedUnitAbreviation(xUnits);		//this should be same for all channels
-						string xUnitString2 = DORLATIX.Channels.Units.UnitsManager.GetUnitTypeName(xUnits);             //this should be same for all channels
+						string xName = DORLATIX.Channels.Units.UnitsManager.GetUnitTypeName(xUnits);             //this should be same for all channels
 
-						string s = axisInfo.YChannelName;
-						if (Y != null && Y.SourceType == SourceTypeID.UserCalculation && s != null) {
-							s = string.Format(USER_CHANNEL_FORMAT, s);
+						string yName = axisInfo.YChannelName;
+						if (Y != null && Y.SourceType == SourceTypeID.UserCalculation && yName != null) {
+							yName = string.Format(USER_CHANNEL_FORMAT, yName);
 						}
 						string yUnitString = "";    //0.9.4a to fix "XXXXXX" issue
 						if (ChannelManager.GetChannelNumSamples(axisInfo.YChannel) > 0) {
@@ -240,17 +240,17 @@ namespace DORLATIX.Controls.Managers.Graph {
 						}
 
 						if (xUnitString != string.Empty) {
-							xUnitString2 += " (" + xUnitString + ")";
+							xName += " (" + xUnitString + ")";
 						}
 						if (yUnitString != string.Empty) {
-							s += " (" + yUnitString + ")";
+							yName += " (" + yUnitString + ")";
 						}
 
-						Graph.PeString.XAxisLabel = xUnitString2;
+						Graph.PeString.XAxisLabel = xName;
 						if (rightAxis) {
-							Graph.PeString.RYAxisLabel = s;
+							Graph.PeString.RYAxisLabel = yName;
 						} else {
-							Graph.PeString.YAxisLabel = s;
+							Graph.PeString.YAxisLabel = yName;
 						}
 
 						Graph.TimeUnitsText = xUnitString;
