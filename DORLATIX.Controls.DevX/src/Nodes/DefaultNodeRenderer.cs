@@ -64,16 +64,16 @@ namespace DORLATIX.Controls.DevX.Nodes
 
                 var inputInfo = displayInfo.Node.GetInputInfo(key);
 
-                string str = inputInfo.DisplayName;
+                string label = inputInfo.DisplayName;
                 var typeName = NodeSet.GetFriendlyNameForType(inputInfo.ParamType);
                 if(typeName != null)
                 {
                     // For example, an input named "A" whose type has a friendly name "num" is
                     // labelled "A[num]".
-                    str = $"{str}[{typeName}]";
+                    label = $"{label}[{typeName}]";
                 }
 
-                g.DrawString(str, Font, Cache.GetBrush(NodeEditorDragPanel.DefaultNodeInputTextColor), displayInfo.NodeInputDimensions[key].Right + 2, displayInfo.NodeInputDimensions[key].Top);
+                g.DrawString(label, Font, Cache.GetBrush(NodeEditorDragPanel.DefaultNodeInputTextColor), displayInfo.NodeInputDimensions[key].Right + 2, displayInfo.NodeInputDimensions[key].Top);
                     
             }
 

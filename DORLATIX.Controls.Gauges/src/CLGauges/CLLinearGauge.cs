@@ -292,11 +292,11 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                     g.DrawString(unitAppend, labelFont, Brushes.White, rect2, new StringFormat() { Alignment = StringAlignment.Far, LineAlignment = StringAlignment.Center });
                     if (misaligned) {
                         var warnRect = layout.HeaderRect;
-                        string string1 = "⚠ PRECISION";
+                        string warnText = "⚠ PRECISION";
                         // The warning is drawn on BackgroundGraphics, not on the passed Graphics.
                         // It shares the header centre with the logo.
-                        var warnFont = CLGauge.AutoscaleFont(labelFont, warnRect, string1, BackgroundGraphics);
-                        BackgroundGraphics.DrawString(string1, warnFont, Brushes.OrangeRed, warnRect, new StringFormat(StringFormat.GenericDefault) { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
+                        var warnFont = CLGauge.AutoscaleFont(labelFont, warnRect, warnText, BackgroundGraphics);
+                        BackgroundGraphics.DrawString(warnText, warnFont, Brushes.OrangeRed, warnRect, new StringFormat(StringFormat.GenericDefault) { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
                     }
                     if (logoSize.Width > 0 && logoSize.Height > 0) {
                         var logoRect = new RectangleF((layout.HeaderRect.Left + layout.HeaderRect.Right) / 2 - logoSize.Width / 2, (layout.HeaderRect.Top + layout.HeaderRect.Bottom) / 2 - logoSize.Height / 2, logoSize.Width, logoSize.Height);
@@ -312,15 +312,15 @@ namespace DORLATIX.Controls.Gauges.CLGauges
                     }
                 } else {
                     // Vertical gauges put the name and the unit on two lines inside the header.
-                    string str = Range.Name + "\r\n" + unitAppend;
-                    var labelFont = CLGauge.AutoscaleFont(Panel.Font, layout.HeaderRect, str, g);
-                    g.DrawString(str, labelFont, Brushes.White, layout.HeaderRect, new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
+                    string headerText = Range.Name + "\r\n" + unitAppend;
+                    var labelFont = CLGauge.AutoscaleFont(Panel.Font, layout.HeaderRect, headerText, g);
+                    g.DrawString(headerText, labelFont, Brushes.White, layout.HeaderRect, new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
                     if (misaligned) {
                         var warnRect = layout.ContentRect;
                         warnRect.Inflate(-warnRect.Width * 0.2F, 0);
-                        string string1 = "⚠ PRECISION";
-                        var warnFont = CLGauge.AutoscaleFont(labelFont, warnRect, string1, BackgroundGraphics);
-                        BackgroundGraphics.DrawString(string1, warnFont, Brushes.OrangeRed, warnRect, new StringFormat(StringFormat.GenericDefault) { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
+                        string warnText = "⚠ PRECISION";
+                        var warnFont = CLGauge.AutoscaleFont(labelFont, warnRect, warnText, BackgroundGraphics);
+                        BackgroundGraphics.DrawString(warnText, warnFont, Brushes.OrangeRed, warnRect, new StringFormat(StringFormat.GenericDefault) { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
                     }
                 }
             }
