@@ -175,9 +175,9 @@ namespace DORLATIX.Controls.Managers.Graph {
 							return;
 						}
 
-						string s = axisInfo.XChannelName;
-						if (XChannelID != null && XChannelID.SourceType == SourceTypeID.UserCalculation && s != null) {
-							s = string.Format(USER_CHANNEL_FORMAT, s);
+						string xName = axisInfo.XChannelName;
+						if (XChannelID != null && XChannelID.SourceType == SourceTypeID.UserCalculation && xName != null) {
+							xName = string.Format(USER_CHANNEL_FORMAT, xName);
 						}
 
 						string xUnitString = "";   //0.9.4a to fix "XXXXXX" issue
@@ -196,12 +196,12 @@ namespace DORLATIX.Controls.Managers.Graph {
 						}
 
 						if (xUnitString != string.Empty) {
-							s += " (" + xUnitString + ")";
+							xName += " (" + xUnitString + ")";
 						}
 						if (yUnitString != string.Empty) {
 							yName += " (" + yUnitString + ")";
 						}
-						Graph.PeString.XAxisLabel = s;
+						Graph.PeString.XAxisLabel = xName;
 						if (rightAxis) {
 							Graph.PeString.RYAxisLabel = yName;
 						}
@@ -228,11 +228,11 @@ namespace DORLATIX.Controls.Managers.Graph {
 					} else {
 						UnitID xUnits = Unit.Time.ms;
 						string xUnitString = DORLATIX.Channels.Units.UnitsManager.GetSelectedUnitAbreviation(xUnits);		//this should be same for all channels
-						string xUnitString2 = DORLATIX.Channels.Units.UnitsManager.GetUnitTypeName(xUnits);             //this should be same for all channels
+						string xName = DORLATIX.Channels.Units.UnitsManager.GetUnitTypeName(xUnits);             //this should be same for all channels
 
-						string s = axisInfo.YChannelName;
-						if (Y != null && Y.SourceType == SourceTypeID.UserCalculation && s != null) {
-							s = string.Format(USER_CHANNEL_FORMAT, s);
+						string yName = axisInfo.YChannelName;
+						if (Y != null && Y.SourceType == SourceTypeID.UserCalculation && yName != null) {
+							yName = string.Format(USER_CHANNEL_FORMAT, yName);
 						}
 						string yUnitString = "";    //0.9.4a to fix "XXXXXX" issue
 						if (ChannelManager.GetChannelNumSamples(axisInfo.YChannel) > 0) {
@@ -240,17 +240,17 @@ namespace DORLATIX.Controls.Managers.Graph {
 						}
 
 						if (xUnitString != string.Empty) {
-							xUnitString2 += " (" + xUnitString + ")";
+							xName += " (" + xUnitString + ")";
 						}
 						if (yUnitString != string.Empty) {
-							s += " (" + yUnitString + ")";
+							yName += " (" + yUnitString + ")";
 						}
 
-						Graph.PeString.XAxisLabel = xUnitString2;
+						Graph.PeString.XAxisLabel = xName;
 						if (rightAxis) {
-							Graph.PeString.RYAxisLabel = s;
+							Graph.PeString.RYAxisLabel = yName;
 						} else {
-							Graph.PeString.YAxisLabel = s;
+							Graph.PeString.YAxisLabel = yName;
 						}
 
 						Graph.TimeUnitsText = xUnitString;
@@ -483,7 +483,7 @@ namespace DORLATIX.Controls.Managers.Graph {
 		/// because data[0] is read.
 		/// </summary>
 		private double[] SmoothDataRC(Sample[] data) {
-			double[] numArray = new double[data.Length];
+			double[] smoothed = new double[data.Length];
 			if (smoothing > 0) {
 				double recentVal = double.MaxValue;
 				DateTime time = data[0].Time;
@@ -501,14 +501,14 @@ namespace DORLATIX.Controls.Managers.Graph {
 						recentVal = data[index].UnconvertedValue;
 						time = data[index].Time;
 					}
-					numArray[index] = recentVal;
+					smoothed[index] = recentVal;
 				}
 			}
 			else {
 				for (int index = 0; index < data.Length; ++index)
-					numArray[index] = data[index].UnconvertedValue;
+					smoothed[index] = data[index].UnconvertedValue;
 			}
-			return numArray;
+			return smoothed;
 		}
 
 
@@ -519,17 +519,17 @@ namespace DORLATIX.Controls.Managers.Graph {
 		/// gives almost no smoothing.
 		/// </summary>
 		private double lowPassFilter(double recentVal, double currentVal, double interval) {
-			double num1 = 0.005;
+			double tau = 0.005;
 			if (smoothing == 2)
-				num1 = 1.0 / 100.0;
+				tau = 1.0 / 100.0;
 			else if (smoothing == 3)
-				num1 = 0.025;
+				tau = 0.025;
 			else if (smoothing == 4)
-				num1 = 0.05;
+				tau = 0.05;
 			else if (smoothing == 5)
-				num1 = 0.1;
-			double num2 = interval / (num1 + interval);
-			return recentVal + num2 * (currentVal - recentVal);
+				tau = 0.1;
+			double weight = interval / (tau + interval);
+			return recentVal + weight * (currentVal - recentVal);
 		}
 
 		#region Time axis controls
