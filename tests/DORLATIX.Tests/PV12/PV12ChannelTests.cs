@@ -58,7 +58,7 @@ namespace DORLATIX.Tests.PV12
                 {
                     unit.PassThrough(0x7E8, 0x41, 0x0D, 42);
                     unit.PassThrough(0x7E8, 0x41, 0x04, 128);
-                    return ChannelManager.GetChannelLatestSample(ids[2]) != null;
+                    return ids.All(id => ChannelManager.GetChannelLatestSample(id) != null);
                 });
                 Assert.Equal(new[] { 42, 50.196, 92.196 }, ids.Select(id => Math.Round(Latest(id), 3)));
                 Assert.Contains("TC-HONDA1", ChannelManager.GetTuneCompatsSeen());
