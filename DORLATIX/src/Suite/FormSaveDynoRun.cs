@@ -813,7 +813,7 @@ namespace DORLATIX.Suite
         else
         {
           // With no name given, the newest .wp8 file in the folder is the starting point, and
-          // GetNextFileName_ then moves it to the next free number.
+          // GetNextFileName then moves it to the next free number.
           string lastWrittenFileInFolder = GetFolderDefaultFilename(FullPath);
 
           try
@@ -831,7 +831,7 @@ namespace DORLATIX.Suite
                 // in ".wp8", so a save-time rebuild never changes the name the user typed.
                 if ((setFilename) && (savePath != null) && (savePath.EndsWith(".wp8")))
         {
-          FileName = System.IO.Path.GetFileName(GetNextFileName_(savePath));
+          FileName = System.IO.Path.GetFileName(GetNextFileName(savePath));
           DisplayFilename(FileName);
         }
       }
@@ -940,7 +940,7 @@ namespace DORLATIX.Suite
     /// Returns the first path in the sequence that does not exist yet, recursing until a free name
     /// is found. Example: if "Run_4.wp8" exists, it tries "Run_5.wp8", then "Run_6.wp8", and so on.
     /// </summary>
-    private string GetNextFileName_(string path)
+    private string GetNextFileName(string path)
     {
       string ret;
 
@@ -974,12 +974,12 @@ namespace DORLATIX.Suite
           }
         }
 
-        ret = GetNextFileName_(ret);
+        ret = GetNextFileName(ret);
       }
       else if (!path.EndsWith(".wp8", StringComparison.OrdinalIgnoreCase))
       {
         path = string.Format("{0}.wp8", path);
-        ret = GetNextFileName_(path);
+        ret = GetNextFileName(path);
       }
       else
       {

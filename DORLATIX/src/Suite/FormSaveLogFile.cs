@@ -86,7 +86,7 @@ namespace DORLATIX.Suite
 
         public FormSaveLogFile()
         {
-            // Must run first: setting FileExtension builds LogfilePattern, which GetNextFileName_
+            // Must run first: setting FileExtension builds LogfilePattern, which GetNextFileName
             // relies on.
             FileExtension = "wp8";
 
@@ -140,7 +140,7 @@ namespace DORLATIX.Suite
 
             // Make sure that we are not going to overwrite an existing file...
             string path = System.IO.Path.Combine(GetFullPath(), FileName);
-            for (; File.Exists(path); path = GetNextFileName_(path)) ;
+            for (; File.Exists(path); path = GetNextFileName(path)) ;
             FileName = System.IO.Path.GetFileName(path);
 
             // Save the current info in the SuiteInfo class
@@ -175,7 +175,7 @@ namespace DORLATIX.Suite
             // number. If the folder is missing or holds no log files, it falls back to
             // "{BaseFilename}_0.{ext}".
             string lastLogFile = GetFolderDefaultFilename(dirPath);
-            FileName = System.IO.Path.GetFileName(GetNextFileName_(System.IO.Path.Combine(GetFullPath(), lastLogFile)));
+            FileName = System.IO.Path.GetFileName(GetNextFileName(System.IO.Path.Combine(GetFullPath(), lastLogFile)));
 
 
             textEditFileName.Text = FileName;
@@ -225,7 +225,7 @@ namespace DORLATIX.Suite
         /// Returns the first path that does not exist. It recurses once per taken name, so
         /// "run_7.wp8" becomes "run_8.wp8", or "run_9.wp8" if "run_8.wp8" also exists.
         /// </summary>
-        private string GetNextFileName_(string path)
+        private string GetNextFileName(string path)
         {
             string filePath = "";
 
@@ -244,14 +244,14 @@ namespace DORLATIX.Suite
                     // We didn't find a number based path, so remove the logfile extension and then put a 0 (zero) after it.
                     filePath = string.Format("{0}_{1}.{2}", path.Replace("." + FileExtension,""), 0, FileExtension);
                 }
-                filePath = GetNextFileName_(filePath);
+                filePath = GetNextFileName(filePath);
             }
             else if (!path.EndsWith("." + FileExtension, StringComparison.OrdinalIgnoreCase))
             {
                 // A name typed without the extension gets it added, and the result is checked
                 // again for existence.
                 path = path + "." + FileExtension;
-                filePath = GetNextFileName_(path);
+                filePath = GetNextFileName(path);
             }
             else
                 filePath = path;
