@@ -979,6 +979,23 @@ namespace DORLATIX.Controls.Managers.Grids
             }
         }
 
+        private void CreateTables(float[] xAxis, float[] yAxis)
+        {
+            lock (_gridDataSync)
+            {
+                this.CellData = new Table2D(xAxis, yAxis);
+                this.HitCount = new Table2D(xAxis, yAxis);
+                this.CellWeight = new Table2D(xAxis, yAxis);
+                this.CellHighest = new Table2D(xAxis, yAxis);
+                this.CellLowest = new Table2D(xAxis, yAxis);
+                this.CellMostRecent = new Table2D(xAxis, yAxis);
+                this.CellAvg1 = new Table2D(xAxis, yAxis);
+                this.CellCount1 = new Table2D(xAxis, yAxis);
+                this.CellAvg2 = new Table2D(xAxis, yAxis);
+                this.CellCount2 = new Table2D(xAxis, yAxis);
+            }
+        }
+
         private void ResetData()
         {
             lock(this._gridDataSync)
@@ -2605,19 +2622,7 @@ namespace DORLATIX.Controls.Managers.Grids
                 // drops any live accumulation.
                 if (xAxis != null && yAxis != null)
                 {
-                    lock (_gridDataSync)
-                    {
-                        this.CellData = new Table2D(xAxis, yAxis);
-                        this.HitCount = new Table2D(xAxis, yAxis);
-                        this.CellWeight = new Table2D(xAxis, yAxis);
-                        this.CellHighest = new Table2D(xAxis, yAxis);
-                        this.CellLowest = new Table2D(xAxis, yAxis);
-                        this.CellMostRecent = new Table2D(xAxis, yAxis);
-                        this.CellAvg1 = new Table2D(xAxis, yAxis);
-                        this.CellCount1 = new Table2D(xAxis, yAxis);
-                        this.CellAvg2 = new Table2D(xAxis, yAxis);
-                        this.CellCount2 = new Table2D(xAxis, yAxis);
-                    }
+                    this.CreateTables(xAxis, yAxis);
                 }
             }
             finally
@@ -2764,19 +2769,7 @@ namespace DORLATIX.Controls.Managers.Grids
                     //Apply the axes to the grid and tables
                     this.grid.XValues = xAxis;
                     this.grid.YValues = yAxis;
-                    lock (_gridDataSync)
-                    {
-                        this.CellData = new Table2D(xAxis, yAxis);
-                        this.HitCount = new Table2D(xAxis, yAxis);
-                        this.CellWeight = new Table2D(xAxis, yAxis);
-                        this.CellHighest = new Table2D(xAxis, yAxis);
-                        this.CellLowest = new Table2D(xAxis, yAxis);
-                        this.CellMostRecent = new Table2D(xAxis, yAxis);
-                        this.CellAvg1 = new Table2D(xAxis, yAxis);
-                        this.CellCount1 = new Table2D(xAxis, yAxis);
-                        this.CellAvg2 = new Table2D(xAxis, yAxis);
-                        this.CellCount2 = new Table2D(xAxis, yAxis);
-                    }
+                    this.CreateTables(xAxis, yAxis);
                     this.ResetData();
 
                     //Get the existing axes
