@@ -1026,17 +1026,22 @@ namespace DORLATIX.Devices.PV12
             }
             finally
             {
-                lock (SyncRoot)
-                {
-                    if (--AwaitingGuidCount == 0)
-                    {
-                        //Responses only needed when we're awaiting one
-                        //otherwise, they may be stale responses from a few
-                        //lost responses when the device is no longer there
+                StopAwaitingGuid();
+            }
+        }
 
-                        byte[] resp;
-                        while (getGuidResponses.TryTake(out resp)) ;
-                    }
+        private void StopAwaitingGuid()
+        {
+            lock (SyncRoot)
+            {
+                if (--AwaitingGuidCount == 0)
+                {
+                    //Responses only needed when we're awaiting one
+                    //otherwise, they may be stale responses from a few
+                    //lost responses when the device is no longer there
+
+                    byte[] resp;
+                    while (getGuidResponses.TryTake(out resp)) ;
                 }
             }
         }
@@ -1062,14 +1067,7 @@ namespace DORLATIX.Devices.PV12
             }
             finally
             {
-                lock (SyncRoot)
-                {
-                    if (--AwaitingGuidCount == 0)
-                    {
-                        byte[] resp;
-                        while (getGuidResponses.TryTake(out resp)) ;
-                    }
-                }
+                StopAwaitingGuid();
             }
         }
 
