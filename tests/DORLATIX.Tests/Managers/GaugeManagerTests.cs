@@ -43,6 +43,15 @@ namespace DORLATIX.Tests.Managers
             return e;
         }
 
+        static CustomDevExGaugeContainer ShownContainer()
+        {
+            var form = new Form { ClientSize = new Size(800, 400) };
+            var container = new CustomDevExGaugeContainer { Dock = DockStyle.Fill };
+            form.Controls.Add(container);
+            form.Show();
+            return container;
+        }
+
         internal static string TempFile(string kind) => Path.Combine(Path.GetTempPath(), kind + "-" + Guid.NewGuid().ToString("N") + ".xml");
 
         [Fact]
@@ -60,10 +69,7 @@ namespace DORLATIX.Tests.Managers
             {
                 Ui.Run(async () =>
                 {
-                    var form = new Form { ClientSize = new Size(800, 400) };
-                    var container = new CustomDevExGaugeContainer { Dock = DockStyle.Fill };
-                    form.Controls.Add(container);
-                    form.Show();
+                    CustomDevExGaugeContainer container = ShownContainer();
                     using (var manager = new GaugeManager(container))
                     {
                         Assert.True(manager.LoadGaugeTemplate(path));
@@ -106,10 +112,7 @@ namespace DORLATIX.Tests.Managers
         {
             Ui.Run(async () =>
             {
-                var form = new Form { ClientSize = new Size(800, 400) };
-                var container = new CustomDevExGaugeContainer { Dock = DockStyle.Fill };
-                form.Controls.Add(container);
-                form.Show();
+                CustomDevExGaugeContainer container = ShownContainer();
                 using (var manager = new GaugeManager(container))
                 {
                     container.GaugeAddType = GaugeAddType.Circular;
@@ -149,10 +152,7 @@ namespace DORLATIX.Tests.Managers
         {
             Ui.Run(async () =>
             {
-                var form = new Form { ClientSize = new Size(800, 400) };
-                var container = new CustomDevExGaugeContainer { Dock = DockStyle.Fill };
-                form.Controls.Add(container);
-                form.Show();
+                CustomDevExGaugeContainer container = ShownContainer();
                 using (var manager = new GaugeManager(container))
                 {
                     container.GaugeAddType = GaugeAddType.Circular;

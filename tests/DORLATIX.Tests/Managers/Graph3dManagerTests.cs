@@ -23,24 +23,9 @@ namespace DORLATIX.Tests.Managers
                 (rpm, "Engine Speed", new double[] { 1000, 1100, 2900, 3500 }),
                 (load, "Load", new double[] { 0, 10, 95, 50 }),
                 (afr, "AFR", new double[] { 10, 12, 30, 99 }));
-            ChannelManager.SetSelectedFileIndices(new[] { run.FileIndex });
-            try
-            {
-                Ui.Run(async () =>
-                {
-                    var form = new Form { ClientSize = new Size(600, 400) };
-                    var graph = new Pe3do { Dock = DockStyle.Fill };
-                    form.Controls.Add(graph);
-                    form.Show();
-                    using (var manager = new Graph3dManager(graph))
+            ShowMap(new[] { run.FileIndex }, new ChannelID(rpm) { FileIndex = run.FileIndex }, new ChannelID(afr) { FileIndex = run.FileIndex },
+                new ChannelID(load) { FileIndex = run.FileIndex }, new float[] { 1000, 2000, 3000 }, new float[] { 0, 50, 100 }, graph =>
                     {
-                        manager.XChannelID = new ChannelID(rpm) { FileIndex = run.FileIndex };
-                        manager.YChannelID = new ChannelID(afr) { FileIndex = run.FileIndex };
-                        manager.ZChannelID = new ChannelID(load) { FileIndex = run.FileIndex };
-                        manager.ManualXAxis = new float[] { 1000, 2000, 3000 };
-                        manager.ManualZAxis = new float[] { 0, 50, 100 };
-                        manager.UseManualAxes = true;
-
                         // One subset per Z break point, one point per X break point.
                         Assert.Equal(3, graph.PeData.Subsets);
                         Assert.Equal(3, graph.PeData.Points);
@@ -58,13 +43,7 @@ namespace DORLATIX.Tests.Managers
                         Assert.Equal(99, graph.PePlot.Option.ManualContourMax);
                         Assert.Equal("AFR", graph.PeString.YAxisLabel);
                         Assert.Equal("Engine Speed", graph.PeString.XAxisLabel);
-                    }
-                });
-            }
-            finally
-            {
-                ChannelManager.SetSelectedFileIndices(new byte[0]);
-            }
+                    });
         }
 
         [Fact]
@@ -73,7 +52,19 @@ namespace DORLATIX.Tests.Managers
             ChannelID rpm = new ChannelID(Source, 0, 4), load = new ChannelID(Source, 0, 5), afr = new ChannelID(Source, 0, 6);
             BaseLogfile first = GraphManagerTests.OpenRun("map2.csv", (rpm, "Engine Speed", new double[] { 1000, 3000 }), (load, "Load", new double[] { 0, 100 }), (afr, "AFR", new double[] { 10, 20 }));
             BaseLogfile second = GraphManagerTests.OpenRun("map3.csv", (rpm, "Engine Speed", new double[] { 3000, 1000 }), (load, "Load", new double[] { 100, 0 }), (afr, "AFR", new double[] { 30, 50 }));
-            ChannelManager.SetSelectedFileIndices(new[] { first.FileIndex, second.FileIndex });
+            ShowMap(new[] { first.FileIndex, second.FileIndex }, new ChannelID(rpm), new ChannelID(afr), new ChannelID(load),
+                new float[] { 1000, 3000 }, new float[] { 0, 100 }, graph =>
+                    {
+                        // (1000, 0): 10 from the first run, 50 from the second; (3000, 100): 20 and 30.
+                        Assert.Equal(30, graph.PeData.Y[0, 0]);
+                        Assert.Equal(25, graph.PeData.Y[1, 1]);
+                    });
+        }
+
+        /// <summary>A 3-D map of the selected runs on manual X and Z axes, shown in a form, handed to check.</summary>
+        static void ShowMap(byte[] selectedFiles, ChannelID x, ChannelID y, ChannelID z, float[] xAxis, float[] zAxis, Action<Pe3do> check)
+        {
+            ChannelManager.SetSelectedFileIndices(selectedFiles);
             try
             {
                 Ui.Run(async () =>
@@ -84,16 +75,13 @@ namespace DORLATIX.Tests.Managers
                     form.Show();
                     using (var manager = new Graph3dManager(graph))
                     {
-                        manager.XChannelID = new ChannelID(rpm);
-                        manager.YChannelID = new ChannelID(afr);
-                        manager.ZChannelID = new ChannelID(load);
-                        manager.ManualXAxis = new float[] { 1000, 3000 };
-                        manager.ManualZAxis = new float[] { 0, 100 };
+                        manager.XChannelID = x;
+                        manager.YChannelID = y;
+                        manager.ZChannelID = z;
+                        manager.ManualXAxis = xAxis;
+                        manager.ManualZAxis = zAxis;
                         manager.UseManualAxes = true;
-
-                        // (1000, 0): 10 from the first run, 50 from the second; (3000, 100): 20 and 30.
-                        Assert.Equal(30, graph.PeData.Y[0, 0]);
-                        Assert.Equal(25, graph.PeData.Y[1, 1]);
+                        check(graph);
                     }
                 });
             }

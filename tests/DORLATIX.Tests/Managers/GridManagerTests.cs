@@ -35,13 +35,19 @@ namespace DORLATIX.Tests.Managers
 
         static GridManager ShowGrid(out DevXGrid grid)
         {
-            var form = new Form { Size = new Size(600, 300) };
-            grid = new DevXGrid { Dock = DockStyle.Fill };
-            form.Controls.Add(grid);
-            form.Show();
+            grid = ShownGrid();
             var manager = new GridManager(grid) { XChannelID = Rpm, YChannelID = Pressure, DataChannelID = Afr };
             manager.ChannelMode = DORLATIX.Controls.Managers.Grids.ChannelMode.LiveView;
             return manager;
+        }
+
+        static DevXGrid ShownGrid()
+        {
+            var form = new Form { Size = new Size(600, 300) };
+            var grid = new DevXGrid { Dock = DockStyle.Fill };
+            form.Controls.Add(grid);
+            form.Show();
+            return grid;
         }
 
         /// <summary>The three channels available, engine speed 1000-3000 and pressure 0-100 as their axis templates.</summary>
@@ -130,10 +136,7 @@ namespace DORLATIX.Tests.Managers
             {
                 Ui.Run(async () =>
                 {
-                    var form = new Form { Size = new Size(600, 300) };
-                    var grid = new DevXGrid { Dock = DockStyle.Fill };
-                    form.Controls.Add(grid);
-                    form.Show();
+                    DevXGrid grid = ShownGrid();
                     using (var manager = new GridManager(grid) { XChannelID = speed, YChannelID = load, DataChannelID = lambda })
                     {
                         manager.PutChannelsOnGrid();
