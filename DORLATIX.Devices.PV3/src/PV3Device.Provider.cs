@@ -139,6 +139,7 @@ namespace DORLATIX.Devices.PV3
                 {
                     PV3USBDriver driver = new PV3USBDriver(device, device.Path);
                     PV3CommandResult result = PV3CommandResult.ERR_UNKNOWN;
+                    bool installed = false;
                     try
                     {
                         result = driver.Connect();
@@ -167,9 +168,8 @@ namespace DORLATIX.Devices.PV3
                                 }
                             } while (tries++ < 3);
 
-                            // This tests the connect result, not whether the GUID read succeeded,
-                            // so after four timeouts the device is still added with Guid.Empty.
-                            if (result == PV3CommandResult.OK)
+                            // After four timeouts the device is left out and its driver disposed.
+                            if (success)
                             {
                                 device.DeviceGuid = guid;
 
@@ -191,6 +191,7 @@ namespace DORLATIX.Devices.PV3
                                 // installed on the device.
                                 System.Threading.Thread.Sleep(500);
                                 device.InstallDriver(driver);
+                                installed = true;
                                 device.RenewDriver(driver.Path);
                                 AddDevice(device);
                             }
@@ -210,10 +211,9 @@ namespace DORLATIX.Devices.PV3
                     } //end catch
                     finally
                     {
-                        // The driver is disposed only when Connect failed. An exception thrown
-                        // after a successful connect leaves the driver undisposed and the device
-                        // not added.
-                        if (result != PV3CommandResult.OK)
+                        // A driver that was not installed on the device is disposed, also when
+                        // the connect succeeded and a later step failed.
+                        if (!installed)
                         {
                             driver.Dispose();
                             Logger.Log("Failed to install PV3 driver");

@@ -237,8 +237,8 @@ namespace DORLATIX.Devices.PV3
 
         /// <summary>
         /// The base fills the shared fields first, then the handheld's serial, firmware version,
-        /// GUID and icon are added; any of these may be null or empty if reading them failed during
-        /// driver setup.
+        /// GUID and icon are added; the serial and firmware version may be null if reading them
+        /// failed during driver setup.
         /// </summary>
         public override IDeviceInfo GetInfo()
         {

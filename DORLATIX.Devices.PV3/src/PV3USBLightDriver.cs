@@ -119,6 +119,8 @@ namespace DORLATIX.Devices.PV3
           {
               _usbDevice = device;
               _usbDevice.ConnectedChanged += USBDevice_ConnectedChanged;
+
+              SubToMessages();
           }
   
         /// <summary>
@@ -831,52 +833,49 @@ namespace DORLATIX.Devices.PV3
 
             // Payload is split into chunks of at most 509 bytes because each packet carries a
             // 3-byte header (command, status, index), giving 512 bytes per write. Example: 1000
-            // data bytes gives (1003 / 509) = 1 with remainder 494, so 2 packets.
-            uint numPackets = (uint)((dataLength + 3) / 509);
+            // data bytes gives (1000 / 509) = 1 with remainder 491, so 2 packets.
+            uint numPackets = (uint)(dataLength / 509);
             // An empty or null payload still yields one packet, so a header-only command is always
             // sent.
-            if (((dataLength + 3) % 509 > 0) || (numPackets == 0))
+            if ((dataLength % 509 > 0) || (numPackets == 0))
             {
                 numPackets++;
             }
             // Multi-packet transfers are announced first with a 6-byte init packet: command, 0xF0
             // marker, then the packet count as a little-endian 32-bit value.
-            if (numPackets > 1)
+            // The whole transfer holds the device lock, so the read thread's periodic raw
+            // vehicle-info request cannot be written between its packets.
+            lock (USBDevice)
             {
-                var init = new byte[6];
-                init[0] = (byte)command;
-                init[1] = (byte)0xF0;
-                init[2] = (byte)(numPackets & 255);
-                init[3] = (byte)((numPackets >> 8) & 255);
-                init[4] = (byte)((numPackets >> 16) & 255);
-                init[5] = (byte)((numPackets >> 24) & 255);
-                // Writes lock the device object so the read thread's periodic vehicle-info request
-                // cannot interleave with a multi-packet send.
-                lock (USBDevice)
+                if (numPackets > 1)
                 {
+                    var init = new byte[6];
+                    init[0] = (byte)command;
+                    init[1] = (byte)0xF0;
+                    init[2] = (byte)(numPackets & 255);
+                    init[3] = (byte)((numPackets >> 8) & 255);
+                    init[4] = (byte)((numPackets >> 16) & 255);
+                    init[5] = (byte)((numPackets >> 24) & 255);
                     USBDevice.Write(init, 1000);
                 }
-            }
-            for (int i = 0; i < numPackets; i++)
-            {
-                var offset = 509 * i;
-                var remaining = dataLength - offset;
-                var toSend = remaining <= 509 ? remaining : 509;
-
-                var packet = new byte[toSend + 3];
-                packet[0] = (byte)command;
-                packet[1] = (byte)status;
-                // The per-packet index is only one byte, so it wraps after 256 packets; the
-                // receiver must tolerate the wrap.
-                packet[2] = (byte)(i % 256);
-
-                if (data != null)
+                for (int i = 0; i < numPackets; i++)
                 {
-                    Buffer.BlockCopy(data, offset, packet, 3, toSend);
-                }
+                    var offset = 509 * i;
+                    var remaining = dataLength - offset;
+                    var toSend = remaining <= 509 ? remaining : 509;
 
-                lock (USBDevice)
-                {
+                    var packet = new byte[toSend + 3];
+                    packet[0] = (byte)command;
+                    packet[1] = (byte)status;
+                    // The per-packet index is only one byte, so it wraps after 256 packets; the
+                    // receiver must tolerate the wrap.
+                    packet[2] = (byte)(i % 256);
+
+                    if (data != null)
+                    {
+                        Buffer.BlockCopy(data, offset, packet, 3, toSend);
+                    }
+
                     USBDevice.Write(packet, 1000);
                 }
             }

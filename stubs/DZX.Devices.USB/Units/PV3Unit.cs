@@ -68,6 +68,9 @@ namespace DZX.Devices.USB.Units
         public string ChannelSelectionTuneCompat { get; private set; }
         public byte[] ChannelSelection { get; private set; }
 
+        /// <summary>Whether the unit answers the GUID query; a unit that does not lets the host's reads time out.</summary>
+        public bool AnswersGuid { get; set; } = true;
+
         /// <summary>The production record; it is written once.</summary>
         public byte[] ProductionInfo { get; private set; }
 
@@ -130,7 +133,10 @@ namespace DZX.Devices.USB.Units
             byte result;
             switch (command)
             {
-                case GetGuid: Reply(command, OK, Guid.ToByteArray()); break;
+                case GetGuid:
+                    if (AnswersGuid)
+                        Reply(command, OK, Guid.ToByteArray());
+                    break;
                 case GetSerialNumber: Reply(command, OK, Encoding.ASCII.GetBytes(SerialNumber)); break;
                 case GetStockcode: Reply(command, OK, Encoding.ASCII.GetBytes(StockCode)); break;
                 case GetDeviceInfo:

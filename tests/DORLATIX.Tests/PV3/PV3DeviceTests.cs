@@ -32,6 +32,27 @@ namespace DORLATIX.Tests.PV3
         }
 
         [Fact]
+        public void UnitThatGivesNoGuidIsNotConnected()
+        {
+            Ui.Run(async () =>
+            {
+                PV3Unit unit = PV3Bench.NewUnit();
+                unit.AnswersGuid = false;
+                unit.Plug();
+                try
+                {
+                    // All four GUID reads time out (a second each); no device is added for the unit.
+                    await Assert.ThrowsAsync<TimeoutException>(() => Ui.Until(() => DeviceService.GetConnectedDevices().OfType<PV3Device>()
+                        .FirstOrDefault(d => d.DeviceSerialNumber == unit.SerialNumber), 7));
+                }
+                finally
+                {
+                    unit.Unplug();
+                }
+            });
+        }
+
+        [Fact]
         public void IdentityIsReadFromTheUnit()
         {
             Ui.Run(async () =>
@@ -171,6 +192,33 @@ namespace DORLATIX.Tests.PV3
         }
 
         [Fact]
+        public void LightDriverMadeOnAUsbDeviceRaisesTheUnitsLog()
+        {
+            Ui.Run(async () =>
+            {
+                PV3Unit unit = PV3Bench.NewUnit();
+                await PV3Bench.Plug(unit);
+                try
+                {
+                    string path = PV3USBLightDriver.GetAttachedDevicePaths().Single(p => p.Contains(unit.SerialNumber));
+                    using (var driver = new PV3USBLightDriver(new DZX.Devices.USB.USBDevice()) { Path = path })
+                    {
+                        string logged = null;
+                        driver.LogMessageReceived += (s, e) => logged = e.Message;
+                        driver.Connect();
+                        unit.Log("OBD: ECU answered");
+                        await Ui.Until(() => logged);
+                        Assert.Equal("OBD: ECU answered", logged);
+                    }
+                }
+                finally
+                {
+                    unit.Unplug();
+                }
+            });
+        }
+
+        [Fact]
         public void ResponseBuilderJoinsAMessagesPacketsInOrder()
         {
             var messages = new List<Pv3Message>();
@@ -200,7 +248,8 @@ namespace DORLATIX.Tests.PV3
                 try
                 {
                     var driver = (PV3USBDriver)device.GetDriver();
-                    byte[] record = { 1, 2, 3, 4, 5 };
+                    // 507 bytes with their 3-byte header fill one 510-byte packet (a second, empty-sized packet was counted).
+                    byte[] record = Enumerable.Range(0, 507).Select(i => (byte)i).ToArray();
                     await driver.WriteProductionInfo(record);
                     Assert.Equal(record, unit.ProductionInfo);
                     var refused = await Assert.ThrowsAsync<DriverException>(() => driver.WriteProductionInfo(new byte[] { 9 }));
