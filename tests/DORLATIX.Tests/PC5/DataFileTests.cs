@@ -22,6 +22,14 @@ namespace DORLATIX.Tests.PC5
             DataFile read = unit.ReadDataFile(true);
             Assert.Equal(9100, ((RevLimiter)read.GetConfigurationByName("Rev Limiter")).RPM);
             Assert.Equal("SN1", ((Manufacturing)read.GetConfigurationByName("Manufacturing")).SerialNumber);
+
+            // A block moved into another one (the rev limiter into the feature table) is refused, and nothing is written.
+            var framTable = (FramAddressTable)read.GetConfigurationByName("Fram Address Table");
+            ((FeatureAddressTable)read.GetConfigurationByName("Feature Address Table")).RevLimiterConfigurationAddress = framTable.FeatureAddressTableConfigurationAddress + 4;
+            ((RevLimiter)read.GetConfigurationByName("Rev Limiter")).RPM = 9200;
+            Exception refused = Assert.ThrowsAny<Exception>(() => ((IDataFileProvider)Units.PC5).WriteDataFile(unit, read, null));
+            Assert.Contains("overlaps", refused.Message);
+            Assert.Equal(9100, ((RevLimiter)unit.ReadDataFile(true).GetConfigurationByName("Rev Limiter")).RPM);
         }
     }
 }

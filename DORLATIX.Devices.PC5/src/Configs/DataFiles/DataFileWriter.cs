@@ -205,7 +205,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var accelPumpConfig = (DORLATIX.Devices.PC5.Configs.AccelPump)dataFile.GetConfigurationByName( "Accel Pump" );
           if( accelPumpConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, accelPumpConfig, fram.AccelPumpConfigurationAddress, accelPumpConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, accelPumpConfig, fram.AccelPumpConfigurationAddress, accelPumpConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -224,7 +224,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var autoTuneConfig = (DORLATIX.Devices.PC5.Configs.AutoTune)dataFile.GetConfigurationByName( "Auto Tune" );
           if( autoTuneConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, autoTuneConfig, fram.AutoTuneConfigurationAddress, autoTuneConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, autoTuneConfig, fram.AutoTuneConfigurationAddress, autoTuneConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -243,7 +243,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var launchControlConfig = (DORLATIX.Devices.PC5.Configs.LaunchControl)dataFile.GetConfigurationByName( "Launch Control" );
           if( launchControlConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, launchControlConfig, fram.LaunchControlConfigurationAddress, launchControlConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, launchControlConfig, fram.LaunchControlConfigurationAddress, launchControlConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -262,7 +262,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var mapSwitchConfig = (DORLATIX.Devices.PC5.Configs.MapSwitch)dataFile.GetConfigurationByName( "Map Switch" );
           if( mapSwitchConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, mapSwitchConfig, fram.MapSwitchConfigurationAddress, mapSwitchConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, mapSwitchConfig, fram.MapSwitchConfigurationAddress, mapSwitchConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -281,7 +281,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var quickShiftConfig = (DORLATIX.Devices.PC5.Configs.QuickShift)dataFile.GetConfigurationByName( "Quick Shifter" );
           if( quickShiftConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, quickShiftConfig, fram.QuickShifterConfigurationAddress, quickShiftConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, quickShiftConfig, fram.QuickShifterConfigurationAddress, quickShiftConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -300,7 +300,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var revLimiterConfig = (DORLATIX.Devices.PC5.Configs.RevLimiter)dataFile.GetConfigurationByName( "Rev Limiter" );
           if( revLimiterConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, revLimiterConfig, fram.RevLimiterConfigurationAddress, revLimiterConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, revLimiterConfig, fram.RevLimiterConfigurationAddress, revLimiterConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -319,7 +319,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var revXtendConfig = (DORLATIX.Devices.PC5.Configs.RevXtend)dataFile.GetConfigurationByName( "Rev Xtend" );
           if( revXtendConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, revXtendConfig, fram.RevXtendConfigurationAddress, revXtendConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, revXtendConfig, fram.RevXtendConfigurationAddress, revXtendConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -338,7 +338,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var speedLimiterConfig = (DORLATIX.Devices.PC5.Configs.SpeedLimiter)dataFile.GetConfigurationByName( "Speed Limiter" );
           if( speedLimiterConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, speedLimiterConfig, fram.SpeedLimiterConfigurationAddress, speedLimiterConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, speedLimiterConfig, fram.SpeedLimiterConfigurationAddress, speedLimiterConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -357,7 +357,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var startFuelConfig = (DORLATIX.Devices.PC5.Configs.StartFuel)dataFile.GetConfigurationByName( "Start Fuel" );
           if( startFuelConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, startFuelConfig, fram.StartFuelConfigurationAddress, startFuelConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, startFuelConfig, fram.StartFuelConfigurationAddress, startFuelConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -376,7 +376,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var canReceiveConfig = (DORLATIX.Devices.PC5.Configs.CanRx)dataFile.GetConfigurationByName( "CAN Receive" );
           if( canReceiveConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, canReceiveConfig, framTable.CANReceiveConfigurationAddress, canReceiveConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, canReceiveConfig, framTable.CANReceiveConfigurationAddress, canReceiveConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -395,7 +395,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var canTransmitConfig = (DORLATIX.Devices.PC5.Configs.CanTx)dataFile.GetConfigurationByName( "CAN Transmit" );
           if( canTransmitConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, canTransmitConfig, framTable.CANTransmitConfigurationAddress, canTransmitConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, canTransmitConfig, framTable.CANTransmitConfigurationAddress, canTransmitConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -414,7 +414,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var engTempConfig = (DORLATIX.Devices.PC5.Configs.EngineTemperature)dataFile.GetConfigurationByName( "Engine Temperature" );
           if( engTempConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, engTempConfig, framTable.EngineTemperatureConfigurationAddress, engTempConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, engTempConfig, framTable.EngineTemperatureConfigurationAddress, engTempConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -430,7 +430,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
         else if( fram != null )
         {
-          if( CheckForFlashOverlaps( dataFile, fram, framTable.FeatureAddressTableConfigurationAddress, fram.Size ) )
+          if( CheckForFRAMOverlaps( dataFile, fram, framTable.FeatureAddressTableConfigurationAddress, fram.Size ) )
           {
             // Error, The config overlaps another config...
             isValid = false;
@@ -448,7 +448,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var globalTrimConfig = (DORLATIX.Devices.PC5.Configs.GlobalTrim)dataFile.GetConfigurationByName( "Global Trim" );
           if( globalTrimConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, globalTrimConfig, framTable.GlobalTrimConfigurationAddress, globalTrimConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, globalTrimConfig, framTable.GlobalTrimConfigurationAddress, globalTrimConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -467,7 +467,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var j1850Config = (DORLATIX.Devices.PC5.Configs.J1850)dataFile.GetConfigurationByName( "J1850" );
           if( j1850Config != null )
           {
-            if( CheckForFlashOverlaps( dataFile, j1850Config, framTable.J1850ConfigurationAddress, j1850Config.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, j1850Config, framTable.J1850ConfigurationAddress, j1850Config.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -486,7 +486,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var multimapConfig = (DORLATIX.Devices.PC5.Configs.MultiMap)dataFile.GetConfigurationByName( "Multi Map" );
           if( multimapConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, multimapConfig, framTable.MultiMapConfigurationAddress, multimapConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, multimapConfig, framTable.MultiMapConfigurationAddress, multimapConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -505,7 +505,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var networkConfig = (DORLATIX.Devices.PC5.Configs.Network)dataFile.GetConfigurationByName( "Network" );
           if( networkConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, networkConfig, framTable.NetworkConfigurationAddress, networkConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, networkConfig, framTable.NetworkConfigurationAddress, networkConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -524,7 +524,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var o2Config = (DORLATIX.Devices.PC5.Configs.O2)dataFile.GetConfigurationByName( "O2" );
           if( o2Config != null )
           {
-            if( CheckForFlashOverlaps( dataFile, o2Config, framTable.O2ConfigurationAddress, o2Config.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, o2Config, framTable.O2ConfigurationAddress, o2Config.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -543,7 +543,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var pressureConfig = (DORLATIX.Devices.PC5.Configs.Pressure)dataFile.GetConfigurationByName( "Pressure" );
           if( pressureConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, pressureConfig, framTable.PressureConfigurationAddress, pressureConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, pressureConfig, framTable.PressureConfigurationAddress, pressureConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -562,7 +562,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var pulseWidthTuningConfig = (DORLATIX.Devices.PC5.Configs.PulseWidthTuning)dataFile.GetConfigurationByName( "Pulse Width Tuning" );
           if( pulseWidthTuningConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, pulseWidthTuningConfig, framTable.PulseWidthTuningConfigurationAddress, pulseWidthTuningConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, pulseWidthTuningConfig, framTable.PulseWidthTuningConfigurationAddress, pulseWidthTuningConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -581,7 +581,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var speedGearConfig = (DORLATIX.Devices.PC5.Configs.SpeedGear)dataFile.GetConfigurationByName( "Speed Gear" );
           if( speedGearConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, speedGearConfig, framTable.SpeedGearConfigurationAddress, speedGearConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, speedGearConfig, framTable.SpeedGearConfigurationAddress, speedGearConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -600,7 +600,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var systemVoltConfig = (DORLATIX.Devices.PC5.Configs.SystemVoltage)dataFile.GetConfigurationByName( "System Voltage" );
           if( systemVoltConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, systemVoltConfig, framTable.SystemVoltageConfigurationAddress, systemVoltConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, systemVoltConfig, framTable.SystemVoltageConfigurationAddress, systemVoltConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -619,7 +619,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var tpsConfig = (DORLATIX.Devices.PC5.Configs.Tps)dataFile.GetConfigurationByName( "TPS" );
           if( tpsConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, tpsConfig, framTable.TPSConfigurationAddress, tpsConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, tpsConfig, framTable.TPSConfigurationAddress, tpsConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -638,7 +638,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var trimPotConfig = (DORLATIX.Devices.PC5.Configs.TrimPot)dataFile.GetConfigurationByName( "Trim Pot" );
           if( trimPotConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, trimPotConfig, framTable.TrimPotConfigurationAddress, trimPotConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, trimPotConfig, framTable.TrimPotConfigurationAddress, trimPotConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -657,7 +657,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           var wbConfig = (DORLATIX.Devices.PC5.Configs.Wideband)dataFile.GetConfigurationByName( "Wideband" );
           if( wbConfig != null )
           {
-            if( CheckForFlashOverlaps( dataFile, wbConfig, framTable.WidebandConfigurationAddress, wbConfig.Size ) )
+            if( CheckForFRAMOverlaps( dataFile, wbConfig, framTable.WidebandConfigurationAddress, wbConfig.Size ) )
             {
               // Error, The config overlaps another config...
               isValid = false;
@@ -839,7 +839,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
     /// </summary>
     private static bool CheckForFlashOverlaps( DataFile dataFile, IConfiguration config, uint address, uint length )
     {
-      bool noOverlaps = false;
+      bool overlaps = false;
 
       var dat = (DefaultAddressTable)dataFile.GetConfigurationByName( "Default Address Table" );
       if( dat != null )
@@ -853,7 +853,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           // Error, The config overlaps the configuration
           if( config.Name != "Read Only Flash Address Table" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
@@ -863,7 +863,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           // Error, The config overlaps the configuration
           if( config.Name != "Read Write Flash Address Table" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
@@ -872,79 +872,87 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           // Error, The config overlaps the configuration
           if( config.Name != "Fram Address Table" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
-        if( IsValidFlashAddress( roFlash.AnalogConfigurationAddress ) )
+        if( IsValidFlashAddress( roFlash.AnalogConfigurationAddress ) &&
+          ( roFlash.AnalogConfigurationAddress >= address ) && ( roFlash.AnalogConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Analog" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
-        if( IsValidFlashAddress( roFlash.DigitalConfigurationAddress ) )
+        if( IsValidFlashAddress( roFlash.DigitalConfigurationAddress ) &&
+          ( roFlash.DigitalConfigurationAddress >= address ) && ( roFlash.DigitalConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Digital" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
-        if( IsValidFlashAddress( roFlash.EXConfigurationAddress ) )
+        if( IsValidFlashAddress( roFlash.EXConfigurationAddress ) &&
+          ( roFlash.EXConfigurationAddress >= address ) && ( roFlash.EXConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          if( config.Name != "Ex" )
+          if( config.Name != "EX" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
-        if( IsValidFlashAddress( roFlash.SystemInfoConfigurationAddress ) )
+        if( IsValidFlashAddress( roFlash.SystemInfoConfigurationAddress ) &&
+          ( roFlash.SystemInfoConfigurationAddress >= address ) && ( roFlash.SystemInfoConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "System Info" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
-        if( IsValidFlashAddress( rwFlash.ChannelConfigurationAddress ) )
+        if( IsValidFlashAddress( rwFlash.ChannelConfigurationAddress ) &&
+          ( rwFlash.ChannelConfigurationAddress >= address ) && ( rwFlash.ChannelConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Channel" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
-        if( IsValidFlashAddress( rwFlash.DeviceConfigurationAddress ) )
+        if( IsValidFlashAddress( rwFlash.DeviceConfigurationAddress ) &&
+          ( rwFlash.DeviceConfigurationAddress >= address ) && ( rwFlash.DeviceConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Device" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
-        if( IsValidFlashAddress( rwFlash.HighVoltageFlybackConfigurationAddress ) )
+        if( IsValidFlashAddress( rwFlash.HighVoltageFlybackConfigurationAddress ) &&
+          ( rwFlash.HighVoltageFlybackConfigurationAddress >= address ) && ( rwFlash.HighVoltageFlybackConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "High Voltage Flyback" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
 
-        if( IsValidFlashAddress( rwFlash.VRConfigurationAddress ) )
+        if( IsValidFlashAddress( rwFlash.VRConfigurationAddress ) &&
+          ( rwFlash.VRConfigurationAddress >= address ) && ( rwFlash.VRConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "VR" )
           {
-            noOverlaps = false;
+            overlaps = true;
           }
         }
       }
@@ -954,7 +962,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         throw new Exception( "Invalid data file cannot be validated. Missing defaultAddressTable." );
       }
 
-      return noOverlaps;
+      return overlaps;
     }
 
     /// <summary>
@@ -963,161 +971,261 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
     /// </summary>
     private static bool CheckForFRAMOverlaps( DataFile dataFile, IConfiguration config, uint address, uint length )
     {
-      bool noOverlaps = false;
+      bool overlaps = false;
 
       var dat = (DefaultAddressTable)dataFile.GetConfigurationByName( "Default Address Table" );
       if( dat != null )
       {
         var fram = (FeatureAddressTable)dataFile.GetConfigurationByName( "Feature Address Table" );
-        if( IsValidFRAMAddress( fram.AccelPumpConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.AccelPumpConfigurationAddress ) &&
+          ( fram.AccelPumpConfigurationAddress >= address ) && ( fram.AccelPumpConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Accel Pump" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( fram.AutoTuneConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.AutoTuneConfigurationAddress ) &&
+          ( fram.AutoTuneConfigurationAddress >= address ) && ( fram.AutoTuneConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Auto Tune" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( fram.LaunchControlConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.LaunchControlConfigurationAddress ) &&
+          ( fram.LaunchControlConfigurationAddress >= address ) && ( fram.LaunchControlConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Launch Control" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( fram.MapSwitchConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.MapSwitchConfigurationAddress ) &&
+          ( fram.MapSwitchConfigurationAddress >= address ) && ( fram.MapSwitchConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Map Switch" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( fram.QuickShifterConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.QuickShifterConfigurationAddress ) &&
+          ( fram.QuickShifterConfigurationAddress >= address ) && ( fram.QuickShifterConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Quick Shifter" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( fram.RevLimiterConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.RevLimiterConfigurationAddress ) &&
+          ( fram.RevLimiterConfigurationAddress >= address ) && ( fram.RevLimiterConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Rev Limiter" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( fram.RevXtendConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.RevXtendConfigurationAddress ) &&
+          ( fram.RevXtendConfigurationAddress >= address ) && ( fram.RevXtendConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Rev Xtend" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( fram.SpeedLimiterConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.SpeedLimiterConfigurationAddress ) &&
+          ( fram.SpeedLimiterConfigurationAddress >= address ) && ( fram.SpeedLimiterConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Speed Limiter" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( fram.StartFuelConfigurationAddress ) )
+        if( IsValidFRAMAddress( fram.StartFuelConfigurationAddress ) &&
+          ( fram.StartFuelConfigurationAddress >= address ) && ( fram.StartFuelConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Start Fuel" )
+          {
+            overlaps = true;
+          }
         }
 
         var framTable = (FramAddressTable)dataFile.GetConfigurationByName( "Fram Address Table" );
-        if( IsValidFRAMAddress( framTable.CANReceiveConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.CANReceiveConfigurationAddress ) &&
+          ( framTable.CANReceiveConfigurationAddress >= address ) && ( framTable.CANReceiveConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "CAN Receive" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.CANTransmitConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.CANTransmitConfigurationAddress ) &&
+          ( framTable.CANTransmitConfigurationAddress >= address ) && ( framTable.CANTransmitConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "CAN Transmit" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.EngineTemperatureConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.EngineTemperatureConfigurationAddress ) &&
+          ( framTable.EngineTemperatureConfigurationAddress >= address ) && ( framTable.EngineTemperatureConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Engine Temperature" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.FeatureAddressTableConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.FeatureAddressTableConfigurationAddress ) &&
+          ( framTable.FeatureAddressTableConfigurationAddress >= address ) && ( framTable.FeatureAddressTableConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Feature Address Table" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.GlobalTrimConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.GlobalTrimConfigurationAddress ) &&
+          ( framTable.GlobalTrimConfigurationAddress >= address ) && ( framTable.GlobalTrimConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Global Trim" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.J1850ConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.J1850ConfigurationAddress ) &&
+          ( framTable.J1850ConfigurationAddress >= address ) && ( framTable.J1850ConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "J1850" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.MultiMapConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.MultiMapConfigurationAddress ) &&
+          ( framTable.MultiMapConfigurationAddress >= address ) && ( framTable.MultiMapConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Multi Map" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.NetworkConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.NetworkConfigurationAddress ) &&
+          ( framTable.NetworkConfigurationAddress >= address ) && ( framTable.NetworkConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Network" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.O2ConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.O2ConfigurationAddress ) &&
+          ( framTable.O2ConfigurationAddress >= address ) && ( framTable.O2ConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "O2" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.PressureConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.PressureConfigurationAddress ) &&
+          ( framTable.PressureConfigurationAddress >= address ) && ( framTable.PressureConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Pressure" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.PulseWidthTuningConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.PulseWidthTuningConfigurationAddress ) &&
+          ( framTable.PulseWidthTuningConfigurationAddress >= address ) && ( framTable.PulseWidthTuningConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Pulse Width Tuning" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.SpeedGearConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.SpeedGearConfigurationAddress ) &&
+          ( framTable.SpeedGearConfigurationAddress >= address ) && ( framTable.SpeedGearConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Speed Gear" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.SystemVoltageConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.SystemVoltageConfigurationAddress ) &&
+          ( framTable.SystemVoltageConfigurationAddress >= address ) && ( framTable.SystemVoltageConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "System Voltage" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.TPSConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.TPSConfigurationAddress ) &&
+          ( framTable.TPSConfigurationAddress >= address ) && ( framTable.TPSConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "TPS" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.TrimPotConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.TrimPotConfigurationAddress ) &&
+          ( framTable.TrimPotConfigurationAddress >= address ) && ( framTable.TrimPotConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Trim Pot" )
+          {
+            overlaps = true;
+          }
         }
 
-        if( IsValidFRAMAddress( framTable.WidebandConfigurationAddress ) )
+        if( IsValidFRAMAddress( framTable.WidebandConfigurationAddress ) &&
+          ( framTable.WidebandConfigurationAddress >= address ) && ( framTable.WidebandConfigurationAddress < ( address + length ) ) )
         {
           // Error, The config overlaps the configuration
-          noOverlaps = false;
+          if( config.Name != "Wideband" )
+          {
+            overlaps = true;
+          }
         }
       }
       else
@@ -1126,7 +1234,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         throw new Exception( "Invalid data file cannot be validated. Missing defaultAddressTable." );
       }
 
-      return noOverlaps;
+      return overlaps;
     }
 
     private static bool IsValidFlashAddress( uint address )
