@@ -228,9 +228,7 @@ namespace DORLATIX.Devices.PC5.Configs
     {
       Mode = (EngineTempMode)(data.Length >= 5 ? data[4] : 0);
       ADCChannel = (AnalogProcessorChannel)(data.Length >= 6 ? data[5] : 0);
-      // BitConverter.ToUInt16 reads bytes 6 and 7, so a 7-byte buffer passes this check and still
-      // throws ArgumentException.
-      SampleRate = (data.Length >= 7 ? BitConverter.ToUInt16(data, 6) : (ushort)0);
+      SampleRate = (data.Length >= 8 ? BitConverter.ToUInt16(data, 6) : (ushort)0);
       ADCAverageCount = (data.Length >= 9 ? data[8] : (byte)0);
       NumTranslations = (data.Length >= 10 ? data[9] : (byte)0);
       // One scratch buffer is reused for every translation; each pass overwrites all four bytes
@@ -238,60 +236,57 @@ namespace DORLATIX.Devices.PC5.Configs
       byte[] transdata = new byte[4];
 
       // Voltages and temperatures are stored in two separate arrays, so translation n joins the 2
-      // voltage bytes at 10+2(n-1) with the 2 temperature bytes at 30+2(n-1). Each length
-      // threshold is 4 bytes higher than the last, so it is not always the end of the temperature
-      // field it guards; translation 1 needs 32 bytes and is checked at 14.
-      if (data.Length >= 14)
+      // voltage bytes at 10+2(n-1) with the 2 temperature bytes at 30+2(n-1), and is read when the
+      // buffer reaches the end of its temperature, 32+2(n-1) bytes.
+      if (data.Length >= 32)
       {
         Array.Copy(data, 10, transdata, 0, 2);
         Array.Copy(data, 30, transdata, 2, 2);
         Translation1.DeserializeBinary(transdata);
       }
-      // The threshold of 18 does not cover bytes 32-33; a buffer between 18 and 33 bytes long
-      // makes Array.Copy throw. The same gap applies to translations 3 through 9.
-      if (data.Length >= 18)
+      if (data.Length >= 34)
       {
         Array.Copy(data, 12, transdata, 0, 2);
         Array.Copy(data, 32, transdata, 2, 2);
         Translation2.DeserializeBinary(transdata);
       }
-      if (data.Length >= 22)
+      if (data.Length >= 36)
       {
         Array.Copy(data, 14, transdata, 0, 2);
         Array.Copy(data, 34, transdata, 2, 2);
         Translation3.DeserializeBinary(transdata);
       }
-      if (data.Length >= 26)
+      if (data.Length >= 38)
       {
         Array.Copy(data, 16, transdata, 0, 2);
         Array.Copy(data, 36, transdata, 2, 2);
         Translation4.DeserializeBinary(transdata);
       }
-      if (data.Length >= 30)
+      if (data.Length >= 40)
       {
         Array.Copy(data, 18, transdata, 0, 2);
         Array.Copy(data, 38, transdata, 2, 2);
         Translation5.DeserializeBinary(transdata);
       }
-      if (data.Length >= 34)
+      if (data.Length >= 42)
       {
         Array.Copy(data, 20, transdata, 0, 2);
         Array.Copy(data, 40, transdata, 2, 2);
         Translation6.DeserializeBinary(transdata);
       }
-      if (data.Length >= 38)
+      if (data.Length >= 44)
       {
         Array.Copy(data, 22, transdata, 0, 2);
         Array.Copy(data, 42, transdata, 2, 2);
         Translation7.DeserializeBinary(transdata);
       }
-      if (data.Length >= 42)
+      if (data.Length >= 46)
       {
         Array.Copy(data, 24, transdata, 0, 2);
         Array.Copy(data, 44, transdata, 2, 2);
         Translation8.DeserializeBinary(transdata);
       }
-      if (data.Length >= 46)
+      if (data.Length >= 48)
       {
         Array.Copy(data, 26, transdata, 0, 2);
         Array.Copy(data, 46, transdata, 2, 2);
@@ -400,16 +395,15 @@ namespace DORLATIX.Devices.PC5.Configs
     }
 
     /// <summary>
-    /// Adding half a unit before the truncating cast rounds to the nearest unit for positive
-    /// values: 2.4996 becomes (2.5001*1000)=2500. Negative temperatures are shifted toward zero
-    /// instead, for example -12.5 becomes -124. Values outside the 16-bit ranges wrap in an
-    /// unchecked cast.
+    /// The voltage gets half a unit added before the truncating cast, which rounds it to the
+    /// nearest unit: 2.4996 becomes (2.5001*1000)=2500. The temperature is rounded half away from
+    /// zero, so -12.5 becomes -125. Values outside the 16-bit ranges wrap in an unchecked cast.
     /// </summary>
     public override byte[] SerializeBinary()
     {
       byte[] data = new byte[4];
       BitConverter.GetBytes((UInt16)((Voltage + 0.0005) * 1000)).CopyTo(data, 0);
-      BitConverter.GetBytes((Int16)((Temp + 0.05) * 10)).CopyTo(data, 2);
+      BitConverter.GetBytes((Int16)Math.Round(Temp * 10.0, MidpointRounding.AwayFromZero)).CopyTo(data, 2);
       return data;
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DORLATIX.Devices.Configs;
 using DORLATIX.Devices.PC5;
 using DORLATIX.Devices.PC5.Configs;
@@ -83,6 +84,25 @@ namespace DORLATIX.Tests.PC5
             point.DeserializeBinary(point.SerializeBinary());
             Assert.Equal(1.001f, point.Voltage);
             Assert.Equal(0.29f, point.Pressure);
+        }
+
+        [Fact]
+        public void EngineTemperatureKeepsANegativeTemperatureAndReadsAShortRecord()
+        {
+            var block = new EngineTemperature();
+            block.Default();
+            block.Translation1.Temp = -12.5f;
+            block.Translation1.Voltage = 4.2f;
+            byte[] saved = block.SerializeBinary();
+            var read = new EngineTemperature();
+            read.DeserializeBinary(saved);
+            Assert.Equal(-12.5f, read.Translation1.Temp);
+
+            // An older 34-byte record holds the first two translations.
+            var older = new EngineTemperature();
+            older.DeserializeBinary(saved.Take(34).ToArray());
+            Assert.Equal(-12.5f, older.Translation1.Temp);
+            Assert.Equal(4.2f, older.Translation1.Voltage);
         }
     }
 }
