@@ -913,17 +913,13 @@ namespace DORLATIX.LoadControl
                     convertedSetPoint1 = 0.0;
                     convertedSetPoint2 = 0.0;
                     break;
-                // GrossAxleTorque stores brake percents here, but NetAxleTorque leaves the fields
-                // unchanged, so its converted values are the caller's unclamped inputs.
+                // Both axle torque sources store brake percents, clamped by their setters.
                 case LoadControlSource.GrossAxleTorque:
+                case LoadControlSource.NetAxleTorque:
                     BrakeSetPoint1 = setPoint1;
                     BrakeSetPoint2 = setPoint2;
                     convertedSetPoint1 = BrakeSetPoint1;
                     convertedSetPoint2 = BrakeSetPoint2;
-                    break;
-                case LoadControlSource.NetAxleTorque:
-                    // No brake fields are written here. SetLoadControl has already stored them
-                    // through SetPoint1 and SetPoint2 before calling this method.
                     break;
                 default:
                     throw new ArgumentException("Unsupported load control type!");

@@ -95,6 +95,8 @@ namespace DORLATIX.Tests.LoadControl
                     LoadManager.TieDrumsTogether = false;
                     LoadManager.SetLoadControl(LoadControlSource.GrossAxleTorque, 120, 40);
                     AssertSent(LoadControlSource.GrossAxleTorque, 100, 40); // brake percent
+                    LoadManager.SetLoadControl(LoadControlSource.NetAxleTorque, -5, 130);
+                    AssertSent(LoadControlSource.NetAxleTorque, 0, 100);
                     Assert.Equal(100, LoadManager.LCMax);
                 }
                 finally
