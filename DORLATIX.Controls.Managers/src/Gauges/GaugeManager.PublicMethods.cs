@@ -40,8 +40,7 @@ namespace DORLATIX.Controls.Managers.Gauges
         /// <param name="fileName">The filepath for the file name of the template</param>
         public void SaveGaugeTemplate(string fileName, Boolean customC3Template)
         {
-            // Every failure here, including a schema validation error, is caught by the empty
-            // handler below, so the caller gets no signal that the save failed.
+            // Every failure here, including a schema validation error, goes on to the caller.
             try
             {
                 GaugeTemplate ThisTemplate = new GaugeTemplate();
@@ -217,13 +216,14 @@ namespace DORLATIX.Controls.Managers.Gauges
                 XmlDocument doc = new XmlDocument();
                 doc.Load(fileName);
                 // Reading to the end validates the whole document. The first error throws from
-                // ValidationCallBack into the outer catch, and the written file stays on disk.
+                // ValidationCallBack to the caller, and the written file stays on disk.
                 XmlReader rdr = XmlReader.Create(new StringReader(doc.InnerXml), settings);
                 while (rdr.Read())
                 {}
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

@@ -53,6 +53,8 @@ namespace DORLATIX.Tests.Managers
                         manager.SetGaugeChannelID(0, speed);
                         manager.SetGaugeMinMax(0, 20, 180);
                         manager.SaveGaugeTemplate(path, false);
+                        // A save that cannot be written is reported to the caller.
+                        Assert.Throws<DirectoryNotFoundException>(() => manager.SaveGaugeTemplate(Path.Combine(path + ".missing", "gauges.xml"), false));
                     }
                     // What was written is the schema's shape: a circular and a linear gauge.
                     XNamespace ns = "GaugeTemplateSchema";
