@@ -218,11 +218,11 @@ namespace DORLATIX.Devices.PC5.Configs.UserConfigs
         }
 
         /// <summary>
-        /// Both directions of this conversion are grouped with the calibration settings.
+        /// This page is grouped with the input configuration pages.
         /// </summary>
         public override USER_CFG_TYPE GetConfigType()
         {
-            return USER_CFG_TYPE.CALIBRATION;
+            return USER_CFG_TYPE.USER_CFG_TYPE_INPUT;
         }
     }
 }
