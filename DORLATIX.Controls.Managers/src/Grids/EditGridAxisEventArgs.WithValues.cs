@@ -8,7 +8,7 @@ namespace DORLATIX.Controls.Managers.Grids
     /// <summary>
     /// Carries the edited axis, its values and their standard deviation.
     /// </summary>
-    public class EditGridAxisEventArgs : EventArgs
+    public partial class EditGridAxisEventArgs : EventArgs
     {
         public GridAxis Axis
         {

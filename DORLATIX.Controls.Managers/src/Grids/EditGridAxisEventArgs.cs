@@ -5,7 +5,7 @@ namespace DORLATIX.Controls.Managers.Grids
     /// <summary>
     /// Carries the grid axis a user chose to edit to listeners.
     /// </summary>
-    public class EditGridAxisEventArgs : EventArgs
+    public partial class EditGridAxisEventArgs : EventArgs
     {
         public GridAxis SelectedAxis { get; set; }
         /// <summary>
