@@ -876,8 +876,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFlashAddress( roFlash.AnalogConfigurationAddress ) &&
-          ( roFlash.AnalogConfigurationAddress >= address ) && ( roFlash.AnalogConfigurationAddress < ( address + length ) ) )
+        if( IsValidFlashAddress( roFlash.AnalogConfigurationAddress ) && StartsWithin( roFlash.AnalogConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Analog" )
@@ -886,8 +885,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFlashAddress( roFlash.DigitalConfigurationAddress ) &&
-          ( roFlash.DigitalConfigurationAddress >= address ) && ( roFlash.DigitalConfigurationAddress < ( address + length ) ) )
+        if( IsValidFlashAddress( roFlash.DigitalConfigurationAddress ) && StartsWithin( roFlash.DigitalConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Digital" )
@@ -896,8 +894,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFlashAddress( roFlash.EXConfigurationAddress ) &&
-          ( roFlash.EXConfigurationAddress >= address ) && ( roFlash.EXConfigurationAddress < ( address + length ) ) )
+        if( IsValidFlashAddress( roFlash.EXConfigurationAddress ) && StartsWithin( roFlash.EXConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "EX" )
@@ -906,8 +903,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFlashAddress( roFlash.SystemInfoConfigurationAddress ) &&
-          ( roFlash.SystemInfoConfigurationAddress >= address ) && ( roFlash.SystemInfoConfigurationAddress < ( address + length ) ) )
+        if( IsValidFlashAddress( roFlash.SystemInfoConfigurationAddress ) && StartsWithin( roFlash.SystemInfoConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "System Info" )
@@ -916,8 +912,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFlashAddress( rwFlash.ChannelConfigurationAddress ) &&
-          ( rwFlash.ChannelConfigurationAddress >= address ) && ( rwFlash.ChannelConfigurationAddress < ( address + length ) ) )
+        if( IsValidFlashAddress( rwFlash.ChannelConfigurationAddress ) && StartsWithin( rwFlash.ChannelConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Channel" )
@@ -926,8 +921,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFlashAddress( rwFlash.DeviceConfigurationAddress ) &&
-          ( rwFlash.DeviceConfigurationAddress >= address ) && ( rwFlash.DeviceConfigurationAddress < ( address + length ) ) )
+        if( IsValidFlashAddress( rwFlash.DeviceConfigurationAddress ) && StartsWithin( rwFlash.DeviceConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Device" )
@@ -936,8 +930,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFlashAddress( rwFlash.HighVoltageFlybackConfigurationAddress ) &&
-          ( rwFlash.HighVoltageFlybackConfigurationAddress >= address ) && ( rwFlash.HighVoltageFlybackConfigurationAddress < ( address + length ) ) )
+        if( IsValidFlashAddress( rwFlash.HighVoltageFlybackConfigurationAddress ) && StartsWithin( rwFlash.HighVoltageFlybackConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "High Voltage Flyback" )
@@ -946,8 +939,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFlashAddress( rwFlash.VRConfigurationAddress ) &&
-          ( rwFlash.VRConfigurationAddress >= address ) && ( rwFlash.VRConfigurationAddress < ( address + length ) ) )
+        if( IsValidFlashAddress( rwFlash.VRConfigurationAddress ) && StartsWithin( rwFlash.VRConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "VR" )
@@ -977,8 +969,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
       if( dat != null )
       {
         var fram = (FeatureAddressTable)dataFile.GetConfigurationByName( "Feature Address Table" );
-        if( IsValidFRAMAddress( fram.AccelPumpConfigurationAddress ) &&
-          ( fram.AccelPumpConfigurationAddress >= address ) && ( fram.AccelPumpConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.AccelPumpConfigurationAddress ) && StartsWithin( fram.AccelPumpConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Accel Pump" )
@@ -987,8 +978,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( fram.AutoTuneConfigurationAddress ) &&
-          ( fram.AutoTuneConfigurationAddress >= address ) && ( fram.AutoTuneConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.AutoTuneConfigurationAddress ) && StartsWithin( fram.AutoTuneConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Auto Tune" )
@@ -997,8 +987,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( fram.LaunchControlConfigurationAddress ) &&
-          ( fram.LaunchControlConfigurationAddress >= address ) && ( fram.LaunchControlConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.LaunchControlConfigurationAddress ) && StartsWithin( fram.LaunchControlConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Launch Control" )
@@ -1007,8 +996,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( fram.MapSwitchConfigurationAddress ) &&
-          ( fram.MapSwitchConfigurationAddress >= address ) && ( fram.MapSwitchConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.MapSwitchConfigurationAddress ) && StartsWithin( fram.MapSwitchConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Map Switch" )
@@ -1017,8 +1005,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( fram.QuickShifterConfigurationAddress ) &&
-          ( fram.QuickShifterConfigurationAddress >= address ) && ( fram.QuickShifterConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.QuickShifterConfigurationAddress ) && StartsWithin( fram.QuickShifterConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Quick Shifter" )
@@ -1027,8 +1014,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( fram.RevLimiterConfigurationAddress ) &&
-          ( fram.RevLimiterConfigurationAddress >= address ) && ( fram.RevLimiterConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.RevLimiterConfigurationAddress ) && StartsWithin( fram.RevLimiterConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Rev Limiter" )
@@ -1037,8 +1023,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( fram.RevXtendConfigurationAddress ) &&
-          ( fram.RevXtendConfigurationAddress >= address ) && ( fram.RevXtendConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.RevXtendConfigurationAddress ) && StartsWithin( fram.RevXtendConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Rev Xtend" )
@@ -1047,8 +1032,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( fram.SpeedLimiterConfigurationAddress ) &&
-          ( fram.SpeedLimiterConfigurationAddress >= address ) && ( fram.SpeedLimiterConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.SpeedLimiterConfigurationAddress ) && StartsWithin( fram.SpeedLimiterConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Speed Limiter" )
@@ -1057,8 +1041,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( fram.StartFuelConfigurationAddress ) &&
-          ( fram.StartFuelConfigurationAddress >= address ) && ( fram.StartFuelConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( fram.StartFuelConfigurationAddress ) && StartsWithin( fram.StartFuelConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Start Fuel" )
@@ -1068,8 +1051,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
         }
 
         var framTable = (FramAddressTable)dataFile.GetConfigurationByName( "Fram Address Table" );
-        if( IsValidFRAMAddress( framTable.CANReceiveConfigurationAddress ) &&
-          ( framTable.CANReceiveConfigurationAddress >= address ) && ( framTable.CANReceiveConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.CANReceiveConfigurationAddress ) && StartsWithin( framTable.CANReceiveConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "CAN Receive" )
@@ -1078,8 +1060,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.CANTransmitConfigurationAddress ) &&
-          ( framTable.CANTransmitConfigurationAddress >= address ) && ( framTable.CANTransmitConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.CANTransmitConfigurationAddress ) && StartsWithin( framTable.CANTransmitConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "CAN Transmit" )
@@ -1088,8 +1069,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.EngineTemperatureConfigurationAddress ) &&
-          ( framTable.EngineTemperatureConfigurationAddress >= address ) && ( framTable.EngineTemperatureConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.EngineTemperatureConfigurationAddress ) && StartsWithin( framTable.EngineTemperatureConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Engine Temperature" )
@@ -1098,8 +1078,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.FeatureAddressTableConfigurationAddress ) &&
-          ( framTable.FeatureAddressTableConfigurationAddress >= address ) && ( framTable.FeatureAddressTableConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.FeatureAddressTableConfigurationAddress ) && StartsWithin( framTable.FeatureAddressTableConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Feature Address Table" )
@@ -1108,8 +1087,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.GlobalTrimConfigurationAddress ) &&
-          ( framTable.GlobalTrimConfigurationAddress >= address ) && ( framTable.GlobalTrimConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.GlobalTrimConfigurationAddress ) && StartsWithin( framTable.GlobalTrimConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Global Trim" )
@@ -1118,8 +1096,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.J1850ConfigurationAddress ) &&
-          ( framTable.J1850ConfigurationAddress >= address ) && ( framTable.J1850ConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.J1850ConfigurationAddress ) && StartsWithin( framTable.J1850ConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "J1850" )
@@ -1128,8 +1105,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.MultiMapConfigurationAddress ) &&
-          ( framTable.MultiMapConfigurationAddress >= address ) && ( framTable.MultiMapConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.MultiMapConfigurationAddress ) && StartsWithin( framTable.MultiMapConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Multi Map" )
@@ -1138,8 +1114,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.NetworkConfigurationAddress ) &&
-          ( framTable.NetworkConfigurationAddress >= address ) && ( framTable.NetworkConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.NetworkConfigurationAddress ) && StartsWithin( framTable.NetworkConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Network" )
@@ -1148,8 +1123,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.O2ConfigurationAddress ) &&
-          ( framTable.O2ConfigurationAddress >= address ) && ( framTable.O2ConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.O2ConfigurationAddress ) && StartsWithin( framTable.O2ConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "O2" )
@@ -1158,8 +1132,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.PressureConfigurationAddress ) &&
-          ( framTable.PressureConfigurationAddress >= address ) && ( framTable.PressureConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.PressureConfigurationAddress ) && StartsWithin( framTable.PressureConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Pressure" )
@@ -1168,8 +1141,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.PulseWidthTuningConfigurationAddress ) &&
-          ( framTable.PulseWidthTuningConfigurationAddress >= address ) && ( framTable.PulseWidthTuningConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.PulseWidthTuningConfigurationAddress ) && StartsWithin( framTable.PulseWidthTuningConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Pulse Width Tuning" )
@@ -1178,8 +1150,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.SpeedGearConfigurationAddress ) &&
-          ( framTable.SpeedGearConfigurationAddress >= address ) && ( framTable.SpeedGearConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.SpeedGearConfigurationAddress ) && StartsWithin( framTable.SpeedGearConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Speed Gear" )
@@ -1188,8 +1159,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.SystemVoltageConfigurationAddress ) &&
-          ( framTable.SystemVoltageConfigurationAddress >= address ) && ( framTable.SystemVoltageConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.SystemVoltageConfigurationAddress ) && StartsWithin( framTable.SystemVoltageConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "System Voltage" )
@@ -1198,8 +1168,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.TPSConfigurationAddress ) &&
-          ( framTable.TPSConfigurationAddress >= address ) && ( framTable.TPSConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.TPSConfigurationAddress ) && StartsWithin( framTable.TPSConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "TPS" )
@@ -1208,8 +1177,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.TrimPotConfigurationAddress ) &&
-          ( framTable.TrimPotConfigurationAddress >= address ) && ( framTable.TrimPotConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.TrimPotConfigurationAddress ) && StartsWithin( framTable.TrimPotConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Trim Pot" )
@@ -1218,8 +1186,7 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
           }
         }
 
-        if( IsValidFRAMAddress( framTable.WidebandConfigurationAddress ) &&
-          ( framTable.WidebandConfigurationAddress >= address ) && ( framTable.WidebandConfigurationAddress < ( address + length ) ) )
+        if( IsValidFRAMAddress( framTable.WidebandConfigurationAddress ) && StartsWithin( framTable.WidebandConfigurationAddress, address, length ) )
         {
           // Error, The config overlaps the configuration
           if( config.Name != "Wideband" )
@@ -1235,6 +1202,14 @@ namespace DORLATIX.Devices.PC5.Configs.DataFiles
       }
 
       return overlaps;
+    }
+
+    /// <summary>
+    /// True when a block's start lies in the range of length bytes from address.
+    /// </summary>
+    private static bool StartsWithin( uint start, uint address, uint length )
+    {
+      return ( start >= address ) && ( start < ( address + length ) );
     }
 
     private static bool IsValidFlashAddress( uint address )
