@@ -248,7 +248,7 @@ namespace DORLATIX.Tests.PV3
                 try
                 {
                     var driver = (PV3USBDriver)device.GetDriver();
-                    // 507 bytes with their 3-byte header fill one 510-byte packet (a second, empty-sized packet was counted).
+                    // 507 bytes with their 3-byte header fill one 510-byte packet (the count once added a second one of negative size).
                     byte[] record = Enumerable.Range(0, 507).Select(i => (byte)i).ToArray();
                     await driver.WriteProductionInfo(record);
                     Assert.Equal(record, unit.ProductionInfo);
